@@ -1,0 +1,72 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Office.Interop.Excel
+{
+	/// <summary>
+	/// <para>Represents a chart either as an embedded chart on a worksheet or as a separate chart sheet in a workbook. To activate an embedded chart, use the Activate method of the ChartObject object.</para> <para>If you want to work with an embedded chart without activating it, use the Chart property of the ChartObject object.</para></summary>
+	[ComImport]
+	[Guid("000208D6-0000-0000-C000-000000000046")]
+	[TypeIdentifier]
+	public interface _Chart
+	{
+		/// <summary>
+		/// <para>Returns the specified axis. Can be used only with charts that have two axes (all charts except pie charts and 3-D pie charts).</para>
+		/// </summary>
+		/// <param name="Type">Identifies the axis you want to return. Can be one of the following XlAxisType constants: xlCategory, xlSeries, or xlValue.</param>
+		/// <param name="AxisGroup">Identifies the axis you want to return. Can be one of the following XlAxisGroup constants: xlPrimary or xlSecondary.</param>
+		/// <returns>Axis</returns>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		[LCIDConversion(2)]
+		[DispId(23)]
+		[return: MarshalAs(UnmanagedType.IDispatch)]
+		object Axes([In][Optional][MarshalAs(UnmanagedType.Struct)] object Type, [In] XlAxisGroup AxisGroup = XlAxisGroup.xlPrimary);
+
+		/// <summary>
+		/// <para>Returns a ChartArea object that represents the chart area.</para>
+		/// </summary>
+		/// <returns>ChartArea</returns>
+		[DispId(80)]
+		ChartArea ChartArea { [return: MarshalAs(UnmanagedType.Interface)][DispId(80)][LCIDConversion(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
+
+		/// <summary>
+		/// <para>Creates a chart based on the specified source range and then displays the Chart Wizard (Office Assistant) to prompt the user for any settings not specified by the optional arguments.</para> <para>If this method is used without specifying any arguments, the Chart Wizard dialog box appears and prompts the user for remaining chart settings, and then the method creates a new chart based on the specified source data. You can define the default values the Chart Wizard uses by calling the method and setting the desired properties before using the ChartWizard method.</para> <para>Optional arguments can be omitted unless you want to specify arguments farther down in the list. You must enter a placeholder comma for any omitted arguments.</para></summary>
+		/// <param name="Source">The range of data for the new chart. Specify a range by using the A1 reference style and include the sheet name (for example, "Sheet1!Al:B10"). If this argument is omitted, the selection is used as the default.</param>
+		/// <param name="Gallery">Determines the chart type. Can be one of the following XlChartType constants: xlArea, xlBar, xlColumn, xlCombination, xlDoughnut, xlLine, xlPie, xlRadar, xlXYScatter.</param>
+		/// <param name="Format">An integer value.</param>
+		/// <param name="PlotBy">Determines whether a series should be plotted across rows or down columns. Can be one of the following XlRowCol constants: xlRows or xlColumns.</param>
+		/// <param name="CategoryLabels">The number of leading columns or the number of top rows to be treated as labels on a category axis (the horizontal category axis for most charts).</param>
+		/// <param name="SeriesLabels">The number of leading columns or the number of top rows to be treated as value axis labels (the vertical value axis for most charts).</param>
+		/// <param name="HasLegend">True to include a legend.</param>
+		/// <param name="Title">The chart title.</param>
+		/// <param name="CategoryTitle">The category axis title. For most charts, this would be the horizontal axis title.</param>
+		/// <param name="ValueTitle">The value axis title. For most charts, this would be the vertical axis title.</param>
+		/// <param name="ExtraTitle">The series axis title for three-dimensional charts.</param>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		[LCIDConversion(11)]
+		[DispId(196)]
+		void ChartWizard([In][Optional][MarshalAs(UnmanagedType.Struct)] object Source, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Gallery, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Format, [In][Optional][MarshalAs(UnmanagedType.Struct)] object PlotBy, [In][Optional][MarshalAs(UnmanagedType.Struct)] object CategoryLabels, [In][Optional][MarshalAs(UnmanagedType.Struct)] object SeriesLabels, [In][Optional][MarshalAs(UnmanagedType.Struct)] object HasLegend, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Title, [In][Optional][MarshalAs(UnmanagedType.Struct)] object CategoryTitle, [In][Optional][MarshalAs(UnmanagedType.Struct)] object ValueTitle, [In][Optional][MarshalAs(UnmanagedType.Struct)] object ExtraTitle);
+
+		/// <summary>Moves the chart to a new location. Returns the new Chart object.</summary>
+		/// <param name="Where">Where</param>
+		/// <param name="Name">Optional</param>
+		/// <returns>Chart</returns>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		[DispId(1397)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		Chart Location([In] XlChartLocation Where, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Name);
+
+		/// <summary>
+		/// <para>Returns a SeriesCollection object that represents a collection of all the series in the chart group.</para>
+		/// </summary>
+		/// <param name="Index">The series number (a one-based integer).</param>
+		/// <returns>SeriesCollection</returns>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		[DispId(68)]
+		[LCIDConversion(1)]
+		[return: MarshalAs(UnmanagedType.IDispatch)]
+		object SeriesCollection([In][Optional][MarshalAs(UnmanagedType.Struct)] object Index);
+	}
+}

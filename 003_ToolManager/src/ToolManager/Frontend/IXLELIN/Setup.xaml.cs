@@ -1,0 +1,79 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+using toolmanager.Parameter;
+using toolmanager.Language;
+using toolmanager.Backend.RF868;
+
+using melvetix.Data.ReportGenerator;
+using toolmanager.Backend.PDF;
+using System.Windows.Threading;
+using toolmanager.Backend;
+
+namespace toolmanager.Frontend.IXLELIN
+{
+    /// <summary>
+    /// Interaction logic for Setup.xaml
+    /// </summary>
+    public partial class Setup : System.Windows.Controls.UserControl
+    {
+        private Parameter.Tool tool { get; set; }
+
+        bool basicSettigsAdwanced { get; set; }
+
+
+
+        /// <summary>
+        /// Shows "???" until a page label is assigned.
+        /// </summary>
+        public static readonly DependencyProperty pageLabelProperty = DependencyProperty.Register("pageLabel", typeof(String), typeof(toolmanager.Frontend.IXLELIN.Setup), new UIPropertyMetadata("???"));
+        public String pageLabel
+        {
+            get { return (string)GetValue(pageLabelProperty); }
+            set { SetValue(pageLabelProperty, value); }
+        }
+
+        
+        /// <summary>
+        /// The default DateTime.Now is read once, when the type registers the property, so every
+        /// instance shares that same moment until a value is set.
+        /// </summary>
+        public static readonly DependencyProperty CalibrationDateProperty = DependencyProperty.Register("CalibrationDate", typeof(System.DateTime), typeof(Setup), new PropertyMetadata(DateTime.Now));
+
+
+        private static void PropertyChangedCallback(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+        {
+            Setup Setup = (Setup)obj;
+        }
+        
+        /// <summary>
+        /// toolTypeChangedCallback fires whenever the value actually changes.
+        /// </summary>
+        public static readonly DependencyProperty toolTypeProperty = DependencyProperty.Register("toolType", typeof(String), typeof(toolmanager.Frontend.IXLELIN.Setup), new PropertyMetadata(toolTypeChangedCallback));
+
+        public String toolType
+        {
+            get { return (string)GetValue(toolTypeProperty); }
+            set { SetValue(toolTypeProperty, value); }
+        }
+
+
+        /// <summary>
+        /// Runs only when the garbage collector reclaims this control, on the finalizer thread and
+        /// at a time it picks, not at the moment the screen is left. Clearing both flags lets the
+        /// tool's live adjustment and data reading stop.
+        /// </summary>
+        ~Setup()//Destructor to stop acitve Thread when changeing User Control
+        {
+            tool.environment.adjustionIsActive = false;
+            tool.environment.readDateIsActive = false;
+        }
+
+	    public Setup()
+        {
+            this.InitializeComponent();
+         }
+
+    }
+}

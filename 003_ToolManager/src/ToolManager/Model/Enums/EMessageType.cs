@@ -1,0 +1,11 @@
+namespace ToolManager.Model.Enums
+{
+    public enum EMessageType
+    {
+        /// <summary>
+        /// Error blocks a value; NonActive marks a softer state.
+        /// </summary>
+        Error,
+        NonActive
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using ToolManager.Model.Enums;
+using ToolManager.Model.Shapes;
+using ToolManager.Serialization;
+
+namespace ToolManager.Model.Parameters
+{
+    /// <summary>
+    /// List of strokes under keyword CUTS. It shares the cutter-segment XML format with
+    /// ShoulderSegments and ShaftSegments, and unlike HolderSegments it does not override
+    /// ValueEquals.
+    /// </summary>
+    public class CuttingSegments : Parameter<List<IStroke>, CuttingSegments>, IListParameter
+    {
+        public override string Keyword => "CUTS";
+
+        public CuttingSegments() { Value = new List<IStroke>(); }
+        public override string SerializeName => ParameterNameSerializer.Serialize(this);
+        public override string Name => Resources.CuttingSegments;
+        public override EMeasurement Measurement => EMeasurement.Length;
+        public override TRet Accept<TRet>(IParameterVisitor<TRet> visitor) => visitor.Visit(this);
+
+        public override void Serialize(System.Xml.XmlElement node, Serializer serializer)
+        {
+            serializer.SerializeCutterSegments(node, Value);
+        }
+
+        public override void Deserialize(System.Xml.XmlElement node, Deserializer serializer)
+        {
+            // Assigns the list the serializer returns, dropping the empty list made by the
+            // constructor.
+            Value = serializer.DeserializeCutterSegments(node);
+        }
+    }
+}

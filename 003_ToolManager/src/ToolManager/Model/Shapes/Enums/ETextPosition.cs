@@ -1,0 +1,14 @@
+namespace ToolManager.Model.Shapes.Enums
+{
+    public enum ETextPosition 
+    {
+        /// <summary>
+        /// Where a label sits relative to what it annotates.
+        /// </summary>
+        Top,
+        Bottom,
+        Left,
+        Right,
+        Center
+    }
+}

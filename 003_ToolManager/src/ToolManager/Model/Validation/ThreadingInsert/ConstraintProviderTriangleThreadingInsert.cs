@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using ToolManager.Extensions;
+using ToolManager.Helpers;
+using ToolManager.Model.Enums;
+using ToolManager.Model.Enums.ParameterEnums;
+using ToolManager.Model.LibraryItems;
+using ToolManager.Model.Parameters;
+
+namespace ToolManager.Model.Validation.ThreadingInsert
+{
+    /// <summary>
+    /// Limits for a triangular threading insert. Each Visit is an iterator, so the related
+    /// parameters are read only when the caller enumerates it, and each enumeration sees the
+    /// current values. A parameter that is not set reads as 0.
+    /// </summary>
+    public class ConstraintProviderTriangleThreadingInsert : ConstraintProviderBase
+    {
+        public ConstraintProviderTriangleThreadingInsert(Component component)
+          : base(component)
+        {
+        }
+
+        public override IEnumerable<IConstraint> Visit(TheoreticalCuttingEdgeLength parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(InscribedCircleDiameter parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(ProfileDistanceEx parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            // The bounds are ThreadXLength - pitch/2 and pitch/2. With pitch 2 and ThreadXLength
+            // 10, Ex must lie between 1 and 9.
+            double threadPitch = this.Parameters.Get<ThreadPitch>(0.0);
+            double toolDimension = this.ComputationDictionary.Invoke("ThreadXLength");
+            // The bound is compared in the internal unit, and only its label is converted to the
+            // interface unit. If no unit system is set, Metric is used.
+            EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+            double limit = toolDimension - threadPitch / 2.0;
+            double num = threadPitch / 2.0;
+            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, num, UnitConverter.Convert(num, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(ProfileDistanceEy parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            double tcel = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
+            double num1 = this.Parameters.Get<InscribedCircleDiameter>(0.0);
+            // Ey may be at most (TCEL - IC)/2. With TCEL 16 and IC 9.525 the limit is 3.2375,
+            // shown as 3.238. If IC exceeds TCEL the limit is negative, and no value can pass both
+            // this check and GreaterEqualZero.
+            double num2 = (tcel - num1) / 2.0;
+            EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).Round(3).ToString(), (Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(NumberOfThreadTeeth parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            double threadPitch = this.Parameters.Get<ThreadPitch>(0.0);
+            double profileDist = this.Parameters.Get<ProfileDistanceEx>(0.0);
+            // Ex/pitch is rounded half up. With Ex 5 and pitch 2 the result is floor(3.0) = 3
+            // teeth. A zero pitch gives a bound of 0, which together with GreaterZero rejects
+            // every tooth count. The count has no unit, so its label is not converted.
+            double num = threadPitch > 0.0 ? System.Math.Floor(profileDist / threadPitch + 0.5) : 0.0;
+            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num, num.ToString(), (Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(ThreadPitch parameter)
+        {
+            double tcel = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
+            double profileDistEy = this.Parameters.Get<ProfileDistanceEy>(0.0);
+            // With TCEL 16 and Ey 2 this gives (8 - 2) * 0.68 = 4.08. The check is added only when
+            // the value is positive; otherwise only the half-TCEL cap applies.
+            double val1 = (tcel / 2.0 - profileDistEy) * 0.68;
+            if (val1 > 0.0)
+            {
+                EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, val1, UnitConverter.Convert(val1, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+            }
+            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, tcel / 2.0, Resources.HalfOfTheoreticalCuttingEdgeLength, (Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+        }
+
+        public override IEnumerable<IConstraint> Visit(FixingHoleDiameter parameter)
+        {
+            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            double inscribedCircleDiameter = this.Parameters.Get<InscribedCircleDiameter>(0.0);
+            double threadLength = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
+            double num1 = this.ComputationDictionary.Invoke("ThreadYLength");
+            // This equals TCEL - 2 * ThreadYLength, for example 16 - 2*5 = 6. It is used only when
+            // it lies in (0, IC]; otherwise IC itself is the cap.
+            double num2 = 2.0 * (threadLength / 2.0 - num1);
+            EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+            if (num2 > 0.0 && num2 <= inscribedCircleDiameter)
+                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+            else
+                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, inscribedCircleDiameter, Resources.InscribedCircleDiameter, (Parameter)parameter);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace toolmanager
+{
+	/// <summary> Specifies the current state of the server. </summary>
+	public enum SERVERSTATE
+	{
+		/// <summary> Server is running. </summary>
+		RUN,
+
+		/// <summary> Server is stopped. </summary>
+		STOPPED
+	}
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Win32;
+using ToolManager.ViewModel.Edit;
+
+namespace ToolManager.View.Edit.Details
+{
+  public partial class DetailsBase
+  {
+    public DetailsBase()
+    {
+      InitializeComponent();
+    }
+
+    private void BrowseButton_Click(object sender, RoutedEventArgs e)
+    {
+      var openFileDialog = new OpenFileDialog();
+      bool? result = openFileDialog.ShowDialog();
+      // ShowDialog gives false or null on cancel. Filename changes only on a confirmed choice and
+      // only when the context is a LibraryItemEdit.
+      if (result == true)
+      {
+        if (DataContext is LibraryItemEdit vm)
+        {
+          string file = openFileDialog.FileName;
+          vm.Filename = file;
+        }
+      }
+    }
+  }
+}

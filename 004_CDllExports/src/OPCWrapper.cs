@@ -1383,6 +1383,7 @@ internal class OPCClient: IDisposable
             object[] v = new object[] { userName };
             TypeCode[] vTypes = new TypeCode[] { TypeCode.String };
             var tagResults = easyUAClient.CallMethod(endpoint, objectNodeId, methodNodeId, v, vTypes);
+            m_rawData = tagResults[0].ToString();
 
 
         }

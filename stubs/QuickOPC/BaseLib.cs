@@ -1,0 +1,67 @@
+// Stands in for the OpcLabs.BaseLib part of OpcLabs QuickOPC (not served): licence registration,
+// operation results and the error raised by the simulated server.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace OpcLabs.BaseLib
+{
+    /// <summary>Outcome of one operation: succeeded when it carries no exception.</summary>
+    public abstract class OperationResult
+    {
+        protected OperationResult(Exception exception) { Exception = exception; }
+
+        public Exception Exception { get; set; }
+
+        public bool Succeeded => Exception == null;
+    }
+}
+
+namespace OpcLabs.BaseLib.OperationModel
+{
+    public class ValueResult : OperationResult
+    {
+        public ValueResult(object value) : base(null) { Value = value; }
+
+        public ValueResult(Exception exception) : base(exception) { }
+
+        public object Value { get; }
+    }
+}
+
+namespace OpcLabs.BaseLib.Diagnostics
+{
+    /// <summary>An error reported by a server, named by its status or error code.</summary>
+    public class OperationException : Exception
+    {
+        public OperationException(string errorCode, string message) : base(errorCode + ": " + message)
+        {
+            ErrorCode = errorCode;
+        }
+
+        public string ErrorCode { get; }
+    }
+}
+
+namespace OpcLabs.BaseLib.ComponentModel
+{
+    /// <summary>
+    /// Licence registration. The resource must be embedded in the assembly named; nothing here
+    /// makes or checks a licence key.
+    /// </summary>
+    public class LicensingManagement
+    {
+        public static LicensingManagement Instance { get; } = new LicensingManagement();
+
+        private readonly List<string> registered = new List<string>();
+
+        public void RegisterManagedResourceWithExistenceCheck(string componentName, string licenseType,
+            Assembly assembly, string resourceName)
+        {
+            if (assembly.GetManifestResourceInfo(resourceName) == null)
+                throw new InvalidOperationException("The license resource \"" + resourceName + "\" does not exist in assembly " + assembly.GetName().Name + ".");
+            lock (registered)
+                registered.Add(componentName + "/" + licenseType + "/" + resourceName);
+        }
+    }
+}

@@ -179,7 +179,7 @@ public class HHClient : IDisposable
 
                 cookie = -1;
             }
-            Marshal.ReleaseComObject(icp);
+            ReleaseComObject(icp);
         }
     }
 
@@ -273,7 +273,7 @@ public class HHClient : IDisposable
                 icp.Unadvise(cookie);
                 cookie = -1;
             }
-            Marshal.ReleaseComObject(icp);
+            ReleaseComObject(icp);
         }
     }
 
@@ -336,12 +336,6 @@ public class HHClient : IDisposable
             IJHConnection JHConnection = null;
             IJHConnectionProperty JHConnectionProperty = null;
 
-            // COM class IDs used to create the out-of-process and in-process machine objects.
-            Guid JHMachineGUID =
-             new Guid("8FA3D2F7-51B3-4E5F-BCC6-D2F7D7FCA7C1");
-            Guid JHMachineInProcessGUID =
-                new Guid("BEB4B3C8-CCD6-4F37-97E6-21DD51BD2F23");
-
             try
             {
                 // Creation, registration and the connect call run only from NOT_INITIALIZED. Later
@@ -352,16 +346,14 @@ public class HHClient : IDisposable
                     {
                         if (JHMachineInProcess == null)
                         {
-                            JHMachineInProcess = (JHMachineInProcess)
-                                Activator.CreateInstance(Marshal.GetTypeFromCLSID(JHMachineInProcessGUID));
+                            JHMachineInProcess = new JHMachineInProcess();
                         }
                     }
                     else
                     {
                         if (JHMachineOutProcess == null)
                         {
-                            JHMachineOutProcess = (JHMachine)
-                                Activator.CreateInstance(Marshal.GetTypeFromCLSID(JHMachineGUID));
+                            JHMachineOutProcess = new JHMachine();
                         }
                     }
 
@@ -406,12 +398,12 @@ public class HHClient : IDisposable
                             // thrown mid-loop.
                             if (JHConnection != null)
                             {
-                                Marshal.ReleaseComObject(JHConnection);
+                                ReleaseComObject(JHConnection);
                                 JHConnection = null;
                             }
                             if (JHConnectionProperty != null)
                             {
-                                Marshal.ReleaseComObject(JHConnectionProperty);
+                                ReleaseComObject(JHConnectionProperty);
                                 JHConnectionProperty = null;
                             }
                             if (bListConnEnd)
@@ -551,17 +543,17 @@ public class HHClient : IDisposable
                 // every path, including exceptions.
                 if (JHConnectionList != null)
                 {
-                    Marshal.ReleaseComObject(JHConnectionList);
+                    ReleaseComObject(JHConnectionList);
                     JHConnectionList = null;
                 }
                 if (JHConnection != null)
                 {
-                    Marshal.ReleaseComObject(JHConnection);
+                    ReleaseComObject(JHConnection);
                     JHConnection = null;
                 }
                 if (JHConnectionProperty != null)
                 {
-                    Marshal.ReleaseComObject(JHConnectionProperty);
+                    ReleaseComObject(JHConnectionProperty);
                     JHConnectionProperty = null;
                 }
             }
@@ -640,7 +632,7 @@ public class HHClient : IDisposable
                     JHAutomaticListener.Stop();
                     JHAutomaticListener = null;
                 }
-                Marshal.ReleaseComObject(JHAutomatic);
+                ReleaseComObject(JHAutomatic);
                 JHAutomatic = null;
             }
 
@@ -648,21 +640,21 @@ public class HHClient : IDisposable
             {
                 foreach (KeyValuePair<string, IJHDataEntry> kvp in JHDataAccessMap)
                 {
-                    Marshal.ReleaseComObject(kvp.Value);
+                    ReleaseComObject(kvp.Value);
                 }
                 JHDataAccessMap.Clear();
 
-                Marshal.ReleaseComObject(JHDataAccess);
+                ReleaseComObject(JHDataAccess);
                 JHDataAccess = null;
             }
             if (JHError != null)
             {
-                Marshal.ReleaseComObject(JHError);
+                ReleaseComObject(JHError);
                 JHError = null;
             }
             if (JHversion != null)
             {
-                Marshal.ReleaseComObject(JHversion);
+                ReleaseComObject(JHversion);
                 JHversion = null;
             }
             if (JHMachineListener != null)
@@ -710,7 +702,7 @@ public class HHClient : IDisposable
                 {
                     if (JHMachineInProcess != null)
                     {
-                        Marshal.ReleaseComObject(JHMachineInProcess);
+                        ReleaseComObject(JHMachineInProcess);
                         JHMachineInProcess = null;
                     }
                 } 
@@ -718,7 +710,7 @@ public class HHClient : IDisposable
                 {
                     if (JHMachineOutProcess != null)
                     {
-                        Marshal.ReleaseComObject(JHMachineOutProcess);
+                        ReleaseComObject(JHMachineOutProcess);
                         JHMachineOutProcess = null;
                     }                
                 }
@@ -817,7 +809,7 @@ public class HHClient : IDisposable
 
                 if (JHDataEntryProperty != null)
                 {
-                    Marshal.ReleaseComObject(JHDataEntryProperty);
+                    ReleaseComObject(JHDataEntryProperty);
                     JHDataEntryProperty = null;
                 }
             }
@@ -840,7 +832,7 @@ public class HHClient : IDisposable
         {
             if (JHDataEntryProperty != null)
             {
-                Marshal.ReleaseComObject(JHDataEntryProperty);
+                ReleaseComObject(JHDataEntryProperty);
                 JHDataEntryProperty = null;
             }
         }
@@ -886,7 +878,7 @@ public class HHClient : IDisposable
         {
             if (JHDataEntryProperty != null)
             {
-                Marshal.ReleaseComObject(JHDataEntryProperty);
+                ReleaseComObject(JHDataEntryProperty);
                 JHDataEntryProperty = null;
             }
         }
@@ -1056,7 +1048,7 @@ public class HHClient : IDisposable
 
                 if (jProgramPos != null)
                 {
-                    Marshal.ReleaseComObject(jProgramPos);
+                    ReleaseComObject(jProgramPos);
                 }
             }
 
@@ -1089,7 +1081,7 @@ public class HHClient : IDisposable
         {
             if (programList != null)
             {
-                Marshal.ReleaseComObject(programList);
+                ReleaseComObject(programList);
                 programList = null;
             }
         }
@@ -1330,7 +1322,7 @@ public class HHClient : IDisposable
                 ncVersion[i].identNr = version.bstrIdentNr;
                 ncVersion[i].description = version.bstrDescription;
                
-                Marshal.ReleaseComObject(version);
+                ReleaseComObject(version);
                 version = null;
             }
             outParam = JsonConvert.SerializeObject(ncVersion);
@@ -1353,20 +1345,32 @@ public class HHClient : IDisposable
         {
             if (versionList != null)
             {
-                Marshal.ReleaseComObject(versionList);
+                ReleaseComObject(versionList);
                 versionList = null;
             }
             // Releases the current item only when an exception left it held in the middle of the
             // loop.
             if (version != null)
             {
-                Marshal.ReleaseComObject(version);
+                ReleaseComObject(version);
                 version = null;
             }
         }
         return isNoException;
     }
 
+
+    /// <summary>
+    /// Releases the COM reference of a DNC library object; an object that is no COM wrapper holds
+    /// no reference to release.
+    /// </summary>
+    internal static void ReleaseComObject(object comObject)
+    {
+        if (Marshal.IsComObject(comObject))
+        {
+            Marshal.ReleaseComObject(comObject);
+        }
+    }
 
     /// <summary>
     /// Disconnect errors are discarded, because there is nowhere to report them from Dispose.

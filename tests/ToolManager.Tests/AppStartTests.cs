@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using toolmanager;
+using Xunit;
+
+namespace ToolManager.Tests
+{
+    /// <summary>003 toolmanager start: the shipped passwords against the logon's hash, the manufacturer
+    /// challenge, the settings file read and written through the App*Configuration classes.</summary>
+    public class AppStartTests : IDisposable
+    {
+        readonly string shipped = AppConfigurationFile.fileName;
+        readonly string temp = Path.Combine(Path.GetTempPath(), "tm-config-" + Guid.NewGuid().ToString("N"), "config_window.xml");
+
+        public void Dispose()
+        {
+            AppConfigurationFile.fileName = shipped;
+            if (Directory.Exists(Path.GetDirectoryName(temp)))
+                Directory.Delete(Path.GetDirectoryName(temp), true);
+        }
+
+        // LogonPageDraleria.calcHash: Base64(MD5(UTF-8(password + level suffix)))
+        static string Hash(string text)
+        {
+            using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
+                return Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(text)));
+        }
+
+        // LogonPageDraleria.LogOnButton_Click: the response is the first 4 hex digits of new Random(challenge).Next()
+        static string Response(string challenge)
+        {
+            int seed = int.Parse(challenge, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+            return new Random(seed).Next().ToString("X4").Substring(0, 4);
+        }
+
+        [Fact]
+        public void ShippedPasswordsFromReadmePassTheirLevelOnly()
+        {
+            AppPwdConfiguration pwd = new AppPwdConfiguration();
+            string[] stored = { pwd.evaluatorPassword, pwd.programmerPassword, pwd.administratorPassword, pwd.netAdministratorPassword, pwd.calibrationPassword, pwd.servicePassword, pwd.manufacturerPassword };
+            string[] passwords = { "evaluator", "programmer", "administrator", "netadministrator", "calibration", "service", "manufacturer" };
+            string[] suffixes = { "eval", "prog", "admin", "netAdmin", "calibr", "serv", "manuf" };
+            for (int level = 0; level < stored.Length; level++)
+                for (int pw = 0; pw < passwords.Length; pw++)
+                    Assert.Equal(level == pw, Hash(passwords[pw] + suffixes[level]) == stored[level]);
+        }
+
+        [Fact]
+        public void ManufacturerResponseFollowsTheFrameworkSeededRandom()
+        {
+            // expected values from an independent implementation of the .NET Framework Random(seed) sequence
+            Assert.Equal("5CF5", Response("0000"));
+            Assert.Equal("3A09", Response("1A2B"));
+            Assert.Equal("2D34", Response("beef"));
+        }
+
+        [Fact]
+        public void SettingsWrittenByOneConfigurationAreReadByTheNextStart()
+        {
+            AppConfigurationFile.fileName = temp;
+            AppConfiguration configuration = new AppConfiguration();
+            AppEtcConfiguration etc = new AppEtcConfiguration();
+            AppPwdConfiguration pwd = new AppPwdConfiguration();
+            configuration.language = 2;
+            configuration.chartColumnOrder = new[] { 2, 0, 1 };
+            etc.eTCClientIPAddress = IPAddress.Loopback;
+            etc.tMServerOnStartUp = true;
+            pwd.administratorPassword = Hash("secret" + "admin");
+            configuration.saveConfiguration();
+
+            Assert.Equal(2, new AppConfiguration().language);
+            Assert.Equal(new[] { 2, 0, 1 }, new AppConfiguration().chartColumnOrder);
+            Assert.Equal(IPAddress.Loopback, new AppEtcConfiguration().eTCClientIPAddress);
+            Assert.True(new AppEtcConfiguration().tMServerOnStartUp);
+            Assert.Equal(Hash("secretadmin"), new AppPwdConfiguration().administratorPassword);
+        }
+
+        [Fact]
+        public void ResetPropertyByItsCallersNameGivesTheDefaultBack()
+        {
+            AppConfigurationFile.fileName = temp;
+            AppConfiguration configuration = new AppConfiguration();
+            configuration.statisticColumnWidth = new[] { 40, -1 };
+            configuration.resetProperty("StatisticColumnWidth");
+            Assert.Empty(new AppConfiguration().statisticColumnWidth);
+        }
+
+        [Fact]
+        public void WithoutSettingsFileTheDefaultsApplyAndNoAddressIsGiven()
+        {
+            AppConfigurationFile.fileName = temp;
+            AppEtcConfiguration etc = new AppEtcConfiguration();
+            Assert.Equal(8005, etc.tMServerPortLocal);
+            Assert.Equal(8008, etc.eTCClientPortRemote);
+            Assert.False(etc.eTCClientOnStartUp);
+            Assert.Null(new AppPwdConfiguration().manufacturerPassword);
+            // MainFrame catches this and starts without the ETC client
+            Assert.ThrowsAny<Exception>(() => etc.eTCClientIPAddress);
+        }
+    }
+}

@@ -6,6 +6,9 @@ namespace toolmanager
 		/// <summary> Server is running. </summary>
 		RUN,
 
+		/// <summary> The name Networking reads for RUN. </summary>
+		SERVING = RUN,
+
 		/// <summary> Server is stopped. </summary>
 		STOPPED
 	}

@@ -25,6 +25,9 @@ namespace toolmanager.Frontend
 		MANUFACTURER = 6,
 		
 		/// <summary> An unknown runlevel. </summary>
-		UNKNOWN = 7
+		UNKNOWN = 7,
+
+		/// <summary> The name PrintSelectionDialog uses for the read-only level. </summary>
+		TOOLMANAGER = EVALUATOR
 	}
 }

@@ -1959,7 +1959,7 @@ namespace toolmanager.Frontend
             Dialog myDialog = new Dialog(DIALOGTYPE.OK_ABBR, ((string)App.mainWindow.FindResource("Dialog_Titel_1")), ((string)App.mainWindow.FindResource("Update_Warning_5")));
             myDialog.Show();
 
-            if (myDialog.Result == DialogResult.OK)
+            if (myDialog.Result == DIALOGRESULT.OK)
             {
                 DataStruct format = (DataStruct)tool.dataStructsHash["FORMAT"];
                 if (format == null)

@@ -72,7 +72,7 @@ namespace toolmanager.Frontend
                 {
                     Dialog tempDialog=new Dialog(DIALOGTYPE.OK_ABBR, (string)App.mainWindow.FindResource("Dialog_Titel_1"),(string)App.mainWindow.FindResource("Dialog_Message_17"));
                     tempDialog.Show();
-                    if (tempDialog.Result == DIALOG_RESULT.OK)
+                    if (tempDialog.Result == DIALOGRESULT.OK)
                     //overwrite programm
                     {
                         otherProgram = (DataStruct)tool.dataStructsHash["PROGFLOW:" + newValue.ToString()];

@@ -375,7 +375,7 @@ namespace toolmanager.Frontend.CustomControls
             Dialog deleteDialog = new Dialog(DIALOGTYPE.OK_ABBR, (String)App.mainWindow.FindResource("Dialog_Titel_1"), (String)App.mainWindow.FindResource("Dialog_Message_20a"));
             deleteDialog.Show();
 
-            if (deleteDialog.Result == RESULT.OK) {
+            if (deleteDialog.Result == DIALOGRESULT.OK) {
                 wrapPanel.Children.Remove(this);
                 e.Handled = true;
                 // The hash entry is only removed for non-zero numbers. The record slot is cleared

@@ -390,7 +390,7 @@ namespace toolmanager.Frontend.CustomControls {
 				(string)App.mainWindow.FindResource("Dialog_Message_21")
 				);							
 			dialog.Show();
-			if (dialog.Result == DIALOG_RESULT.OK) {
+			if (dialog.Result == DIALOGRESULT.OK) {
 				this.StepIsPresent = false;
 				stepIsPresent.numberValue = 0;
 				tool.dataStructsHash.Remove("PROGSTEP:" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + step.getGuiParameter("OPT_STEP_NUMBER").numberValue.ToString());

@@ -2159,7 +2159,7 @@ namespace toolmanager.Frontend.MV3
                                     TestItem testItemWarnSound = (TestItem)calibration.testItems["warnSound"];
                                     testItemWarnSound.value = 0;
                                     testItemWarnSound.deviation = "";
-                                    testItemWarnSound.result = dialog.Result == DialogResult.OK ? "OK" : "NOK";
+                                    testItemWarnSound.result = dialog.Result == DIALOGRESULT.OK ? "OK" : "NOK";
                                 }));
                             }
                             calibration.progressContainer.addComplete();
@@ -2181,7 +2181,7 @@ namespace toolmanager.Frontend.MV3
                                     TestItem testItemWarnSound = (TestItem)calibration.testItems["testLEDS.green"];
                                     testItemWarnSound.value = 0;
                                     testItemWarnSound.deviation = "";
-                                    testItemWarnSound.result = dialog.Result == DialogResult.OK ? "OK" : "NOK";
+                                    testItemWarnSound.result = dialog.Result == DIALOGRESULT.OK ? "OK" : "NOK";
                                 }));
                             }
                             calibration.progressContainer.addComplete();
@@ -2203,7 +2203,7 @@ namespace toolmanager.Frontend.MV3
                                     TestItem testItemWarnSound = (TestItem)calibration.testItems["testLEDS.red"];
                                     testItemWarnSound.value = 0;
                                     testItemWarnSound.deviation = "";
-                                    testItemWarnSound.result = dialog.Result == DialogResult.OK ? "OK" : "NOK";
+                                    testItemWarnSound.result = dialog.Result == DIALOGRESULT.OK ? "OK" : "NOK";
                                 }));
                             }
                             calibration.progressContainer.addComplete();
@@ -2224,7 +2224,7 @@ namespace toolmanager.Frontend.MV3
                                     TestItem testItemWarnSound = (TestItem)calibration.testItems["testLEDS.blue"];
                                     testItemWarnSound.value = 0;
                                     testItemWarnSound.deviation = "";
-                                    testItemWarnSound.result = dialog.Result == DialogResult.OK ? "OK" : "NOK";
+                                    testItemWarnSound.result = dialog.Result == DIALOGRESULT.OK ? "OK" : "NOK";
                                 }));
                             }
                             calibration.progressContainer.addComplete();
@@ -2245,7 +2245,7 @@ namespace toolmanager.Frontend.MV3
                                     TestItem testItemWarnSound = (TestItem)calibration.testItems["testFan"];
                                     testItemWarnSound.value = 0;
                                     testItemWarnSound.deviation = "";
-                                    testItemWarnSound.result = dialog.Result == DialogResult.OK ? "OK" : "NOK";
+                                    testItemWarnSound.result = dialog.Result == DIALOGRESULT.OK ? "OK" : "NOK";
                                 }));
                             }
                             calibration.progressContainer.addComplete();

@@ -1,0 +1,9 @@
+using toolmanager.Frontend;
+
+namespace toolmanager
+{
+    public partial class App
+    {
+        public static LiveDataWindow liveDataWindow;
+    }
+}

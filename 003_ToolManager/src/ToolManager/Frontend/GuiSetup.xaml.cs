@@ -15,7 +15,6 @@ using System.Security.Policy;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using toolmanager.Parameter;
-using toolmanager.ComDevice;
 using toolmanager.Threads;
 
 namespace toolmanager.Frontend

@@ -8,7 +8,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using GuiSetup;
+using static toolmanager.Frontend.GuiSetup;
 using toolmanager.Parameter;
 using toolmanager.Frontend;  
 

@@ -242,7 +242,7 @@ namespace toolmanager.Frontend
 				{
                     if ((App.ccurrentTool.dataStructsHash["VERSION"] == null) || (App.ccurrentTool.getParameter("VERSION", "TOOL_TYPE").textValue != "BOOT")) 
                     {
-						Tool curTool = App.ccurrentTool;
+						Parameter.Tool curTool = App.ccurrentTool;
 						switch (curTool.toolType)
 						{
 						    case Parameter.TOOL_TYPE.PROG3:

@@ -12,7 +12,6 @@ using toolmanager.Threads;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Net;
-using toolmanager.Utilities;
 
 namespace toolmanager.Parameter
 {
@@ -1273,7 +1272,7 @@ namespace toolmanager.Parameter
         /// <summary>
         /// Hinzufügen einer neuen Datenstruktur
         /// </summary>
-        public void addNewStruct(String name, DataStruct parent)
+        public void addNewStruct(String name, DataStruct parent = null)
         {
             // Lookup and insert happen under one lock, so two threads cannot add the same name
             // twice.

@@ -41,7 +41,7 @@ namespace toolmanager.Parameter {
 
         public short decPointPosition;
 
-        public ToolBitParameter(DataStruct dataStruct, string name, string width, string value, ToolBitFieldParameter bitFieldParamter) {
+        public ToolBitParameter(DataStruct dataStruct, string name, string width, string value, ToolBitFieldParameter bitFieldParamter = null) {
             this.dataStruct = dataStruct;
             this.name = name;
             this.width = byte.Parse(width);

@@ -1,6 +1,4 @@
 using System;
-using toolmanager.DatabaseInterface;
-using toolmanager.IPC;
 
 namespace toolmanager.Parameter
 {

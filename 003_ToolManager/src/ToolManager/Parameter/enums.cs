@@ -123,7 +123,11 @@ namespace toolmanager.Parameter
 		FAIL_WRITE = 0x04,
 
 		/// <summary> Parameter could not be read or Wwtten due to a mismatch in raw data, eg. floatingpoint has been expected, but qword gained. </summary>
-		FAIL_PARAM = 0x05
+		FAIL_PARAM = 0x05,
+
+		EMPTY = 0x06,
+
+		NEW = 0x07
 	}
 
 	/// <summary> Facet for the different temperature characters of materials. </summary>
@@ -213,7 +217,11 @@ namespace toolmanager.Parameter
 		OPTIBLIND = 0x0E,
 
 		/// <summary> Experimental C2000W with DSP-System. </summary>
-		PANASONIC = 0x0F
+		PANASONIC = 0x0F,
+
+		LORVOLIN = 0x10,
+
+		UNBEKANNT = UNKNOWN
 	}
 
 	/// <summary> Sadly a facet for the different torque unit flags. </summary>

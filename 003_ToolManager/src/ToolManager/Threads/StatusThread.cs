@@ -1,7 +1,6 @@
 using System;
 using System.Net.Sockets;
 using System.Threading;
-using toolmanager.Connections;
 
 namespace toolmanager.Threads
 {

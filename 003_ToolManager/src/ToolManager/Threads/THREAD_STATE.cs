@@ -16,6 +16,10 @@ namespace toolmanager.Threads
 		TERMINATED = 0x03,
 		
 		/// <summary> Data have been readed completely. </summary>
-		COMPLETE = 0x04
+		COMPLETE = 0x04,
+
+		/// <summary> Names other parts of the program use for READY and TERMINATED. </summary>
+		INIT = READY, UNKNOWN = READY, UNDEFINED = READY, IDLE = READY, NOT_ACTIVE = READY, SINGLE_SHOT = READY,
+		DISCONNECTED = TERMINATED, FINISHED = TERMINATED
 	}
 }

@@ -17,7 +17,7 @@ namespace toolmanager.Threads
         public DelOutputText delOutputText { get; set; }
         public UserControl activeWindow { get; set; }
 
-        public ThreadingHelper(string threadName, Tool tool, UserControl activeWindow)
+        public ThreadingHelper(string threadName, Tool tool = null, UserControl activeWindow = null)
         {
             this.threadName = threadName;
             this.tool = tool;

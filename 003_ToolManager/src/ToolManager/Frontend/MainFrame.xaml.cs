@@ -19,6 +19,7 @@ using toolmanager.Frontend;
 using toolmanager.Threads;
 using toolmanager.Parameter;
 using toolmanager.Frontend.CustomControls;
+using static toolmanager.Frontend.Networking;
 using Microsoft.Win32;
 using System.Reflection;
 

@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography;
+using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using toolmanager;
+using toolmanager.Parameter;
 using Xunit;
 
 namespace ToolManager.Tests
@@ -99,6 +102,22 @@ namespace ToolManager.Tests
             Assert.Null(new AppPwdConfiguration().manufacturerPassword);
             // MainFrame catches this and starts without the ETC client
             Assert.ThrowsAny<Exception>(() => etc.eTCClientIPAddress);
+        }
+            [Fact]
+        public void EnglishDictionaryHoldsEveryUnitLabelMainFrameBuildsAndNoneItAdds()
+        {
+            // MainFrame.SetLanguageDictionary reads "<unit>_<enum value>" outside any try and then adds the
+            // neutral "<unit>" key to the loaded dictionary: a missing label or an already present neutral key throws.
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "003_ToolManager", "src", "Internalization", "en-EN.xaml");
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            var keys = XDocument.Load(file).Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
+            Assert.Equal(keys.Count, keys.Distinct().Count());
+            var expected = Enum.GetValues(typeof(TORQUE)).Cast<byte>().Select(v => "Force_Unit_" + v)
+                .Concat(Enum.GetValues(typeof(KFORCE)).Cast<byte>().Select(v => "kForce_Unit_" + v))
+                .Concat(Enum.GetValues(typeof(TEMPERATURE)).Cast<byte>().Select(v => "Temperature_Unit_" + v))
+                .Concat(Enum.GetValues(typeof(WAY)).Cast<byte>().SelectMany(v => new[] { "Length_Unit_" + v, "Speed_Unit_" + v }));
+            Assert.Empty(expected.Except(keys));
+            Assert.Empty(new[] { "Force_Unit", "kForce_Unit", "Temperature_Unit", "Length_Unit", "Speed_Unit" }.Intersect(keys));
         }
     }
 }

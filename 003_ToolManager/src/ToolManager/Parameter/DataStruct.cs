@@ -151,19 +151,23 @@ namespace toolmanager.Parameter
         public void getOrderedParameterFromXML(string telegram)
         {
             TGparameter = new List<ToolParameter>();
-            string fields;
-            lock (schemaLock)
-            {
-                XmlElement structNode = findStruct(dataStructName);
-                if (structNode == null || structNode[telegram] == null)
-                    return;
-                fields = structNode[telegram].InnerText;
-            }
-            foreach (string name in fields.Split(';'))
+            foreach (string name in getTelegramFields(dataStructName, telegram))
             {
                 ToolParameter p = getGuiParameter(name);
                 if (p != null)
                     TGparameter.Add(p);
+            }
+        }
+
+        /// <summary> The field names of one telegram of a block, in telegram order (none for a block the schema lacks). </summary>
+        public static string[] getTelegramFields(string dataStructName, string telegram)
+        {
+            lock (schemaLock)
+            {
+                XmlElement structNode = findStruct(dataStructName);
+                if (structNode == null || structNode[telegram] == null)
+                    return new string[0];
+                return structNode[telegram].InnerText.Split(';');
             }
         }
 

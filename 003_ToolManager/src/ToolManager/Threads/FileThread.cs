@@ -26,11 +26,20 @@ namespace toolmanager.Threads
             threadingHelper.threadName = "FILE-WRITE-THREAD";
             try
             {
+                List<Block> blocks = new List<Block>();
                 lock (tool.dataStructsHash.SyncRoot)
                 {
-                    writeToolFile(tool.environment.fileName, tool.toolType.ToString(), tool.toolSerienNumber, tool.firmwareVersion,
-                        tool.environment.comment, tool.dataStructsHash);
+                    foreach (DictionaryEntry item in tool.dataStructsHash)
+                    {
+                        DataStruct dataStruct = (DataStruct)item.Value;
+                        Block block = new Block { name = (string)item.Key, version = dataStruct.version, curves = dataStruct.optionalData };
+                        foreach (ToolParameter p in dataStruct.parameterDemo)
+                            block.parameters.Add(new KeyValuePair<string, string>(p.name, p.telegramValue));
+                        blocks.Add(block);
+                    }
                 }
+                writeToolFile(tool.environment.fileName, tool.toolType.ToString(), tool.toolSerienNumber, tool.firmwareVersion,
+                    tool.environment.comment, blocks);
                 threadingHelper.addLog("gespeichert: " + tool.environment.fileName);
             }
             catch (Exception e)
@@ -48,13 +57,23 @@ namespace toolmanager.Threads
             {
                 string toolType, serial, comment;
                 int[] firmware;
-                Hashtable structs = readToolFile(tool.environment.fileName, out toolType, out serial, out firmware, out comment);
+                List<Block> blocks = readToolFile(tool.environment.fileName, out toolType, out serial, out firmware, out comment);
                 lock (tool.dataStructsHash.SyncRoot)
                 {
-                    foreach (DictionaryEntry item in structs)
+                    foreach (Block block in blocks)
                     {
-                        tool.dataStructsHash.Remove(item.Key);
-                        tool.dataStructsHash.Add(item.Key, item.Value);
+                        DataStruct dataStruct = new DataStruct(block.name, null);
+                        dataStruct.version = block.version;
+                        foreach (KeyValuePair<string, string> p in block.parameters)
+                        {
+                            ToolParameter parameter = dataStruct.getGuiParameter(p.Key);
+                            if (parameter != null)
+                                parameter.telegramValue = p.Value;
+                        }
+                        dataStruct.optionalData = block.curves;
+                        dataStruct.state = STATE.SYNCRONIZED;
+                        tool.dataStructsHash.Remove(block.name);
+                        tool.dataStructsHash.Add(block.name, dataStruct);
                     }
                 }
                 tool.toolSerienNumber = serial;
@@ -62,7 +81,7 @@ namespace toolmanager.Threads
                 tool.environment.comment = comment;
                 tool.comThreadActiveDP = tool.comThreadActive = THREAD_STATE.RUN;
                 tool.toolType = (TOOL_TYPE)Enum.Parse(typeof(TOOL_TYPE), toolType);
-                threadingHelper.addLog("gelesen: " + tool.environment.fileName + " (" + structs.Count + " Strukturen)");
+                threadingHelper.addLog("gelesen: " + tool.environment.fileName + " (" + blocks.Count + " Strukturen)");
 
                 int quiet = 0;
                 while (tool.comThreadActive == THREAD_STATE.RUN && quiet < 50)
@@ -91,8 +110,17 @@ namespace toolmanager.Threads
             tool.comThreadActiveDP = tool.comThreadActive = THREAD_STATE.TERMINATED;
         }
 
-        /// <summary> Writes the blocks of a tool (hash key → DataStruct) to a tool file. </summary>
-        public static void writeToolFile(string fileName, string toolType, string serial, int[] firmware, string comment, Hashtable structs)
+        /// <summary> One block of a tool file: its hash key, version, telegram values by name and curves. </summary>
+        public class Block
+        {
+            public string name;
+            public ushort version;
+            public List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
+            public List<List<int>> curves;
+        }
+
+        /// <summary> Writes the blocks of a tool to a tool file, sorted by name. </summary>
+        public static void writeToolFile(string fileName, string toolType, string serial, int[] firmware, string comment, List<Block> blocks)
         {
             XmlWriterSettings settings = new XmlWriterSettings { Indent = true, Encoding = Encoding.UTF8 };
             using (XmlWriter w = XmlWriter.Create(fileName, settings))
@@ -102,25 +130,22 @@ namespace toolmanager.Threads
                 w.WriteAttributeString("serial", serial);
                 w.WriteAttributeString("firmware", String.Join(".", firmware));
                 w.WriteAttributeString("comment", comment ?? "");
-                List<string> keys = new List<string>();
-                foreach (object key in structs.Keys)
-                    keys.Add((string)key);
-                keys.Sort(StringComparer.Ordinal);
-                foreach (string key in keys)
+                List<Block> sorted = new List<Block>(blocks);
+                sorted.Sort((x, y) => String.CompareOrdinal(x.name, y.name));
+                foreach (Block block in sorted)
                 {
-                    DataStruct dataStruct = (DataStruct)structs[key];
                     w.WriteStartElement("STRUCT");
-                    w.WriteAttributeString("name", key);
-                    w.WriteAttributeString("version", dataStruct.version.ToString());
-                    foreach (ToolParameter p in dataStruct.parameterDemo)
+                    w.WriteAttributeString("name", block.name);
+                    w.WriteAttributeString("version", block.version.ToString());
+                    foreach (KeyValuePair<string, string> p in block.parameters)
                     {
                         w.WriteStartElement("PARAM");
-                        w.WriteAttributeString("name", p.name);
-                        w.WriteString(p.telegramValue);
+                        w.WriteAttributeString("name", p.Key);
+                        w.WriteString(p.Value);
                         w.WriteEndElement();
                     }
-                    if (dataStruct.optionalData != null)
-                        foreach (List<int> curve in dataStruct.optionalData)
+                    if (block.curves != null)
+                        foreach (List<int> curve in block.curves)
                             w.WriteElementString("CURVE", String.Join(",", curve));
                     w.WriteEndElement();
                 }
@@ -128,10 +153,10 @@ namespace toolmanager.Threads
             }
         }
 
-        /// <summary> Reads a tool file written by writeToolFile; the blocks come back SYNCRONIZED. </summary>
-        public static Hashtable readToolFile(string fileName, out string toolType, out string serial, out int[] firmware, out string comment)
+        /// <summary> Reads the blocks of a tool file written by writeToolFile. </summary>
+        public static List<Block> readToolFile(string fileName, out string toolType, out string serial, out int[] firmware, out string comment)
         {
-            XmlDocument doc = new XmlDocument();
+            XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
             doc.Load(fileName);
             XmlElement root = doc.DocumentElement;
             toolType = root.GetAttribute("type");
@@ -142,30 +167,24 @@ namespace toolmanager.Threads
             for (int i = 0; i < parts.Length && i < firmware.Length; i++)
                 Int32.TryParse(parts[i], out firmware[i]);
 
-            Hashtable structs = new Hashtable();
+            List<Block> blocks = new List<Block>();
             foreach (XmlElement s in root.GetElementsByTagName("STRUCT"))
             {
-                DataStruct dataStruct = new DataStruct(s.GetAttribute("name"), null);
-                dataStruct.version = UInt16.Parse(s.GetAttribute("version"));
+                Block block = new Block { name = s.GetAttribute("name"), version = UInt16.Parse(s.GetAttribute("version")) };
                 foreach (XmlElement p in s.GetElementsByTagName("PARAM"))
-                {
-                    ToolParameter parameter = dataStruct.getGuiParameter(p.GetAttribute("name"));
-                    if (parameter != null)
-                        parameter.telegramValue = p.InnerText;
-                }
+                    block.parameters.Add(new KeyValuePair<string, string>(p.GetAttribute("name"), p.InnerText));
                 foreach (XmlElement c in s.GetElementsByTagName("CURVE"))
                 {
-                    if (dataStruct.optionalData == null)
-                        dataStruct.optionalData = new List<List<int>>();
+                    if (block.curves == null)
+                        block.curves = new List<List<int>>();
                     List<int> curve = new List<int>();
                     foreach (string v in c.InnerText.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                         curve.Add(Int32.Parse(v));
-                    dataStruct.optionalData.Add(curve);
+                    block.curves.Add(curve);
                 }
-                dataStruct.state = STATE.SYNCRONIZED;
-                structs[s.GetAttribute("name")] = dataStruct;
+                blocks.Add(block);
             }
-            return structs;
+            return blocks;
         }
     }
 }

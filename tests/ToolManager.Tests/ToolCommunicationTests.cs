@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using toolmanager;
+using toolmanager.Parameter;
+using toolmanager.Threads;
+using Xunit;
+
+namespace ToolManager.Tests
+{
+    /// <summary>003 toolmanager tool communication: the com thread's telegram framing, the telegram
+    /// schema DataStruct loads, the ETC envelope and the tool file FileThread writes and reads.</summary>
+    public class ToolCommunicationTests : IDisposable
+    {
+        readonly string file = Path.Combine(Path.GetTempPath(), "tm-tool-" + Guid.NewGuid().ToString("N") + ".dat");
+
+        public void Dispose()
+        {
+            if (File.Exists(file))
+                File.Delete(file);
+        }
+
+        // ComThread is internal to the program: its static framing methods are called where they stand.
+        static object ComThread(string method, params object[] args)
+        {
+            Type comThread = typeof(DataStruct).Assembly.GetType("toolmanager.Threads.ComThread");
+            return comThread.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+        }
+
+        [Fact]
+        public void Crc16IsReflected8408WithInitZeroAndPackAppendsItUpperCaseWithTerminator()
+        {
+            Assert.Equal("2189", ComThread("crc_16", "123456789"));   // the CRC-16 check string
+            Assert.Equal("0000", ComThread("crc_16", ""));
+            object[] args = { "RVERSION;0;00000000;7;0;0;" };
+            Assert.True((bool)ComThread("pack", args));
+            string crc = ((string)ComThread("crc_16", "RVERSION;0;00000000;7;0;0;")).ToUpper();
+            Assert.Equal("RVERSION;0;00000000;7;0;0;" + crc + ";\r\n", args[0]);
+        }
+
+        [Fact]
+        public void SchemaGivesVersionAndProgramRecordTheirFieldsInTelegramOrder()
+        {
+            string[] version = DataStruct.getTelegramFields("VERSION", "READ_RESPONSE");
+            Assert.Equal(12, version.Length);
+            Assert.Equal(new[] { "HEADER_READ_RESPONSE_COMMAND", "HEADER_TG_VERSION", "HEADER_TOOL_SN", "HEADER_TG_NUMBER", "HEADER_STATUS" },
+                new ArraySegment<string>(version, 0, 5));
+            Assert.Contains("TOOL_NAME", version);
+            Assert.Contains("FW_VERSION", version);
+            Assert.Equal(6, DataStruct.getTelegramFields("VERSION", "READ_REQUEST").Length);
+
+            string[] record = DataStruct.getTelegramFields("PROGRECORD", "READ_RESPONSE");
+            Assert.Equal(15, record.Length);
+            Assert.Equal("PROGRAMS_7", record[14]);
+            Assert.Empty(DataStruct.getTelegramFields("NO_SUCH_STRUCT", "READ_RESPONSE"));
+        }
+
+        // ComThread reads command, version, serial number and status (fields 0, 1, 2, 4) of every answer
+        // and sends TGparameter in list order: every list must name defined parameters in that layout.
+        [Fact]
+        public void EveryStructAnswersWithTheHeaderComThreadReadsAndNamesOnlyDefinedParameters()
+        {
+            XmlDocument schema = DataStruct.Schema;
+            HashSet<string> common = new HashSet<string>();
+            foreach (XmlElement p in schema.DocumentElement["COMMON"].ChildNodes)
+                common.Add(p.GetAttribute("name"));
+            foreach (XmlElement s in schema.DocumentElement.GetElementsByTagName("STRUCT"))
+            {
+                string name = s.GetAttribute("name");
+                HashSet<string> defined = new HashSet<string>(common);
+                foreach (XmlNode n in s.ChildNodes)
+                    if (n is XmlElement e && (e.Name == "PARAM" || e.Name == "BITFIELD"))
+                        Assert.True(defined.Add(e.GetAttribute("name")), name + " defines twice " + e.GetAttribute("name"));
+                string[] answer = DataStruct.getTelegramFields(name, "READ_RESPONSE");
+                Assert.Equal("HEADER_READ_RESPONSE_COMMAND", answer[0]);
+                Assert.Equal("HEADER_STATUS", answer[4]);
+                foreach (string telegram in new[] { "READ_REQUEST", "READ_RESPONSE", "WRITE_REQUEST" })
+                    foreach (string field in DataStruct.getTelegramFields(name, telegram))
+                        Assert.True(defined.Contains(field), name + "/" + telegram + " names undefined " + field);
+                Assert.Equal("A" + name, s.GetAttribute("answer"));
+                Assert.Equal("ASAL", s.GetAttribute("written"));
+            }
+        }
+
+        [Fact]
+        public void EtcEnvelopeIsCompleteOnlyWithTheWholeTelegramAndUnpacksToIt()
+        {
+            ETCConnection box = new ETCConnection(new ETCClient(), 3);
+            string telegram = "ASAL;1;12345678;7;OK;ABCD;\r\n";
+            string wrapped = telegram;
+            box.pack(ref wrapped, 7);
+            Assert.StartsWith("EATO;3;7;", wrapped);
+
+            string part = wrapped.Substring(0, wrapped.Length - 4);
+            Assert.False(box.checkIfAll(ref part));
+            Assert.False(box.upack(ref part));
+            string other = telegram;
+            Assert.False(box.upack(ref other));
+            Assert.True(box.checkIfAll(ref wrapped));
+            Assert.True(box.upack(ref wrapped));
+            Assert.Equal(telegram, wrapped);
+
+            box.wrapped = false;
+            string plain = telegram;
+            box.pack(ref plain, 8);
+            Assert.Equal(telegram, plain);
+        }
+
+        [Fact]
+        public void ToolFileWrittenIsReadBackWithItsValues()
+        {
+            FileThread.Block config = new FileThread.Block { name = "TOOLCONFIG", version = 2 };
+            config.parameters.Add(new KeyValuePair<string, string>("HEADER_TOOL_SN", "12345678"));
+            config.parameters.Add(new KeyValuePair<string, string>("TOOL_NAME", "PROG3 \u00a0 \u00e4  "));
+            FileThread.Block chart = new FileThread.Block { name = "CHART:4", version = 1, curves = new List<List<int>> { new List<int> { 1, -2, 3 }, new List<int>() } };
+            chart.parameters.Add(new KeyValuePair<string, string>("STEPS_COUNT", "3"));
+
+            FileThread.writeToolFile(file, "PROG3", "12345678", new[] { 2, 6, 0, 20 }, "Copy ", new List<FileThread.Block> { config, chart });
+            string type, serial, comment;
+            int[] firmware;
+            List<FileThread.Block> read = FileThread.readToolFile(file, out type, out serial, out firmware, out comment);
+
+            Assert.Equal("PROG3", type);
+            Assert.Equal("12345678", serial);
+            Assert.Equal("Copy ", comment);
+            Assert.Equal(new[] { 2, 6, 0, 20 }, firmware);
+            Assert.Equal(new[] { "CHART:4", "TOOLCONFIG" }, read.ConvertAll(b => b.name));
+            Assert.Equal(config.parameters, read[1].parameters);
+            Assert.Equal(2, read[1].version);
+            Assert.Equal(new[] { 1, -2, 3 }, read[0].curves[0]);
+            Assert.Empty(read[0].curves[1]);
+            Assert.Null(read[1].curves);
+        }
+    }
+}

@@ -691,6 +691,23 @@ namespace toolmanager.Parameter
         }
 
         /// <summary>
+        /// The same look-up by struct group and parameter name as enums (IXLELIN.Setup): the
+        /// member names are the struct and parameter names.
+        /// </summary>
+        public ToolParameter getParameter(GROUP group, Enum parameter)
+        {
+            return getParameter(group.ToString(), parameter.ToString());
+        }
+
+        /// <summary>
+        /// For the parameter names that can't be enum members ("868MHZ", "RESERVE_055_08..15").
+        /// </summary>
+        public ToolParameter getParameter(GROUP group, string parameterName)
+        {
+            return getParameter(group.ToString(), parameterName);
+        }
+
+        /// <summary>
         /// Thread body that refreshes diagnosis values about every 500 ms. It marks the
         /// type-specific diagnosis block UNKNOWN so the com thread reads it again, and counts it in
         /// estimateStructs for the progress display.

@@ -773,7 +773,7 @@ namespace toolmanager.Frontend.IXLELIN
 
             // A new window page is built every time this page is built, on the same tool and step
             // objects.
-            Window0TabItem.Content = new WindowPageIxleLin(tool, step);
+            Window0TabItem.Content = new MeasureWindowPage(tool, step);
 
             // In current mode the force fields are relabelled and switched to Float display. The
             // type change is made on the step's shared parameters, so it stays after this page

@@ -224,7 +224,7 @@ namespace toolmanager.Frontend
 
                     Range sourcePunkt1 = excelDaten.Range[punkt1Y + "1", punkt1YEnde + (maxRowsNum + 1).ToString()];
 
-                    Chart punkt1Diagramm = excelDaten.Shapes.AddChart().Chart;
+                    Microsoft.Office.Interop.Excel.Chart punkt1Diagramm = excelDaten.Shapes.AddChart().Chart;
                     punkt1Diagramm.ChartWizard(
                                                 sourcePunkt1,
                                                 XlChartType.xlXYScatterSmoothNoMarkers,
@@ -333,7 +333,7 @@ namespace toolmanager.Frontend
 
                     Range sourceCursor1 = excelDaten.Range[cursor1Y + "1", cursor1YEnde + (maxRowsNum + 1).ToString()];
 
-                    Chart cursor1Diagramm = excelDaten.Shapes.AddChart().Chart;
+                    Microsoft.Office.Interop.Excel.Chart cursor1Diagramm = excelDaten.Shapes.AddChart().Chart;
 
                     cursor1Diagramm.ChartWizard(
                                                 sourceCursor1,

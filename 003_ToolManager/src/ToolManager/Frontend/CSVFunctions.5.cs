@@ -7,12 +7,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using toolmanager.Backend;
 using Microsoft.Win32;
 
 namespace toolmanager.Frontend
 {
-    class CSVFunctions
+    partial class CSVFunctions
     {
         /**
         * Generiert für eine Simulationsstatistik eine Exeltabelle für weitere Auswertungen basierend auf den Daten im DataGrid

@@ -10,7 +10,7 @@ using toolmanager.Parameter;
 
 namespace toolmanager.Frontend
 {
-	class CSVFunctions
+	partial class CSVFunctions
 	{
         #region generateCSVFromDiagram
 

@@ -1,4 +1,4 @@
-using System.Runtime.InteropServices;
+// Stand-in for Microsoft.Office.Interop.Excel (Excel itself): plain types without COM; see README "Stand-ins".
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -7,7 +7,6 @@ namespace Microsoft.Office.Interop.Excel
 	/// </para>
 	/// <para>Can be one of the following XlSheetType constants: xlChart, xlDialogSheet, xlExcel4IntlMacroSheet, xlExcel4MacroSheet, or xlWorksheet.</para> <para>If the sheet type is xlChart, xlDialogSheet, xlExcel4IntlMacroSheet, or xlExcel4MacroSheet, this property works only on sheets contained in an open workbook object.</para>xlExcel4IntlMacroSheet and xlExcel4MacroSheet are available for backward compatibility and are not listed in the type library. They correspond to the values 4 and 3.<para>SeeAlso : worksheet_type xlSheetType_constant xlSheetType_constant</para>
 	/// </summary>
-	[TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlSheetType")]
 	public enum XlSheetType
 	{
 		/// <summary>Chart sheet</summary>

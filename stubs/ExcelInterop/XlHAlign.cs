@@ -1,11 +1,10 @@
-using System.Runtime.InteropServices;
+// Stand-in for Microsoft.Office.Interop.Excel (Excel itself): plain types without COM; see README "Stand-ins".
 
 namespace Microsoft.Office.Interop.Excel
 {
 	/// <summary>
 	/// <para>Specifies the horizontal alignment of the specified object. Can be one of the following XlHAlign constants: xlHAlignCenter, xlHAlignCenterAcrossSelection, xlHAlignDistributed, xlHAlignFill, xlHAlignGeneral, xlHAlignJustify, xlHAlignLeft, or xlHAlignRight.</para> <para>SeeAlso : appearance_enums AlignmentEnums Enums AlignmentEnums Enums</para>
 	/// </summary>
-	[TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlHAlign")]
 	public enum XlHAlign
 	{
 		/// <summary>Center</summary>

@@ -1,15 +1,11 @@
+// Stand-in for Microsoft.Office.Interop.Excel (Excel itself): plain types without COM; see README "Stand-ins".
 using System;
-using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
 {
 	/// <summary>
 	/// <para>Represents a chart either as an embedded chart on a worksheet or as a separate chart sheet in a workbook. To activate an embedded chart, use the Activate method of the ChartObject object.</para> <para>If you want to work with an embedded chart without activating it, use the Chart property of the ChartObject object.</para></summary>
-	[ComImport]
-	[Guid("000208D6-0000-0000-C000-000000000046")]
-	[TypeIdentifier]
 	public interface _Chart
 	{
 		/// <summary>
@@ -18,18 +14,13 @@ namespace Microsoft.Office.Interop.Excel
 		/// <param name="Type">Identifies the axis you want to return. Can be one of the following XlAxisType constants: xlCategory, xlSeries, or xlValue.</param>
 		/// <param name="AxisGroup">Identifies the axis you want to return. Can be one of the following XlAxisGroup constants: xlPrimary or xlSecondary.</param>
 		/// <returns>Axis</returns>
-		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[LCIDConversion(2)]
-		[DispId(23)]
-		[return: MarshalAs(UnmanagedType.IDispatch)]
-		object Axes([In][Optional][MarshalAs(UnmanagedType.Struct)] object Type, [In] XlAxisGroup AxisGroup = XlAxisGroup.xlPrimary);
+		dynamic Axes(object Type = null, XlAxisGroup AxisGroup = XlAxisGroup.xlPrimary);
 
 		/// <summary>
 		/// <para>Returns a ChartArea object that represents the chart area.</para>
 		/// </summary>
 		/// <returns>ChartArea</returns>
-		[DispId(80)]
-		ChartArea ChartArea { [return: MarshalAs(UnmanagedType.Interface)][DispId(80)][LCIDConversion(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
+		ChartArea ChartArea { get; }
 
 		/// <summary>
 		/// <para>Creates a chart based on the specified source range and then displays the Chart Wizard (Office Assistant) to prompt the user for any settings not specified by the optional arguments.</para> <para>If this method is used without specifying any arguments, the Chart Wizard dialog box appears and prompts the user for remaining chart settings, and then the method creates a new chart based on the specified source data. You can define the default values the Chart Wizard uses by calling the method and setting the desired properties before using the ChartWizard method.</para> <para>Optional arguments can be omitted unless you want to specify arguments farther down in the list. You must enter a placeholder comma for any omitted arguments.</para></summary>
@@ -44,29 +35,19 @@ namespace Microsoft.Office.Interop.Excel
 		/// <param name="CategoryTitle">The category axis title. For most charts, this would be the horizontal axis title.</param>
 		/// <param name="ValueTitle">The value axis title. For most charts, this would be the vertical axis title.</param>
 		/// <param name="ExtraTitle">The series axis title for three-dimensional charts.</param>
-		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[LCIDConversion(11)]
-		[DispId(196)]
-		void ChartWizard([In][Optional][MarshalAs(UnmanagedType.Struct)] object Source, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Gallery, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Format, [In][Optional][MarshalAs(UnmanagedType.Struct)] object PlotBy, [In][Optional][MarshalAs(UnmanagedType.Struct)] object CategoryLabels, [In][Optional][MarshalAs(UnmanagedType.Struct)] object SeriesLabels, [In][Optional][MarshalAs(UnmanagedType.Struct)] object HasLegend, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Title, [In][Optional][MarshalAs(UnmanagedType.Struct)] object CategoryTitle, [In][Optional][MarshalAs(UnmanagedType.Struct)] object ValueTitle, [In][Optional][MarshalAs(UnmanagedType.Struct)] object ExtraTitle);
+		void ChartWizard(object Source = null, object Gallery = null, object Format = null, object PlotBy = null, object CategoryLabels = null, object SeriesLabels = null, object HasLegend = null, object Title = null, object CategoryTitle = null, object ValueTitle = null, object ExtraTitle = null);
 
 		/// <summary>Moves the chart to a new location. Returns the new Chart object.</summary>
 		/// <param name="Where">Where</param>
 		/// <param name="Name">Optional</param>
 		/// <returns>Chart</returns>
-		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[DispId(1397)]
-		[return: MarshalAs(UnmanagedType.Interface)]
-		Chart Location([In] XlChartLocation Where, [In][Optional][MarshalAs(UnmanagedType.Struct)] object Name);
+		Chart Location(XlChartLocation Where, object Name = null);
 
 		/// <summary>
 		/// <para>Returns a SeriesCollection object that represents a collection of all the series in the chart group.</para>
 		/// </summary>
 		/// <param name="Index">The series number (a one-based integer).</param>
 		/// <returns>SeriesCollection</returns>
-		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[DispId(68)]
-		[LCIDConversion(1)]
-		[return: MarshalAs(UnmanagedType.IDispatch)]
-		object SeriesCollection([In][Optional][MarshalAs(UnmanagedType.Struct)] object Index);
+		dynamic SeriesCollection(object Index = null);
 	}
 }

@@ -1,12 +1,11 @@
+// Stand-in for Microsoft.Office.Interop.Excel (Excel itself): plain types without COM; see README "Stand-ins".
 using System;
-using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
 {
 	/// <summary>
 	/// <para>SeeAlso : line_style_id xlLineStyle_constant xlLineStyle_constant</para>
 	/// </summary>
-	[TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlLineStyle")]
 	public enum XlLineStyle
 	{
 		/// <summary>A solid line</summary>

@@ -1,0 +1,141 @@
+// Stand-in for Microsoft.Office.Interop.Excel (Excel itself): a worksheet with its cells in a
+// ClosedXML worksheet and its embedded charts in memory.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using ClosedXML.Excel;
+
+namespace Microsoft.Office.Interop.Excel
+{
+	public class Worksheet : _Worksheet
+	{
+		internal const int MaxRows = 1048576;
+		internal const int MaxColumns = 16384;
+
+		internal readonly Workbook workbook;
+		internal readonly IXLWorksheet xl;
+
+		internal Worksheet(Workbook workbook, string name)
+		{
+			this.workbook = workbook;
+			xl = workbook.xl.Worksheets.Add(name);
+			Shapes = new Shapes(this);
+		}
+
+		/// <summary>Excel refuses a name another sheet has (any case), longer than 31 characters or with : \ / ? * [ ].</summary>
+		public string Name
+		{
+			get { return xl.Name; }
+			set
+			{
+				object other = workbook.Sheets.Find(value);
+				if (other != null && other != this)
+					throw new COMException("That name is already taken. Try a different one.");
+				xl.Name = value;
+			}
+		}
+
+		public Shapes Shapes { get; }
+
+		public Range Cells => new Range(this, 1, 1, MaxRows, MaxColumns, false);
+
+		public Range Columns => new Range(this, 1, 1, MaxRows, MaxColumns, true);
+
+		/// <summary>Range["A1"], Range["A1", "B2"], Range[cell1, cell2].</summary>
+		public Range Range => Cells;
+
+		Range _Worksheet.this[object Cell1, object Cell2] => get_Range(Cell1, Cell2);
+
+		public Range get_Range(object Cell1, object Cell2 = null)
+		{
+			Range first = Cell1 as Range ?? Parse((string)Cell1);
+			if (!Application.Given(Cell2))
+				return first;
+			Range second = Cell2 as Range ?? Parse((string)Cell2);
+			return new Range(this, Math.Min(first.row1, second.row1), Math.Min(first.column1, second.column1),
+				Math.Max(first.row2, second.row2), Math.Max(first.column2, second.column2), false);
+		}
+
+		public void Delete()
+		{
+			workbook.Sheets.Remove(this);
+			xl.Delete();
+		}
+
+		/// <summary>An A1 reference: a cell, an area "A1:B2", or whole columns "A:B" ($ signs allowed).</summary>
+		private Range Parse(string reference)
+		{
+			string[] parts = reference.Replace("$", "").Split(':');
+			int row1, column1, row2, column2;
+			ParseCell(parts[0], out row1, out column1);
+			if (parts.Length > 1)
+				ParseCell(parts[1], out row2, out column2);
+			else
+			{
+				row2 = row1;
+				column2 = column1;
+			}
+			if (row1 == 0)
+			{
+				row1 = 1;
+				row2 = MaxRows;
+			}
+			return new Range(this, row1, column1, row2, column2, false);
+		}
+
+		private static void ParseCell(string cell, out int row, out int column)
+		{
+			int i = 0;
+			while (i < cell.Length && char.IsLetter(cell[i]))
+				i++;
+			if (i == 0)
+				throw new COMException("Exception from HRESULT: 0x800A03EC");
+			column = XLHelper.GetColumnNumberFromLetter(cell.Substring(0, i));
+			row = i < cell.Length ? int.Parse(cell.Substring(i)) : 0;
+		}
+	}
+
+	/// <summary>The embedded charts of a worksheet.</summary>
+	public class Shapes : IEnumerable
+	{
+		private readonly Worksheet sheet;
+		internal readonly List<Shape> list = new List<Shape>();
+
+		internal Shapes(Worksheet sheet)
+		{
+			this.sheet = sheet;
+		}
+
+		public int Count => list.Count;
+
+		public Shape AddChart(object XlChartType = null, object Left = null, object Top = null, object Width = null, object Height = null)
+		{
+			Chart chart = new Chart(sheet);
+			if (Application.Given(XlChartType))
+				chart.ChartType = (XlChartType)Convert.ToInt32(XlChartType);
+			if (Application.Given(Left)) chart.ChartArea.Left = Convert.ToDouble(Left);
+			if (Application.Given(Top)) chart.ChartArea.Top = Convert.ToDouble(Top);
+			if (Application.Given(Width)) chart.ChartArea.Width = Convert.ToDouble(Width);
+			if (Application.Given(Height)) chart.ChartArea.Height = Convert.ToDouble(Height);
+			Shape shape = new Shape(chart);
+			list.Add(shape);
+			return shape;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return list.GetEnumerator();
+		}
+	}
+
+	public class Shape
+	{
+		internal Shape(Chart chart)
+		{
+			Chart = chart;
+		}
+
+		public Chart Chart { get; }
+	}
+}

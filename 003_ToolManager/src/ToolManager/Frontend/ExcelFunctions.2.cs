@@ -2,8 +2,6 @@ using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using toolmanager.Backend;
-using toolmanager.Systemfunctions;
 
 namespace toolmanager.Frontend
 {

@@ -1,6 +1,5 @@
 using System;
 using toolmanager.Parameter;
-using toolmanager.DataStructure;
 
 using System.Reflection;
 using Microsoft.Win32;
@@ -9,20 +8,11 @@ using System.Windows;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using toolmanager.Properties;
-using toolmanager.Backend;
-using toolmanager.Parameter.Limits;
-using toolmanager.Parameter.Limits.Forms;
 using System.Windows.Controls;
 
-using toolmanager.Frontend.Windows;
-using toolmanager.Frontend.Windows.Tools;
-using toolmanager.Frontend.Windows.Tools.Setup;
-using toolmanager.Frontend.Windows.Tools.Setup.alr;
-using toolmanager.Frontend.Windows.Tools.Setup.alr.Forms;
 
 
 using Excel = Microsoft.Office.Interop.Excel;
-using toolmanager.Frontend.Windows.Adapter;
 
 namespace toolmanager.Frontend
 {

@@ -131,7 +131,7 @@ namespace toolmanager.Frontend
                     {
                         excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_100") + " " + (String)App.mainWindow.FindResource("Length_Unit") + ":");
                         Range column1 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
-                        if (Parameter.Display.wayUnits == Parameter.Display.WayEnum.mm)
+                        if (Parameter.Display.wayUnits == Parameter.WAY.MM)
                             column1.Cells.EntireColumn.NumberFormat = "0.00";
                         else
                             column1.Cells.EntireColumn.NumberFormat = "0.000";
@@ -150,7 +150,7 @@ namespace toolmanager.Frontend
                     {
                         excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit") + ":");
                         Range column2 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
-                        if (Parameter.Display.kforceUnits == Parameter.Display.kforceEnum.kN)
+                        if (Parameter.Display.kforceUnits == Parameter.KFORCE.KILONEWTON)
                             column2.Cells.EntireColumn.NumberFormat = "0.00";
                         else
                             column2.Cells.EntireColumn.NumberFormat = "0";

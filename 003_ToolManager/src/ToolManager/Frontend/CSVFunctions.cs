@@ -996,7 +996,7 @@ namespace toolmanager.Frontend
 
                                 // The first time value is read here; it is not written out, only
                                 // the values from the loop below are.
-                                float value0 = ((GraphCalculatedData)dataStruct.optionalDataGraph).xValues[0];
+                                float value0 = (float)((GraphCalculatedData)dataStruct.optionalDataGraph).xValues[0];
 
                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_88") + " " + (string)(App.mainWindow.FindResource("Time_Unit")) + ":";
                                 // The diagram table starts after a blank line with the time

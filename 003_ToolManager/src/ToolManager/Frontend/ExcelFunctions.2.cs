@@ -138,8 +138,8 @@ namespace toolmanager.Frontend
                         workSheet.Cells[cell, offset + unit] = (string)App.mainWindow.FindResource("Excel_Label_PRIV_100") + " " + (string)App.mainWindow.FindResource("Length_Unit") + ":";
                         range = (Microsoft.Office.Interop.Excel.Range)workSheet.Columns[offset + unit, System.Type.Missing];//H Spalte fuer Weg
                         // The travel format depends on the global display unit: three decimals for
-                        // MEHRTEILIG, otherwise two.
-                        if ((Parameter.Display.wayUnits) == Parameter.Display.DISPLAYUNIT.MEHRTEILIG)
+                        // inch, otherwise two.
+                        if ((Parameter.Display.wayUnits) == Parameter.WAY.INCH)
                         {
                             range.Cells.EntireColumn.NumberFormat = "0.000";
                         }
@@ -166,8 +166,8 @@ namespace toolmanager.Frontend
                         workSheet.Cells[cell, offset + unit] = (string)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (string)App.mainWindow.FindResource("kForce_Unit") + ":";
                         range = (Microsoft.Office.Interop.Excel.Range)workSheet.Columns[offset + unit, System.Type.Missing];//I Spalte fuer kForce
                         // The kForce format depends on the global display unit: two decimals for
-                        // MEHRTEILIG, otherwise whole numbers.
-                        if ((Parameter.Display.kforceUnits) == Parameter.Display.DISPLAYUNIT.MEHRTEILIG)
+                        // kilonewton, otherwise whole numbers.
+                        if ((Parameter.Display.kforceUnits) == Parameter.KFORCE.KILONEWTON)
                         {
                             range.Cells.EntireColumn.NumberFormat = "0.00";
                         }

@@ -16,7 +16,7 @@ namespace toolmanager.Parameter
     public class DataStruct : INotifyPropertyChanged, ICloneable
     {
         /// <summary> Index of the curves in optionalData. </summary>
-        public enum OptionalModel { Time = 0, Volt = 1, Ampere = 2, Temperatur = 3, Step = 4, Reserve = 5 }
+        public enum OptionalModel { Time = 0, Volt = 1, Ampere = 2, Temperatur = 3, Step = 4, Reserve = 5, Reserve1 = 6 }
 
         public const string SchemaFile = "Telegrams.xml";
         private static XmlDocument schema;

@@ -94,7 +94,16 @@ namespace toolmanager.Parameter
 		RESERVE = 0x10, 
 		
 		/// <summary> Date and Time settings and information. </summary>
-		DATE = 0x11
+		DATE = 0x11,
+
+		/// <summary> Identification of the tool (import group). </summary>
+		ID = 0x12,
+
+		/// <summary> Movement settings (import group). </summary>
+		MOVE = 0x13,
+
+		/// <summary> Current settings (import group). </summary>
+		CURRENT = 0x14
 	}
 
 	/// <summary> Flag for angle calculation unit. </summary>

@@ -406,9 +406,9 @@ namespace toolmanager.Frontend.CustomControls
                         }
                         CertificateSelectionDialog dialog2 = new CertificateSelectionDialog(reference);
                         dialog2.Show();
-                        // A certificate is taken over only if dialog2 is left at DialogResult.None
-                        // and has a selected certificate.
-                        if (dialog2.Result == System.Windows.Forms.DialogResult.None && dialog2.selectedCertificate!=null)
+                        // A certificate is taken over only if dialog2 is left with OK and has a
+                        // selected certificate.
+                        if (dialog2.Result == DIALOGRESULT.OK && dialog2.selectedCertificate!=null)
                         {
                             this.setCertificate(dialog2.selectedCertificate);
                             this.applyButton.Visibility = Visibility.Visible;

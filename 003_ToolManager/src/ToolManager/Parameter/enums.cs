@@ -94,7 +94,16 @@ namespace toolmanager.Parameter
 		RESERVE = 0x10, 
 		
 		/// <summary> Date and Time settings and information. </summary>
-		DATE = 0x11
+		DATE = 0x11,
+
+		/// <summary> Identification of the tool (import group). </summary>
+		ID = 0x12,
+
+		/// <summary> Movement settings (import group). </summary>
+		MOVE = 0x13,
+
+		/// <summary> Current settings (import group). </summary>
+		CURRENT = 0x14
 	}
 
 	/// <summary> Flag for angle calculation unit. </summary>
@@ -123,7 +132,11 @@ namespace toolmanager.Parameter
 		FAIL_WRITE = 0x04,
 
 		/// <summary> Parameter could not be read or Wwtten due to a mismatch in raw data, eg. floatingpoint has been expected, but qword gained. </summary>
-		FAIL_PARAM = 0x05
+		FAIL_PARAM = 0x05,
+
+		EMPTY = 0x06,
+
+		NEW = 0x07
 	}
 
 	/// <summary> Facet for the different temperature characters of materials. </summary>
@@ -213,7 +226,11 @@ namespace toolmanager.Parameter
 		OPTIBLIND = 0x0E,
 
 		/// <summary> Experimental C2000W with DSP-System. </summary>
-		PANASONIC = 0x0F
+		PANASONIC = 0x0F,
+
+		LORVOLIN = 0x10,
+
+		UNBEKANNT = UNKNOWN
 	}
 
 	/// <summary> Sadly a facet for the different torque unit flags. </summary>

@@ -36,6 +36,8 @@ DYNAMIC = {
     'SENSOR': numbered('VALUE_%d', 100),
     'DATE': [(n, None) for n in ('YEAR', 'MONTH', 'DAY', 'HOUR', 'MINUTE', 'SECOND')],
 }
+# Read requests that carry data: the lock request names the box and lock/unlock (LockDialog, MainFrame).
+REQUEST_DATA = {'ETC_LOCK': ['COMMAND_PARAM', 'BOX_NUMBER']}
 HEADER = ['HEADER_TG_VERSION', 'HEADER_TOOL_SN', 'HEADER_TG_NUMBER']
 COMMON = ['HEADER_READ_REQUEST_COMMAND', 'HEADER_READ_RESPONSE_COMMAND', 'HEADER_WRITE_REQUEST_COMMAND',
           'HEADER_WRITE_RESPONSE_COMMAND', 'HEADER_STATUS', 'READ_PRIORITY', 'WRITE_PRIORITY',
@@ -139,7 +141,7 @@ for s in structs:
     data = ';'.join(order)
     out.append('  <STRUCT name=%s read="R%s" answer="A%s" write="W%s" written="ASAL">' % (quoteattr(s), s, s, s))
     out += body
-    out.append('    <READ_REQUEST>HEADER_READ_REQUEST_COMMAND;%s;OPT_PROG_NUMBER;OPT_STEP_NUMBER</READ_REQUEST>' % ';'.join(HEADER))
+    out.append('    <READ_REQUEST>HEADER_READ_REQUEST_COMMAND;%s;OPT_PROG_NUMBER;OPT_STEP_NUMBER%s</READ_REQUEST>' % (';'.join(HEADER), ''.join(';' + f for f in REQUEST_DATA.get(s, []))))
     out.append('    <READ_RESPONSE>HEADER_READ_RESPONSE_COMMAND;%s;HEADER_STATUS;OPT_PROG_NUMBER;OPT_STEP_NUMBER%s</READ_RESPONSE>' % (';'.join(HEADER), ';' + data if data else ''))
     out.append('    <WRITE_REQUEST>HEADER_WRITE_REQUEST_COMMAND;%s;OPT_PROG_NUMBER;OPT_STEP_NUMBER%s</WRITE_REQUEST>' % (';'.join(HEADER), ';' + data if data else ''))
     out.append('  </STRUCT>')

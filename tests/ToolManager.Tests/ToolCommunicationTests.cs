@@ -44,7 +44,7 @@ namespace ToolManager.Tests
         public void SchemaGivesVersionAndProgramRecordTheirFieldsInTelegramOrder()
         {
             string[] version = DataStruct.getTelegramFields("VERSION", "READ_RESPONSE");
-            Assert.Equal(12, version.Length);
+            Assert.Equal(10, version.Length);
             Assert.Equal(new[] { "HEADER_READ_RESPONSE_COMMAND", "HEADER_TG_VERSION", "HEADER_TOOL_SN", "HEADER_TG_NUMBER", "HEADER_STATUS" },
                 new ArraySegment<string>(version, 0, 5));
             Assert.Contains("TOOL_NAME", version);

@@ -22,6 +22,7 @@ VARIABLES = {
     ('ComThread', 'rawElement2Steps'): 'CHARTSTEP', ('ComThread', 'addElement'): 'CHART', ('ComThread', 'element'): 'CHART',
     ('Chart', 'stepsList'): 'CHARTSTEP', ('Chart', 'dataStruct'): 'CHART', ('ExcelFunctions', 'dataStruct'): 'CHART',
     ('CSVFunctions', 'dataStruct'): 'CHART', ('ChartMaths', 'dataStruct'): 'CHART',
+    ('MeasureWindowPage', 'dataStruct'): 'PROGSTEP', ('ChartWrapperMV3', 'dataStruct'): 'GRAPH_MV3',
 }
 # Names the code builds in loops: struct -> [(name, bitfield or None)]
 def numbered(fmt, n, field=None, per=16):
@@ -41,7 +42,7 @@ REQUEST_DATA = {'ETC_LOCK': ['COMMAND_PARAM', 'BOX_NUMBER']}
 HEADER = ['HEADER_TG_VERSION', 'HEADER_TOOL_SN', 'HEADER_TG_NUMBER']
 COMMON = ['HEADER_READ_REQUEST_COMMAND', 'HEADER_READ_RESPONSE_COMMAND', 'HEADER_WRITE_REQUEST_COMMAND',
           'HEADER_WRITE_RESPONSE_COMMAND', 'HEADER_STATUS', 'READ_PRIORITY', 'WRITE_PRIORITY',
-          'OPT_PROG_NUMBER', 'OPT_STEP_NUMBER'] + HEADER
+          'OPT_PROG_NUMBER', 'OPT_STEP_NUMBER', 'OPT_RESERVE0'] + HEADER
 STRINGS = re.compile(r'(NAME|TEXT|VERSION|SSID|PASSWORD|PASSPHRASE|USER|_IP|IP_|MAC|_SN$|^SN_|SERIAL|COMMENT|'
                      r'COMMAND|^DATA$|CERT|KEY|DOMAIN|IDENTITY|BARCODE_STRING|STRING|ID$)')
 
@@ -58,19 +59,30 @@ structs, params, numeric, strings, bits = set(), collections.defaultdict(list), 
 def add(s, p):
     if p not in params[s]:
         params[s].append(p)
+STRUCT_USE = r'(?:addNewStruct|new DataStruct|dataStructsHash\[|getParameter|dataStructName\s*[!=]=)\s*\(?\s*' + LIT
+for path, t in sources():
+    structs.update(m.group(1) for m in re.finditer(STRUCT_USE, t))
 for path, t in sources():
     fallback = None
-    for m in re.finditer(r'(?:addNewStruct|new DataStruct|dataStructsHash\[|getParameter|dataStructName\s*[!=]=)\s*\(?\s*' + LIT, t):
-        structs.add(m.group(1)); fallback = fallback or m.group(1)
+    for m in re.finditer(STRUCT_USE, t):
+        fallback = fallback or m.group(1)
     for m in re.finditer(r'getParameter\(\s*(?:"([A-Za-z0-9_]+)[^,]*|(?:toolmanager\.Parameter\.)?GROUP\.([A-Z0-9_]+))\s*,\s*"([A-Za-z0-9_.]+)"\s*\)', t):
         add(m.group(1) or m.group(2), m.group(3))
     for m in re.finditer(r'dataStructsHash\[\s*' + LIT + r'[^\]]*\]\s*\)\s*\.getGuiParameter\(\s*"([A-Za-z0-9_.]+)"\s*\)', t):
         add(m.group(1), m.group(2))
     for m in re.finditer(r'([A-Za-z_][A-Za-z0-9_.]*)(?:\[[^\]]*\])?\s*\.getGuiParameter\(\s*"([A-Za-z0-9_.]+)"\s*\)', t):
         var, p = m.group(1).split('.')[-1], m.group(2)
-        best = None
-        for a in re.finditer(r'\b' + re.escape(var) + r'\s*=\s*[^;]*?' + LIT + r'[:"]', t[:m.start()]):
-            best = a.group(1)
+        best, where = None, -1
+        assigned = [a for a in re.finditer(r'\b' + re.escape(var) + r'\s*=\s*[^;]*?' + LIT + r'[:"]', t) if a.group(1) in structs]
+        for a in assigned:
+            if a.start() < m.start():
+                best, where = a.group(1), a.start()
+            elif best is None:
+                best = a.group(1)
+        # inside a switch on the block name: the nearest case "NAME": above the use
+        for c in re.finditer(r'case\s+"([A-Z][A-Z0-9_]*)"\s*:', t[max(0, where, m.start() - 1500):m.start()]):
+            if c.group(1) in structs:
+                best = c.group(1)
         for (where, v), s in VARIABLES.items():
             if v == var and re.search(r'(^|/)' + where + r'[.0-9]', path):
                 best = s

@@ -24,7 +24,6 @@ namespace toolmanager.Parameter
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private STATE _state;
         private DateTime _timeStamp = DateTime.Now;
 
         public string dataStructName { get; set; }
@@ -57,18 +56,10 @@ namespace toolmanager.Parameter
                 getGuiParameter("OPT_PROG_NUMBER").telegramValue = parts[1];
             if (parts.Length > 2)
                 getGuiParameter("OPT_STEP_NUMBER").telegramValue = parts[2];
-            _state = STATE.UNKNOWN;
+            state = STATE.UNKNOWN;
         }
 
-        public STATE state
-        {
-            get { return _state; }
-            set
-            {
-                _state = value;
-                OnPropertyChanged(new PropertyChangedEventArgs("state"));
-            }
-        }
+        public STATE state { get; set; }
 
         /// <summary> What the com thread has to do with this block: read it while UNKNOWN, write it while CHANGED. </summary>
         public COM_ACTION com_Action

@@ -13,8 +13,6 @@ using ToolManager.Model.LibraryItems.Holders;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;
 using ToolManager.Model.Shapes.Enums;
-using ToolManager.Model.TcpInterface;
-using DR = ToolManager.Model.TcpInterface.DataResults;
 using Enums = ToolManager.Model.Enums.ParameterEnums;
 using Line = ToolManager.Model.Shapes.Line;
 using Shape = ToolManager.Model.Shapes.Shape;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using ToolManager.Extensions;
 using ToolManager.Model;
-using ToolManager.Model.Helpers;
 using ToolManager.Model.Enums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;

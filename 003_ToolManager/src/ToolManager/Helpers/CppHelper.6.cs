@@ -8,8 +8,6 @@ using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.LibraryItems.Cutters.Drill;
 using ToolManager.Model.LibraryItems.Cutters.Mill;
-using ToolManager.Model.LibraryItems.Cutters.Tool;
-using ToolManager.Model.LibraryItems.Cutters.Turn;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;
 

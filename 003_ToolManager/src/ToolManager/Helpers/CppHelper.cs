@@ -8,21 +8,13 @@ using System.Collections.Generic;
 using ToolManager.Model;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
-using ToolManager.Model.Helpers;
 using ToolManager.Model.LibraryItems;
-using ToolManager.Model.Measures.BaseMeasures;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.Tools.Profiles;
-using ToolManager.Model.Tools.Profiles.Generics;
-using ToolManager.Model.Tools.Profiles.Generics.MillingTools;
-using ToolManager.Model.Tools.Profiles.Generics.TurningTools;
 using ToolManager.Serialization;
 
 using Assembly = ToolManager.Model.LibraryItems.Assembly;
 using Cutter = ToolManager.Model.LibraryItems.Cutters.Cutter;
 using Component = ToolManager.Model.LibraryItems.Component;
-using HandedTool = ToolManager.Model.Tools.Handed;
-using ToolManager.Model.Tools;
 
 namespace ToolManager.Helpers
 {
@@ -50,7 +42,7 @@ namespace ToolManager.Helpers
 
             var item = library.GetItemByGuid(guid);
             CppHelper.NullCheck(item,
-                new ErrorCodeException(APIErrorCode.ItemNotFound, $"Guid: {guid} is bad."));
+                new ErrorCodeException(APIErrorCode.BadGuid, $"Guid: {guid} is bad."));
             return item;
         }
 
@@ -249,7 +241,7 @@ namespace ToolManager.Helpers
         {
             Type itemType = DataTypeHandler.GetLibraryItemType(typeStr);
             LibraryItem item = LibraryItem.GenerateFromType(itemType)!;
-            CppHelper.NullCheck(item, new(APIErrorCode.BadGenerateType, $"Provided item type {itemType} is bad."));
+            CppHelper.NullCheck(item, new(APIErrorCode.BadItemType, $"Provided item type {itemType} is bad."));
 
             Library library = CppHelper.GetLibrary(libraryPtr);
             // The next number is taken before the item is added, so it is computed against the

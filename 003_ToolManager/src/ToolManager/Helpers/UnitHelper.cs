@@ -82,7 +82,7 @@ namespace ToolManager.Helpers
         /// Internal storage unit for each measurement; displayed values are converted from these.
         /// None is treated as Count.
         /// </summary>
-        public static EUnit GetInternalUnit(EMeasurement measurement)
+        public static EUnit GetInternalUnit(this EMeasurement measurement)
         {
             switch (measurement)
             {

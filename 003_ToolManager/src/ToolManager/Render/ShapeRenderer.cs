@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ToolManager.Generate;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Shapes;
 using ToolManager.Properties;

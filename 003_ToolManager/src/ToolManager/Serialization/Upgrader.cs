@@ -452,7 +452,7 @@ namespace ToolManager.Serialization
 							double tipLength = 0;
 
 							if (deserializer.DeserializeEnumParameter<ECenterDrillType>(centerDrillTypeParameter) ==
-							    ECenterDrillType.Standard)
+							    ECenterDrillType.Plain)
 							{
 								double tipTaperLength = (deserializer.DeserializeDouble(shaftDiameterParameter) -
 								                         deserializer.DeserializeDouble(fluteDiameterParameter)) / 2 /
@@ -503,7 +503,7 @@ namespace ToolManager.Serialization
 							{
 								XmlElement chamferTypeParameter = GetParamFromXml("ChamferType");
 
-								if (deserializer.DeserializeEnumParameter<EChamferType>(chamferTypeParameter) == EChamferType.Standard)
+								if (deserializer.DeserializeEnumParameter<EChamferType>(chamferTypeParameter) == EChamferType.SingleAngled)
 								{
 									double fluteDiameter = deserializer.DeserializeDouble(GetParamFromXml("FluteDiameter"));
 									double taperAngle = deserializer.DeserializeDouble(GetParamFromXml("TaperAngle"));
@@ -569,19 +569,19 @@ namespace ToolManager.Serialization
 							case "BallMill" :
 								cornerTypeParameter.SetAttribute("Type","EndMillCornerType");
 								// Stored as the enum's integer value.
-								XmlText newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Round).ToString(CultureInfo.InvariantCulture));
+								XmlText newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Ball).ToString(CultureInfo.InvariantCulture));
 								cornerTypeParameter.AppendChild(newValue);
 								cutter.AppendChild(cornerTypeParameter);
 								break;
 							case "BullNoseMill" :
 								cornerTypeParameter.SetAttribute("Type","EndMillCornerType");
-								newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Corner).ToString(CultureInfo.InvariantCulture));
+								newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Bull).ToString(CultureInfo.InvariantCulture));
 								cornerTypeParameter.AppendChild(newValue);
 								cutter.AppendChild(cornerTypeParameter);
 								break;
 							case "FlatMill" :
 								cornerTypeParameter.SetAttribute("Type","EndMillCornerType");
-								newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Sharp).ToString(CultureInfo.InvariantCulture));
+								newValue = libraryNode.OwnerDocument.CreateTextNode(((int)EEndMillCornerType.Flat).ToString(CultureInfo.InvariantCulture));
 								cornerTypeParameter.AppendChild(newValue);
 								cutter.AppendChild(cornerTypeParameter);
 								break;

@@ -7,6 +7,14 @@ namespace ToolManager.Model.Enums
         /// </summary>
         Mixed,
         Milling,
-        Turning
+        Turning,
+
+        // Other names the files use for the same modes.
+        All = Mixed,
+        Both = Mixed,
+        Neutral = Mixed,
+        MillingTurning = Mixed,
+        MillTurn = Mixed,
+        Lathe = Turning
     }
 }

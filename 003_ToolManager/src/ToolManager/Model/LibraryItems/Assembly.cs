@@ -29,7 +29,6 @@ using ToolManager.Model.Shapes;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Validation.Assembly;
 using ToolManager.Model.LibraryItems.Cutters.TurningInsert;
-using ParameterEnums = ToolManager.Model.Enums.ParameterEnums;
 using System.Linq.Expressions;
 
 namespace ToolManager.Model.LibraryItems

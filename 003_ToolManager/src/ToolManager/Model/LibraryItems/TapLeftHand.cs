@@ -1,5 +1,4 @@
 using System;
-using ToolManager.Model.IO;
 using ToolManager.ViewModel.Data;
 using ToolManager.Model.Parameters;
 using ToolManager.Extensions;

@@ -15,8 +15,8 @@ namespace ToolManager.Model.Parameters
         /// Only SINGLE_ANGLED maps to CHTYPESA. Every other value, including any added member,
         /// reports as CHTYPEDA and double angled.
         /// </summary>
-        public override string ValueKeyword => Value == EChamferType.SINGLE_ANGLED ? "CHTYPESA" : "CHTYPEDA";
-        public override string ValueName => Value == EChamferType.SINGLE_ANGLED ? Resources.SingleAngled : Resources.DoubleAngled;
+        public override string ValueKeyword => Value == EChamferType.SingleAngled ? "CHTYPESA" : "CHTYPEDA";
+        public override string ValueName => Value == EChamferType.SingleAngled ? Resources.SingleAngled : Resources.DoubleAngled;
 
         public ChamferType() { }
         public ChamferType(EChamferType value) { Value = value; }

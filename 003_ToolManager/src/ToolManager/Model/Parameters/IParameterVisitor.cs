@@ -96,5 +96,18 @@ namespace ToolManager.Model.Parameters
         TRet Visit(UsableLength parameter);
         TRet Visit(OverallWidth parameter);
         TRet Visit(OverallLength parameter);
+        TRet Visit(AutoToolLocationX parameter);
+        TRet Visit(AutoToolLocationY parameter);
+        TRet Visit(AutoToolLocationZ parameter);
+        TRet Visit(CutterPointShiftX parameter);
+        TRet Visit(MachineViewAngle parameter);
+        TRet Visit(MountFile parameter);
+        TRet Visit(ToolLocationX parameter);
+        TRet Visit(ToolLocationY parameter);
+        TRet Visit(ToolLocationZ parameter);
+        TRet Visit(MountPositionX parameter);
+        TRet Visit(MountPositionY parameter);
+        TRet Visit(MountPositionZ parameter);
+        TRet Visit(LatheHolderSegments parameter);
     }
 }

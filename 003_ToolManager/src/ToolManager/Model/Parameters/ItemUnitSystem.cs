@@ -15,8 +15,8 @@ namespace ToolManager.Model.Parameters
         /// Only METRIC yields UM and the metric name. Any other value, including an added enum
         /// member, reports as UI and imperial.
         /// </summary>
-        public override string ValueKeyword => Value == EUnitSystem.METRIC ? "UM" : "UI";
-        public override string ValueName => Value == EUnitSystem.METRIC ? Resources.Metric : Resources.Imperial;
+        public override string ValueKeyword => Value == EUnitSystem.Metric ? "UM" : "UI";
+        public override string ValueName => Value == EUnitSystem.Metric ? Resources.Metric : Resources.Imperial;
 
         public ItemUnitSystem() { }
         public ItemUnitSystem(EUnitSystem value) { Value = value; }

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using ToolManager.Containers;
-using ToolManager.Exceptions;
 using ToolManager.Model.Enums;
 using ToolManager.Serialization;
 

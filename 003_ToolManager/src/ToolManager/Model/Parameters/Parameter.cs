@@ -60,6 +60,11 @@ namespace ToolManager.Model.Parameters
     public abstract class Parameter<T, SubT> : Parameter, IParameter<T>
         where SubT : Parameter<T, SubT>, new()
     {
+        /// <summary>
+        /// A fresh instance with the default value, used as a typed key: Parameters.Get(X.DefaultMetric).
+        /// </summary>
+        public static SubT DefaultMetric => new SubT();
+
         public event EventHandler<ParameterChangedEventArgs<T, SubT>> ParameterChanged;
         private T theValue;
         public virtual T Value

@@ -90,10 +90,18 @@ namespace ToolManager.Model.Parameters
       return (List<HolderSegment>) GetParameter<T>().ObjectValue;
     }
 
-    public object Get<T>(Enums.ParameterEnums.EUnitSystem a = default(Enums.ParameterEnums.EUnitSystem))
+    public dynamic Get<T>(Enums.ParameterEnums.EUnitSystem a = default(Enums.ParameterEnums.EUnitSystem))
       where T : Parameter, IEnumParameter, new()
     {
       return GetParameter<T>().ObjectValue;
+    }
+
+    /// <summary>
+    /// The value of the parameter of the key's type, e.g. Get(CornerRadius.DefaultMetric).
+    /// </summary>
+    public T Get<T, SubT>(Parameter<T, SubT> key) where SubT : Parameter<T, SubT>, new()
+    {
+      return (T) GetParameter<SubT>().ObjectValue;
     }
 
     public T GetParameter<T>() where T : Parameter, new()

@@ -442,4 +442,69 @@ public static class ParameterNameSerializer
 	public static string Serialize (OverallWidth parameter) {
 		return "OverallWidth";
 	}
+
+	public static string Serialize(AutoToolLocationX parameter)
+	{
+		return "AutoToolLocationX";
+	}
+
+	public static string Serialize(AutoToolLocationY parameter)
+	{
+		return "AutoToolLocationY";
+	}
+
+	public static string Serialize(AutoToolLocationZ parameter)
+	{
+		return "AutoToolLocationZ";
+	}
+
+	public static string Serialize(CutterPointShiftX parameter)
+	{
+		return "CutterPointShiftX";
+	}
+
+	public static string Serialize(MachineViewAngle parameter)
+	{
+		return "MachineViewAngle";
+	}
+
+	public static string Serialize(MountFile parameter)
+	{
+		return "MountFile";
+	}
+
+	public static string Serialize(ToolLocationX parameter)
+	{
+		return "ToolLocationX";
+	}
+
+	public static string Serialize(ToolLocationY parameter)
+	{
+		return "ToolLocationY";
+	}
+
+	public static string Serialize(ToolLocationZ parameter)
+	{
+		return "ToolLocationZ";
+	}
+
+	public static string Serialize(MountPositionX parameter)
+	{
+		return "MountPositionX";
+	}
+
+	public static string Serialize(MountPositionY parameter)
+	{
+		return "MountPositionY";
+	}
+
+	public static string Serialize(MountPositionZ parameter)
+	{
+		return "MountPositionZ";
+	}
+
+	public static string Serialize(LatheHolderSegments parameter)
+	{
+		return "LatheHolderSegments";
+	}
 }

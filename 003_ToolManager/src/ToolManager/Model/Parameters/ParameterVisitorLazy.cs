@@ -105,5 +105,18 @@ public class ParameterVisitorLazy<TRet> : IParameterVisitor<TRet>
 	public virtual TRet Visit(UsableLength parameter) { return DefaultValue(); }
 	public virtual TRet Visit(OverallLength parameter) { return DefaultValue(); }
 	public virtual TRet Visit(OverallWidth parameter) { return DefaultValue(); }
+	public virtual TRet Visit(AutoToolLocationX parameter) { return DefaultValue(); }
+	public virtual TRet Visit(AutoToolLocationY parameter) { return DefaultValue(); }
+	public virtual TRet Visit(AutoToolLocationZ parameter) { return DefaultValue(); }
+	public virtual TRet Visit(CutterPointShiftX parameter) { return DefaultValue(); }
+	public virtual TRet Visit(MachineViewAngle parameter) { return DefaultValue(); }
+	public virtual TRet Visit(MountFile parameter) { return DefaultValue(); }
+	public virtual TRet Visit(ToolLocationX parameter) { return DefaultValue(); }
+	public virtual TRet Visit(ToolLocationY parameter) { return DefaultValue(); }
+	public virtual TRet Visit(ToolLocationZ parameter) { return DefaultValue(); }
+	public virtual TRet Visit(MountPositionX parameter) { return DefaultValue(); }
+	public virtual TRet Visit(MountPositionY parameter) { return DefaultValue(); }
+	public virtual TRet Visit(MountPositionZ parameter) { return DefaultValue(); }
+	public virtual TRet Visit(LatheHolderSegments parameter) { return DefaultValue(); }
 	#endregion
 }

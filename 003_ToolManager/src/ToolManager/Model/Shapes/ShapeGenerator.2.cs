@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ToolManager.Model.Exports;
 using ToolManager.Model.Geometry;
-using ToolManager.IO;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Model.LibraryItems.Cutters.ThreadingInserts;
 using ToolManager.Model.Parameters;

@@ -1,22 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ToolManager.Helpers;
-using ToolManager.Model.Cutter;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.LibraryItems.Cutters.Drills;
-using ToolManager.Model.LibraryItems.Cutters.Inserts;
-using ToolManager.Model.LibraryItems.Cutters.Mills;
-using ToolManager.Model.LibraryItems.Cutters.Reamers;
-using ToolManager.Model.LibraryItems.Cutters.TapDrills;
-using ToolManager.Model.LibraryItems.Cutters.Taps;
 using ToolManager.Model.LibraryItems.Cutters.ThreadingInserts;
-using ToolManager.Model.LibraryItems.Cutters.ThreadMills;
 using ToolManager.Model.LibraryItems.Holders;
-using ToolManager.Model.LibraryItems.Inserts;
-using ToolManager.Model.LibraryItems.Inserts.Tangential;
-using ToolManager.Model.LibraryItems.Pockets;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 

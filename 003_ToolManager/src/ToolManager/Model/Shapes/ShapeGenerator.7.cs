@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Windows;
 using ToolManager.Extensions;
 using ToolManager.Helpers;
-using ToolManager.Helpers.Exceptions;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.Machines;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.Sizing;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Model.LibraryItems.Holders.ExternalTurningHolders;
 

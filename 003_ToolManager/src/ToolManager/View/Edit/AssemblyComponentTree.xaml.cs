@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ToolManager.ViewModel.Data.AssemblyVM;
+using static ToolManager.ViewModel.Data.AssemblyVM;
 
 namespace ToolManager.View.Edit
 {

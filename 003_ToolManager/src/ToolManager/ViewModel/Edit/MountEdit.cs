@@ -10,7 +10,6 @@ using ToolManager.Model.Parameters;
 using ToolManager.Render;
 using ToolManager.View.Edit;
 using ToolManager.ViewModel.Data;
-using ToolManager.ViewModel.Manage;
 using Xceed.Wpf.Toolkit;
 using static ToolManager.ViewModel.Edit.CutterEdit;
 

@@ -8,7 +8,6 @@ using ToolManager.Model;
 using ToolManager.Commands;
 using ToolManager.Helpers;
 using ToolManager.ViewModel.Data;
-using ToolManager.Model.Events;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems;
@@ -27,7 +26,6 @@ using ToolManager.Model.LibraryItems.Holders.ThreadingHolders;
 using ToolManager.Model.LibraryItems.Holders.GroovingHolders;
 using ToolManager.Model.LibraryItems.Holders.PartingHolders;
 using ToolManager.Model.Parameters;
-using ToolManager.ViewModel.FileExport;
 
 namespace ToolManager.ViewModel.Modal
 {

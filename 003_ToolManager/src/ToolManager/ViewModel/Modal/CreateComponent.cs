@@ -6,7 +6,6 @@ using System.Windows.Input;
 using ToolManager.Commands;
 using ToolManager.Helpers;
 using ToolManager.Model;
-using ToolManager.Model.Events;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.LibraryItems.Cutters;
 using ToolManager.Model.LibraryItems.Cutters.Drill;

@@ -6,10 +6,8 @@ using System.Linq;
 using System.Windows.Input;
 using ToolManager.Commands;
 using ToolManager.Model;
-using ToolManager.Model.Helpers;
 using ToolManager.ViewModel.Data;
 using ToolManager.ViewModel.Modal;
-using ToolManager.ViewModel.TreeViewItemViewModels;
 
 namespace ToolManager.ViewModel.Panel
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using ToolManager.Export.Model;
 using ToolManager.Extensions;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;

@@ -5,7 +5,6 @@ using System.Windows;
 using ToolManager.Extensions;
 using ToolManager.Helpers;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.Shapes.Base;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using CornerRadius = ToolManager.Model.Parameters.CornerRadius;

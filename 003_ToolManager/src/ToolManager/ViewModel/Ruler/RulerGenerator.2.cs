@@ -8,9 +8,6 @@ using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using ToolManager.Extensions;
-using ToolManager.Model.Catalogue;
-using ToolManager.Model.Catalogue.Properties;
-using ToolManager.ViewModel.MainWindow.MainWindowTabs.ViewHost;
 using System.Windows.Media;
 using Point = ToolManager.Model.Geometry.Point;
 

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ToolManager.Attributes;
 using ToolManager.Extensions;
-using ToolManager.Geometry.Drawing;
 using ToolManager.Helpers;
 using ToolManager.Model;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.Holder;
 using ToolManager.Model.Parameters;
-using ToolManager.RulerAttributes;
 
 namespace ToolManager.ViewModel.Ruler
 {

@@ -1,3 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ToolManager.Model.Geometry;
+using ToolManager.Model.Parameters;
+using ToolManager.Model.Shapes;
+using ToolManager.ViewModel.Data;
+
 namespace ToolManager.Model.LibraryItems.Cutters;
 
 /// <summary>

@@ -4,9 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using ToolManager.Extensions;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.LibraryItems.Cutters.ToolHead;
 using ToolManager.Model.Parameters;
-using static ToolManager.Model.Enums.ParameterEnums;
+using ToolManager.Model.Enums.ParameterEnums;
 
 namespace ToolManager.Model.LibraryItems.Cutters
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace ToolManager.Model.ToolManager.Model
+namespace ToolManager.Model
 {
 	/// <summary>
 	/// Two independent maps behind one object. Writing one side never touches the other, so the two

@@ -54,7 +54,7 @@ namespace ToolManager.Model.Validation.Drill
 			yield return ConstraintProviderBase.LessThanHugeValue(parameter);
 			foreach (var cxi in CommonMillShoulderLength(parameter)) { yield return cxi; }
 			//greater than tip length
-			double compDictTipHeight = ComputationDictionary("TipHeight");
+			double compDictTipHeight = ComputationDictionary["TipHeight"];
 			// The tip height comes from the computation dictionary under the key "TipHeight", not
 			// from a stored parameter.
 			yield return new Constraint(EComparer.GreaterThanOrEqualTo, compDictTipHeight, Resources.TipLength, parameter);
@@ -64,7 +64,7 @@ namespace ToolManager.Model.Validation.Drill
 		{
 			yield return ConstraintProviderBase.LessThanHugeValue(parameter);
 			yield return ConstraintProviderBase.GreaterZero(parameter);
-			double compDictTipHeight = ComputationDictionary("TipHeight");
+			double compDictTipHeight = ComputationDictionary["TipHeight"];
 			yield return new Constraint(EComparer.GreaterThanOrEqualTo, compDictTipHeight, Resources.TipLength, parameter);
 		}
 

@@ -28,7 +28,7 @@ namespace ToolManager.Model.Validation.Holder
             // for the insert.
             double back = ComputationDictionary.Invoke("HeightOfHeadBackTriangle");
 
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, back, ToolManager.Resources.HeightOfHeadTriangle, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, back, ToolManager.Properties.Resources.HeightOfHeadTriangle, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(HeadWidth parameter)
@@ -42,7 +42,7 @@ namespace ToolManager.Model.Validation.Holder
             EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
             string value = width.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString();
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, width, value, parameter);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankDiameter, ToolManager.Resources.ShankDiameter, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankDiameter, ToolManager.Properties.Resources.ShankDiameter, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ShankDiameter parameter)
@@ -73,7 +73,7 @@ namespace ToolManager.Model.Validation.Holder
         {
             yield return LessThanHugeValue(parameter);
             double width = Parameters.Get<HeadWidth>();
-            yield return new Constraint(EComparer.LessThanOrEqualTo, width, ToolManager.Resources.HeadWidth, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, width, ToolManager.Properties.Resources.HeadWidth, parameter);
             yield return GreaterEqualZero(parameter);
         }
     }

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using ToolManager.Helpers;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
-using ToolManager.Model.Interfaces;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;
-using ToolManager.Resources;
-using ToolManager.Services;
 
 namespace ToolManager.Model.Validation.Holder
 {

@@ -39,7 +39,7 @@ namespace ToolManager.Model.Validation.Holder
             double front = ComputationDictionary.Invoke("HeightOfHeadFrontTriangle");
             double inscribedCircleDiameter = Parameters.Get<ExpectedInsertDiameter>();
 
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, back, ToolManager.Resources.HeightOfHeadTriangle, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, back, ToolManager.Properties.Resources.HeightOfHeadTriangle, parameter);
 
             // The head must also hold the insert plus the front triangle. For example, diameter 12
             // plus front 3.5 gives a minimum of 15.5.
@@ -57,7 +57,7 @@ namespace ToolManager.Model.Validation.Holder
             yield return LessThanHugeValue(parameter);
             yield return GreaterZero(parameter);
             double functionalWidth = Parameters.Get<FunctionalWidth>();
-            yield return new Constraint(EComparer.LessThanOrEqualTo, functionalWidth, ToolManager.Resources.FunctionalWidth, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, functionalWidth, ToolManager.Properties.Resources.FunctionalWidth, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(UpperHeadWidth parameter)
@@ -69,8 +69,8 @@ namespace ToolManager.Model.Validation.Holder
             double fullWidth = ComputationDictionary.Invoke("FullWidth");
             // Together with the next line, this keeps upper head width between the inscribed
             // circle diameter and the computed full width.
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, inscribedCircleDiameter, ToolManager.Resources.InscribedCircleDiameter, parameter);
-            yield return new Constraint(EComparer.LessThanOrEqualTo, fullWidth, ToolManager.Resources.HeadWidth, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, inscribedCircleDiameter, ToolManager.Properties.Resources.InscribedCircleDiameter, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, fullWidth, ToolManager.Properties.Resources.HeadWidth, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(FunctionalWidth parameter)
@@ -79,7 +79,7 @@ namespace ToolManager.Model.Validation.Holder
             yield return GreaterZero(parameter);
             double shankRadius = Parameters.Get<ShankDiameter>() / 2.0;
             // Functional width may not drop below the shank radius, for example 10 for a 20 shank.
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankRadius, ToolManager.Resources.ShankRadius, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankRadius, ToolManager.Properties.Resources.ShankRadius, parameter);
         }
     }
 }

@@ -51,8 +51,8 @@ namespace ToolManager.Model.Validation.Holder
             
             // With the next line, functional width lies between the cutting depth and head width
             // plus cutting depth. For example, head 16 and depth 4 give the range 4 to 20.
-            yield return new Constraint(EComparer.LessThanOrEqualTo, headWidth + cuttingDepth, ToolManager.Resources.HeadWidth + " + " + ToolManager.Resources.CuttingDepthRadialMaximum, parameter);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cuttingDepth, ToolManager.Resources.CuttingDepthRadialMaximum, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, headWidth + cuttingDepth, ToolManager.Properties.Resources.HeadWidth + " + " + ToolManager.Properties.Resources.CuttingDepthRadialMaximum, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cuttingDepth, ToolManager.Properties.Resources.CuttingDepthRadialMaximum, parameter);
         }
         public override IEnumerable<IConstraint> Visit(HeadWidth parameter)
         {

@@ -22,8 +22,8 @@ namespace ToolManager.Model.Validation.Holder
       foreach (IConstraint constraint in base.Visit(parameter))
         yield return constraint;
 
-      double cuttingHeight = ComputationDictionary("HeadCuttingHeight");
-      double heightToTop = ComputationDictionary("HeightToTopFromCuttingSide");
+      double cuttingHeight = ComputationDictionary["HeadCuttingHeight"];
+      double heightToTop = ComputationDictionary["HeightToTopFromCuttingSide"];
 
       // Head length must be at least the computed cutting height and at least the computed height
       // to top.

@@ -22,10 +22,10 @@ namespace ToolManager.Model.Validation.Holder
     {
       yield return GreaterEqualZero(parameter);
 
-      double backHeightOfRighttHolder = ComputationDictionary("HeightOfRightHeadBackTriangle");
-      double topHeightOfRightHolder = ComputationDictionary("HeightOfRightHeadBackTopTriangle");
-      double leftFrontHeightOfHolder = ComputationDictionary("HeightOfLeftHeadFrontTriangle");
-      double topOfLeftFrontHeightOfHolder = ComputationDictionary("HeightOfLeftHeadFrontTopTriangle");
+      double backHeightOfRighttHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
+      double topHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTopTriangle"];
+      double leftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTriangle"];
+      double topOfLeftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTopTriangle"];
 
       // Each bound sums a pair of triangle heights. For example, 8 + 12 = 20 means head length
       // must be at least 20.
@@ -50,7 +50,7 @@ namespace ToolManager.Model.Validation.Holder
       yield return LessThanHugeValue(parameter);
 
       // Shank width may not exceed the computed full width. The label shows the head width text.
-      double width = ComputationDictionary("FullWidth");
+      double width = ComputationDictionary["FullWidth"];
       yield return new Constraint(EComparer.LessThanOrEqualTo, width, Resources.HeadWidth, parameter);
     }
   }

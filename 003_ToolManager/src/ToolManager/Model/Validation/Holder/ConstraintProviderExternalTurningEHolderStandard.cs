@@ -23,8 +23,8 @@ namespace ToolManager.Model.Validation.Holder
       // lazily, when enumeration gets here.
       yield return LessThanHugeValue(parameter);
 
-      double heightHead = ComputationDictionary("HeadCuttingHeight");
-      double heightTop = ComputationDictionary("HeightToTopFromCuttingSide");
+      double heightHead = ComputationDictionary["HeadCuttingHeight"];
+      double heightTop = ComputationDictionary["HeightToTopFromCuttingSide"];
 
       yield return GreaterZero(parameter);
 

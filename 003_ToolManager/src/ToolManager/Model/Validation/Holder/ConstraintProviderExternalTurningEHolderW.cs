@@ -17,10 +17,10 @@ namespace ToolManager.Model.Validation.Holder
       // This does not call base, and no huge-value bound is applied to head length here.
       yield return GreaterEqualZero(parameter);
 
-      double backHeightOfRighttHolder = ComputationDictionary("HeightOfRightHeadBackTriangle");
-      double topHeightOfRightHolder = ComputationDictionary("HeightOfRightHeadBackTopTriangle");
-      double leftFrontHeightOfHolder = ComputationDictionary("HeightOfLeftHeadFrontTriangle");
-      double topOfLeftFrontHeightOfHolder = ComputationDictionary("HeightOfLeftHeadFrontTopTriangle");
+      double backHeightOfRighttHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
+      double topHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTopTriangle"];
+      double leftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTriangle"];
+      double topOfLeftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTopTriangle"];
 
       // Each bound is a sum of triangle heights. For example, right back 7 + top 5 = 12 means head
       // length must be at least 12.
@@ -44,7 +44,7 @@ namespace ToolManager.Model.Validation.Holder
       yield return LessThanHugeValue(parameter);
 
       // Shank width must stay at or below the computed full width. The label reads as head width.
-      double width = ComputationDictionary("FullWidth");
+      double width = ComputationDictionary["FullWidth"];
       yield return new Constraint(EComparer.LessThanOrEqualTo, width, Resources.HeadWidth, parameter);
     }
   }

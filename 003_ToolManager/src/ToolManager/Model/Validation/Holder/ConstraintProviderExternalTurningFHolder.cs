@@ -21,7 +21,7 @@ namespace ToolManager.Model.Validation.Holder
     {
       yield return LessThanHugeValue(parameter);
 
-      double heightHead = ComputationDictionary("HeightOfHeadBackTriangle");
+      double heightHead = ComputationDictionary["HeightOfHeadBackTriangle"];
 
       yield return GreaterZero(parameter);
 
@@ -36,7 +36,7 @@ namespace ToolManager.Model.Validation.Holder
       double shankWidth = Parameters.Get<ShankWidth>(0d);
 
       // Minimum head width is the front triangle width plus shank width. For example, 5 + 20 = 25.
-      double value = ComputationDictionary("WidthOfHeadFrontTriangle") + shankWidth;
+      double value = ComputationDictionary["WidthOfHeadFrontTriangle"] + shankWidth;
 
       // The label shows the bound converted to the interface unit of the item's unit system, with
       // metric as the fallback. The compared value stays in the internal unit.

@@ -20,10 +20,10 @@ namespace ToolManager.Model.Validation.Holder
 
       // Radius is half the insert diameter. For example, 10 gives 5.
       double toolcuttingRadius = Parameters.Get<ExpectedInsertDiameter>(0d) / 2;
-      double heightTopTriangle = ComputationDictionary("HeightOfHeadTopTriangle");
-      double heightOfTopTriangle = ComputationDictionary("HeightOfUpperHeadTopTriangle");
-      double heightBackTriangle = ComputationDictionary("HeightOfHeadBackTriangle");
-      double heightZFrontTriangle = ComputationDictionary("InsertRHeightOfFrontTriangle");
+      double heightTopTriangle = ComputationDictionary["HeightOfHeadTopTriangle"];
+      double heightOfTopTriangle = ComputationDictionary["HeightOfUpperHeadTopTriangle"];
+      double heightBackTriangle = ComputationDictionary["HeightOfHeadBackTriangle"];
+      double heightZFrontTriangle = ComputationDictionary["InsertRHeightOfFrontTriangle"];
 
       // Top triangle minus upper top triangle plus back triangle. For example, 12 − 4 + 6 = 14.
       double cuttingHeight = heightTopTriangle - heightOfTopTriangle + heightBackTriangle;
@@ -69,7 +69,7 @@ namespace ToolManager.Model.Validation.Holder
       // sin 45° ≈ 0.7071 and tan 45° ≈ 1. With back 10 and radius 5 this gives 10 − 5 + 3.54 =
       // 8.54.
       double correctSecondaryHoleRadius = (
-        ComputationDictionary("HeightOfHeadBackTriangle")
+        ComputationDictionary["HeightOfHeadBackTriangle"]
         - toolcuttingRadius
         + toolcuttingRadius * Math.Sin(45 * Math.PI / 180)
       )

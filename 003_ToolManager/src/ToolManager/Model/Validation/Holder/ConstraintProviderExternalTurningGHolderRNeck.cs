@@ -19,7 +19,7 @@ namespace ToolManager.Model.Validation.Holder
         yield return item;
 
       // Inputs are read from the parameter set, so the head length used is the stored value.
-      double backHeightOfHolder = ComputationDictionary("HeightOfHeadBackTriangle");
+      double backHeightOfHolder = ComputationDictionary["HeightOfHeadBackTriangle"];
       double depthOfCut = Parameters.Get<CuttingDepthMaximum>(0d);
       double holderLength = Parameters.Get<HeadLength>(0d);
 
@@ -29,7 +29,7 @@ namespace ToolManager.Model.Validation.Holder
       // 10 and depth 25 give 35.
       double maxHeightInCut = Math.Max(holderLength, backHeightOfHolder + depthOfCut);
 
-      double radius = ComputationDictionary("CircleRadius");
+      double radius = ComputationDictionary["CircleRadius"];
 
       // tan 45° is 1 up to rounding, so this is about 35 − 20 = 15 for a shank of 20. Head length
       // must exceed it.
@@ -51,7 +51,7 @@ namespace ToolManager.Model.Validation.Holder
     public override IEnumerable<IConstraint> Visit(CuttingDepthMaximum parameter)
     {
       double holderLength = Parameters.Get<HeadLength>(0d);
-      double radius = ComputationDictionary("CircleRadius");
+      double radius = ComputationDictionary["CircleRadius"];
 
       yield return GreaterZero(parameter);
       yield return LessThanHugeValue(parameter);

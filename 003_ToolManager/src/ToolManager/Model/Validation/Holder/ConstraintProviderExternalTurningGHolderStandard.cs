@@ -22,10 +22,10 @@ namespace ToolManager.Model.Validation.Holder
       foreach (IConstraint item in base.Visit(parameter))
         yield return item;
 
-      double topAngleCuttingHeight = ComputationDictionary("HeightOfHeadTopAngleTriangle");
+      double topAngleCuttingHeight = ComputationDictionary["HeightOfHeadTopAngleTriangle"];
       // Head length must be at least the back triangle height plus the top angle triangle height.
       // For example, 10 + 6 = 16.
-      double heightOfTotalCutting = ComputationDictionary("HeightOfHeadBackTriangle") + topAngleCuttingHeight;
+      double heightOfTotalCutting = ComputationDictionary["HeightOfHeadBackTriangle"] + topAngleCuttingHeight;
 
       yield return new Constraint(EComparer.GreaterThanOrEqualTo, heightOfTotalCutting, Resources.HeightOfHeadTriangle, parameter);
     }
@@ -34,7 +34,7 @@ namespace ToolManager.Model.Validation.Holder
     {
       yield return LessThanHugeValue(parameter);
 
-      double backHeadAngle = ComputationDictionary("HeadBackAngle"); 
+      double backHeadAngle = ComputationDictionary["HeadBackAngle"]; 
       // The lower bound is 90 minus the back head angle. For example, 20 gives 70. Whichever of
       // this and 60 is larger governs.
       double minAngle = 90 - backHeadAngle;

@@ -20,12 +20,12 @@ namespace ToolManager.Model.Validation.Holder
       yield return LessThanHugeValue(parameter);
       yield return GreaterZero(parameter);
 
-      double topFront = ComputationDictionary("HeightOfUpperTriangle");
-      double bottomFront = ComputationDictionary("HeightOfLowerTriangle");
+      double topFront = ComputationDictionary["HeightOfUpperTriangle"];
+      double bottomFront = ComputationDictionary["HeightOfLowerTriangle"];
       // Sum of the upper and lower triangle heights. For example, 6 + 4 = 10 means head length
       // must be at least 10.
       double full = topFront + bottomFront;
-      double frontInsert = ComputationDictionary("HeightOfInsertTriangle");
+      double frontInsert = ComputationDictionary["HeightOfInsertTriangle"];
 
       yield return new Constraint(Enums.EComparer.GreaterThanOrEqualTo, full, Resources.HeightOfHeadTriangle, parameter);
       // The insert triangle height is a second lower bound, and it shares the same label.

@@ -93,11 +93,11 @@ namespace ToolManager.Model.Validation.Holder
             // Head length must stay strictly below len - tan (49.65 in the example) and below
             // anglesLimit (50 - 3 + 20 - 0.35 = 66.65). It must also be at least the cutting
             // depth.
-            yield return new Constraint(EComparer.LessThan, len - tan, ToolManager.Resources.FullHeadLength, parameter);
+            yield return new Constraint(EComparer.LessThan, len - tan, ToolManager.Properties.Resources.FullHeadLength, parameter);
 
 
             yield return new Constraint(EComparer.LessThan, anglesLimit, anglesLimit.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cuttingDepth, ToolManager.Resources.CuttingDepthRadialMaximum, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cuttingDepth, ToolManager.Properties.Resources.CuttingDepthRadialMaximum, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ShankDiameter parameter)
@@ -144,7 +144,7 @@ namespace ToolManager.Model.Validation.Holder
             yield return GreaterEqualZero(parameter);
 
             double shankD = Parameters.Get<ShankDiameter>();
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankD / 2.0, ToolManager.Resources.ShankRadius, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shankD / 2.0, ToolManager.Properties.Resources.ShankRadius, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(OverallLength parameter)
@@ -202,8 +202,8 @@ namespace ToolManager.Model.Validation.Holder
 
             // Cutting depth is kept between the tip offset (12 - 10 = 2) and the functional width
             // (12), and no higher than maxWidth.
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, functional - (shankD / 2.0), ToolManager.Resources.TipOffset, parameter);
-            yield return new Constraint(EComparer.LessThanOrEqualTo, functional, ToolManager.Resources.FunctionalWidth, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, functional - (shankD / 2.0), ToolManager.Properties.Resources.TipOffset, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, functional, ToolManager.Properties.Resources.FunctionalWidth, parameter);
             yield return new Constraint(EComparer.LessThanOrEqualTo, maxWidth, maxWidth.ToString(), parameter);
         }
 

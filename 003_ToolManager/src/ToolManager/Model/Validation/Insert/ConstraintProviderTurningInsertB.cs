@@ -3,7 +3,6 @@ using ToolManager.Helpers;
 using ToolManager.Model.Enums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;
-using ParameterEnums = ToolManager.Model.Enums.ParameterEnums;
 
 namespace ToolManager.Model.Validation.Insert
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ToolManager.Globals;
-using ToolManager.Model.Computations.ParameterList;
 using ToolManager.Model.Enums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ToolManager.Globals;
 using ToolManager.Model.Enums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;

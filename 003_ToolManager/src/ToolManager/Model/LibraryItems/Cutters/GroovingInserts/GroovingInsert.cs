@@ -1,17 +1,12 @@
-using CNC.Core;
-using ToolManager.Global;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.LibraryItems.Holders.GroovingHolders;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.PostProcessing;
 using ToolManager.Model.Shapes;
 using ToolManager.Model.Validation.GroovingInsert;
 using ToolManager.Properties;
 using ToolManager.ViewModel.Data;
-using ToolManager.ViewModel.Main;
-using static ToolManager.Global.Constants;
 
 namespace ToolManager.Model.LibraryItems.Cutters.GroovingInserts
 {

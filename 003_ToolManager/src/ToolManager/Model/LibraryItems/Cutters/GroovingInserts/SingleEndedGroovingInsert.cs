@@ -1,19 +1,13 @@
-using CNC.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ToolManager.Extensions;
-using ToolManager.Global;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.LibraryItems.Holders.GroovingHolders;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.PostProcessing;
 using ToolManager.Model.Validation.GroovingInsert;
-using ToolManager.ViewModel.Main;
-using static ToolManager.Global.Constants;
-using static CNC.Core.Brep;
 
 namespace ToolManager.Model.LibraryItems.Cutters.GroovingInserts
 {

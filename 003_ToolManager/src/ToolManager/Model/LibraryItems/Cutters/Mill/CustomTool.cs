@@ -1,7 +1,6 @@
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.Properties;
 using ToolManager.Model.Shapes;
 using ToolManager.Model.Validation;
 using ToolManager.Model.Validation.Mill;

@@ -1,6 +1,5 @@
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.Properties;
 using ToolManager.Model.Validation;
 using ToolManager.Model.Validation.Mill;
 using System;

@@ -181,6 +181,9 @@ namespace ToolManager.Model.LibraryItems.Cutters.Mill {
         }
 
         #region Overrides
+        public override double GetRadiusCompensation() {
+            return Parameters.Get<FluteDiameter>(0.0) / 2.0;
+        }
         public override ConstraintProviderBase ConstraintProvider { get { return new Model.Validation.Mill.ConstraintProviderFormMill(this); } }
         public override ParameterValidatorBase ParameterValidator { get { return new ParameterValidatorBase(this, ConstraintProvider); } }
         public override LibraryItem CloneAsBase() {

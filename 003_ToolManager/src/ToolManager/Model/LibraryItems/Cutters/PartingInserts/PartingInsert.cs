@@ -1,21 +1,14 @@
-using CNC.Core;
-using ToolManager.Global;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.PostProcessing;
-using static ToolManager.Global.Constants;
-using static CNC.Core.Brep;
 using ToolManager.Model.Shapes;
 using ToolManager.Model.Validation.PartingInsert;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Messaging;
 using ToolManager.Properties;
-using ToolManager.Model.Validation.InsertConstraints;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems.Holders.PartingHolders;
 using ToolManager.ViewModel.Data;
-using ToolManager.ViewModel.Main;
 
 namespace ToolManager.Model.LibraryItems.Cutters.PartingInserts
 {

@@ -1,19 +1,12 @@
-using CNC.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ToolManager.Extensions;
-using ToolManager.Global;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Parameters;
-using ToolManager.Model.PostProcessing;
-using static ToolManager.Global.Constants;
-using static CNC.Core.Brep;
 using ToolManager.Model.Validation;
-using ToolManager.Model.Validation.InsertConstraints;
 using System.Windows.Media.Media3D;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.Holders;
 using ToolManager.Model.Validation.PartingInsert;
 using ToolManager.Model.LibraryItems.Holders.PartingHolders;
 

@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using ToolManager.ViewModel.Data;
-using ToolManager.ViewModel.Main;
 using System.Windows.Controls;
 using System.Windows;
-using ToolManager.Global;
-using CNC.Core;
 using ToolManager.Model.Enums;
 using ToolManager.Properties;
-using static CNC.Core.Brep;
 using ToolManager.Model.Geometry;
-using ToolManager.PresenterServices.Viewports;
 using ToolManager.Extensions;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;

@@ -1,7 +1,6 @@
 using System;
 using ToolManager.Extensions;
 using ToolManager.Model.Enums.ParameterEnums;
-using ToolManager.Model.LibraryItems.Holders.ExternalThreadingHolders;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Geometry;
 using static ToolManager.Model.Enums.ParameterEnums.EUnitSystem;

@@ -6,7 +6,6 @@ using ToolManager.Model.Parameters;
 using ToolManager.Extensions;
 using ToolManager.Model.Validation.ThreadingInsert;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.LibraryItems.Holders.ExternalThreadingHolders;
 using ToolManager.Model.Shapes;
 
 namespace ToolManager.Model.LibraryItems.Cutters.ThreadingInserts

@@ -69,7 +69,7 @@ namespace ToolManager.Model.LibraryItems.Cutters.ThreadingInserts
             return duplicate;
         }
 
-        public override (Point Pos, double Angle) GetChildConnectionTransform(Component parent)
+        public override (Point, double) GetChildConnectionTransform(Component parent)
         {
             double Ey = Parameters.Get<ProfileDistanceEy>();
             double DInscribed = Parameters.Get<InscribedCircleDiameter>();

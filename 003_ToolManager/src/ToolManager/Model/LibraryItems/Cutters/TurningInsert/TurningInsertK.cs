@@ -4,11 +4,10 @@ using System.ComponentModel;
 using ToolManager.Extensions;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Geometry;
-using ToolManager.Model.LibraryItems.Cutters.ToolHead;
 using ToolManager.Model.LibraryItems.Holders.ExternalTurningHolders;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Validation.Insert;
-using static ToolManager.Model.Enums.ParameterEnums;
+using ToolManager.Model.Enums.ParameterEnums;
 
 namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
 {

@@ -13,7 +13,7 @@ namespace ToolManager.Tests
     /// <summary>
     /// CNC tool library (003, ToolManager.*): the model core's jobs that are in the build.
     /// </summary>
-    public class CncModelTests
+    public partial class CncModelTests
     {
         // Job: a length stored in millimetres is shown in the item's unit system and comes back unchanged.
         [Fact]

@@ -3243,7 +3243,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must be equal to Y.
+        ///   Looks up a localized string similar to {0} must be equal to {1}.
         /// </summary>
         public static string XMustBeEqualToY {
             get {
@@ -3252,7 +3252,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must be greater than or equal to Y.
+        ///   Looks up a localized string similar to {0} must be greater than or equal to {1}.
         /// </summary>
         public static string XMustBeGreaterThanOrEqualToY {
             get {
@@ -3261,7 +3261,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must be greater than Y.
+        ///   Looks up a localized string similar to {0} must be greater than {1}.
         /// </summary>
         public static string XMustBeGreaterThanY {
             get {
@@ -3270,7 +3270,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must be less than or equal to Y.
+        ///   Looks up a localized string similar to {0} must be less than or equal to {1}.
         /// </summary>
         public static string XMustBeLessThanOrEqualToY {
             get {
@@ -3279,7 +3279,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must be less than Y.
+        ///   Looks up a localized string similar to {0} must be less than {1}.
         /// </summary>
         public static string XMustBeLessThanY {
             get {
@@ -3288,7 +3288,7 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to X must not be equal to Y.
+        ///   Looks up a localized string similar to {0} must not be equal to {1}.
         /// </summary>
         public static string XMustNotBeEqualToY {
             get {

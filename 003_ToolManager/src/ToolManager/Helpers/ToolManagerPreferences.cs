@@ -1,4 +1,3 @@
-using System.Windows.Media;
 using ToolManager.Model.Enums;
 using ToolManager.Model.Enums.ParameterEnums;
 
@@ -14,7 +13,7 @@ namespace ToolManager.Helpers
         public string Culture { get; set; }
         public EUnitSystem ItemUnitSystem { get; set; } = EUnitSystem.Metric;
         public bool StartupFromSampleProject { get; set; }
-        public ImageSource Icon { get; set; }
+        public System.Drawing.Icon Icon { get; set; }
         public bool DisableCoolant { get; set; }
         public bool DisableFeedsAndSpeeds { get; set; }
         public bool WarnOnDuplicateItemNumber { get; set; }

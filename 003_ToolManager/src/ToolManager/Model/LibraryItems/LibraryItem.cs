@@ -10,7 +10,7 @@ namespace ToolManager.Model.LibraryItems
     /// <summary>
     /// Base of everything a library holds (cutters, holders, mounts and assemblies): its parameters,
     /// which of them it allows, its validation and its profile. Every item gets an id, a number, a
-    /// description and a guid.
+    /// description, a file name and a guid.
     /// </summary>
     [Serializable]
     public abstract partial class LibraryItem : INotifyPropertyChanged
@@ -52,11 +52,13 @@ namespace ToolManager.Model.LibraryItems
             ValidParameters.Add<ItemNumber>();
             ValidParameters.Add<ItemId>();
             ValidParameters.Add<Description>();
+            ValidParameters.Add<Filename>();
 
             Parameters.Create<ItemGuid>(Guid.NewGuid());
             Parameters.Create<ItemNumber>(0);
             Parameters.Create<ItemId>("");
             Parameters.Create<Description>("");
+            Parameters.Create<Filename>("");
         }
 
         public abstract string Name { get; }

@@ -45,5 +45,14 @@ namespace ToolManager.Model.Parameters
         {
             Value = deserializer.DeserializeListOfStrings(node, serializeSeperator);
         }
+
+        /// <summary>
+        /// Two lists of assembly numbers are equal when they hold the same numbers in the same order.
+        /// </summary>
+        public override bool ValueEquals(List<string> other)
+        {
+            if (Value == null || other == null) return Value == other;
+            return System.Linq.Enumerable.SequenceEqual(Value, other);
+        }
     }
 }

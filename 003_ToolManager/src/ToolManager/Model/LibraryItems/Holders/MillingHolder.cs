@@ -10,7 +10,7 @@ namespace ToolManager.Model.LibraryItems.Holders
 {
     /// <summary>
     /// A rotary holder made of a stack of conical segments (HolderSegments, first = top). The cutter
-    /// sits on the axis at the bottom of the stack; the total length is the sum of the segments.
+    /// sits on the axis at the end of the stack (TotalLength along Y, the sum of the segments).
     /// </summary>
     public class MillingHolder : Holder, ICloneable<MillingHolder>
     {
@@ -33,7 +33,7 @@ namespace ToolManager.Model.LibraryItems.Holders
             ["Cutter"] = new Connection(this)
             {
                 Direction = new Vector(0, -1, 0),
-                Transform = (new Point(0, 0, 0), 0),
+                Transform = (new Point(0, SegmentsLength, 0), 0),
             }
         };
 
@@ -47,16 +47,25 @@ namespace ToolManager.Model.LibraryItems.Holders
             return ShapeGenerator.GenerateMillingHolderShape(this, (k, v) => ComputationDictionary[id + k] = v);
         }
 
-        /// <summary>The total length is the sum of the segment lengths.</summary>
-        protected override void ComputeMetaParameter(Parameter param)
+        /// <summary>
+        /// The sum of the segment lengths, read from the list itself (segments are edited in place).
+        /// </summary>
+        private double SegmentsLength
         {
-            if (param is TotalLength totalLength)
+            get
             {
                 double length = 0;
                 foreach (var segment in Parameters.Get<HolderSegments>())
                     length += segment.Length;
-                totalLength.Value = length;
+                return length;
             }
+        }
+
+        /// <summary>The total length is the sum of the segment lengths.</summary>
+        protected override void ComputeMetaParameter(Parameter param)
+        {
+            if (param is TotalLength totalLength)
+                totalLength.Value = SegmentsLength;
             else
                 throw new ArgumentException("Parameter type not recognized");
         }

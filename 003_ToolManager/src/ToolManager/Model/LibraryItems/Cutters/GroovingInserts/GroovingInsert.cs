@@ -7,6 +7,7 @@ using ToolManager.Model.Shapes;
 using ToolManager.Model.Validation.GroovingInsert;
 using ToolManager.Properties;
 using ToolManager.ViewModel.Data;
+using ToolManager.ViewModel;
 
 namespace ToolManager.Model.LibraryItems.Cutters.GroovingInserts
 {

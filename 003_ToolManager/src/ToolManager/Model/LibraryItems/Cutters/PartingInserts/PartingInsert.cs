@@ -9,6 +9,7 @@ using ToolManager.Properties;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems.Holders.PartingHolders;
 using ToolManager.ViewModel.Data;
+using ToolManager.ViewModel;
 
 namespace ToolManager.Model.LibraryItems.Cutters.PartingInserts
 {

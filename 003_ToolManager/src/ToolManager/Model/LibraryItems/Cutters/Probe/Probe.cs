@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ToolManager.ViewModel.Data;
+using ToolManager.ViewModel;
 using System.Windows.Controls;
 using System.Windows;
 using ToolManager.Model.Enums;

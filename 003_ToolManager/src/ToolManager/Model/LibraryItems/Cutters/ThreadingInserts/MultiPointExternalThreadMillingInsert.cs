@@ -62,7 +62,7 @@ public class MultiPointExternalThreadMillingInsert : ThreadMillingInsert, IClone
         // here.
         var threadStandard = (EThreadStandard)Parameters.Get<ThreadStandard>(EUnitSystem.Metric)!;
         var cornerRadius = Parameters.Get<CornerRadius>();
-        var height = Shapes.ShapeGenerator.GetToothHeight(threadStandard, pitch, useExternalToothHeight: true, cornerRadius);
+        var height = Shapes.ShapeGenerator.GetToothHeight(threadStandard, pitch, isExternal: true, cornerRadius);
 
         return (new Point(-inscribedCircleDiameter / 2, ey + height), 180);
     }

@@ -1,4 +1,4 @@
-using ToolManager.STLViewer.BatuGL.Batu_GL;
+using static ToolManager.STLViewer.BatuGL.Batu_GL;
 using Vector3 = ToolManager.STLViewer.STL_Tools.Vector3;
 
 namespace ToolManager.STLViewer.STL_Viewer.STL_Tools

@@ -1,5 +1,5 @@
 using System.Drawing;
-using ToolManager.STLViewer.GarmerelGL.Garmerel_GL;
+using static ToolManager.STLViewer.BatuGL.Batu_GL;
 using ToolManager.STLViewer.STL_Tools;
 
 namespace ToolManager.STLViewer.STL_Viewer.STL_Tools

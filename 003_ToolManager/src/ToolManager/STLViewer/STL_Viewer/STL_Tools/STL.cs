@@ -1,4 +1,4 @@
-using ToolManager.STLViewer.BatuGL.Batu_GL;
+using static ToolManager.STLViewer.BatuGL.Batu_GL;
 using Vector3 = ToolManager.STLViewer.STL_Tools.Vector3;
 
 namespace ToolManager.STLViewer.STL_Viewer.STL_Tools
@@ -18,6 +18,11 @@ namespace ToolManager.STLViewer.STL_Viewer.STL_Tools
         public Vector3 MinPos { get => minPos; set => minPos = value; }
         public Vector3 MaxPos { get => maxPos; set => maxPos = value; }
         public VAO_TRIANGLES ModelVAO { get => modelVAO; set => modelVAO = value; }
+
+        /// <summary>
+        /// For subclasses that set Path, Color and Offset themselves (MountSTL, PositionSTL).
+        /// </summary>
+        protected STL() { }
 
         /// <summary>
         /// Offset is only stored here. The points are not moved and the limits are left unset.

@@ -22,7 +22,7 @@ namespace ToolManager.Model.Shapes
             IsCosmetic = isCosmetic;
         }
 
-        public Line(double x, double y, double z, bool isStroked = true, bool isCosmetic = false)
+        public Line(double x, double y, double z = 0, bool isStroked = true, bool isCosmetic = false)
             : this(new Point(x, y, z), isStroked, isCosmetic)
         {
         }

@@ -85,7 +85,7 @@ namespace ToolManager.Model.Shapes
                             // offset is applied in the final orientation. Moving the translation
                             // earlier would rotate and mirror the offset as well.
                             shape = (Shape)Transformer.RotateShape(shape, 60);
-                            shape = (Shape)Transformer.MirrorShape(shape, mirrorX: -1);
+                            shape = (Shape)Transformer.MirrorShape(shape, -1, 1);
                             shape = (Shape)Transformer.TranslateShape(shape, -inscribedCircleDiameter / 2, 0, 0);
                             return shape;
                         }
@@ -146,14 +146,14 @@ namespace ToolManager.Model.Shapes
                         // hole.
                         List<IStroke> Lines = new List<IStroke>();
                         Lines.AddRange(lowerThreadTeethStroke);
-                        Lines.Add(new Line(upperThreadOrigin, isConstruction: true));
+                        Lines.Add(new Line(upperThreadOrigin, isStroked: true));
                         Lines.AddRange(upperThreadTeethStroke);
-                        Lines.Add(new Line(lowerThreadOrigin, isConstruction: true));
+                        Lines.Add(new Line(lowerThreadOrigin, isStroked: true));
                         // Unstroked moves reach the hole and later return to the lower origin, so
                         // no visible line joins the hole to the outline.
                         Lines.AddRange(GetUnstrokedLines(cBottomThread, cLeft));
-                        Lines.Add(new Arc(cRight, cBottom, isClockwise: true, isSmallArc: true));
-                        Lines.Add(new Arc(cLeft, cTop, isClockwise: true, isSmallArc: true));
+                        Lines.Add(new Arc(cRight, cBottom, isStroked: true, isCosmetic: true));
+                        Lines.Add(new Arc(cLeft, cTop, isStroked: true, isCosmetic: true));
                         Lines.AddRange(GetUnstrokedLines(cBottomThread, lowerThreadOrigin));
                         var inputs = new ShapeInput(
                             typeof(TheoreticalCuttingEdgeLength),
@@ -189,7 +189,7 @@ namespace ToolManager.Model.Shapes
                                 cutter,
                                 computationValue,
                                 true),
-                            -insertWidth / 2);
+                            -insertWidth / 2, 0);
                     }),
                     (Func<ThreadingInsert, IShape>)(_ =>
                     {
@@ -203,7 +203,7 @@ namespace ToolManager.Model.Shapes
                                     computationValue,
                                     false),
                                 180),
-                            -insertWidth / 2);
+                            -insertWidth / 2, 0);
                     }),
                     null,
                     null,

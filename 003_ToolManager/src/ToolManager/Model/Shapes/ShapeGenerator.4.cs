@@ -83,7 +83,7 @@ namespace ToolManager.Model.Shapes
 					(0.0, 0.0)));
 					IShape piece1 = new Shape(new Point(0, 0, 0), EShapeType.Cutter, strokes, DefaultInsertExtrude(cutter.GetDepth()),
 						typeof(InsertWidth), typeof(InsertLength), typeof(FixingHoleDiameter));
-					return TranslateShape(piece1, 0, 0, 0);
+					return Transformer.TranslateShape(piece1, 0, 0, 0);
 				},
 				//C
 				(TurningInsert i) =>
@@ -160,7 +160,7 @@ namespace ToolManager.Model.Shapes
 					(0.0, 0.0)));
 					var piece1 = new Shape(new Point(0, 0, 0), EShapeType.Cutter, strokes, DefaultInsertExtrude(cutter.GetDepth()),
 						typeof(InsertWidth), typeof(TheoreticalCuttingEdgeLength), typeof(CornerRadius));
-					return TranslateShape(piece1, -horizontalDistanceToCorner, -verticalDistanceToCorner, 0);
+					return Transformer.TranslateShape(piece1, -horizontalDistanceToCorner, -verticalDistanceToCorner, 0);
 				},
 				//N8
 				(TurningInsert i) =>
@@ -300,7 +300,7 @@ namespace ToolManager.Model.Shapes
 					},DefaultInsertExtrude(cutter.GetDepth()), typeof(InscribedCircleDiameter),
 					 typeof(TheoreticalCuttingEdgeLength), typeof(CornerRadius), typeof(FixingHoleDiameter));
 					// Moves the top-right corner at (2 × side, height) to the origin.
-					return TranslateShape(piece, -(sideToCornerLength * 2), -height, 0);
+					return Transformer.TranslateShape(piece, -(sideToCornerLength * 2), -height, 0);
 				},
 				//V
 				(TurningInsert i) =>
@@ -380,7 +380,7 @@ namespace ToolManager.Model.Shapes
 						new Line(0, 0, 0, false, true)
 					},DefaultInsertExtrude(cutter.GetDepth()), typeof(InscribedCircleDiameter),
 					 typeof(TheoreticalCuttingEdgeLength), typeof(CornerRadius), typeof(FixingHoleDiameter));
-					return TranslateShape(pattern,
+					return Transformer.TranslateShape(pattern,
 						-fullSideLength * Math.Cos(10d.ToRad()),
 						fullSideLength * Math.Sin(10d.ToRad()), 0);
 				});

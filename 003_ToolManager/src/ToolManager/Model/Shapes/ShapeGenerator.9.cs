@@ -88,7 +88,7 @@ namespace ToolManager.Model.Shapes
 			var shaft = tupleResult.Item1;
 			var shoulder = tupleResult.Item2;
 
-			return new[] { shape, shoulder, shaft }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shoulder, shaft }.Where(v => v != null).ToList();
 		}
 
 		public static IList<IShape> GetCenterCutMill(ParameterContainer parameters, Action<string, double> computationValue)
@@ -188,7 +188,7 @@ namespace ToolManager.Model.Shapes
 			var shoulder = new Shape(shoulderPoint, EShapeType.MillShoulder, shoulderStrokes, DefaultRevolve(), shoulderShapeInput);
 			var shaft = GetMillShaft(parameters, point.Y);
 
-			return new[] { shape, shoulder, shaft }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shoulder, shaft }.Where(v => v != null).ToList();
 		}
 
 		public static IList<IShape> GetConusCutMill(ParameterContainer parameters, Action<string, double> computationValue)
@@ -255,7 +255,7 @@ namespace ToolManager.Model.Shapes
 			var shaft = tupleResult.Item1;
 			var shoulder = tupleResult.Item2;
 
-			return new[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
 		}
 
 		public static IList<IShape> GetSpindleCutMill(ParameterContainer parameters, Action<string, double> computationValue)
@@ -334,7 +334,7 @@ namespace ToolManager.Model.Shapes
 			var shaft = tupleResult.Item1;
 			var shoulder = tupleResult.Item2;
 
-			return new[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
 		}
 
 		public static IList<IShape> GetThreadMill(ParameterContainer parameters, Action<string, double> computationValue)
@@ -384,7 +384,7 @@ namespace ToolManager.Model.Shapes
 			var shaft = tupleResult.Item1;
 			var shoulder = tupleResult.Item2;
 
-			return new[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
 		}
 
 		public static IList<IShape> GetChamferMill(ParameterContainer parameters, Action<string, double> computationValue)
@@ -440,7 +440,7 @@ namespace ToolManager.Model.Shapes
 			var shaft = tupleResult.Item1;
 			var shoulder = tupleResult.Item2;
 
-			return new[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
+			return new IShape[] { shape, shaft, shoulder }.Where(v => v != null).ToList();
 		}
 	}
 }

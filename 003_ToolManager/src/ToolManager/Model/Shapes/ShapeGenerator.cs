@@ -98,33 +98,7 @@ namespace ToolManager.Model.Shapes
             ParameterContainer parameters = holder.Parameters;
             return DataTypeHandler.SubTypeBasedInvoke(holder.GetType(), holder,
                 (LibraryItems.Holders.DrillLatheHolders.DrillLatheHolder t) => { return null; },
-                mill: null,
-                millHolder: null,
-                millInsert: null,
-                millHand: null,
-                lathe: null,
-                latheInsert: null,
-                face: null,
-                faceInsert: null,
-                drill: null,
-                drillLathe: null,
-                offset: null,
-                reamer: null,
-                tap: null,
-                woodRouter: null,
-                woodRouterInsert: null,
-                woodSide: null,
-                woodSideInsert: null,
-                woodTrim: null,
-                woodTrimInsert: null,
-                woodSlotting: null,
-                woodSlottingInsert: null,
-                woodTopBit: null,
-                prismatic: null,
-                millSeries: null,
-                latheRound: null,
-                drillLatheSeries: null,
-                drillLatheStraightHolder: (LibraryItems.Holders.DrillLatheHolders.DrillLatheHolder t) =>
+                cylindricalShankDrillLatheHolderInvoke: (LibraryItems.Holders.DrillLatheHolders.DrillLatheHolder t) =>
                 {
                     double shank_diameter = parameters.Get<ShankDiameter>();
                     IShape shaft = GenerateCylindricalShank(parameters.Get<ShankLength>(), shank_diameter, shank_diameter);
@@ -136,12 +110,7 @@ namespace ToolManager.Model.Shapes
                         Transformer.TranslateShape(shaft, -shank_diameter / 2, 0, 0)
                     };
                 },
-                drillLatheHandleHolder: null,
-                drillLatheFClampHolder: null,
-                drillLathe1FlangeHolder: null,
-                drillLathe2FlangeHolder: null,
-                drillLatheBHolder: null,
-                drillLatheStraightHolderSpecialSquareShank: (LibraryItems.Holders.DrillLatheHolders.DrillLatheHolder t) =>
+                squareShankDrillLatheHolderInvoke: (LibraryItems.Holders.DrillLatheHolders.DrillLatheHolder t) =>
                 {
                     double shank_width = parameters.Get<ShankWidth>();
                     // Both shank height and width are set equal to shank_width, since only the width is available.
@@ -151,35 +120,7 @@ namespace ToolManager.Model.Shapes
                     {
                         Transformer.TranslateShape(shaft, -shank_width / 2, 0, 0)
                     };
-                },
-                drillLatheHandleHolderSpecialSquareShank: null,
-                drillLatheFClampHolderSpecialSquareShank: null,
-                drillLathe1FlangeHolderSpecialSquareShank: null,
-                drillLathe2FlangeHolderSpecialSquareShank: null,
-                drillLatheBHolderSpecialSquareShank: null,
-                drillLatheTap: null,
-                drillLatheD: null,
-                drillLatheE: null,
-                drillLatheDGusset: null,
-                drillLatheDGussetSpecialSquareShank: null,
-                drillLatheCStraight: null,
-                drillLatheCStraightSpecialSquareShank: null,
-                drillLatheBStraight: null,
-                drillLatheBStraightSpecialSquareShank: null,
-                hole: null,
-                millingExtension: null,
-                millingClampingSleeve: null,
-                millingAdapter: null,
-                millingDriveAdapter: null,
-                millingReducerSleeve: null,
-                latheHolder: null,
-                faceHolder: null,
-                face90Holder: null,
-                drillHolder: null,
-                reamerHolder: null,
-                offsetHolder: null,
-                offsetDuplexHolder: null,
-                shankReducerHolder: null);
+                });
         }
 
 
@@ -194,132 +135,18 @@ namespace ToolManager.Model.Shapes
             IList<IShape> shapes = DataTypeHandler.SubTypeBasedInvoke<Void, IList<IShape>>(cutter_.GetType(), Void.Type,
                 (_) =>
                 { return new List<IShape>(); },
-                mill: (_) =>
-                {
-                    List<IShape> millShapes = new List<IShape>();
-
-                    double shank_diameter = parameters.Get<ShankDiameter>();
-
-                    IShape shaft_and_shoulder = GenerateSquareShaftWithShoulder(parameters);
-
-                    millShapes.AddRange(new IShape[] { shaft_and_shoulder});
-                    return millShapes;
-                },
-                millSE: null,
-                millInsert: (_) => { return GenerateMillInsertShape(parameters.Get<InsertShape>()); },
-                millSEInsert: null,
-                millChipBreaker: (_) =>
-                { return GenerateMillChipbreakerShape(parameters); },
-                latheSwing180: null,
-                latheSwingR: null,
-                latheSwingLPlusRDup: null,
-                latheSwingR90Alt: null,
-                latheSwingR45: null,
-                latheSwingFace: null,
-                latheSwingFaceDup: null,
-                latheThreadSAE: null,
-                latheThreadW60: null,
-                latheThreadStandard: null,
-                latheInsert: (_) =>
-                {
-                    return GenerateLatheInsertShape(parameters);
-                },
-                latheGroove: null,
-                latheRound: (_) => { return GenerateLatheRoundShape(parameters); },
-                latheFaceGroove: (_) => { return GenerateLatheFaceGrooveShape(parameters); },
-                latheCutoff: null,
-                latheCutoffDup: null,
-                grooveInsert: null,
-                chipBreaker: null,
-                drillLatheSeries: (_) => { return GenerateDrillLatheSeriesShape(parameters); },
-                drillLatheTwistedDrills: (_) => { return GenerateDrillLatheTwistShape(parameters); },
-                drillLatheSpottingDrill: (_) =>
-                {
-                    double body_diameter = parameters.Get<BodyDiameter>();
-                    double drill_length = parameters.Get<DrillLength>();
-                    // With drill length 100 the outline runs along the body radius up to Y 35, 50
-                    // and finally 90.
-                    IStroke[] segments = new IStroke[]
-                    {
-                        // Draw outer contours
-                        new Line(new Point(0,0)), // centre line
-                        new Line(new Point(body_diameter / 2 - 20, 0)), // pre-chamfer shaft
-                        new Line(new Point(body_diameter / 2 - 15, 3)), // chamfer start
-                        new Line(new Point(body_diameter / 2, 8)), // drill shaft
-                        new Line(new Point(body_diameter / 2, drill_length * 0.35)), // drill shaft
-                        new Line(new Point(body_diameter / 2, drill_length * 0.5)),
-
-                        new Line(new Point(body_diameter / 2, drill_length - drill_length * 0.1)), // tip
-                    };
-
-                    return new IShape[] { new Shape(new Point(0, 0), Enums.EShapeType.Cutter, segments, DefaultRevolve()) };
-                },
-                drillLatheUnknown2: null,
-                drillLatheReaches: null,
-                drillLatheS05D050Mm: null,
-                drillLatheS1D1Mm: null,
-                drillLatheFantolWood: null,
-                drillLatheFormTappingTap: null,
-                drillLatheSpecialSquareShank: null,
-                drillLatheStraightHolderSpecialSquareShank: null,
-                drillLatheHandleHolderSpecialSquareShank: null,
-                drillLatheFClampHolderSpecialSquareShank: null,
-                drillLathe1FlangeHolderSpecialSquareShank: null,
-                drillLathe2FlangeHolderSpecialSquareShank: null,
-                drillLatheBHolderSpecialSquareShank: null,
-                drill: (_) =>
-                {
-                    double shank_diameter = parameters.Get<ShankDiameter>();
-                    double body_diameter = parameters.Get<BodyDiameter>();
-                    double drill_length = parameters.Get<DrillLength>();
-                    double overall_length = parameters.Get<CuttingLength>();
-                    // With body diameter 20 and drill length 100 the straight part ends at 100 -
-                    // 10 * 0.8165 = 91.835. The first tip arc ends at (10, 100) through (8.7258,
-                    // 94).
-                    IStroke[] segments = new IStroke[]
-                    {
-                        // Draw outer contours
-                        new Line(new Point(0,0)), // centre line
-                        new Line(new Point(body_diameter / 2 - 20, 0)), // pre-chamfer shaft
-                        new Line(new Point(body_diameter / 2 - 15, 3)), // chamfer start
-                        new Line(new Point(body_diameter / 2, 8)), // drill shaft
-                        new Line(new Point(body_diameter / 2, drill_length - body_diameter / 2 * Math.Sqrt(2.0 / 3))), // drill shaft
-                        new Arc(new Point(body_diameter / 2, drill_length), new Point(body_diameter / 2 * 0.87258, drill_length - 6), false,false,false,false),// tip
-                        new Line(new Point(body_diameter / 2 * 0.32287, drill_length - 6),true,false), // tip
-                        new Arc(new Point(0, drill_length - 11), new Point(body_diameter / 2 * 0.32287, drill_length - 6),true,false,false,false), // tip
-
-                    };
-                    return new IShape[] { new Shape(new Point(0, 0), Enums.EShapeType.Cutter, segments, DefaultRevolve()) };
-                },
-                drillLatheSpotting: (_) =>
-                {
-                    double body_diameter = parameters.Get<BodyDiameter>();
-                    double drill_length = parameters.Get<DrillLength>();
-                    // With body diameter 20 and drill length 100 the straight part ends at 100 -
-                    // 10 * 0.70711 = 92.929.
-                    IStroke[] segments = new IStroke[]
-                    {
-                        // Draw outer contours
-                        new Line(new Point(0,0)), // centre line
-                        new Line(new Point(body_diameter / 2 - 20, 0)), // pre-chamfer shaft
-                        new Line(new Point(body_diameter / 2 - 15, 3)), // chamfer start
-                        new Line(new Point(body_diameter / 2, 8)), // drill shaft
-                        new Line(new Point(body_diameter / 2, drill_length - body_diameter / 2 * 0.70711)), // drill shaft
-                        new Arc(new Point(body_diameter / 2, drill_length), new Point(body_diameter / 2 * 0.87258, drill_length - 6), false,false,false,false),// tip
-
-                    };
-                    return new IShape[] { new Shape(new Point(0, 0), Enums.EShapeType.Cutter, segments, DefaultRevolve()) };
-                },
-                drillLatheUnknow5: null,
-                drillLatheUnknow6: null,
-                dxfSketch: null,
-                mDReishauer: null,
-                mDGewindedrehstahlAussen: null,
-                mDGewindedrehstahlInnen: null,
-                turbomillA: null,
-                turbomillM: null,
-                turbomillFM: null,
-                turboring_R: null
+                ballMillInvoke: (_) => RadiusEndMill(parameters, computationValue),
+                endMillInvoke: (_) => EndMill(parameters, computationValue),
+                flatMillInvoke: (_) => EndMill(parameters, computationValue),
+                highFeedMillInvoke: (_) => AngleEndMill(parameters, computationValue),
+                radiusMillInvoke: (_) => RadiusClosedRingEndMill(parameters, computationValue),
+                reamerInvoke: (_) => OpenGrooveEndMill(parameters, computationValue),
+                slotMillInvoke: (_) => GetSpiralMill(parameters, computationValue),
+                taperMillInvoke: (_) => GetCenterCutMill(parameters, computationValue),
+                threadMillInvoke: (_) => GetThreadMill(parameters, computationValue),
+                barrelFormInvoke: (_) => GetConusCutMill(parameters, computationValue),
+                lensFormInvoke: (_) => GetSpindleCutMill(parameters, computationValue),
+                ovalFormInvoke: (_) => GetChamferMill(parameters, computationValue)
                 );
 
             ShapeComposite shape_ = new ShapeComposite();

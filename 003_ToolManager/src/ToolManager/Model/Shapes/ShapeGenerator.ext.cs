@@ -19,8 +19,8 @@ namespace ToolManager.Model.Shapes
             double r = parameters.Get<FluteDiameter>() / 2; //радиус рабочей части
             double h = parameters.Get<FluteLength>(); //длина рабочей части
             double d = parameters.Get<BodyLength>(); //длина общая
-            Point point = new(); //начало линии
-            Point origin = new(); //система координат фасонного контура
+            Point point = new(0, 0); //начало линии
+            Point origin = new(0, 0); //система координат фасонного контура
             List<IStroke> strokes = new();
             // The profile is a rectangle: out to r at the tip, up to h, then back to the axis. The
             // shaft and shoulder start at h.
@@ -33,7 +33,7 @@ namespace ToolManager.Model.Shapes
             Shape shapeFluted = new(origin, EShapeType.Cutter, strokes, DefaultRevolve(), 
                 typeof(FluteDiameter), typeof(FluteLength));
 
-            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, y: point.Y, null, true);
+            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, yOffset: point.Y, null, true);
 
             // Null shapes are dropped, so the result lists only the parts actually built.
             return new IShape[]{
@@ -59,9 +59,9 @@ namespace ToolManager.Model.Shapes
             double R1 = parameters.Get<CornerRadius>(); //Радиус угла
             double R2 = parameters.Get<TopCornerRadius>(); //Верхний радиус угла
 
-            Point point = new(), //начало линии
-                pointKey = new(), //Начало системы
-                origin = new();//система координат фасонного контура
+            Point point = new(0, 0), //начало линии
+                pointKey = new(0, 0), //Начало системы
+                origin = new(0, 0);//система координат фасонного контура
             List<IStroke> strokes = new(),
                            shoulderStrokes = new();
             strokes.Add(new Line(point));
@@ -231,7 +231,7 @@ namespace ToolManager.Model.Shapes
                 new ShapeInput(typeof(ShoulderDiameter), typeof(ShoulderLength)));
 
             // The shaft always starts at hs, whatever the flute length.
-            Shape shaft = GetMillShaft(parameters, y: hs);
+            Shape shaft = GetMillShaft(parameters, yOffset: hs);
 
             return new IShape[]{
                 shapeFlute, shoulder, shaft
@@ -252,8 +252,8 @@ namespace ToolManager.Model.Shapes
             double dhh = parameters.Get<ShoulderLength>(); //Длина хвостовика
             double dhc = parameters.Get<TaperLength>(); //Длина конуса
             
-            Point point = new(), //начало линии
-                pointKey = new(); //Начало системы
+            Point point = new(0, 0), //начало линии
+                pointKey = new(0, 0); //Начало системы
             List<IStroke> strokes = new(),
                           shoulderStrokes = new();
             Shape shapeFluted;
@@ -418,7 +418,7 @@ namespace ToolManager.Model.Shapes
 
             // point.Y is ShoulderLength + TaperLength in both branches, so the shaft starts after
             // the taper.
-            Shape shapeShaft = GetMillShaft(parameters, y:point.Y);
+            Shape shapeShaft = GetMillShaft(parameters, yOffset: point.Y);
 
             return new IShape[]{
                 shapeFluted, shapeShoulder, shapeShaft
@@ -437,8 +437,8 @@ namespace ToolManager.Model.Shapes
             double hs = parameters.Get<ShoulderLength>(); //длина хвостовика
             double rs = parameters.Get<ShaftDiameter>() / 2; //радиус хвостовика
 
-            Point point = new(), //начало линии
-                pointKey = new(); //Начало системы
+            Point point = new(0, 0), //начало линии
+                pointKey = new(0, 0); //Начало системы
             List<IStroke> strokes = new();
 
             point = point with { X = r };
@@ -459,7 +459,7 @@ namespace ToolManager.Model.Shapes
 
             Shape shapeFlute = new(pointKey, EShapeType.Cutter, strokes, DefaultRevolve(), fluteInput);
 
-            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, y:point.Y, r + R, false);
+            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, yOffset: point.Y, r + R, false);
 
             return new IShape[]{
                 shapeFlute, shaft, shoulder
@@ -476,8 +476,8 @@ namespace ToolManager.Model.Shapes
             double h = parameters.Get<FluteLength>(); //длина рабочей части
             double d = parameters.Get<BodyLength>(); //длина общая
             double rs = parameters.Get<ShaftDiameter>() / 2; //радиус хвостовика
-            Point point = new(), //начало линии
-                pointKey = new(); //Начало системы
+            Point point = new(0, 0), //начало линии
+                pointKey = new(0, 0); //Начало системы
             List<IStroke> strokes = new(),
                           shoulderStrokes = new();
 

@@ -10,6 +10,7 @@ using ToolManager.Model.Shapes;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 using WpfPoint = System.Windows.Point;
 using WpfVector = System.Windows.Vector;
 
@@ -363,7 +364,7 @@ namespace ToolManager.ViewModel.Ruler
             // every ruler in the list is rotated 180°.
             if (IsInsertFlipped())
             {
-                cornerRadiusRulerTopLeft = Transformer.MirrorRuler(cornerRadiusRulerTopLeft, true);
+                cornerRadiusRulerTopLeft = Transformer.MirrorRuler(cornerRadiusRulerTopLeft, true, false);
             }
 
             vmRulers.Add(cornerRadiusRulerTopLeft);

@@ -11,6 +11,8 @@ using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
+using Vector = System.Windows.Vector;
 
 namespace ToolManager.ViewModel.Ruler
 {
@@ -284,12 +286,12 @@ namespace ToolManager.ViewModel.Ruler
 
         protected Text HorizontalText(System.Windows.Point textPoint, bool isBottom)
         {
-            return new Text(textPoint, isBottom ? ETextPosition.CenterBottom : ETextPosition.CenterTop, "");
+            return new Text(textPoint, isBottom ? ETextPosition.Bottom : ETextPosition.Top, "");
         }
 
         protected Text VerticalText(System.Windows.Point textPoint, bool isRight)
         {
-            return new Text(textPoint, isRight ? ETextPosition.RightCenter : ETextPosition.LeftCenter, "");
+            return new Text(textPoint, isRight ? ETextPosition.Right : ETextPosition.Left, "");
         }
 
         protected Ruler CrossRuler<T>(Point point)

@@ -242,6 +242,8 @@ namespace toolmanager.Parameter
                 }
                 p = field;
             }
+            else if (e.GetAttribute("type") == "encrypted")
+                p = new ToolStringEncryptedParameter(this, name, e.GetAttribute("length"), e.GetAttribute("default"));
             else if (e.GetAttribute("type") == "trimmed")
                 p = new ToolStringTrimedParameter(this, name, e.GetAttribute("length"), e.GetAttribute("default"));
             else if (e.GetAttribute("type") == "string")

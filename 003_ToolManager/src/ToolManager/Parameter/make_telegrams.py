@@ -104,7 +104,13 @@ def kind(name):
         return 'string'
     return 'number'
 
+# Wlan.Encrypt_Click replaces these by "§" + the hex of their AES-encrypted padded telegram value
+# (2 * length + 1 characters), which only ToolStringEncryptedParameter accepts.
+ENCRYPTED = {'SSID': 32, 'WPA_KEY': 64}
+
 def param(name, indent='    '):
+    if name in ENCRYPTED:
+        return '%s<PARAM name=%s type="encrypted" length="%d" default="" />' % (indent, quoteattr(name), ENCRYPTED[name])
     if name in COMMON and ('COMMAND' in name or name in ('HEADER_STATUS', 'HEADER_TOOL_SN')):
         return '%s<PARAM name=%s type="trimmed" length="32" default="" />' % (indent, quoteattr(name))
     if kind(name) == 'string':

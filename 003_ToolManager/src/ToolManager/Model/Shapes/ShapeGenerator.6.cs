@@ -109,6 +109,15 @@ namespace ToolManager.Model.Shapes
                 null,
                 null,
                 null,
+                null,
+                null,
+                null,
+                null,
+                null,
+                null,
+                null,
+                null,
+                null,
                 new Func<BoringBar, ShapeComposite>(t =>
                 {
                     var headLength = holder.Parameters.Get<HeadLength>();

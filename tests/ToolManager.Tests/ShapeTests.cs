@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ToolManager.Model.Enums.ParameterEnums;
+using ToolManager.Model.Geometry;
+using ToolManager.Model.LibraryItems;
+using ToolManager.Model.LibraryItems.Cutters.Mill;
+using ToolManager.Model.LibraryItems.Cutters.ThreadingInserts;
+using ToolManager.Model.LibraryItems.Holders.BoringBars;
+using ToolManager.Model.Parameters;
+using ToolManager.Model.Shapes;
+using ToolManager.Model.Shapes.Enums;
+using Xunit;
+
+namespace ToolManager.Tests
+{
+    /// <summary>
+    /// CNC tool library (003, ToolManager.*): the 2D profiles of the preview, through the
+    /// generators the items call. (An item's own GenerateShape dispatches through DataTypeHandler,
+    /// whose type scan needs the WPF assemblies Mono lacks, and rulers are WPF geometry, so
+    /// neither runs here.)
+    /// </summary>
+    public class ShapeTests
+    {
+        private static readonly Action<string, double> Ignore = (k, v) => { };
+
+        private static void AssertPoint(double x, double y, Point actual)
+        {
+            Assert.Equal(x, actual.X, 6);
+            Assert.Equal(y, actual.Y, 6);
+        }
+
+        private static Point End(Shape shape) => shape.strokes.Last().EndPoint;
+
+        // Job: a rhombic turning insert (C, 80°) is drawn closed, with its acute cutting corner
+        // on the origin and its extent the rhombus its inscribed circle implies.
+        [Fact]
+        public void RhombicTurningInsertProfileIsTheRhombusOfItsCircle()
+        {
+            double d = 12.7, angle = 80;
+            var values = new Dictionary<string, double>();
+
+            var shape = (Shape)ShapeGenerator.GenerateRhombusInsertShape((k, v) => values[k] = v, d, 0.8, 5.16, angle);
+
+            Assert.Equal(shape.startPoint, End(shape));
+            double side = d / Math.Sin(angle * Math.PI / 180), rise = d / Math.Tan(angle * Math.PI / 180);
+            Assert.Equal(side, values["SideLength"], 6);
+            var bounds = shape.GetBounds();
+            AssertPoint(-d, -(side + rise), bounds.Item1);
+            AssertPoint(0, 0, bounds.Item2);
+        }
+
+        // Job: an end mill's half profile: flute from the tip up FluteLength at half FluteDiameter,
+        // then the shoulder (neck) up to ShoulderLength, then the shaft up to BodyLength, each back on the axis.
+        [Fact]
+        public void SlotMillProfileStacksFluteShoulderAndShaft()
+        {
+            // SlotMill is internal to the library: made by type, as the library makes its items.
+            var mill = (Mill)LibraryItem.GenerateFromType(typeof(Mill).Assembly.GetType("ToolManager.Model.LibraryItems.Cutters.Mill.SlotMill"));
+            mill.Parameters.Set<CornerType>(ECornerType.Chamfer);
+            mill.Parameters.Set<TopCornerType>(ECornerType.Chamfer);
+            mill.Parameters.Set<ChamferDistance>(0.0);
+            mill.Parameters.Set<TopChamferDistance>(0.0);
+
+            var parts = ShapeGenerator.GetSpiralMill(mill.Parameters, Ignore).Cast<Shape>().ToList();
+
+            var flute = parts.Single(p => p.type == EShapeType.Cutter);
+            var shoulder = parts.Single(p => p.type == EShapeType.MillShoulder);
+            var shaft = parts.Single(p => p.type == EShapeType.MillShaft);
+            AssertPoint(0, 0, flute.GetBounds().Item1);
+            AssertPoint(10, 5, flute.GetBounds().Item2);
+            // The neck runs at half ShoulderDiameter and steps out to the shaft at ShoulderLength.
+            Assert.Equal(new[] { new Point(4, 5), new Point(4, 20), new Point(5, 20), new Point(0, 20) },
+                shoulder.strokes.Select(st => st.EndPoint));
+            AssertPoint(0, 20, shaft.GetBounds().Item1);
+            AssertPoint(5, 60, shaft.GetBounds().Item2);
+            Assert.All(parts, p => Assert.Equal(0, End(p).X, 6));
+        }
+
+        // Job: a boring bar (L, angled 95°) is its round shank up to ShankLength and a closed head
+        // from there to OverallLength reaching FunctionalWidth past the axis.
+        [Fact]
+        public void BoringBarShankAndHeadReachTheirLengths()
+        {
+            var bar = new BoringBarLAngled();
+            double shankLength = 165, diameter = 24, overall = 202.9, functionalWidth = 22;
+
+            var shank = (Shape)ShapeGenerator.GenerateBoringShank(shankLength, diameter, functionalWidth + diameter / 2);
+            var head = new Shape(new Point(0, shankLength), EShapeType.TurningHolderHead,
+                ShapeGenerator.GenerateAngledBoringBarHeadShape(bar, 95, Ignore), ShapeGenerator.DefaultHolderExtrude(0));
+
+            Assert.Equal(shank.startPoint, End(shank));
+            AssertPoint(0, 0, shank.GetBounds().Item1);
+            AssertPoint(functionalWidth + diameter / 2, shankLength, shank.GetBounds().Item2);
+            Assert.Equal(head.startPoint, End(head));
+            AssertPoint(0, shankLength, head.GetBounds().Item1);
+            AssertPoint(diameter / 2 + functionalWidth, overall, head.GetBounds().Item2);
+        }
+
+        // Job: a multi-point thread milling insert carries one tooth per pitch along its length,
+        // the first half a pitch in from its end, each ToothHeight below its edge.
+        [Fact]
+        public void ThreadMillingInsertHasOneToothPerPitch()
+        {
+            var insert = new MultiPointExternalThreadMillingInsert();
+            insert.Parameters.Set<ThreadStandard>(EThreadStandard.ISOUnifiedFlat);
+            insert.Parameters.Set<CornerRadius>(0.0);
+            insert.Parameters.Set<InsertLength>(21.0);
+            insert.Parameters.Set<InsertWidth>(10.0);
+            insert.Parameters.Set<ThreadPitch>(3.0);
+            var values = new Dictionary<string, double>();
+
+            var shape = (Shape)ShapeGenerator.GenerateMultiPointThreadMillingInsert(insert, (k, v) => values[k] = v, true);
+
+            double toothHeight = ShapeGenerator.GetToothHeight(EThreadStandard.ISOUnifiedFlat, 3.0, true);
+            Assert.Equal(toothHeight, values["ToothHeight"], 9);
+            var tips = shape.strokes.Where(s => s.IsStroked && Math.Abs(s.EndPoint.Y + 10 + toothHeight) < 1e-9)
+                .Select(s => Math.Round(s.EndPoint.X, 6)).ToList();
+            Assert.Equal(new[] { -9.0, -6.0, -3.0, 0.0, 3.0, 6.0, 9.0 }, tips);
+            Assert.Equal(shape.startPoint, End(shape));
+        }
+    }
+}

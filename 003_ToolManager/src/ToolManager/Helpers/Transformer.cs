@@ -41,7 +41,7 @@ namespace ToolManager.Helpers
         /// <summary>
         /// Translates a shape on the X and Y plane.
         /// </summary>
-        public static IShape TranslateShape(IShape shape_, Point offset)
+        public static IShape TranslateShape(this IShape shape_, Point offset)
         {
             if (shape_ is Shape shape)
             {
@@ -140,7 +140,7 @@ namespace ToolManager.Helpers
             return shape_; //Return the base shape, do nothing to it
         }
 
-        public static IShape TranslateShape(IShape shape_, double X, double Y, double Z = 0)
+        public static IShape TranslateShape(this IShape shape_, double X, double Y, double Z = 0)
         {
             return TranslateShape(shape_, new Point(X, Y, Z));
         }
@@ -310,7 +310,7 @@ namespace ToolManager.Helpers
         /// <summary>
         /// Translates a ruler 
         /// </summary>
-        public static Ruler TranslateRuler(Ruler ruler, Point offset)
+        public static Ruler TranslateRuler(this Ruler ruler, Point offset)
         {
             TransformGroup transformer = new TransformGroup();
 
@@ -322,7 +322,7 @@ namespace ToolManager.Helpers
             return TransformRuler(ruler, transformer);
         }
 
-        public static Ruler TranslateRuler(Ruler ruler, double X, double Y)
+        public static Ruler TranslateRuler(this Ruler ruler, double X, double Y)
         {
             TransformGroup transformer = new TransformGroup();
 
@@ -348,7 +348,7 @@ namespace ToolManager.Helpers
         /// <summary>
         /// Mirrors a <see cref="Ruler"/>
         /// </summary>
-        public static Ruler MirrorRuler(Ruler ruler, bool mirrorX, bool mirrorY)
+        public static Ruler MirrorRuler(this Ruler ruler, bool mirrorX, bool mirrorY)
         {
             // A factor of -1 flips about the origin; mirroring both axes equals a 180-degree
             // rotation about the origin.
@@ -365,7 +365,7 @@ namespace ToolManager.Helpers
         /// <summary>
         /// Rotates a <see cref="Ruler"/>.
         /// </summary>
-        public static Ruler RotateRuler(Ruler ruler, double angle, Point centerPoint = null)
+        public static Ruler RotateRuler(this Ruler ruler, double angle, Point centerPoint = null)
         {
             // Point is a reference type, so null stands in as the default and is replaced by the
             // origin here.

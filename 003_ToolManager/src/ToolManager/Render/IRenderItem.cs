@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Shapes;
+using Component = ToolManager.Model.LibraryItems.Component;
 
 namespace ToolManager.Render
 {

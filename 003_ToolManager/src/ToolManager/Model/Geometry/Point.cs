@@ -9,6 +9,11 @@ namespace ToolManager.Model.Geometry
     [Serializable]
     public record class Point(double X, double Y, double Z = 0)
     {
+        /// <summary>The origin.</summary>
+        public Point() : this(0, 0, 0)
+        {
+        }
+
         public Point SetX(double x) => this with { X = x };
         public Point SetY(double y) => this with { Y = y };
         public Point AddX(double dx) => this with { X = X + dx };

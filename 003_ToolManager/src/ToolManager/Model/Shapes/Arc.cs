@@ -14,20 +14,24 @@ namespace ToolManager.Model.Shapes
         public bool IsStroked { get; }
         public bool IsCosmetic { get; }
 
-        /// <summary>The arc is a cutting edge (its center can become a cutter point).</summary>
+        /// <summary>The arc is a cutting edge: its center can become the cutter point (marked by the profile code).</summary>
         public bool CanBeCuttingArc { get; }
 
-        /// <summary>Marks an arc that is drawn as a full circle.</summary>
-        public bool IsFullCircle { get; }
+        /// <summary>The direction the drawing code gave for the arc (the three points decide it).</summary>
+        public bool IsClockwise { get; }
 
-        public Arc(Point endPoint, Point throughPoint, bool isStroked = true, bool isCosmetic = false, bool canBeCuttingArc = true, bool isFullCircle = false)
+        /// <summary>The arc is the shorter one of the circle (the three points decide it).</summary>
+        public bool IsSmallArc { get; }
+
+        public Arc(Point endPoint, Point throughPoint, bool isStroked = true, bool isCosmetic = false, bool canBeCuttingArc = false, bool isClockwise = false, bool isSmallArc = false)
         {
             EndPoint = endPoint;
             ThroughPoint = throughPoint;
             IsStroked = isStroked;
             IsCosmetic = isCosmetic;
             CanBeCuttingArc = canBeCuttingArc;
-            IsFullCircle = isFullCircle;
+            IsClockwise = isClockwise;
+            IsSmallArc = isSmallArc;
         }
 
         /// <summary>

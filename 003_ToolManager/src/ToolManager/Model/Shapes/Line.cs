@@ -15,15 +15,16 @@ namespace ToolManager.Model.Shapes
         public bool IsStroked { get; }
         public bool IsCosmetic { get; }
 
-        public Line(Point endPoint, bool isStroked = true, bool isCosmetic = false)
+        /// <param name="isConstruction">a construction (cosmetic) line: drawn as a help line, not as outline</param>
+        public Line(Point endPoint, bool isStroked = true, bool isConstruction = false)
         {
             EndPoint = endPoint;
             IsStroked = isStroked;
-            IsCosmetic = isCosmetic;
+            IsCosmetic = isConstruction;
         }
 
-        public Line(double x, double y, double z, bool isStroked = true, bool isCosmetic = false)
-            : this(new Point(x, y, z), isStroked, isCosmetic)
+        public Line(double x, double y, double z = 0, bool isStroked = true, bool isConstruction = false)
+            : this(new Point(x, y, z), isStroked, isConstruction)
         {
         }
 

@@ -33,7 +33,7 @@ namespace ToolManager.Model.Shapes
             Shape shapeFluted = new(origin, EShapeType.Cutter, strokes, DefaultRevolve(), 
                 typeof(FluteDiameter), typeof(FluteLength));
 
-            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, y: point.Y, null, true);
+            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, yOffset: point.Y, null, true);
 
             // Null shapes are dropped, so the result lists only the parts actually built.
             return new IShape[]{
@@ -231,7 +231,7 @@ namespace ToolManager.Model.Shapes
                 new ShapeInput(typeof(ShoulderDiameter), typeof(ShoulderLength)));
 
             // The shaft always starts at hs, whatever the flute length.
-            Shape shaft = GetMillShaft(parameters, y: hs);
+            Shape shaft = GetMillShaft(parameters, yOffset: hs);
 
             return new IShape[]{
                 shapeFlute, shoulder, shaft
@@ -418,7 +418,7 @@ namespace ToolManager.Model.Shapes
 
             // point.Y is ShoulderLength + TaperLength in both branches, so the shaft starts after
             // the taper.
-            Shape shapeShaft = GetMillShaft(parameters, y:point.Y);
+            Shape shapeShaft = GetMillShaft(parameters, yOffset:point.Y);
 
             return new IShape[]{
                 shapeFluted, shapeShoulder, shapeShaft
@@ -459,7 +459,7 @@ namespace ToolManager.Model.Shapes
 
             Shape shapeFlute = new(pointKey, EShapeType.Cutter, strokes, DefaultRevolve(), fluteInput);
 
-            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, y:point.Y, r + R, false);
+            (Shape shaft, Shape shoulder) = GetMillShaftWithShoulder(parameters, yOffset:point.Y, r + R, false);
 
             return new IShape[]{
                 shapeFlute, shaft, shoulder

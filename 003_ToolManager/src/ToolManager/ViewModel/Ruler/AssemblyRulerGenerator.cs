@@ -7,6 +7,8 @@ using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
+using Point = System.Windows.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 
 namespace ToolManager.ViewModel.Ruler
 {
@@ -18,7 +20,7 @@ namespace ToolManager.ViewModel.Ruler
             ValueLookup = valueLookUp;
         }
 
-        public override IList<Model.Ruler> GenerateHighFeedMillRulers()
+        public override IList<Ruler> GenerateHighFeedMillRulers()
         {
             var rulers = base.GenerateHighFeedMillRulers();
             rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue("w1"), GetValue<BodyLength>() - GetValue("h1")) }, new[] { -45d }, new Point(GetValue("w1") + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
@@ -26,28 +28,28 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateBarrelFormRulers()
+        public override IList<Ruler> GenerateBarrelFormRulers()
         {
             var rulers = base.GenerateBarrelFormRulers();
             rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue("CornerRadiusX"), GetValue<BodyLength>() - GetValue("CornerRadiusY")) }, new[] { -45d }, new Point(GetValue("CornerRadiusX") + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateLensFormRulers()
+        public override IList<Ruler> GenerateLensFormRulers()
         {
             var rulers = base.GenerateLensFormRulers();
             rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue("CornerRadiusX"), GetValue<BodyLength>() - GetValue("CornerRadiusY")) }, new[] { -45d }, new Point(GetValue("CornerRadiusX") + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateOvalFormRulers()
+        public override IList<Ruler> GenerateOvalFormRulers()
         {
             var rulers = base.GenerateOvalFormRulers();
             rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue("CornerThroughX"), GetValue<BodyLength>() - GetValue("CornerThroughY")) }, new[] { -45d }, new Point(GetValue("CornerThroughX") + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateBullNoseMillRulers()
+        public override IList<Ruler> GenerateBullNoseMillRulers()
         {
             var rulers = base.GenerateBullNoseMillRulers();
             var radius = GetValue<CornerRadius>();
@@ -60,7 +62,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateEndMillRulers()
+        public override IList<Ruler> GenerateEndMillRulers()
         {
             var rulers = base.GenerateEndMillRulers();
             // Only corner type 1 has a rounded corner to mark.
@@ -73,7 +75,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateChamferMillRulers()
+        public override IList<Ruler> GenerateChamferMillRulers()
         {
             // This is the axial length of the taper between flute and tip diameter. Example: D =
             // 10, tip 4 and a taper of 45° give 3, so the diameter ruler is drawn 3 below
@@ -84,7 +86,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateDoveMillRulers()
+        public override IList<Ruler> GenerateDoveMillRulers()
         {
             var rulers = base.GenerateDoveMillRulers();
             // The marker angle bisects the vertical and the taper angle, so it points at the
@@ -95,7 +97,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateFaceMillRulers()
+        public override IList<Ruler> GenerateFaceMillRulers()
         {
             var rulers = base.GenerateFaceMillRulers();
             // The ruler is placed outside the wider of two widths: the flute radius widened by the
@@ -110,7 +112,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateTaperMillRulers()
+        public override IList<Ruler> GenerateTaperMillRulers()
         {
             var rulers = base.GenerateTaperMillRulers();
             var widthForHeightMeasurement = Math.Max(GetValue<FluteDiameter>() / 2 + Math.Tan(GetValue<TaperAngle>().ToRad()) * GetValue<FluteLength>(), GetValue<ShaftDiameter>() / 2);
@@ -122,7 +124,7 @@ namespace ToolManager.ViewModel.Ruler
             return rulers;
         }
 
-        public override IList<Model.Ruler> GenerateRadiusMillRulers()
+        public override IList<Ruler> GenerateRadiusMillRulers()
         {
             var rulers = base.GenerateRadiusMillRulers();
             var xDifference = Math.Cos(45d.ToRad()) * GetValue<CornerRadius>();
@@ -139,15 +141,15 @@ namespace ToolManager.ViewModel.Ruler
         /// The base rulers are not used here, so milling holders get only the total-length
         /// dimension.
         /// </summary>
-        public override IList<Model.Ruler> GenerateMillingHolderRulers()
+        public override IList<Ruler> GenerateMillingHolderRulers()
         {
-            return new List<Model.Ruler>()
+            return new List<Ruler>()
                        {
                            DefaultMillingHolderTotalLengthRuler()
                        };
         }
 
-        protected override Model.Ruler CreateCornerRadiusRuler(IEnumerable<Point> points, IEnumerable<double> angles, Point bound, ETextPosition textPosition = ETextPosition.Center, bool isTopCornerRadius = false)
+        protected override Ruler CreateCornerRadiusRuler(IEnumerable<Point> points, IEnumerable<double> angles, Point bound, ETextPosition textPosition = ETextPosition.Center, bool isTopCornerRadius = false)
         {
             // Only the first point and the first angle are used. An empty sequence makes First()
             // throw.
@@ -156,7 +158,7 @@ namespace ToolManager.ViewModel.Ruler
             var angle = angles.First();
             // A top corner uses its own parameter type, so its value stays separate from the
             // ordinary corner radius.
-            var ruler = isTopCornerRadius ? new Model.Ruler(typeof(TopCornerRadius)) : new Model.Ruler(typeof(CornerRadius));
+            var ruler = isTopCornerRadius ? new Ruler(typeof(TopCornerRadius)) : new Ruler(typeof(CornerRadius));
 
             ruler.Add(new Arrow(centerOfCorner, angle, RulerDistance));
 

@@ -10,6 +10,8 @@ using ToolManager.Render;
 using ToolManager.Extensions;
 using System.Windows.Media;
 using Point = ToolManager.Model.Geometry.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
+using Vector = System.Windows.Vector;
 
 namespace ToolManager.ViewModel.Ruler
 {

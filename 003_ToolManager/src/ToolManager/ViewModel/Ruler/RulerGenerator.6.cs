@@ -11,6 +11,8 @@ using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
+using Vector = System.Windows.Vector;
 
 namespace ToolManager.ViewModel.Ruler
 {

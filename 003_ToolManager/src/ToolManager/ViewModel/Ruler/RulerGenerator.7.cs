@@ -10,6 +10,7 @@ using ToolManager.Model.Shapes;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
+using Vector = System.Windows.Vector;
 
 namespace ToolManager.ViewModel.Ruler
 {
@@ -22,7 +23,7 @@ namespace ToolManager.ViewModel.Ruler
 
         #region MillHolder
         #region Ruler Generators
-        protected Model.Core.Ruler DefaultMillingHolderTotalLengthRuler()
+        protected Ruler DefaultMillingHolderTotalLengthRuler()
         {
             // The holder is centred on x = 0, so half of each width is its left edge. The ruler
             // sits RulerDistance beyond the widest half. For example, a MaxWidth of 40 and a
@@ -34,7 +35,7 @@ namespace ToolManager.ViewModel.Ruler
         #endregion
         #endregion
         #region MillingTool
-        protected Model.Core.Ruler DefaultMillingAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultMillingAssemblyFunctionalLengthRuler()
         {
             // This is the mirror of the holder length ruler: it is measured on the right-hand
             // half-widths and then turned to the assembly orientation.
@@ -45,7 +46,7 @@ namespace ToolManager.ViewModel.Ruler
         #endregion
         #region LatheHolder
         #region Ruler Generators
-        protected Model.Core.Ruler DefaultTurningAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultTurningAssemblyFunctionalLengthRuler()
         {
             // Any nonzero Orientation counts as flipped. When flipped, the ruler goes past the
             // left bound, and its magnitude is taken so rulerX stays a positive distance. The flip
@@ -58,7 +59,7 @@ namespace ToolManager.ViewModel.Ruler
                 Convert.ToBoolean(TryGetValue<Orientation>())).RotateRuler(GetValue<AssemblyOrientation>());
         }
 
-        protected Model.Core.Ruler DefaultThreadingAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultThreadingAssemblyFunctionalLengthRuler()
         {
             var rulerX = Convert.ToBoolean(TryGetValue<Orientation>()) ? Math.Abs(GetValue("MinBoundX")) : GetValue("MaxBoundX");
             rulerX += RulerDistance;
@@ -68,7 +69,7 @@ namespace ToolManager.ViewModel.Ruler
                 Convert.ToBoolean(TryGetValue<Orientation>())).RotateRuler(GetValue<AssemblyOrientation>());
         }
 
-        protected Model.Core.Ruler DefaultGroovingAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultGroovingAssemblyFunctionalLengthRuler()
         {
             var rulerX = Convert.ToBoolean(TryGetValue<Orientation>()) ? Math.Abs(GetValue("MinBoundX")) : GetValue("MaxBoundX");
             rulerX += RulerDistance;
@@ -78,7 +79,7 @@ namespace ToolManager.ViewModel.Ruler
                 Convert.ToBoolean(TryGetValue<Orientation>())).RotateRuler(GetValue<AssemblyOrientation>());
         }
 
-        protected Model.Core.Ruler DefaultLatheDrillingAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultLatheDrillingAssemblyFunctionalLengthRuler()
         {
 
             return VerticalCustomRuler<FunctionalLength>(new Point(GetValue("TopWidth")/2, 0, 0),
@@ -86,7 +87,7 @@ namespace ToolManager.ViewModel.Ruler
                 GetValue("MaxWidth") + RulerDistance, false).RotateRuler(GetValue<AssemblyOrientation>());
         }
 
-        protected Model.Core.Ruler DefaultPartingAssemblyFunctionalLengthRuler()
+        protected Ruler DefaultPartingAssemblyFunctionalLengthRuler()
         {
             var rulerX = Convert.ToBoolean(TryGetValue<Orientation>()) ? Math.Abs(GetValue("MinBoundX")) : GetValue("MaxBoundX");
             rulerX += RulerDistance;
@@ -103,7 +104,7 @@ namespace ToolManager.ViewModel.Ruler
         /// The point is first turned by AssemblyOrientation. The reverse rotation is centred on
         /// that same turned point, so the cross is drawn where the rotated cutter point lands.
         /// </summary>
-        protected Model.Core.Ruler DefaultLatheDrillingCutterPointRuler()
+        protected Ruler DefaultLatheDrillingCutterPointRuler()
         {
             double actualOrientation = GetValue("AssemblyOrientation");
 
@@ -112,26 +113,26 @@ namespace ToolManager.ViewModel.Ruler
             cutterPoint = Transformer.RotatePoint(cutterPoint, actualOrientation);
             var myTransf = new RotateTransform(-actualOrientation, cutterPoint.X, cutterPoint.Y);
             var transformed = myTransf.Transform(cutterPoint.ToWPoint());
-            return new Model.Core.Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
+            return new Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
             {
                 new Cross(transformed, RulerDistance/2)
             });
         }
 
-        protected Model.Core.Ruler DefaultThreadingCutterPointRuler()
+        protected Ruler DefaultThreadingCutterPointRuler()
         {
             var actualOrientation = GetValue("AssemblyOrientation");
 
             var transformedPoint =
                 Transformer.RotatePoint(new Point(GetValue("CutterPointX"), GetValue("CutterPointY")), actualOrientation)
                     .ToWPoint();
-            return new Model.Core.Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
+            return new Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
             {
                 new Cross(transformedPoint, RulerDistance/2)
             });
         }
 
-        protected Model.Core.Ruler DefaultCutterPointRuler()
+        protected Ruler DefaultCutterPointRuler()
         {
             var actualOrientation = GetValue("AssemblyOrientation");
 
@@ -146,26 +147,26 @@ namespace ToolManager.ViewModel.Ruler
                 .Transform(new System.Windows.Point(TryGetValue("CPCenterX"), TryGetValue("CPCenterY")));
             var myTransf = new RotateTransform(-actualOrientation, cpCenter.X, cpCenter.Y);
             var transformed = myTransf.Transform(cutterPoint.ToWPoint());
-            return new Model.Core.Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
+            return new Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
             {
                 new Cross(transformed, RulerDistance/2)
             });
         }
 
-        protected Model.Core.Ruler DefaultMillingCutterPointRuler()
+        protected Ruler DefaultMillingCutterPointRuler()
         {
             var actualOrientation = GetValue("AssemblyOrientation");
 
             var transformedPoint =
                 Transformer.RotatePoint(new Point(GetValue("CutterPointX"), GetValue("CutterPointY")), actualOrientation)
                     .ToWPoint();
-            return new Model.Core.Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
+            return new Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
             {
                 new Cross(transformedPoint, RulerDistance/2)
             });
         }
 
-        protected Model.Core.Ruler DefaultGroovingCutterPointRuler()
+        protected Ruler DefaultGroovingCutterPointRuler()
         {
             var actualOrientation = GetValue("AssemblyOrientation");
 
@@ -173,14 +174,14 @@ namespace ToolManager.ViewModel.Ruler
                 Transformer.RotatePoint(new Point(GetValue("CutterPointX"), GetValue("CutterPointY")), actualOrientation)
                     .ToWPoint();
 
-            return new Model.Core.Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
+            return new Ruler(typeof(CutterPoint), new List<IRulerRenderElement>
             {
                 new Cross(transformedPoint, RulerDistance/2)
             });
         }
 
         #region ShankWidth
-        protected Model.Core.Ruler DefaultShankWidthRuler()
+        protected Ruler DefaultShankWidthRuler()
         {
             return HorizontalCustomRuler<ShankWidth>(new Point(GetValue<ShankWidth>()/2, 0, 0),
                 new Point(-GetValue<ShankWidth>()/2, 0, 0),
@@ -188,7 +189,7 @@ namespace ToolManager.ViewModel.Ruler
         }
         #endregion
         #region ShankDiameter
-        protected Model.Core.Ruler DefaultShankDiameterRuler()
+        protected Ruler DefaultShankDiameterRuler()
         {
             return HorizontalCustomRuler<ShankDiameter>(new Point(GetValue<ShankDiameter>()/2, 0, 0),
                 new Point(-GetValue<ShankDiameter>()/2, 0, 0),
@@ -196,7 +197,7 @@ namespace ToolManager.ViewModel.Ruler
         }
         #endregion
         #region HeadTopAngle
-        protected Model.Core.Ruler DefaultHeadTopAngleRuler(double cuttingAngle)
+        protected Ruler DefaultHeadTopAngleRuler(double cuttingAngle)
         {
             // The reference width falls back in order: FunctionalWidth, then HeadWidth, then
             // ShankWidth, then ShankDiameter. A zero value is treated as not set.
@@ -216,7 +217,7 @@ namespace ToolManager.ViewModel.Ruler
             // result gives the shank's left edge, since the shank is centred on x = 0.
             var offsetX = TryGetValue<ShankDiameter>() == 0 ? GetValue<ShankWidth>() : GetValue<ShankDiameter>();
 
-            var ruler1 = new Model.Core.Ruler(typeof(HeadTopAngle), CreateAngular(
+            var ruler1 = new Ruler(typeof(HeadTopAngle), CreateAngular(
                 new System.Windows.Point(width - offsetX/2,
                     GetValue<HeadLength>() + GetValue<ShankLength>()),
                 new Vector(Math.Cos(angle1), Math.Sin(angle1)),
@@ -230,10 +231,10 @@ namespace ToolManager.ViewModel.Ruler
         }
         #endregion
         #region HeadSideAngle
-        protected Model.Core.Ruler DefaultHeadSideAngleRuler()
+        protected Ruler DefaultHeadSideAngleRuler()
         {
             var offsetX = TryGetValue<ShankDiameter>() == 0 ? GetValue<ShankWidth>() : GetValue<ShankDiameter>();
-            var ruler2 = new Model.Core.Ruler(typeof(HeadTopAngle), CreateAngular(
+            var ruler2 = new Ruler(typeof(HeadTopAngle), CreateAngular(
                 new System.Windows.Point(GetValue<HeadWidth>() - offsetX/2,
                     GetValue<HeadLength>() + GetValue<ShankLength>()),
                 new Vector(-1, 0),
@@ -244,14 +245,14 @@ namespace ToolManager.ViewModel.Ruler
             return ruler2;
         }
         #endregion
-        protected Model.Core.Ruler DefaultShankLengthRuler()
+        protected Ruler DefaultShankLengthRuler()
         {
             var offsetX = TryGetValue<ShankDiameter>() == 0 ? GetValue<ShankWidth>() : GetValue<ShankDiameter>();
             return VerticalCustomRuler<ShankLength>(new Point(offsetX/2, GetValue<ShankLength>(), 0),
                 new Point(offsetX/2, 0, 0), offsetX/2 + RulerDistance, false);
         }
         #region FunctionalWidthAngleDefined
-        protected Model.Core.Ruler DefaultFunctionalWidthAngleDefinedRuler(double cuttingAngle)
+        protected Ruler DefaultFunctionalWidthAngleDefinedRuler(double cuttingAngle)
         {
             var angle1 =
                 Math.PI -
@@ -269,7 +270,7 @@ namespace ToolManager.ViewModel.Ruler
         }
         #endregion
         #region FunctionalWidthValueDefined
-        protected Model.Core.Ruler DefaultFunctionalWidthValueDefinedRuler(double offsetY)
+        protected Ruler DefaultFunctionalWidthValueDefinedRuler(double offsetY)
         {
             // altura is the height of the head tip above the shank base. The caller's offsetY sets
             // how far below the tip the ruler starts.
@@ -281,7 +282,7 @@ namespace ToolManager.ViewModel.Ruler
         }
         #endregion
 
-        protected Model.Core.Ruler DefaultHolderTotalLengthRuler()
+        protected Ruler DefaultHolderTotalLengthRuler()
         {
             // A value of -1 moves all three x values to the left side when the holder is flipped.
             // The ruler offset keeps its RulerDistance gap on that side as well.
@@ -295,9 +296,9 @@ namespace ToolManager.ViewModel.Ruler
         /// The rulers are returned in this fixed order: head length, head width, top angle, shank
         /// length, shank width, functional width, total length.
         /// </summary>
-        protected List<Model.Core.Ruler> DefaultHeadTopAngleHolderRulers(double cuttingAngle)
+        protected List<Ruler> DefaultHeadTopAngleHolderRulers(double cuttingAngle)
         {
-            return new List<Model.Core.Ruler>
+            return new List<Ruler>
             {
                 DefaultHeadLengthRuler(0),
                 DefaultHeadWidthRuler(cuttingAngle),
@@ -333,9 +334,9 @@ namespace ToolManager.ViewModel.Ruler
             return Convert.ToBoolean(TryGetValue<Orientation>());
         }
 
-        protected List<Model.Core.Ruler> InsertRHolderGS()
+        protected List<Ruler> InsertRHolderGS()
         {
-            var list = new List<Model.Core.Ruler>();
+            var list = new List<Ruler>();
 
             // cuttingDepthFinishing is the height of the head tip, shank plus head.
             var cuttingDepthFinishing = GetValue<HeadLength>() + GetValue<ShankLength>();
@@ -395,7 +396,7 @@ namespace ToolManager.ViewModel.Ruler
             if (IsHolderFlipped())
                 expectedInsertRadiusRuler = expectedInsertRadiusRuler.MirrorRuler(true);
             list.Add(expectedInsertRadiusRuler);
-            var ruler1 = new Model.Core.Ruler(typeof(HeadTopAngle), CreateAngular(
+            var ruler1 = new Ruler(typeof(HeadTopAngle), CreateAngular(
                 new System.Windows.Point(GetValue<FunctionalWidth>() - GetValue<ShankWidth>()/2,
                     GetValue<ShankLength>() + GetValue<HeadLength>() + heightOfUpperHeadTopTriangle),
                 new Vector(0, -1),
@@ -408,9 +409,9 @@ namespace ToolManager.ViewModel.Ruler
             return list;
         }
 
-        protected List<Model.Core.Ruler> InsertRHolderADO()
+        protected List<Ruler> InsertRHolderADO()
         {
-            var list = new List<Model.Core.Ruler>();
+            var list = new List<Ruler>();
 
             // offset is half the difference between the two functional widths. For example, widths
             // of 20 and 12 give 4. It moves the tip point in along both axes.

@@ -17,16 +17,16 @@ namespace ToolManager.ViewModel.Ruler
         /// Each custom ruler takes IsHolderFlipped() itself. The angular ruler is built without
         /// that flag, so it is mirrored separately below.
         /// </summary>
-        protected List<Model.Ruler> AngledBoringBarRulers(double toolCuttingEdgeAngle)
+        protected List<Ruler> AngledBoringBarRulers(double toolCuttingEdgeAngle)
         {
-            List<Model.Ruler> rulers = [];
-            double heightOfFrontTriangle = GetValue(nameof(HeightOfFrontTriangle));
-            double frontTriangleAngle = GetValue(nameof(FrontTriangleAngle));
+            List<Ruler> rulers = [];
+            double heightOfFrontTriangle = GetValue("HeightOfFrontTriangle");
+            double frontTriangleAngle = GetValue("FrontTriangleAngle");
 
             // The start height is clamped so it never lies above the top of the bar. For example,
             // OverallLength 200, HeightOfBackTriangle 20 and ShankDiameter 16 give 188, but a back
             // triangle of 4 would give 204, which is clamped to 200.
-            double y = Math.Min(GetValue<OverallLength>() - GetValue(nameof(HeightOfBackTriangle)) + GetValue<ShankDiameter>() / 2,
+            double y = Math.Min(GetValue<OverallLength>() - GetValue("HeightOfBackTriangle") + GetValue<ShankDiameter>() / 2,
                                 GetValue<OverallLength>());
 
             rulers.Add(HorizontalCustomRuler<FunctionalWidth>(new(0, y, 0),
@@ -34,9 +34,9 @@ namespace ToolManager.ViewModel.Ruler
                                                                   GetValue<OverallLength>() - heightOfFrontTriangle, 0),
                                                               GetValue<OverallLength>() + RulerDistance,
                                                               IsHolderFlipped()));
-            rulers.Add(HorizontalCustomRuler<UpperHeadWidth>(new(GetValue(nameof(Model.Drawable.WidthOfBackTriangle)) - GetValue<ShankDiameter>() / 2,
+            rulers.Add(HorizontalCustomRuler<UpperHeadWidth>(new(GetValue("WidthOfBackTriangle") - GetValue<ShankDiameter>() / 2,
                                                                  GetValue<OverallLength>(), 0),
-                                                             new(GetValue(nameof(WidthOfBackTriangle)) - GetValue<ShankDiameter>() / 2 + GetValue<UpperHeadWidth>(),
+                                                             new(GetValue("WidthOfBackTriangle") - GetValue<ShankDiameter>() / 2 + GetValue<UpperHeadWidth>(),
                                                                  GetValue<OverallLength>(), 0),
                                                              GetValue<OverallLength>() + RulerDistance,
                                                              IsHolderFlipped()));
@@ -47,14 +47,14 @@ namespace ToolManager.ViewModel.Ruler
             // the ruler under the head, while the width rulers sit above OverallLength.
             rulers.Add(HorizontalCustomRuler<CuttingDepthRadialMaximum>(new(GetValue<FunctionalWidth>(), GetValue<OverallLength>() - heightOfFrontTriangle, 0),
                                                     new(GetValue<FunctionalWidth>() - GetValue<CuttingDepthRadialMaximum>(),
-                                                        GetValue<OverallLength>() - heightOfFrontTriangle + GetValue(nameof(Model.Drawable.CdrxTriangleHeight)), 0),
-                                                    GetValue<OverallLength>() - heightOfFrontTriangle + GetValue(nameof(Model.Drawable.CdrxTriangleHeight)) - RulerDistance,
+                                                        GetValue<OverallLength>() - heightOfFrontTriangle + GetValue("CdrxTriangleHeight"), 0),
+                                                    GetValue<OverallLength>() - heightOfFrontTriangle + GetValue("CdrxTriangleHeight") - RulerDistance,
                                                     IsHolderFlipped()));
             rulers.Add(VerticalCustomRuler<HeadLength>(new(GetValue<FunctionalWidth>(), GetValue<OverallLength>() - heightOfFrontTriangle, 0),
                                        new(GetValue<ShankDiameter>() / 2, GetValue<ShankLength>(), 0),
                                        GetValue<FunctionalWidth>() + RulerDistance,
                                        IsHolderFlipped()));
-            rulers.Add(VerticalCustomRuler<OverallLength>(new(GetValue<FunctionalWidth>() - GetValue(nameof(WidthOfFrontTriangle)), GetValue<OverallLength>(), 0),
+            rulers.Add(VerticalCustomRuler<OverallLength>(new(GetValue<FunctionalWidth>() - GetValue("WidthOfFrontTriangle"), GetValue<OverallLength>(), 0),
                                                           new(GetValue<ShankDiameter>() / 2, 0, 0),
                                                           GetValue<FunctionalWidth>() + RulerDistance,
                                                           IsHolderFlipped()));
@@ -63,7 +63,7 @@ namespace ToolManager.ViewModel.Ruler
             // for a 95° cutting edge angle that is about (-0.996, 0.087), pointing left and
             // slightly up. The radius is three ruler distances so the arc clears the linear
             // rulers.
-            Model.Ruler headTopRuler = new(typeof(HeadTopAngle),CreateAngular(new(GetValue<FunctionalWidth>(), GetValue<OverallLength>() - heightOfFrontTriangle),
+            Ruler headTopRuler = new(typeof(HeadTopAngle),CreateAngular(new(GetValue<FunctionalWidth>(), GetValue<OverallLength>() - heightOfFrontTriangle),
                                                 new(-Math.Cos((toolCuttingEdgeAngle - 90).ToRad()), Math.Sin((toolCuttingEdgeAngle - 90).ToRad())),
                                                 new(-Math.Cos((frontTriangleAngle).ToRad()), Math.Sin((frontTriangleAngle).ToRad())),
                                                 RulerDistance * 3));
@@ -75,7 +75,7 @@ namespace ToolManager.ViewModel.Ruler
             }
             rulers.Add(headTopRuler);
             // Uses the same endpoints and offset as the OverallLength ruler above.
-            rulers.Add(VerticalCustomRuler<TotalLength>(new(GetValue<FunctionalWidth>() - GetValue(nameof(WidthOfFrontTriangle)), GetValue<OverallLength>(), 0),
+            rulers.Add(VerticalCustomRuler<TotalLength>(new(GetValue<FunctionalWidth>() - GetValue("WidthOfFrontTriangle"), GetValue<OverallLength>(), 0),
                                                         new(GetValue<ShankDiameter>() / 2, 0, 0),
                                                         GetValue<FunctionalWidth>() + RulerDistance,
                                                         IsHolderFlipped()));
@@ -87,24 +87,24 @@ namespace ToolManager.ViewModel.Ruler
         /// Side slanted variant: the tip sits at (FunctionalWidth, TotalLength), and lengths are
         /// measured against TotalLength instead of OverallLength.
         /// </summary>
-        protected List<Model.Ruler> SideSlantedBoringBarRulers(double toolCuttingEdgeAngle)
+        protected List<Ruler> SideSlantedBoringBarRulers(double toolCuttingEdgeAngle)
         {
-            List<Model.Ruler> rulers =
+            List<Ruler> rulers =
             [
                 DefaultShankDiameterRuler(),
                 DefaultShankLengthRuler(),
                 DefaultHolderTotalLengthRuler(),
                 DefaultUpperHeadWidthRuler(GetValue<FunctionalWidth>() + GetValue<ShankDiameter>() / 2,
-                                           GetValue(nameof(HeightOfUpperTriangle))),
+                                           GetValue("HeightOfUpperTriangle")),
                 VerticalCustomRuler<HeadLength>(new(GetValue<FunctionalWidth>(), GetValue<TotalLength>(), 0),
                                                 new(GetValue<ShankDiameter>() / 2, GetValue<ShankLength>(), 0),
                                                 GetValue<FunctionalWidth>() + RulerDistance,
                                                 IsHolderFlipped()),
                 HorizontalCustomRuler<CuttingDepthRadialMaximum>(new(GetValue<FunctionalWidth>(), GetValue<TotalLength>(), 0),
-                                                        new(GetValue<FunctionalWidth>() - GetValue<CuttingDepthRadialMaximum>(), GetValue(nameof(FrontHeight)), 0),
-                                                        GetValue(nameof(FrontHeight)) - RulerDistance,
+                                                        new(GetValue<FunctionalWidth>() - GetValue<CuttingDepthRadialMaximum>(), GetValue("FrontHeight"), 0),
+                                                        GetValue("FrontHeight") - RulerDistance,
                                                         IsHolderFlipped()),
-                HorizontalCustomRuler<FunctionalWidth>(new(0, GetValue(nameof(MiddleHeight)), 0),
+                HorizontalCustomRuler<FunctionalWidth>(new(0, GetValue("MiddleHeight"), 0),
                                                      new(GetValue<FunctionalWidth>(), GetValue<TotalLength>(), 0),
                                                      GetValue<TotalLength>() + RulerDistance,
                                                      IsHolderFlipped())
@@ -112,9 +112,9 @@ namespace ToolManager.ViewModel.Ruler
             // The rays are the reverse of the angled bar's. The first uses 90 - a, so 95° gives
             // about (-0.996, -0.087), pointing left and slightly down. The second uses
             // FrontTriangleAngle - 90.
-            Model.Ruler headTopRuler = new(typeof(HeadTopAngle),CreateAngular(new(GetValue<FunctionalWidth>(), GetValue<TotalLength>()),
+            Ruler headTopRuler = new(typeof(HeadTopAngle),CreateAngular(new(GetValue<FunctionalWidth>(), GetValue<TotalLength>()),
                                                 new(-Math.Cos((90.0 - toolCuttingEdgeAngle).ToRad()), Math.Sin((90.0 - toolCuttingEdgeAngle).ToRad())),
-                                                new(-Math.Cos((GetValue(nameof(FrontTriangleAngle)) - 90).ToRad()), Math.Sin((GetValue(nameof(FrontTriangleAngle)) - 90).ToRad())),
+                                                new(-Math.Cos((GetValue("FrontTriangleAngle") - 90).ToRad()), Math.Sin((GetValue("FrontTriangleAngle") - 90).ToRad())),
                                                 RulerDistance * 3));
             if (IsHolderFlipped())
             {
@@ -127,25 +127,25 @@ namespace ToolManager.ViewModel.Ruler
         /// Only default rulers are used here, so no angular ruler or explicit mirroring is needed.
         /// The functional width offset is the sum of the upper and back triangle heights.
         /// </summary>
-        protected List<Model.Ruler> SideSlantedExternalTurningHolderRulers()
+        protected List<Ruler> SideSlantedExternalTurningHolderRulers()
         {
             return
             [
             DefaultShankWidthRuler(),
                 DefaultShankLengthRuler(),
                 DefaultHeadLengthRuler(0),
-                DefaultFunctionalWidthValueDefinedRuler(GetValue(nameof(HeightOfUpperTriangle))
-                                                        +GetValue(nameof(HeightOfBackTriangle))),
-                DefaultUpperHeadWidthRuler(GetValue<FunctionalWidth>(),GetValue(nameof(HeightOfUpperTriangle))),
+                DefaultFunctionalWidthValueDefinedRuler(GetValue("HeightOfUpperTriangle")
+                                                        +GetValue("HeightOfBackTriangle")),
+                DefaultUpperHeadWidthRuler(GetValue<FunctionalWidth>(),GetValue("HeightOfUpperTriangle")),
                 DefaultHolderTotalLengthRuler()
             ];
         }
         /// <summary>
         /// The two cutting edge rulers are built horizontally from the tip, then turned about it.
         /// </summary>
-        protected List<Model.Ruler> InsertWSpecificExternalTurningHolderRulers(double toolCuttingEdgeAngle)
+        protected List<Ruler> InsertWSpecificExternalTurningHolderRulers(double toolCuttingEdgeAngle)
         {
-            List<Model.Ruler> rulers =
+            List<Ruler> rulers =
             [
                 DefaultShankWidthRuler(),
                 DefaultShankLengthRuler()
@@ -155,20 +155,20 @@ namespace ToolManager.ViewModel.Ruler
             // Tip of the insert, with x measured from the shank centre line (hence minus half the
             // shank width). It is shared by the head length and total length rulers and is the
             // pivot for both rotations.
-            Point PointOfAngle = new(GetValue(nameof(WidthOfRightHeadBackTriangle))
-                                    + GetValue(nameof(WidthOfRightHeadBackTopTriangle))
+            Point PointOfAngle = new(GetValue("WidthOfRightHeadBackTriangle")
+                                    + GetValue("WidthOfRightHeadBackTopTriangle")
                                     - GetValue<ShankWidth>() / 2, GetValue(nameof(FunctionalLength)));
-            rulers.Add(VerticalCustomRuler<HeadLength>(PointOfAngle, new Point(GetValue(nameof(FullWidth)) - GetValue<ShankWidth>() / 2, GetValue<ShankLength>()),
-                                    GetValue(nameof(FullWidth)) - GetValue<ShankWidth>() / 2 + RulerDistance, IsHolderFlipped()));
-            rulers.Add(VerticalCustomRuler<TotalLength>(PointOfAngle, new Point(GetValue(nameof(TopWidth)), 0),
-                                    GetValue(nameof(FullWidth)) - GetValue<ShankWidth>() / 2 + RulerDistance, IsHolderFlipped()));
+            rulers.Add(VerticalCustomRuler<HeadLength>(PointOfAngle, new Point(GetValue("FullWidth") - GetValue<ShankWidth>() / 2, GetValue<ShankLength>()),
+                                    GetValue("FullWidth") - GetValue<ShankWidth>() / 2 + RulerDistance, IsHolderFlipped()));
+            rulers.Add(VerticalCustomRuler<TotalLength>(PointOfAngle, new Point(GetValue("TopWidth"), 0),
+                                    GetValue("FullWidth") - GetValue<ShankWidth>() / 2 + RulerDistance, IsHolderFlipped()));
 
             // No flip flag is passed here, because mirroring must come after the rotation below.
-            Model.Ruler Cladding = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
-                        new(GetValue(nameof(WidthOfRightHeadBackTriangle)) + GetValue(nameof(WidthOfRightHeadBackTopTriangle)) - GetValue<ShankWidth>() / 2 - GetValue<ExpectedCuttingEdgeLength>(),
+            Ruler Cladding = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
+                        new(GetValue("WidthOfRightHeadBackTriangle") + GetValue("WidthOfRightHeadBackTopTriangle") - GetValue<ShankWidth>() / 2 - GetValue<ExpectedCuttingEdgeLength>(),
                             GetValue(nameof(FunctionalLength))), GetValue(nameof(FunctionalLength)) + RulerDistance);
-            Model.Ruler Grooving = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
-                        new(GetValue(nameof(WidthOfRightHeadBackTriangle)) + GetValue(nameof(WidthOfRightHeadBackTopTriangle))- + GetValue<ShankWidth>() / 2 + GetValue<ExpectedCuttingEdgeLength>(),
+            Ruler Grooving = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
+                        new(GetValue("WidthOfRightHeadBackTriangle") + GetValue("WidthOfRightHeadBackTopTriangle")- + GetValue<ShankWidth>() / 2 + GetValue<ExpectedCuttingEdgeLength>(),
                             GetValue(nameof(FunctionalLength))), GetValue(nameof(FunctionalLength)) + RulerDistance);
 
             Cladding = Transformer.RotateRuler(Cladding, insertAngle, PointOfAngle);
@@ -186,9 +186,9 @@ namespace ToolManager.ViewModel.Ruler
             rulers.Add(Grooving);
             return rulers;
         }
-        protected List<Model.Ruler> InsertSSpecificExternalTurningHolderRulers(double toolCuttingEdgeAngle)
+        protected List<Ruler> InsertSSpecificExternalTurningHolderRulers(double toolCuttingEdgeAngle)
         {
-            List<Model.Ruler> rulers =
+            List<Ruler> rulers =
             [
                 DefaultShankWidthRuler(),
                 DefaultShankLengthRuler(),
@@ -196,7 +196,7 @@ namespace ToolManager.ViewModel.Ruler
             ];
             double functionalWidth = GetValue<FunctionalWidth>();
             double functionalLength = GetValue(nameof(FunctionalLength));
-            double heightOfHeadFrontTriangle = GetValue(nameof(HeightOfHeadFrontTriangle));
+            double heightOfHeadFrontTriangle = GetValue("HeightOfHeadFrontTriangle");
             double shankWidth = GetValue<ShankWidth>();
             double headWidth = GetValue<Model.Parameters.HeadWidth>();
             // Whether the functional width corner or the head width corner is the higher one
@@ -208,16 +208,16 @@ namespace ToolManager.ViewModel.Ruler
             // The offset goes past the wider of head and functional width, so the ruler clears
             // both.
             rulers.Add(VerticalCustomRuler<HeadLength>(
-                new(GetValue(nameof(BottomWidth)), functionalLength),
+                new(GetValue("BottomWidth"), functionalLength),
                 new(headWidth - shankWidth / 2, GetValue<ShankLength>()),
                 Math.Max(headWidth, functionalWidth) - GetValue<ShankWidth>() / 2 + RulerDistance,
                 IsHolderFlipped()));
             rulers.Add(HorizontalCustomRuler<FunctionalWidth>(point2,
-                new(-shankWidth / 2, functionalLength - GetValue(nameof(HeightOfHeadBackTriangle))),
+                new(-shankWidth / 2, functionalLength - GetValue("HeightOfHeadBackTriangle")),
                 functionalLength + RulerDistance,
                 IsHolderFlipped()));
             rulers.Add(HorizontalCustomRuler<Model.Parameters.HeadWidth>(point3,
-                new(-shankWidth / 2, functionalLength - GetValue(nameof(HeightOfHeadBackTriangle))),
+                new(-shankWidth / 2, functionalLength - GetValue("HeightOfHeadBackTriangle")),
                 functionalLength + RulerDistance,
                 IsHolderFlipped()));
             return rulers;

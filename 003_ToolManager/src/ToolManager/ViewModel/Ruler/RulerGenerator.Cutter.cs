@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows;
 using ToolManager.Helpers;
 using Point = ToolManager.Model.Geometry.Point;
+using Vector = System.Windows.Vector;
 
 namespace ToolManager.ViewModel.Ruler
 {

@@ -11,6 +11,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
 using Point = ToolManager.Model.Geometry.Point;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
+using Vector = System.Windows.Vector;
 
 #endregion
 

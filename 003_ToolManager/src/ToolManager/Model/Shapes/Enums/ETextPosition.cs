@@ -9,6 +9,12 @@ namespace ToolManager.Model.Shapes.Enums
         Bottom,
         Left,
         Right,
-        Center
+        Center,
+
+        // Other names the ruler code uses for the same positions.
+        CenterTop = Top,
+        CenterBottom = Bottom,
+        LeftCenter = Left,
+        RightCenter = Right
     }
 }

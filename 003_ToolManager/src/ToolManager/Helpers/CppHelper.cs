@@ -246,7 +246,7 @@ namespace ToolManager.Helpers
             Library library = CppHelper.GetLibrary(libraryPtr);
             // The next number is taken before the item is added, so it is computed against the
             // library's existing items.
-            ItemNumber itemNumber = library.GetNextItemNumber(item);
+            int itemNumber = library.GetNextItemNumber(item);
             item.Parameters.Set<ItemNumber>(itemNumber);
 
             library.Add(item);

@@ -58,6 +58,12 @@ namespace ToolManager.Model.LibraryItems
 
         public bool IsLatheDrilling => Parameters?.GetParameter<ToolManager.Model.Parameters.AssemblyType>()?.Value == ParameterEnums.EAssemblyType.LatheDrilling;
 
+        /// <summary>
+        /// A turning-type assembly (turning, boring, threading, grooving or parting) built from
+        /// ISO-coded holders and inserts, whose cutter point follows the holder's orientation.
+        /// </summary>
+        public bool IsIso => IsTurning || IsBoring || IsThreading || IsGrooving || IsParting;
+
         public bool IsEmpty => Root.Component == null;
 
         /// <summary>

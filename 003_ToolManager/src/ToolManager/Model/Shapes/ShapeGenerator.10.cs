@@ -217,7 +217,7 @@ namespace ToolManager.Model.Shapes
                     var rightFlank = new Vector(tip, foot + u * halfBase) * (1 / flankLength);
                     var middle = tip + n * (cornerRadius / Math.Sin(halfFlank) - cornerRadius);
                     strokes.Add(new Line(tip + leftFlank * tangentDistance));
-                    strokes.Add(new Arc(tip + rightFlank * tangentDistance, middle));
+                    strokes.Add(new Arc(tip + rightFlank * tangentDistance, middle, canBeCuttingArc: true));
                 }
                 else
                 {

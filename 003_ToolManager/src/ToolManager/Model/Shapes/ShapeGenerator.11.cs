@@ -64,7 +64,7 @@ namespace ToolManager.Model.Shapes
                 bisector = bisector * (1 / bisector.Magnitude());
                 var middle = corner + bisector * (radius / Math.Sin(angle / 2) - radius);
                 strokes.Add(new Line(corner + u1 * tangent));
-                strokes.Add(new Arc(corner + u2 * tangent, middle));
+                strokes.Add(new Arc(corner + u2 * tangent, middle, canBeCuttingArc: true));
             }
 
             return strokes;

@@ -146,14 +146,14 @@ namespace ToolManager.Model.Shapes
                         // hole.
                         List<IStroke> Lines = new List<IStroke>();
                         Lines.AddRange(lowerThreadTeethStroke);
-                        Lines.Add(new Line(upperThreadOrigin, isStroked: true));
+                        Lines.Add(new Line(upperThreadOrigin, isConstruction: true));
                         Lines.AddRange(upperThreadTeethStroke);
-                        Lines.Add(new Line(lowerThreadOrigin, isStroked: true));
+                        Lines.Add(new Line(lowerThreadOrigin, isConstruction: true));
                         // Unstroked moves reach the hole and later return to the lower origin, so
                         // no visible line joins the hole to the outline.
                         Lines.AddRange(GetUnstrokedLines(cBottomThread, cLeft));
-                        Lines.Add(new Arc(cRight, cBottom, isStroked: true, isCosmetic: true));
-                        Lines.Add(new Arc(cLeft, cTop, isStroked: true, isCosmetic: true));
+                        Lines.Add(new Arc(cRight, cBottom, isClockwise: true, isSmallArc: true));
+                        Lines.Add(new Arc(cLeft, cTop, isClockwise: true, isSmallArc: true));
                         Lines.AddRange(GetUnstrokedLines(cBottomThread, lowerThreadOrigin));
                         var inputs = new ShapeInput(
                             typeof(TheoreticalCuttingEdgeLength),

@@ -13,6 +13,7 @@ using Point = ToolManager.Model.Geometry.Point;
 using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 using WpfPoint = System.Windows.Point;
 using WpfVector = System.Windows.Vector;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 
 namespace ToolManager.ViewModel.Ruler
 {

@@ -286,12 +286,12 @@ namespace ToolManager.ViewModel.Ruler
 
         protected Text HorizontalText(System.Windows.Point textPoint, bool isBottom)
         {
-            return new Text(textPoint, isBottom ? ETextPosition.Bottom : ETextPosition.Top, "");
+            return new Text(textPoint, isBottom ? ETextPosition.CenterBottom : ETextPosition.CenterTop, "");
         }
 
         protected Text VerticalText(System.Windows.Point textPoint, bool isRight)
         {
-            return new Text(textPoint, isRight ? ETextPosition.Right : ETextPosition.Left, "");
+            return new Text(textPoint, isRight ? ETextPosition.RightCenter : ETextPosition.LeftCenter, "");
         }
 
         protected Ruler CrossRuler<T>(Point point)

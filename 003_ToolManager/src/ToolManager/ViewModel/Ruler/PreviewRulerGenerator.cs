@@ -10,7 +10,6 @@ using ToolManager.Model.Shapes;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
-using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 using WpfPoint = System.Windows.Point;
 using WpfVector = System.Windows.Vector;
 using CornerRadius = ToolManager.Model.Parameters.CornerRadius;

@@ -255,7 +255,6 @@ namespace ToolManager.Model.Shapes
             computationValue("TriangleWidth", triangleWidth);
             computationValue("TriangleHeight", width);
             computationValue("ToothHeight", toothHeight);
-            computationValue("CenterX", 0);
             computationValue("CenterY", -width / 2);
 
             var lowerLeft = new Point(-length / 2, -width);

@@ -100,12 +100,25 @@ namespace ToolManager.Model.Shapes
                     double edgeRise = cuttingWidth * Math.Tan(angle.ToRad());
                     computationValue("HeightOfCuttingEdgeAngleTriangle", edgeRise);
 
-                    return GetPolygonShape(EShapeType.Cutter, DefaultInsertExtrude(cutter.GetDepth()),
+                    var leftCorner = new Point(-cuttingWidth / 2, -length);
+                    var rightCorner = new Point(cuttingWidth / 2, -length + edgeRise);
+                    var shape = GetPolygonShape(EShapeType.Cutter, DefaultInsertExtrude(cutter.GetDepth()),
                         new[] { typeof(InsertWidth), typeof(CuttingWidth), typeof(InsertLength), typeof(CornerRadius), typeof(CuttingEdgeAngleMajor) },
                         (new Point(-width / 2, 0), 0),
-                        (new Point(-cuttingWidth / 2, -length), cornerRadius),
-                        (new Point(cuttingWidth / 2, -length + edgeRise), cornerRadius),
+                        (leftCorner, cornerRadius),
+                        (rightCorner, cornerRadius),
                         (new Point(width / 2, 0), 0));
+
+                    // Where each corner's rounding is nearest to the sharp corner (the middle of its
+                    // arc), as distances from that corner; the corner radius rulers point there.
+                    var middles = shape.strokes.OfType<Arc>().Select(a => a.ThroughPoint).ToList();
+                    var leftMiddle = middles.Count == 2 ? middles[0] : leftCorner;
+                    var rightMiddle = middles.Count == 2 ? middles[1] : rightCorner;
+                    computationValue("HorizontalDistanceToCornerAcute", leftMiddle.X - leftCorner.X);
+                    computationValue("VerticalDistanceToCornerAcute", leftMiddle.Y - leftCorner.Y);
+                    computationValue("HorizontalDistanceToCornerObtuse", rightCorner.X - rightMiddle.X);
+                    computationValue("VerticalDistanceToCornerObtuse", rightMiddle.Y - rightCorner.Y);
+                    return shape;
                 });
         }
 
@@ -124,8 +137,11 @@ namespace ToolManager.Model.Shapes
             double cornerRadius = parameters.Get<CornerRadius>();
             var inputs = new[] { typeof(InsertWidth), typeof(CuttingWidth), typeof(InsertGaugeLength), typeof(CuttingDepthMaximumInsert), typeof(CornerRadius) };
 
-            // How far the cutting edge lies inside the body's side (negative when it is wider).
+            // How far the cutting edge lies inside the body's side (negative when it is wider), and
+            // how far the middle of a rounded tip corner lies from the corner circle's centre
+            // along each axis.
             computationValue("CuttingOffset", (width - cuttingWidth) / 2);
+            computationValue("CircleTriangleHeight", cornerRadius * Math.Sin(Math.PI / 4));
 
             return DataTypeHandler.SubTypeBasedInvoke<GroovingInsert, IShape>(cutter.GetType(), cutter,
                 t => new ShapeComposite(),

@@ -139,6 +139,7 @@ namespace ToolManager.Model.Shapes
                 endMillInvoke: (_) => EndMill(parameters, computationValue),
                 flatMillInvoke: (_) => EndMill(parameters, computationValue),
                 highFeedMillInvoke: (_) => AngleEndMill(parameters, computationValue),
+                lollipopMillInvoke: (_) => RadiusEndMill(parameters, computationValue),
                 radiusMillInvoke: (_) => RadiusClosedRingEndMill(parameters, computationValue),
                 reamerInvoke: (_) => OpenGrooveEndMill(parameters, computationValue),
                 slotMillInvoke: (_) => GetSpiralMill(parameters, computationValue),

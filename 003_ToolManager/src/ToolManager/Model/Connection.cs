@@ -85,9 +85,10 @@ namespace ToolManager.Model
             }
 
             var (offset, childAngle) = childTransform;
+            // Turned the way Transformer.RotateShape turns the child's outline by the same angle.
             double rad = angle * Math.PI / 180.0;
-            var turned = new Point(offset.X * Math.Cos(rad) - offset.Y * Math.Sin(rad),
-                                   offset.X * Math.Sin(rad) + offset.Y * Math.Cos(rad),
+            var turned = new Point(offset.X * Math.Cos(rad) + offset.Y * Math.Sin(rad),
+                                   -offset.X * Math.Sin(rad) + offset.Y * Math.Cos(rad),
                                    offset.Z);
             return (position + turned, angle + childAngle);
         }

@@ -217,7 +217,7 @@ namespace ToolManager.Model.Shapes
                     var rightFlank = new Vector(tip, foot + u * halfBase) * (1 / flankLength);
                     var middle = tip + n * (cornerRadius / Math.Sin(halfFlank) - cornerRadius);
                     strokes.Add(new Line(tip + leftFlank * tangentDistance));
-                    strokes.Add(new Arc(tip + rightFlank * tangentDistance, middle));
+                    strokes.Add(new Arc(tip + rightFlank * tangentDistance, middle, canBeCuttingArc: true));
                 }
                 else
                 {
@@ -255,7 +255,6 @@ namespace ToolManager.Model.Shapes
             computationValue("TriangleWidth", triangleWidth);
             computationValue("TriangleHeight", width);
             computationValue("ToothHeight", toothHeight);
-            computationValue("CenterX", 0);
             computationValue("CenterY", -width / 2);
 
             var lowerLeft = new Point(-length / 2, -width);

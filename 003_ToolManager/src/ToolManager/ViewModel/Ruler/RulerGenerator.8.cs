@@ -157,7 +157,7 @@ namespace ToolManager.ViewModel.Ruler
             // pivot for both rotations.
             Point PointOfAngle = new(GetValue("WidthOfRightHeadBackTriangle")
                                     + GetValue("WidthOfRightHeadBackTopTriangle")
-                                    - GetValue<ShankWidth>() / 2, GetValue("FunctionalLength"));
+                                    - GetValue<ShankWidth>() / 2, GetValue(nameof(FunctionalLength)));
             rulers.Add(VerticalCustomRuler<HeadLength>(PointOfAngle, new Point(GetValue("FullWidth") - GetValue<ShankWidth>() / 2, GetValue<ShankLength>()),
                                     GetValue("FullWidth") - GetValue<ShankWidth>() / 2 + RulerDistance, IsHolderFlipped()));
             rulers.Add(VerticalCustomRuler<TotalLength>(PointOfAngle, new Point(GetValue("TopWidth"), 0),
@@ -166,10 +166,10 @@ namespace ToolManager.ViewModel.Ruler
             // No flip flag is passed here, because mirroring must come after the rotation below.
             Ruler Cladding = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
                         new(GetValue("WidthOfRightHeadBackTriangle") + GetValue("WidthOfRightHeadBackTopTriangle") - GetValue<ShankWidth>() / 2 - GetValue<ExpectedCuttingEdgeLength>(),
-                            GetValue("FunctionalLength")), GetValue("FunctionalLength") + RulerDistance);
+                            GetValue(nameof(FunctionalLength))), GetValue(nameof(FunctionalLength)) + RulerDistance);
             Ruler Grooving = HorizontalCustomRuler<ExpectedCuttingEdgeLength>(PointOfAngle,
                         new(GetValue("WidthOfRightHeadBackTriangle") + GetValue("WidthOfRightHeadBackTopTriangle")- + GetValue<ShankWidth>() / 2 + GetValue<ExpectedCuttingEdgeLength>(),
-                            GetValue("FunctionalLength")), GetValue("FunctionalLength") + RulerDistance);
+                            GetValue(nameof(FunctionalLength))), GetValue(nameof(FunctionalLength)) + RulerDistance);
 
             Cladding = Transformer.RotateRuler(Cladding, insertAngle, PointOfAngle);
             // Rotated by the negated cutting edge angle about the same pivot.
@@ -195,7 +195,7 @@ namespace ToolManager.ViewModel.Ruler
                 DefaultHolderTotalLengthRuler(),
             ];
             double functionalWidth = GetValue<FunctionalWidth>();
-            double functionalLength = GetValue("FunctionalLength");
+            double functionalLength = GetValue(nameof(FunctionalLength));
             double heightOfHeadFrontTriangle = GetValue("HeightOfHeadFrontTriangle");
             double shankWidth = GetValue<ShankWidth>();
             double headWidth = GetValue<Model.Parameters.HeadWidth>();

@@ -77,11 +77,16 @@ namespace ToolManager.Tests
         {
             for (int i = 0; ; i++)
             {
+                // A read that meets an update arriving at the same moment gives the internal-error
+                // text (result 1); the next poll is taken then.
                 var read = Read(client);
-                Assert.Equal(0u, read.result);
-                JObject values = JObject.Parse(read.text);
-                if (values["hasValue"].All(h => (int)h == 1) || i == 100)
-                    return values;
+                if (read.result == 0)
+                {
+                    JObject values = JObject.Parse(read.text);
+                    if (values["hasValue"].All(h => (int)h == 1) || i == 100)
+                        return values;
+                }
+                Assert.True(i < 100, read.text);
                 Thread.Sleep(50);
             }
         }

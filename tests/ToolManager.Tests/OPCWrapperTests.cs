@@ -72,7 +72,8 @@ namespace ToolManager.Tests
 
         static (uint result, string text) Read(uint client) => Call((s, o) => Export<OutputFn>("ReadOPCMultipleValue")((byte**)o, client));
 
-        /// <summary>Reads until every entry has a value (subscriptions fill them as they arrive).</summary>
+        /// <summary>Reads until every entry has a value (subscriptions fill them as they arrive; an update
+        /// seen half-written is read again).</summary>
         static JObject ReadAll(uint client)
         {
             for (int i = 0; ; i++)
@@ -83,7 +84,7 @@ namespace ToolManager.Tests
                 if (read.result == 0)
                 {
                     JObject values = JObject.Parse(read.text);
-                    if (values["hasValue"].All(h => (int)h == 1) || i == 100)
+                    if (values["hasValue"].All(h => (int)h == 1) && values["errValue"].All(e => (string)e == "") || i == 100)
                         return values;
                 }
                 Assert.True(i < 100, read.text);

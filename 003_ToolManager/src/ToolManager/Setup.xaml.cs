@@ -2,7 +2,6 @@
 {
 
 	using Parameter;
-	using Parameter.List;
 	using System;
 	using Threads;
 	using System.Windows;

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Security.Cryptography.X509Certificates;
 
-using toolmanager.Behaviors;
 using toolmanager.Frontend.CustomControls;
 
 namespace toolmanager.Frontend

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using toolmanager.Parameter;
-using toolmanager.Parameter.List;
 using Microsoft.Win32;
 
 namespace toolmanager.Frontend

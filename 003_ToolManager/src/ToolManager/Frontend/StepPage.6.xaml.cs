@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using toolmanager.Parameter;
-using toolmanager.ToolCommunication;
 
 namespace toolmanager.Frontend
 {

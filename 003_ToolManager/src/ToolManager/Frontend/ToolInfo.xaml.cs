@@ -6,7 +6,6 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Diagnostics;
 using toolmanager.Frontend.CustomControls;
-using toolmanager.Frontend.Service;
 
 namespace toolmanager.Frontend
 {

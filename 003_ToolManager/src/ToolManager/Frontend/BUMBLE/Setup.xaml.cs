@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using toolmanager.Parameter;
-using toolmanager.WinUsb;
 using System.Threading;
 using toolmanager.Threads;
 

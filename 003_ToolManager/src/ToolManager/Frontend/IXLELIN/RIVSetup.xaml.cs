@@ -5,7 +5,6 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 
 using toolmanager.Properties;
-using toolmanager.Frontend.Dialogs;
 
 namespace toolmanager.Frontend.IXLELIN
 {

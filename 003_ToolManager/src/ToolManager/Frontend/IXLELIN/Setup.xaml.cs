@@ -3,13 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 
 using toolmanager.Parameter;
-using toolmanager.Language;
-using toolmanager.Backend.RF868;
 
-using melvetix.Data.ReportGenerator;
-using toolmanager.Backend.PDF;
 using System.Windows.Threading;
-using toolmanager.Backend;
 
 namespace toolmanager.Frontend.IXLELIN
 {
@@ -70,10 +65,8 @@ namespace toolmanager.Frontend.IXLELIN
             tool.environment.readDateIsActive = false;
         }
 
-	    public Setup()
-        {
-            this.InitializeComponent();
-         }
+        // The Setup() constructor stands in RIVSetup.xaml.cs with the InitializeComponent that
+        // builds this page.
 
     }
 }

@@ -3,11 +3,7 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using toolmanager.Frontend.CustomControls;
-using toolmanager.Frontend.GeneratedWPFControls;
-using toolmanager.Globals;
-using toolmanager.Logik;
 using toolmanager.Parameter;
-using toolmanager.RessourceManager;
 
 namespace toolmanager.Frontend.IXLELIN
 {

@@ -5,12 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using toolmanager.Parameter;
-using toolmanager.UserActions;
-using toolmanager.Script.Base;
-using toolmanager.Script;
-using toolmanager.Parameter.ToolParameter;
-using toolmanager.toolParameter.stepParameter;
-using toolmanager.CDiagramm;
 using System.Windows.Forms.DataVisualization.Charting;
 
 namespace toolmanager.Frontend.IXLELIN

@@ -3,8 +3,6 @@ namespace toolmanager.Frontend.IXLELIN
     using System.Diagnostics;
     using System.Windows;
     using System.Windows.Controls;
-    using toolmanager.Backend;
-    using toolmanager.Backend.DataAccess;
     using toolmanager.Frontend.CustomControls;
     using toolmanager.Parameter;
 

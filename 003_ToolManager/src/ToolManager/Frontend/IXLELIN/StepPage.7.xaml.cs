@@ -1,11 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using toolmanager.Backend.Common;
-using toolmanager.Backend.Database;
-using toolmanager.Events;
-using toolmanager.Frontend.Common;
 using System;
-using toolmanager.Backend.ToolPrograms.Steps.StepTypes;
 using System.Windows.Interop;
 
 namespace toolmanager.Frontend.IXLELIN

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Diagnostics;
 using Microsoft.Win32;
-using toolmanager.Frontend.Service;
 
 namespace toolmanager.Frontend.IXLELIN
 {

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using toolmanager.Parameter;
-using toolmanager.Base;
-using toolmanager.Frontend.ZENVAREL;
 
 namespace toolmanager.Frontend.RENRILOR
 {

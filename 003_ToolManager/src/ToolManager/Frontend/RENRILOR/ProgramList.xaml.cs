@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using toolmanager.LowLevelCommands;
-using toolmanager.Backend.Protocols;
 using System.Windows.Threading;
 using System.Timers;
 using toolmanager.Frontend.RENRILOR.CustomControls;

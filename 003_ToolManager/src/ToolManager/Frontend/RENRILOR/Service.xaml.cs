@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 using toolmanager.Parameter;
-using toolmanager.HelperClasses;
 
 namespace toolmanager.Frontend.RENRILOR
 {

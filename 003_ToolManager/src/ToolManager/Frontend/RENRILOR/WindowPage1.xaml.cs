@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using toolmanager.LowLevelCommands;
-using toolmanager.Backend.Protocols;
 using System.Windows.Threading;
 using toolmanager.Frontend;
 using toolmanager.Frontend.CustomControls;

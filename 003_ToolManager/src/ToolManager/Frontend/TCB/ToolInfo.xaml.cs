@@ -3,9 +3,7 @@ namespace toolmanager.Frontend.TCB {
   using System;
   using System.Windows;
   using System.Windows.Data;
-  using toolmanager.Messagequeue;
   using toolmanager.Parameter;
-  using toolmanager.Protocol;
 
   /// <summary>
   /// Interaktionslogik fuer ToolInfo.xaml

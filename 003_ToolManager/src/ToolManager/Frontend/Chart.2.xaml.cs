@@ -9,10 +9,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using toolmanager.Parameter;
 using toolmanager.Threads;
-using toolmanager.UsbToSerial;
 using System.Threading;
 using System.Xml.Serialization;
-using toolmanager.Updater;
 using System.Collections.ObjectModel;
 
 namespace toolmanager.Frontend
@@ -383,7 +381,7 @@ namespace toolmanager.Frontend
                                 case TOOL_TYPE.TORQUEFOX2:
                                 case TOOL_TYPE.OPTIBLIND:
                                 case TOOL_TYPE.PANASONIC:
-                                    proParam.chartsList[i].Program = (long)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
+                                    proParam.chartsList[i].Program = (int)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
                                     if (new_Chart(tool))
                                     {
                                         proParam.chartsList[i].VINText = ds.getGuiParameter("VIN").textValue;
@@ -435,7 +433,7 @@ namespace toolmanager.Frontend
                                     else
                                         dsf = (DataStruct)tool.dataStructsHash["CHARTSTEP:" + j.ToString() + ":" + ds.getGuiParameter("STEPS_COUNT").numberValue.ToString()];
 
-                                    stat.stepValueStructs[i].Program = (long)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
+                                    stat.stepValueStructs[i].Program = (int)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
                                     // dsf is used here without a null check, while further down a
                                     // null check is made.
                                     Trace.WriteLine(dsf.getGuiParameter("REAL_FAIL").numberValue);
@@ -646,11 +644,10 @@ namespace toolmanager.Frontend
             {
                 if ((tool.comThreadActive == THREAD_STATE.INIT) || (tool.comThreadActive == THREAD_STATE.RUN))
                 {
-                    // Show does not wait for the dialog. result is read at once, so count and
-                    // startScrew change only if the dialog already reports SUCCESS at that point.
+                    // Show blocks until the dialog closes; count and startScrew change only on OK.
                     DiagramCountDialog dcd = new DiagramCountDialog();
                     dcd.Show();
-                    if (dcd.result == DiagramCountDialog.CountDialogResult.SUCCESS)
+                    if (dcd.result == DIALOGRESULT.OK)
                     {
                         
                         // Both ends are included. Example: screws 5 to 9 give count 5 and

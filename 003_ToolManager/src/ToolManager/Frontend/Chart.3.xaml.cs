@@ -8,9 +8,7 @@ using System.Threading;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using toolmanager.Messages;
 using toolmanager.Parameter;
-using toolmanager.Protocols;
 using toolmanager.Threads;
 
 namespace toolmanager.Frontend

@@ -6,7 +6,6 @@ using System.Printing;
 using System.Globalization;
 using toolmanager;
 
-using NewCurveEditor;
 
 
 

@@ -12,7 +12,6 @@ using System.Printing;
 using System.Windows.Xps;
 using System.Windows.Threading;
 using toolmanager.Parameter;
-using toolmanager.Components;
 using System.Windows.Data;
 using System.IO.Ports;
 

@@ -7,11 +7,9 @@ using System.Windows.Data;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using toolmanager.Database;
 using toolmanager.Frontend.CustomControls;
 using toolmanager.Parameter;
 using toolmanager.Threads;
-using static toolmanager.ExtensionMethods;
 
 namespace toolmanager.Frontend {
     public partial class Chart : UserControl {

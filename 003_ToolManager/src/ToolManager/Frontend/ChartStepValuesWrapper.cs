@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
-using toolmanager.Logic;
 using toolmanager.Parameter;
 using System.ComponentModel;
 

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using System.Globalization;
 using toolmanager.Threads;
 using toolmanager.Parameter;
-using toolmanager.Resources;
 
 namespace toolmanager.Frontend
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using toolmanager.Threads;
 using toolmanager.Parameter;
 using toolmanager.Frontend.CustomControls;
-using toolmanager.Protocols.implemented.USBT.Frames;
 using System.Collections.ObjectModel;
 using System.Windows.Markup;
 using System.CodeDom.Compiler;
@@ -199,7 +198,7 @@ namespace toolmanager.Frontend
                 if (tool.comThreadActive == THREAD_STATE.FINISHED || tool.comThreadActive == THREAD_STATE.RUN) {
                     DiagramCountDialog countDialog = new DiagramCountDialog();
                     countDialog.Show();
-                    if (countDialog.result == System.Windows.Forms.DialogResult.None) {
+                    if (countDialog.result == DIALOGRESULT.OK) {
                         // The range is inclusive. For start 5 and end 9, count = 9 - 5 + 1 = 5
                         // rows, starting at screw 5.
                         count = countDialog.EndScrewNumber.numberValue - countDialog.StartScrewNumber.numberValue + 1;

@@ -26,7 +26,10 @@ namespace toolmanager.Parameter
 		GLOBAL = 0x00,
 
 		/// <summary> Display local shot results. </summary>
-		LOCAL = 0x01
+		LOCAL = 0x01,
+
+		/// <summary> Strain gauge on: curves are shown from the calibration data (same value as LOCAL). </summary>
+		ON = 0x01
 	}
 
 	/// <summary> Metric unit flag. </summary>

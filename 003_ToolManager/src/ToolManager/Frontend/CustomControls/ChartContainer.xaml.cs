@@ -8,6 +8,9 @@ using System.Drawing.Drawing2D;
 
 namespace toolmanager.Frontend.CustomControls
 {
+    // the WinForms chart, not toolmanager.Frontend.Chart
+    using Chart = System.Windows.Forms.DataVisualization.Charting.Chart;
+
     /// <summary>
     /// Interaction logic for ChartContainer.xaml
     /// </summary>
@@ -907,7 +910,19 @@ namespace toolmanager.Frontend.CustomControls
             RW11 = 10,
             RW12 = 11,
             RW21 = 12,
-            RW22 = 13
+            RW22 = 13,
+            PULLAVGLOW = 14,
+            PULLLINELOW = 15,
+            PULLAVGHIGH = 16,
+            PULLLINEHIGH = 17,
+            CURVE_ROTLEFT = 18,
+            CURVE_ROTRIGHT = 19,
+            CURVE_TOLERANCEUPPER = 20,
+            CURVE_TOLERANCELOWER = 21,
+            CURVE_ANGLEUPPER = 22,
+            CURVE_ANGLELOWER = 23,
+            BACKANGLE_TOLERANCEUPPER = 24,
+            BACKANGLE_ANGLEUPPER = 25
 
     
         }

@@ -6,19 +6,12 @@ using System.Windows.Documents;
 using System.Windows.Media;
 
 using System.Windows.Forms;
-using Microsoft.Windows.Controls.Ribbon;
 using System.Windows.Threading;
 
 using System.IO.Ports;
 
-using toolmanager.Ressource;
-using toolmanager.Backend.FileFormats;
-using toolmanager.Backend;
 using toolmanager.Parameter;
-using toolmanager.Ressource.Actions;
 
-using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization;
 
 using System.Diagnostics;  // for Process
 
@@ -27,16 +20,12 @@ using System.Windows.Threading;  // for DispatcherTimer
 
 using System.Windows.Controls.Primitives;
 
-using toolmanager.Ressource.CurveDiagramm;
 using toolmanager.Parameter;
 
 using System.Windows.Forms.DataVisualization.Charting;
 using toolmanager.Frontend.MV3;
-using toolmanager.Backend.ComPort;
 
-using toolmanager.Backend.Ports;
 using toolmanager.Threads;
-using toolmanager.Ressource.Messages;
 
 namespace toolmanager.Frontend.MV3
 {

@@ -1,13 +1,9 @@
 using System.Windows.Controls;
 using System.Windows;
-using Gatherer;
-using toolmanager.DAO;
 using toolmanager.Parameter;
-using toolmanager.Frontend.ToolRepair;
 
 using System.Printing;
 using System.Windows.Xps;
-using System.Windows.Controls.DataVisualization.Charting;
 
 
 namespace toolmanager.Frontend.MV3

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Threading;
 using System.Data;
-using toolmanager.Frontend.CsvHandling;
 using toolmanager.Frontend;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
@@ -769,18 +768,18 @@ namespace toolmanager.Frontend.MV3
             Setup setup = (Setup)obj;
             setup.ParameterTab.Visibility = Visibility.Hidden;
 
-            if (App.mainFrame.runlevel == toolmanager.RUNLEVEL.MANUFACTURER)
+            if (App.mainFrame.runlevel == toolmanager.Frontend.RUNLEVEL.MANUFACTURER)
                 return;
 
             try
             {
                 switch (App.mainFrame.runlevel)
                 {
-                    case toolmanager.RUNLEVEL.EVALUATOR:
-                    case toolmanager.RUNLEVEL.PROGRAMMER:
-                    case toolmanager.RUNLEVEL.NET_ADMINISTRATOR:
-                    case toolmanager.RUNLEVEL.GAUGING:
-                    case toolmanager.RUNLEVEL.SERVICE:
+                    case toolmanager.Frontend.RUNLEVEL.EVALUATOR:
+                    case toolmanager.Frontend.RUNLEVEL.PROGRAMMER:
+                    case toolmanager.Frontend.RUNLEVEL.NET_ADMINISTRATOR:
+                    case toolmanager.Frontend.RUNLEVEL.GAUGING:
+                    case toolmanager.Frontend.RUNLEVEL.SERVICE:
                         // For these runlevels both the common advanced panel and the update tab
                         // are hidden, along with the adjustment, diagnose, measure and calibrate
                         // tabs. AdjustmentTabItem2 is not hidden here.
@@ -794,7 +793,7 @@ namespace toolmanager.Frontend.MV3
                         setup.ParameterTab.Visibility = Visibility.Hidden;
 
                         break;
-                    case toolmanager.RUNLEVEL.ADMINISTRATOR:
+                    case toolmanager.Frontend.RUNLEVEL.ADMINISTRATOR:
                         // ADMINISTRATOR keeps CommonAdvancedStackPanel and the update tab visible,
                         // but hides the temperature panel CommonAdvanced1StackPanel.
                         setup.CommonAdvanced1StackPanel.Visibility = Visibility.Hidden;
@@ -806,7 +805,7 @@ namespace toolmanager.Frontend.MV3
                         setup.ParameterTab.Visibility = Visibility.Hidden;
 
                         break;
-                    case toolmanager.RUNLEVEL.MANUFACTURER:
+                    case toolmanager.Frontend.RUNLEVEL.MANUFACTURER:
                         break;
                 }
             }

@@ -16,7 +16,6 @@ using System.Threading;
 using toolmanager.Frontend.CustomControls;
 using toolmanager.Threads;
 using System.Collections;
-using toolmanager.Measurement;
 using System.Collections.ObjectModel;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;

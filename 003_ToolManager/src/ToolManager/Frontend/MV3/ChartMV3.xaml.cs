@@ -61,7 +61,7 @@ namespace toolmanager.Frontend.MV3
         }
 
         /// <summary>
-        /// Waits until none of the requested records is NEW any more, then lists them.
+        /// Waits until none of the requested records is still waiting to be read (UNKNOWN), then lists them.
         /// </summary>
         private void ReadChart(Object param)
         {
@@ -76,7 +76,7 @@ namespace toolmanager.Frontend.MV3
                     foreach (int n in numbers)
                     {
                         DataStruct ds = (DataStruct)tool.dataStructsHash["GRAPH_MV3:" + n.ToString()];
-                        if (ds != null && ds.state == STATE.NEW)
+                        if (ds != null && ds.state == STATE.UNKNOWN)
                             dataExistent = false;
                     }
                 }

@@ -108,6 +108,8 @@ namespace toolmanager.Frontend.MV3
             MeasureToolsTabItem.Content = new MeausreTools(this.tool);
             ChartTabItem.Content = new ChartMV3(this.tool);
             CabilbrateTabItem.Content = new Calibration(this.tool);
+            // the automatic calibration (relay card and meters, HTML report)
+            AutoCalibrationTabItem.Content = new SimpleCalibration(this.tool);
 
             if (this.tool != null)
             {
@@ -833,7 +835,7 @@ namespace toolmanager.Frontend.MV3
 
         /// <summary>
         /// Polls every 100 ms until no struct in the table whose dataStructName is "GRAPH_MV3" is
-        /// still in state NEW. The sleep happens while the lock is held, so other users of the
+        /// still waiting to be read (UNKNOWN, the state a new struct starts in). The sleep happens while the lock is held, so other users of the
         /// table wait for that time too. param is expected to be a Setup.
         /// </summary>
         public static void ReadChart(Object param)
@@ -855,7 +857,7 @@ namespace toolmanager.Frontend.MV3
                     foreach (System.Collections.DictionaryEntry item in tool.dataStructsHash)
                     {
                         DataStruct tempStruct = (DataStruct)item.Value;
-                        if (tempStruct.dataStructName == "GRAPH_MV3" && tempStruct.state == STATE.NEW)
+                        if (tempStruct.dataStructName == "GRAPH_MV3" && tempStruct.state == STATE.UNKNOWN)
                         {
                             dataExistent = false;
                         }

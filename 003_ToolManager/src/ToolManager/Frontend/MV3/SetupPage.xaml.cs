@@ -89,6 +89,8 @@ namespace toolmanager.Frontend.MV3
         public Setup()
         {
             this.InitializeComponent();
+            // the series ReadChart adds the read curve to
+            ChartControl.mainChart.Series.Add("VoltageOut");
         }
 
         /// <summary>

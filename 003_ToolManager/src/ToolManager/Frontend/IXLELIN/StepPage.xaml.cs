@@ -58,6 +58,13 @@ namespace toolmanager.Frontend.IXLELIN
         /// StepPage in the process. It starts as false, meaning torque, until something sets it.
         /// </summary>
         private static bool currentInsteadOfTorque { get; set; } = false;
+
+        /// <summary>
+        /// The two states of a trigger or rating flag (MATriggerState, MisRateState, ...): the
+        /// parameter behind it holds 1 when the condition is chosen and 0 when not.
+        /// </summary>
+        private const int Triggered = 1;
+        private const int Disable = 0;
         
         #endregion
         #endregion

@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using toolmanager.Parameter;
-using ssqdNameSpace;
-using toolmanager.IO;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 

@@ -288,13 +288,13 @@ namespace toolmanager.Frontend
 			multiIOBinding.Bindings.Add(this.step.getGuiParameter("NEXT_STEP_IO").getBindingNumberValue());
 			// 0z060- changed to support 6 steps
 			multiIOBinding.ConverterParameter = this.tool.compareFWVersion(this.tool.JumpIOJumpNIO);
-			multiIOBinding.Converter = new NextStepIOValueToIndex();
+			multiIOBinding.Converter = new IXLELIN.NextStepIOValueToIndex();
 			this.IOBehaviorComboBox.SetBinding(Selector.SelectedIndexProperty, multiIOBinding);
 
 			MultiBinding multiNIOBinding = new MultiBinding();
 			multiNIOBinding.Bindings.Add(this.step.getGuiParameter("NIO_STATE").getBindingNumberValue());
 			multiNIOBinding.Bindings.Add(this.step.getGuiParameter("NEXT_STEP_NIO").getBindingNumberValue());
-			multiNIOBinding.Converter = new NextStepNIOValueToIndex();
+			multiNIOBinding.Converter = new IXLELIN.NextStepNIOValueToIndex();
 			this.NIOBehaviorComboBox.SetBinding(Selector.SelectedIndexProperty, multiNIOBinding);
 
 			this.AngleCorrectFactorTextBox.SetBinding(TextBox.TextProperty, this.step.getGuiParameter("ANGLE_CORR_FACTOR").getBindigTextValue());
@@ -417,7 +417,7 @@ namespace toolmanager.Frontend
             // Attaching a binding pushes the current values into the dependency properties, and
             // their change handlers can read this counter. Every increment must be matched by the
             // decrement below.
-            this.echoPropertyChange++;
+            echoPropertyChange++;
 			this.SetBinding(forceLimitMinPercentProperty, this.forceMinLimitPercentParameter.getBindingNumberValue());
 			this.SetBinding(forceLimitMaxPercentProperty, this.forceMaxLimitPercentParameter.getBindingNumberValue());
 			this.SetBinding(controlThresHoldAbsoluteProperty, controlThresholdAbsoluteParameter.getBindingNumberValue());
@@ -643,7 +643,7 @@ namespace toolmanager.Frontend
 			multiUnscrewModeState.Bindings.Add(this.step.getGuiParameter("MS").getBindingNumberValue());
 			multiUnscrewModeState.Bindings.Add(this.step.getGuiParameter("VALUE_MA").getBindingNumberValue());
 			multiUnscrewModeState.Bindings.Add(this.step.getGuiParameter("VALUE_MS").getBindingNumberValue());
-			multiUnscrewModeState.Converter = new ValuesToUnscrewMode();
+			multiUnscrewModeState.Converter = new IXLELIN.ValuesToUnscrewMode();
 			this.SetBinding(UnscrewModeStateProperty, multiUnscrewModeState);
 
 			Binding brMsEdgeLogic = this.step.getGuiParameter("FIRST_OR_SECOND_EDGE").getBindingNumberValue();
@@ -800,7 +800,7 @@ namespace toolmanager.Frontend
 			// start section for new tool setting
 			this.pageLabel = "Step_Nav_Element_Label";
 			Binding stepNumberBinding = this.step.getGuiParameter("OPT_STEP_NUMBER").getBindingNumberValue();
-			stepNumberBinding.Converter = new stepNumberTostepNumberConv();
+			stepNumberBinding.Converter = new IXLELIN.StepPage.stepNumberTostepNumberConv();
 			// elementNumber is filled through this binding and read in the potentiometer check
 			// further down, so this binding has to stay before that check.
 			this.SetBinding(elementNumberProperty, stepNumberBinding);

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Diagnostics;
 using toolmanager.Frontend.CustomControls;
+using static toolmanager.Frontend.IXLELIN.Service;
 
 namespace toolmanager.Frontend
 {

@@ -8,10 +8,10 @@ namespace toolmanager.Frontend
 {
     public class valueToEnableUnsrewProgram : IValueConverter
     {
-        ProgramPage programPage = null;
+        IProgramPage programPage = null;
         Tool tool = null;
 
-        public valueToEnableUnsrewProgram(Tool tool, ProgramPage programPage)
+        public valueToEnableUnsrewProgram(Tool tool, IProgramPage programPage)
         {
             this.programPage = programPage;
             this.tool = tool;

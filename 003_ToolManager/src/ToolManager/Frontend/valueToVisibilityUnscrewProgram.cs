@@ -9,11 +9,11 @@ namespace toolmanager.Frontend
 {
     public class valueToVisibilityUnscrewProgram : IValueConverter
     {
-        ProgramPage programPage = null;
+        IProgramPage programPage = null;
         Tool tool = null;
 
 
-        public valueToVisibilityUnscrewProgram(Tool tool, ProgramPage programPage)
+        public valueToVisibilityUnscrewProgram(Tool tool, IProgramPage programPage)
         {
             this.programPage = programPage;
             this.tool = tool;

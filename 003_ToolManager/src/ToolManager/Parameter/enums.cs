@@ -94,7 +94,13 @@ namespace toolmanager.Parameter
 		RESERVE = 0x10, 
 		
 		/// <summary> Date and Time settings and information. </summary>
-		DATE = 0x11
+		DATE = 0x11,
+		/// <summary> Identification of the tool (taken over by an import of tool data). </summary>
+		ID = 0x12,
+		/// <summary> Motion settings (taken over by an import of tool data). </summary>
+		MOVE = 0x13,
+		/// <summary> Current settings (taken over by an import of tool data). </summary>
+		CURRENT = 0x14
 	}
 
 	/// <summary> Flag for angle calculation unit. </summary>

@@ -182,16 +182,16 @@ namespace toolmanager.Frontend.CustomControls
             // Chains in any other state do not open.
             if ((chain.state == STATE.CHANGED) || (chain.state == STATE.SYNCRONIZED))
             {
-                new toolmanager.NavigationElement(new toolmanager.ChainPage(tool, chain));
+                new NavigationElement(new toolmanager.Frontend.ChainPage(tool, chain));
             }
         }
 
         private void closeButton_Click(object sender, RoutedEventArgs e)
         {
-            toolmanager.Dialog dlg = new toolmanager.Dialog(toolmanager.DIALOGTYPE.OK_ABBR, (string)toolmanager.App.mainWindow.FindResource("Dialog_Titel_1"), (string)toolmanager.App.mainWindow.FindResource("Dialog_Message_20b"));
+            toolmanager.Frontend.Dialog dlg = new toolmanager.Frontend.Dialog(toolmanager.Frontend.DIALOGTYPE.OK_ABBR, (string)toolmanager.App.mainWindow.FindResource("Dialog_Titel_1"), (string)toolmanager.App.mainWindow.FindResource("Dialog_Message_20b"));
             dlg.Show();
 
-            if (dlg.Result == System.Windows.Forms.DialogResult.None)
+            if (dlg.Result == DIALOGRESULT.OK)
             {
                 int num;
                 if (tool.compareFWVersion(tool.releaseProgramsVersion) < 0) num = 100; else num = 1000;

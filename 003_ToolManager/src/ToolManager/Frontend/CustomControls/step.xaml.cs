@@ -146,14 +146,14 @@ namespace toolmanager.Frontend.CustomControls {
 
 				#region: Binding für nächster Step bei IO.
 				Binding bindNextStepIO = step.getGuiParameter("NEXT_STEP_IO").getBindingNumberValue();
-				bindNextStepIO.Converter = new StepPage.stepNumberTostepNumberConv();
+				bindNextStepIO.Converter = new IXLELIN.StepPage.stepNumberTostepNumberConv();
 				bindNextStepIO.Mode = BindingMode.OneWay;
 				this.JumpIOTextBlock.SetBinding(TextBlock.TextProperty, bindNextStepIO);
 				#endregion
 
 				#region: Binding für nächster Step bei NIO.
 				Binding bindNextStepNIO = step.getGuiParameter("NEXT_STEP_NIO").getBindingNumberValue();
-				bindNextStepNIO.Converter = new StepPage.stepNumberTostepNumberConv();
+				bindNextStepNIO.Converter = new IXLELIN.StepPage.stepNumberTostepNumberConv();
 				bindNextStepNIO.Mode = BindingMode.OneWay;
 				this.JumpNIOTextBlock.SetBinding(TextBlock.TextProperty, bindNextStepNIO);
 				#endregion
@@ -315,14 +315,14 @@ namespace toolmanager.Frontend.CustomControls {
 
 				#region: Binding für nächster Step bei IO.
 				Binding bindNextStepIO = step.getGuiParameter("NEXT_STEP_IO").getBindingNumberValue();
-				bindNextStepIO.Converter = new StepPage.stepNumberTostepNumberConv();
+				bindNextStepIO.Converter = new IXLELIN.StepPage.stepNumberTostepNumberConv();
 				bindNextStepIO.Mode = BindingMode.OneWay;
 				this.JumpIOTextBlock.SetBinding(TextBlock.TextProperty, bindNextStepIO);
 				#endregion
 
 				#region: Binding für nächster Step bei NIO.
 				Binding bindNextStepNIO = step.getGuiParameter("NEXT_STEP_NIO").getBindingNumberValue();
-				bindNextStepNIO.Converter = new StepPage.stepNumberTostepNumberConv();
+				bindNextStepNIO.Converter = new IXLELIN.StepPage.stepNumberTostepNumberConv();
 				bindNextStepNIO.Mode = BindingMode.OneWay;
 				this.JumpNIOTextBlock.SetBinding(TextBlock.TextProperty, bindNextStepNIO);
 				#endregion

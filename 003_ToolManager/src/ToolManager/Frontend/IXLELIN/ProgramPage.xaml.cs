@@ -554,7 +554,7 @@ namespace toolmanager.Frontend.IXLELIN
                 QuickRivParameterUnitTextBlock.Text = (String)(App.mainWindow.FindResource("kForce_Unit"));
                 // In force mode the field is shown as kForce with two decimals. The text and
                 // realValue are refreshed so the bound field redraws in the new format.
-                if (Display.kforceUnits == KFORCE.KILONEWTON_FORCE)
+                if (Display.kforceUnits == KFORCE.KILONEWTON)
                 {
 
                     ((ToolNumberParameter)this.program.getGuiParameter("MAX_FAIL_SCREW")).decPointPosition = 2;

@@ -85,7 +85,7 @@ namespace toolmanager.Frontend.IXLELIN
             WlanExperimentalTabItem.Content = new WlanExperimental(this.tool);
 
             // ---------------- Sichtbarkeit / Aktivierung / Selektion
-            if ((App.mainFrame.runlevel != toolmanager.RUNLEVEL.NET_ADMINISTRATOR))
+            if ((App.mainFrame.runlevel != toolmanager.Frontend.RUNLEVEL.NET_ADMINISTRATOR))
             {
                 // One multi-binding drives the visibility of both the WLAN tab and the IP tab.
                 // Both show or hide together, based on the two WLAN module parameters.
@@ -367,7 +367,7 @@ namespace toolmanager.Frontend.IXLELIN
             // Below manufacturer level, column options 4 to 10 are both collapsed and disabled, so
             // they can be neither seen nor chosen from the keyboard. Both combo boxes must hold at
             // least eleven ComboBoxItem entries, or the indexer throws.
-            if (App.mainFrame.runlevel != toolmanager.RUNLEVEL.MANUFACTURER)
+            if (App.mainFrame.runlevel != toolmanager.Frontend.RUNLEVEL.MANUFACTURER)
             {
                 ((ComboBoxItem)ColumnsComboBox.Items[4]).Visibility = Visibility.Collapsed;
                 ((ComboBoxItem)ColumnsComboBox.Items[4]).IsEnabled = false;
@@ -790,7 +790,7 @@ namespace toolmanager.Frontend.IXLELIN
 
             // Only the administrator, manufacturer and network administrator levels can see the
             // communication tab, and even then only as allowed by COM_MODUL and manual mode.
-            if (App.mainFrame.runlevel == toolmanager.RUNLEVEL.ADMINISTRATOR || App.mainFrame.runlevel == toolmanager.RUNLEVEL.MANUFACTURER || App.mainFrame.runlevel == toolmanager.RUNLEVEL.NET_ADMINISTRATOR)
+            if (App.mainFrame.runlevel == toolmanager.Frontend.RUNLEVEL.ADMINISTRATOR || App.mainFrame.runlevel == toolmanager.Frontend.RUNLEVEL.MANUFACTURER || App.mainFrame.runlevel == toolmanager.Frontend.RUNLEVEL.NET_ADMINISTRATOR)
             {
 
                 MultiBinding comModulVisibility = new MultiBinding();

@@ -349,7 +349,7 @@ namespace toolmanager.Frontend.IXLELIN
             // those callbacks tell this case apart from a user edit, so the two sides are not
             // recomputed from each other while they are still being set up. Every ++ must be
             // paired with a --.
-            this.echoPropertyChange++;
+            echoPropertyChange++;
             this.SetBinding(forceLimitMinPercentProperty, this.forceMinLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(forceLimitMaxPercentProperty, this.forceMaxLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(controlThresHoldAbsoluteProperty, this.controlThresholdAbsoluteParameter.getBindingNumberValue());
@@ -370,7 +370,7 @@ namespace toolmanager.Frontend.IXLELIN
             ControlThrasholdAbsoluteValueTextBlock.SetBinding(TextBlock.TextProperty, controlThresholdAbsoluteParameter.getBindigTextValue());
             StopThresholdAbsoluteValueTextBlock.SetBinding(TextBlock.TextProperty, stopThresholdAbsoluteParameter.getBindigTextValue());
             
-            this.echoPropertyChange--;
+            echoPropertyChange--;
 
 
             // W_MIN Limit
@@ -384,7 +384,7 @@ namespace toolmanager.Frontend.IXLELIN
             this.angleMinLimitPercentParameter.numberValue = -(int)(Math.Round(((double)minAngleMin - currentAngleMin) * 1000d) / currentAngleMin);
             // W_MAX Limit
             this.angleMaxLimitPercentParameter.numberValue = (int)(Math.Round(((double)maxAngleMin - currentAngleMin) * 1000d) / currentAngleMin);
-            this.echoPropertyChange++;
+            echoPropertyChange++;
             this.SetBinding(angleLimitMinPercentProperty, this.angleMinLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(angleLimitMaxPercentProperty, this.angleMaxLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(angleLimitMinAbsoluteProperty, this.step.getGuiParameter("VALUE_W_MIN_IXLELIN").getBindingNumberValue());
@@ -399,7 +399,7 @@ namespace toolmanager.Frontend.IXLELIN
             
             ControlThrasholdAbsoluteValueTextBlock2.SetBinding(TextBlock.TextProperty, controlThresholdAbsoluteParameter2.getBindigTextValue());
             
-            this.echoPropertyChange--;
+            echoPropertyChange--;
             
             // I_MIN Limit
             int currentCurrentMin = this.step.getGuiParameter("VALUE_IA").numberValue;
@@ -410,7 +410,7 @@ namespace toolmanager.Frontend.IXLELIN
             this.currentMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
             // I_MAX Limit
             this.currentMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
-            this.echoPropertyChange++;
+            echoPropertyChange++;
             this.SetBinding(currentLimitMinPercentProperty, this.currentMinLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(currentLimitMaxPercentProperty, this.currentMaxLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(currentLimitMinAbsoluteProperty, this.step.getGuiParameter("VALUE_I_MIN").getBindingNumberValue());
@@ -424,7 +424,7 @@ namespace toolmanager.Frontend.IXLELIN
             IminPercentTextBox.SetBinding(TextBox.TextProperty, this.currentMinLimitPercentParameter.getBindigTextValue());
             ImaxPercentTextBox.SetBinding(TextBox.TextProperty, this.currentMaxLimitPercentParameter.getBindigTextValue());
 
-            this.echoPropertyChange--;
+            echoPropertyChange--;
 
             GmaxTextBox.SetBinding(TextBox.TextProperty, this.step.getGuiParameter("VALUE_G_MAX").getBindigTextValue());
             GminTextBox.SetBinding(TextBox.TextProperty, this.step.getGuiParameter("VALUE_G_MIN").getBindigTextValue());

@@ -5,6 +5,7 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Diagnostics;
 using Microsoft.Win32;
+using static toolmanager.Frontend.IXLELIN.Service;
 
 namespace toolmanager.Frontend.IXLELIN
 {

@@ -9,6 +9,7 @@ using System.Timers;
 using toolmanager.Frontend.RENRILOR.CustomControls;
 using toolmanager.Frontend.CustomControls;
 using toolmanager.Parameter;
+using Barcode = toolmanager.Frontend.RENRILOR.CustomControls.Barcode;
 
 namespace toolmanager.Frontend.RENRILOR
 {

@@ -9,6 +9,7 @@ using toolmanager;
 using toolmanager.Parameter;
 using toolmanager.Frontend.RENRILOR.CustomControls;
 using toolmanager.Frontend.CustomControls;
+using UIStep = toolmanager.Frontend.RENRILOR.CustomControls.UIStep;
 using System.Windows.Media;
 
 namespace toolmanager.Frontend.RENRILOR

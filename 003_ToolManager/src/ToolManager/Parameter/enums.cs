@@ -95,11 +95,14 @@ namespace toolmanager.Parameter
 		
 		/// <summary> Date and Time settings and information. </summary>
 		DATE = 0x11,
-		/// <summary> Identification of the tool (taken over by an import of tool data). </summary>
+
+		/// <summary> Identification of the tool (import group). </summary>
 		ID = 0x12,
-		/// <summary> Motion settings (taken over by an import of tool data). </summary>
+
+		/// <summary> Movement settings (import group). </summary>
 		MOVE = 0x13,
-		/// <summary> Current settings (taken over by an import of tool data). </summary>
+
+		/// <summary> Current settings (import group). </summary>
 		CURRENT = 0x14
 	}
 

@@ -9,6 +9,8 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Collections;
 using toolmanager.Parameter;
+using PosToMousePos = toolmanager.Frontend.RENRILOR.CustomControls.PosToMousePos;
+using BarcodeParamsToText = toolmanager.Frontend.RENRILOR.CustomControls.BarcodeParamsToText;
 using toolmanager.Frontend;
 using System.Collections.Generic;
 

@@ -517,6 +517,15 @@ namespace toolmanager.Frontend.IXLELIN
 
             AccuVoltageComboBox.SelectionChanged += AccuVoltageComboBox_SelectionChanged;
             ScannerComboBox.Items.Add(ScannerNoScannerComboBoxItem);
+            // Setup.2 addresses the column entries 4 to 10 of both column lists and the two accu
+            // voltages by index (GrafikParameterToIndex: entry k is (k + 1) * 100 columns).
+            for (int i = 0; i < 11; i++)
+            {
+                ColumnsComboBox.Items.Add(new ComboBoxItem { Content = ((i + 1) * 100).ToString() });
+                ColumnsComboBoxSO.Items.Add(new ComboBoxItem { Content = ((i + 1) * 100).ToString() });
+            }
+            AccuVoltageComboBox.Items.Add(new ComboBoxItem());
+            AccuVoltageComboBox.Items.Add(new ComboBoxItem());
             RadioComboBox.SelectionChanged += RadioComboBox_SelectionChanged;
             TorqueComboBox.SelectionChanged += TorqueComboBox_SelectionChanged;
             Tab(BasisTabItem, Stack(new StackPanel(),

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 using System.Threading;
 using System.Data;
-using toolmanager.Frontend.CsvHandling;
 using toolmanager.Frontend;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
@@ -90,6 +89,8 @@ namespace toolmanager.Frontend.MV3
         public Setup()
         {
             this.InitializeComponent();
+            // the series ReadChart adds the read curve to
+            ChartControl.mainChart.Series.Add("VoltageOut");
         }
 
         /// <summary>
@@ -109,6 +110,8 @@ namespace toolmanager.Frontend.MV3
             MeasureToolsTabItem.Content = new MeausreTools(this.tool);
             ChartTabItem.Content = new ChartMV3(this.tool);
             CabilbrateTabItem.Content = new Calibration(this.tool);
+            // the automatic calibration (relay card and meters, HTML report)
+            AutoCalibrationTabItem.Content = new SimpleCalibration(this.tool);
 
             if (this.tool != null)
             {
@@ -769,18 +772,18 @@ namespace toolmanager.Frontend.MV3
             Setup setup = (Setup)obj;
             setup.ParameterTab.Visibility = Visibility.Hidden;
 
-            if (App.mainFrame.runlevel == toolmanager.RUNLEVEL.MANUFACTURER)
+            if (App.mainFrame.runlevel == toolmanager.Frontend.RUNLEVEL.MANUFACTURER)
                 return;
 
             try
             {
                 switch (App.mainFrame.runlevel)
                 {
-                    case toolmanager.RUNLEVEL.EVALUATOR:
-                    case toolmanager.RUNLEVEL.PROGRAMMER:
-                    case toolmanager.RUNLEVEL.NET_ADMINISTRATOR:
-                    case toolmanager.RUNLEVEL.GAUGING:
-                    case toolmanager.RUNLEVEL.SERVICE:
+                    case toolmanager.Frontend.RUNLEVEL.EVALUATOR:
+                    case toolmanager.Frontend.RUNLEVEL.PROGRAMMER:
+                    case toolmanager.Frontend.RUNLEVEL.NET_ADMINISTRATOR:
+                    case toolmanager.Frontend.RUNLEVEL.GAUGING:
+                    case toolmanager.Frontend.RUNLEVEL.SERVICE:
                         // For these runlevels both the common advanced panel and the update tab
                         // are hidden, along with the adjustment, diagnose, measure and calibrate
                         // tabs. AdjustmentTabItem2 is not hidden here.
@@ -794,7 +797,7 @@ namespace toolmanager.Frontend.MV3
                         setup.ParameterTab.Visibility = Visibility.Hidden;
 
                         break;
-                    case toolmanager.RUNLEVEL.ADMINISTRATOR:
+                    case toolmanager.Frontend.RUNLEVEL.ADMINISTRATOR:
                         // ADMINISTRATOR keeps CommonAdvancedStackPanel and the update tab visible,
                         // but hides the temperature panel CommonAdvanced1StackPanel.
                         setup.CommonAdvanced1StackPanel.Visibility = Visibility.Hidden;
@@ -806,7 +809,7 @@ namespace toolmanager.Frontend.MV3
                         setup.ParameterTab.Visibility = Visibility.Hidden;
 
                         break;
-                    case toolmanager.RUNLEVEL.MANUFACTURER:
+                    case toolmanager.Frontend.RUNLEVEL.MANUFACTURER:
                         break;
                 }
             }
@@ -834,7 +837,7 @@ namespace toolmanager.Frontend.MV3
 
         /// <summary>
         /// Polls every 100 ms until no struct in the table whose dataStructName is "GRAPH_MV3" is
-        /// still in state NEW. The sleep happens while the lock is held, so other users of the
+        /// still waiting to be read (UNKNOWN, the state a new struct starts in). The sleep happens while the lock is held, so other users of the
         /// table wait for that time too. param is expected to be a Setup.
         /// </summary>
         public static void ReadChart(Object param)
@@ -856,7 +859,7 @@ namespace toolmanager.Frontend.MV3
                     foreach (System.Collections.DictionaryEntry item in tool.dataStructsHash)
                     {
                         DataStruct tempStruct = (DataStruct)item.Value;
-                        if (tempStruct.dataStructName == "GRAPH_MV3" && tempStruct.state == STATE.NEW)
+                        if (tempStruct.dataStructName == "GRAPH_MV3" && tempStruct.state == STATE.UNKNOWN)
                         {
                             dataExistent = false;
                         }

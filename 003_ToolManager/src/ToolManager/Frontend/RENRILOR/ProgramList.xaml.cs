@@ -4,13 +4,12 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using toolmanager.LowLevelCommands;
-using toolmanager.Backend.Protocols;
 using System.Windows.Threading;
 using System.Timers;
 using toolmanager.Frontend.RENRILOR.CustomControls;
 using toolmanager.Frontend.CustomControls;
 using toolmanager.Parameter;
+using Barcode = toolmanager.Frontend.RENRILOR.CustomControls.Barcode;
 
 namespace toolmanager.Frontend.RENRILOR
 {

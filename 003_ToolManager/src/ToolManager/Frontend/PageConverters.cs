@@ -189,12 +189,12 @@ namespace toolmanager.Frontend
 
     public class scanListToText : IMultiValueConverter
     {
-        private static readonly int[] channels50Ghz = { 36, 40, 44, 48, 52, 56, 60, 64, 100, 104, 108, 112, 116, 120 };
+        private static readonly int[] channels50Ghz = { 36, 40, 44, 48, 52, 56, 60, 64, 100, 104, 108, 112, 116, 120, 124, 128, 132, 136, 140, 147, 151, 155, 159, 163, 167, 171 };
         private int band;
 
         /// <summary>
         /// band 0: the set flags name 2.4 GHz channels 1, 2, …; band 1: the 5 GHz channels their
-        /// parameters are named after (36, 40, …).
+        /// parameters are named after (CHANNEL_01_036 … CHANNEL_NA_171), in that order.
         /// </summary>
         public scanListToText(int band)
         {
@@ -316,10 +316,12 @@ namespace toolmanager.Frontend
 
     public class toolStateToLockImageVisibility : IValueConverter
     {
-        // The parameter is the image's TOOL_STATE (0 unlocked, 1 locked); it shows for that state.
+        // The parameter picks the image: 0 is the padlock clicked to unlock (MainFrame's
+        // LockImage0), shown while the tool is LOCKED; 1 is shown while it is UNLOCKED.
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (System.Convert.ToInt32(value) == (int)parameter) ? Visibility.Visible : Visibility.Collapsed;
+            bool locked = (Parameter.TOOL_STATE)value == Parameter.TOOL_STATE.LOCKED;
+            return (locked == ((int)parameter == 0)) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -329,10 +331,10 @@ namespace toolmanager.Frontend
     }
     public class applyChangesToEnable : IValueConverter
     {
-        // Apply is enabled while the tool has changes not written yet.
+        // Apply is enabled while the tool has changes not written yet (serialThreadChangesToApply).
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (int)value != 0;
+            return (bool)value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -346,6 +346,8 @@ namespace toolmanager.Frontend
             {
                 Trace.WriteLine("Fehler bei der Berechung des Diagramms");
                 ((GraphCalculatedData)dataStruct.optionalDataGraph).status = THREAD_STATE.TERMINATED;
+                // the chart stops on TERMINATED; COMPLETE below is only for a curve that was calculated
+                return;
             }
             Trace.WriteLine("[" + DateTime.Now.ToString("HH:mm:ss.fff") + "] Digramm berechnet");
             ((GraphCalculatedData)dataStruct.optionalDataGraph).status = THREAD_STATE.COMPLETE;

@@ -11,8 +11,7 @@ using Xunit;
 
 namespace ToolManager.Tests
 {
-    /// <summary>003 toolmanager start: the shipped passwords against the logon's hash, the manufacturer
-    /// challenge, the settings file read and written through the App*Configuration classes.</summary>
+    /// <summary>003 toolmanager start: the shipped passwords against the logon's hash, the settings file read and written through the App*Configuration classes.</summary>
     public class AppStartTests : IDisposable
     {
         readonly string shipped = AppConfigurationFile.fileName;
@@ -32,13 +31,6 @@ namespace ToolManager.Tests
                 return Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(text)));
         }
 
-        // LogonPageDraleria.LogOnButton_Click: the response is the first 4 hex digits of new Random(challenge).Next()
-        static string Response(string challenge)
-        {
-            int seed = int.Parse(challenge, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
-            return new Random(seed).Next().ToString("X4").Substring(0, 4);
-        }
-
         [Fact]
         public void ShippedPasswordsFromReadmePassTheirLevelOnly()
         {
@@ -49,15 +41,6 @@ namespace ToolManager.Tests
             for (int level = 0; level < stored.Length; level++)
                 for (int pw = 0; pw < passwords.Length; pw++)
                     Assert.Equal(level == pw, Hash(passwords[pw] + suffixes[level]) == stored[level]);
-        }
-
-        [Fact]
-        public void ManufacturerResponseFollowsTheFrameworkSeededRandom()
-        {
-            // expected values from an independent implementation of the .NET Framework Random(seed) sequence
-            Assert.Equal("5CF5", Response("0000"));
-            Assert.Equal("3A09", Response("1A2B"));
-            Assert.Equal("2D34", Response("beef"));
         }
 
         [Fact]

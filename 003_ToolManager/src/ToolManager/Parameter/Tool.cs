@@ -1736,7 +1736,7 @@ namespace toolmanager.Parameter
                                     {
                                         cons.Add(con);
 
-                                        if (con.name == "192.168.1.1:8000")
+                                        if (con.name == App.configurationEtc.toolNetworkIPAddress + ":8000")
                                         {
                                             veonTv = true;
                                         }
@@ -1757,7 +1757,7 @@ namespace toolmanager.Parameter
                         if (!veonTv)
                         {
                             Ping ping = new Ping();
-                            IPAddress ipAdress = new IPAddress(new byte[] { 192, 168, 1, 1 });
+                            IPAddress ipAdress = App.configurationEtc.toolNetworkIPAddress;
 
                             if (ping.Send(ipAdress, 1000).Status == IPStatus.Success)
                             {

@@ -17,6 +17,12 @@ namespace ToolManager.Containers
         {
         }
 
+        public ForgivingDictionary(IEnumerable<(TKey, TValue)> pairs)
+        {
+            foreach (var (key, value) in pairs)
+                Add(key, value);
+        }
+
         public new TValue this[TKey key]
         {
             get => key != null && TryGetValue(key, out var value) ? value : default;

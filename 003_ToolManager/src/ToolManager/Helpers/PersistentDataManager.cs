@@ -30,7 +30,7 @@ namespace ToolManager.Helpers
                 var libraries = new List<Library>();
                 foreach (var file in LibraryFiles(folder))
                 {
-                    var library = loadContents ? LoadLibrary(file) : new Library(new DeserializeErrorInformation(file));
+                    var library = loadContents ? LoadLibrary(file) : new Library(new DeserializeErrorInformation(file)) { ContentsLoaded = false };
                     if (library == null)
                         continue;
 

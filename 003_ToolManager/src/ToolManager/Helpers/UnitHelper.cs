@@ -116,7 +116,7 @@ namespace ToolManager.Helpers
         /// Symbols carry no leading space. Count has an empty symbol, so counts show as bare
         /// numbers.
         /// </summary>
-        public static string FormatUnit(EUnit unit)
+        public static string FormatUnit(this EUnit unit)
         {
             switch (unit)
             {

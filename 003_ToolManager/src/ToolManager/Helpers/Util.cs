@@ -268,7 +268,7 @@ namespace ToolManager.Helpers
             // path.
             Base.Instance.Push(Main.Instance, _ =>
             {
-                var persistentDataManager = new Model.Helpers.PersistentDataManager();
+                var persistentDataManager = new PersistentDataManager();
                 if (dialogDispatcher == null)
                     dialogDispatcher = Dispatcher.CurrentDispatcher;
                 (primaryLibrary,

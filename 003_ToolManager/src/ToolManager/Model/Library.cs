@@ -20,6 +20,9 @@ namespace ToolManager.Model
         public string Path { get; set; }
         public char ListOrderChar { get; set; } = 'A';
 
+        /// <summary>False while only the library's file is listed and its items are not read yet.</summary>
+        public bool ContentsLoaded { get; set; } = true;
+
         /// <summary>What went wrong while this library was read from its file.</summary>
         public DeserializeErrorInformation DeserializeErrorInformation { get; }
 

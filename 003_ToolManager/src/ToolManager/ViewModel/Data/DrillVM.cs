@@ -16,7 +16,7 @@ namespace ToolManager.ViewModel.Data
 		/// </summary>
 		public DrillVM(Cutter drill) : base(drill)
 		{
-			if (drill is not Drill) { throw new ArgumentException("Cutter is not instance of drill"); };
+			if (drill is not Model.LibraryItems.Cutters.Drill.Drill) { throw new ArgumentException("Cutter is not instance of drill"); };
 			Drill = drill as Drill;
 			Drill.PropertyChanged += Item_PropertyChanged;
 		}

@@ -201,7 +201,6 @@ namespace ToolManager.ViewModel.Edit
                 null,
                 null,
                 null,
-                null,
                 x => x switch
                 {
                     ExternalTurningKHolder or ExternalTurningBHolder or ExternalTurningRHolder => 100,
@@ -223,7 +222,6 @@ namespace ToolManager.ViewModel.Edit
                     _ => 35
                 },
                 _ => 80,
-                null,
                 null,
                 null,
                 null,

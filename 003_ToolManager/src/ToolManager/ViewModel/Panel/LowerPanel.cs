@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using ToolManager.Commands;
+using ToolManager.Helpers;
 using ToolManager.Model;
 using ToolManager.ViewModel.Data;
 using ToolManager.ViewModel.Modal;

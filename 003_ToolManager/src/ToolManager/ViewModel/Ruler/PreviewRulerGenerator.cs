@@ -13,7 +13,6 @@ using Point = ToolManager.Model.Geometry.Point;
 using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 using WpfPoint = System.Windows.Point;
 using WpfVector = System.Windows.Vector;
-using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 
 namespace ToolManager.ViewModel.Ruler
 {

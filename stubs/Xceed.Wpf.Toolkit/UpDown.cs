@@ -10,98 +10,97 @@ using System.Windows.Input;
 
 namespace Xceed.Wpf.Toolkit
 {
-    public abstract class UpDownBase<T> : TextBox where T : struct, IComparable<T>
+    /// <summary>What both inputs share, on a double (an integer input rounds).</summary>
+    public abstract class NumericUpDown : TextBox
     {
-        private T? value;
+        private double? number;
         private bool updatingText;
 
-        protected UpDownBase()
+        protected NumericUpDown()
         {
-            TextChanged += (s, e) =>
-            {
-                if (updatingText)
-                    return;
-                if (TryParse(Text, out var parsed))
-                    SetValue(parsed, false);
-            };
-            LostFocus += (s, e) => UpdateText();
+            TextChanged += OnTextChanged;
+            LostFocus += OnLostFocus;
+            PreviewKeyDown += OnKey;
+            MouseWheel += OnWheel;
         }
 
         public event RoutedPropertyChangedEventHandler<object> ValueChanged;
 
-        public T? Minimum { get; set; }
-        public T? Maximum { get; set; }
-        public T Increment { get; set; }
         public string FormatString { get; set; } = "";
 
-        public T? Value
+        protected double? Minimum_ { get; set; }
+        protected double? Maximum_ { get; set; }
+        protected double Increment_ { get; set; } = 1;
+        protected abstract bool IsInteger { get; }
+
+        protected double? Number
         {
-            get => value;
-            set => SetValue(value, true);
+            get => number;
+            set => SetNumber(value, true);
         }
 
-        protected abstract bool TryParse(string text, out T result);
-        protected abstract T Add(T a, T b, int sign);
-
-        private void SetValue(T? newValue, bool updateText)
+        private void SetNumber(double? value, bool updateText)
         {
-            if (newValue.HasValue)
+            if (value.HasValue)
             {
-                if (Minimum.HasValue && newValue.Value.CompareTo(Minimum.Value) < 0) newValue = Minimum;
-                if (Maximum.HasValue && newValue.Value.CompareTo(Maximum.Value) > 0) newValue = Maximum;
+                double v = IsInteger ? Math.Round(value.Value) : value.Value;
+                if (Minimum_.HasValue && v < Minimum_.Value) v = Minimum_.Value;
+                if (Maximum_.HasValue && v > Maximum_.Value) v = Maximum_.Value;
+                value = v;
             }
-            var old = value;
-            value = newValue;
+            var old = number;
+            number = value;
             if (updateText)
                 UpdateText();
-            if (!Equals(old, newValue))
-                ValueChanged?.Invoke(this, new RoutedPropertyChangedEventArgs<object>(old, newValue));
+            if (old != value)
+                ValueChanged?.Invoke(this, new RoutedPropertyChangedEventArgs<object>(old, value));
         }
 
         private void UpdateText()
         {
             updatingText = true;
-            Text = value.HasValue ? string.Format(CultureInfo.CurrentCulture, "{0:" + FormatString + "}", value.Value) : "";
+            Text = number.HasValue ? number.Value.ToString(FormatString, CultureInfo.CurrentCulture) : "";
             updatingText = false;
         }
 
-        private void Step(int sign) => Value = Add(value ?? default, Increment, sign);
-
-        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        private void OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (e.Key == Key.Up) { Step(1); e.Handled = true; }
-            else if (e.Key == Key.Down) { Step(-1); e.Handled = true; }
-            base.OnPreviewKeyDown(e);
+            if (!updatingText && double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out var parsed))
+                SetNumber(parsed, false);
         }
 
-        protected override void OnMouseWheel(MouseWheelEventArgs e)
+        private void OnLostFocus(object sender, RoutedEventArgs e) => UpdateText();
+
+        private void OnKey(object sender, KeyEventArgs e)
         {
-            if (IsKeyboardFocusWithin)
-            {
-                Step(e.Delta > 0 ? 1 : -1);
-                e.Handled = true;
-            }
-            base.OnMouseWheel(e);
+            if (e.Key == Key.Up) { Number = (number ?? 0) + Increment_; e.Handled = true; }
+            else if (e.Key == Key.Down) { Number = (number ?? 0) - Increment_; e.Handled = true; }
+        }
+
+        private void OnWheel(object sender, MouseWheelEventArgs e)
+        {
+            if (!IsKeyboardFocusWithin)
+                return;
+            Number = (number ?? 0) + (e.Delta > 0 ? Increment_ : -Increment_);
+            e.Handled = true;
         }
     }
 
-    public class DoubleUpDown : UpDownBase<double>
+    public class DoubleUpDown : NumericUpDown
     {
-        public DoubleUpDown() { Increment = 1; }
-
-        protected override bool TryParse(string text, out double result) =>
-            double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result);
-
-        protected override double Add(double a, double b, int sign) => a + sign * b;
+        protected override bool IsInteger => false;
+        public double? Value { get => Number; set => Number = value; }
+        public double? Minimum { get => Minimum_; set => Minimum_ = value; }
+        public double? Maximum { get => Maximum_; set => Maximum_ = value; }
+        public double Increment { get => Increment_; set => Increment_ = value; }
     }
 
-    public class IntegerUpDown : UpDownBase<int>
+    public class IntegerUpDown : NumericUpDown
     {
-        public IntegerUpDown() { Increment = 1; }
-
-        protected override bool TryParse(string text, out int result) =>
-            int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentCulture, out result);
-
-        protected override int Add(int a, int b, int sign) => a + sign * b;
+        protected override bool IsInteger => true;
+        public int? Value { get => (int?)Number; set => Number = value; }
+        public int? Minimum { get => (int?)Minimum_; set => Minimum_ = value; }
+        public int? Maximum { get => (int?)Maximum_; set => Maximum_ = value; }
+        public int Increment { get => (int)Increment_; set => Increment_ = value; }
     }
 }

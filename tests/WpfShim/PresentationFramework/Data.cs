@@ -21,3 +21,9 @@ namespace System.Windows.Data
         public static readonly object DoNothing = new object();
     }
 }
+
+namespace System.Windows.Data
+{
+    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs).
+    public class CollectionViewSource { }
+}

@@ -1,0 +1,56 @@
+// Test-only stand-in: the WPF types the CNC tool library's views and view models derive from or
+// keep in fields, as bare types, so that Mono can load every type of that assembly (its host API
+// lists them through Assembly.GetTypes and Type.IsAssignableFrom). No view is created in a test.
+namespace System.Windows
+{
+    public class Window : Controls.ContentControl { }
+
+    public struct GridLength
+    {
+        public double Value;
+        public int GridUnitType;
+    }
+
+    public class RoutedPropertyChangedEventArgs<T> : EventArgs { }
+
+    public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
+}
+
+namespace System.Windows.Controls
+{
+    public class Control { }
+    public class ContentControl : Control { }
+    public class UserControl : ContentControl { }
+    public class Border { }
+    public class ItemsControl : Control { }
+    public class ListBox : ItemsControl { }
+    public class TabControl : ItemsControl { }
+    public class DataGrid : ItemsControl { }
+    public class Panel { }
+    public class Grid : Panel { }
+    public class ColumnDefinition { }
+    public class DockPanel : Panel { }
+    public class StackPanel : Panel { }
+    public class TextBox : Control { }
+    public class Button : ContentControl { }
+    public class RadioButton : Primitives.ToggleButton { }
+    public class ContextMenu : ItemsControl { }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class ToggleButton : ContentControl { }
+}
+
+namespace System.Windows.Media.Animation
+{
+    public class Storyboard { }
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
+    }
+}

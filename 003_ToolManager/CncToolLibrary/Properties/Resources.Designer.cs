@@ -858,6 +858,15 @@ namespace ToolManager.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Close without saving the changes?.
+        /// </summary>
+        public static string DiscardChanges {
+            get {
+                return ResourceManager.GetString("DiscardChanges", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Disabled.
         /// </summary>
         public static string Disabled {

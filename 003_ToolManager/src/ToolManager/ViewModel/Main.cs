@@ -45,7 +45,9 @@ namespace ToolManager.ViewModel
                 foreach (var library in folder.Value)
                 {
                     main.LowerLibraryMappings.Add(library, folder.Key);
-                    main.LowerLibraries.Add(new LibraryVM(library));
+                    var libraryVm = new LibraryVM(library);
+                    main.LowerLibraries.Add(libraryVm);
+                    libraryVm.Populate();
                 }
             }
             main.UpperPanelViewModel = new UpperPanel { SelectedLibrary = main.UpperLibrary };
@@ -144,6 +146,7 @@ namespace ToolManager.ViewModel
             {
                 vm = new LibraryVM(library);
                 libraryVms[library] = vm;
+                vm.Populate();
             }
             return vm;
         }

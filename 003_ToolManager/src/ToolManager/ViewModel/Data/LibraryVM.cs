@@ -5,15 +5,15 @@ using ToolManager.Model;
 namespace ToolManager.ViewModel.Data
 {
     /// <summary>
-    /// A library and the view models of its items. Adding or removing here also adds to or removes
-    /// from the library.
+    /// A library and the view models of its items (made by Populate, once Main knows this view
+    /// model, since each item asks Main for its library's view model). Adding or removing here also
+    /// adds to or removes from the library.
     /// </summary>
     public class LibraryVM : ObservableCollection<LibraryItemVM>
     {
         public LibraryVM(Library library)
         {
             Library = library;
-            Populate();
         }
 
         public Library Library { get; }

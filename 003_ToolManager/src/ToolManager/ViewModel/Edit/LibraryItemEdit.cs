@@ -104,7 +104,7 @@ namespace ToolManager.ViewModel.Edit
 
         public bool HasWarning => ChangesDetected;
 
-        public IDecision Decision => new Choice(ViewTitle, Resources.Create);
+        public IDecision Decision => new Choice(Resources.DiscardChanges, ViewTitle);
 
         public abstract string ViewTitle { get; }
 

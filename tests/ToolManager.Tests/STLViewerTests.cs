@@ -13,7 +13,7 @@ namespace ToolManager.Tests
     /// position markers placed at the mount position. The control itself (WinForms, GL) is not
     /// touched.
     /// </summary>
-    public class STLViewerTests
+    public partial class STLViewerTests
     {
         static string Data(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "STL", name);
 

@@ -12,6 +12,7 @@ using ToolManager.Render;
 using Point = ToolManager.Model.Geometry.Point;
 using WpfPoint = System.Windows.Point;
 using WpfVector = System.Windows.Vector;
+using CornerRadius = ToolManager.Model.Parameters.CornerRadius;
 
 namespace ToolManager.ViewModel.Ruler
 {

@@ -78,8 +78,12 @@ class Program
         Console.WriteLine($"  written {output} ({CppHelper.GetStateXMLLength(library) - 1} characters)");
 
         if (dialog && Environment.OSVersion.Platform == PlatformID.Win32NT)
-            CppHelper.ShowManager(library, EMode.Mixed, new[] { Path.GetDirectoryName(Path.GetFullPath(file)) },
-                System.Globalization.CultureInfo.CurrentUICulture.Name, EUnitSystem.Metric, "");
+        {
+            // The library is the current document; the libraries of its folder are listed below it.
+            var folders = new[] { Path.GetDirectoryName(Path.GetFullPath(file)) };
+            CppHelper.ShowManager(library, EMode.Mixed, folders, System.Globalization.CultureInfo.CurrentUICulture.Name,
+                EUnitSystem.Metric, CppHelper.GetLibrariesOrderString(folders));
+        }
         CppHelper.Destroy(library);
     }
 }

@@ -11,6 +11,9 @@ namespace ToolManager.View
         public Base()
         {
             InitializeComponent();
+            // Closing the window leaves the tool manager: the views still open are popped, so
+            // the callback Main was pushed with runs.
+            Closing += (s, e) => ViewModel.Base.Instance.PopAll(DialogResult ?? true);
         }
     }
 }

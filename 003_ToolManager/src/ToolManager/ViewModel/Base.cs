@@ -29,6 +29,7 @@ namespace ToolManager.ViewModel
         }
 
         private readonly List<(object viewModel, Action<bool> callback)> stack = new List<(object, Action<bool>)>();
+        private bool closing;
 
         public ToolManagerPreferences Preferences { get; private set; }
 
@@ -66,7 +67,7 @@ namespace ToolManager.ViewModel
             stack.RemoveAt(stack.Count - 1);
             Changed();
             callback?.Invoke(result);
-            if (stack.Count == 0 && Window != null)
+            if (stack.Count == 0 && Window != null && !closing)
             {
                 if (Window.IsVisible)
                     Window.DialogResult = result;
@@ -79,6 +80,17 @@ namespace ToolManager.ViewModel
         public void PopAllModals(bool result)
         {
             while (stack.Count > 0 && stack[stack.Count - 1].viewModel is IModal)
+                Pop(result);
+        }
+
+        /// <summary>
+        /// The window is being closed: everything still on the stack is popped (top first), so
+        /// each callback runs, Main's last.
+        /// </summary>
+        public void PopAll(bool result)
+        {
+            closing = true;
+            while (stack.Count > 0)
                 Pop(result);
         }
 

@@ -31,14 +31,7 @@ namespace ToolManager.ViewModel.Panel
             Main.Instance.PropertyChanged += OnParentPropertyChanged;
 
             EditCommand = new CallbackCommand(obj => obj is LibraryItemVM, obj => Edit((LibraryItemVM)obj));
-            DeleteCommand = new CallbackCommand(_ => SelectedItems.Any(), _ =>
-            {
-                foreach (var vm in SelectedItems.ToList())
-                    SelectedLibrary?.Remove(vm);
-                SelectedItems.Clear();
-                ContextCommandExecuted?.Invoke(this, EventArgs.Empty);
-                UpdateFilters();
-            });
+            CreateLibraryCommand = new CallbackCommand(_ => true, _ => CreateLibrary());
         }
 
         public abstract LibraryVM SelectedLibrary { get; set; }
@@ -53,7 +46,7 @@ namespace ToolManager.ViewModel.Panel
 
         public ICommand EditCommand { get; }
 
-        public ICommand DeleteCommand { get; }
+        public ICommand CreateLibraryCommand { get; }
 
         /// <summary>Raised after a command of a row's context menu has run.</summary>
         public event EventHandler ContextCommandExecuted;

@@ -69,6 +69,9 @@ namespace ToolManager.ViewModel.Panel
             set
             {
                 selectedItems = value ?? new List<LibraryItemVM>();
+                // Selecting in a panel focuses it, so the preview shows that selection.
+                if (selectedItems.Count > 0)
+                    Main.Instance.FocusedPanelViewModel = this;
                 OnPropertyChanged(nameof(SelectedItems));
                 OnPropertyChanged(nameof(SelectedItem));
                 Main.Instance.UpdatePreview();

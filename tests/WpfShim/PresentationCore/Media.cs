@@ -6,4 +6,5 @@ namespace System.Windows.Media
     public abstract class PathSegment { }
     public abstract class Geometry { }
     public class PathGeometry : Geometry { }
+    public sealed class TransformGroup { }
 }

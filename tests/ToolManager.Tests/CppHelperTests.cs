@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ToolManager.Helpers;
 using ToolManager.Model.Enums;
 using Xunit;
@@ -53,6 +54,33 @@ namespace ToolManager.Tests
             Assert.Equal(cutter, CppHelper.GetAssemblyComponentFromKey(library, assembly, "Cutter"));
             Assert.Equal("Milling", CppHelper.GetAssemblyMetaType(library, assembly));
             Assert.Equal(0, CppHelper.GetAssemblyErrorsCount(library, assembly));
+        }
+
+        // The host makes a holder's default cutter by its name, so that name must be one the holder takes.
+        [Fact]
+        public void EveryHolderTakesItsDefaultCutter()
+        {
+            for (int i = 0; i < CppHelper.GetNumberOfSupportedHolders(); i++)
+            {
+                string holder = CppHelper.GetSupportedHolderAt(i);
+                string cutter = CppHelper.GetDefaultCutterFromHolder(holder);
+                var compatible = Enumerable.Range(0, CppHelper.GetNumberOfCompatibleCutters(holder))
+                    .Select(k => CppHelper.GetCompatibleCutterAt(holder, k));
+                Assert.Contains(cutter, compatible);
+            }
+        }
+
+        [Fact]
+        public void GenericToolCountsAsChangedOnlyAfterAChange()
+        {
+            var (library, cutter, holder) = MillingLibrary();
+            string assembly = CppHelper.CreateAssemblyWithRoot(library, holder);
+            CppHelper.AttachItemToAssembly(library, assembly, cutter, "Cutter");
+
+            CppHelper.SetGenericToolInUse(library, assembly);
+            Assert.False(CppHelper.HasGenericToolChanged(library, assembly));
+            CppHelper.SetParameterValueDouble(library, "FluteLength", cutter, 25);
+            Assert.True(CppHelper.HasGenericToolChanged(library, assembly));
         }
 
         [Fact]

@@ -93,7 +93,7 @@ namespace ToolManager.Model
             return (position + turned, angle + childAngle);
         }
 
-        /// <summary>The item types that may be attached to the given item (none for a cutter).</summary>
+        /// <summary>The concrete item types that may be attached to the given item (none for a cutter).</summary>
         public static CompatibilityDictionary<LibraryItem> GetCompatibleTypes(LibraryItem parent)
         {
             var types = new CompatibilityDictionary<LibraryItem>();
@@ -105,7 +105,8 @@ namespace ToolManager.Model
                 if (!holder.IsInstanceOfType(parent))
                     continue;
                 foreach (var cutter in cutters)
-                    types.Add(cutter);
+                    foreach (var type in cutter.Assembly.GetTypes().Where(t => cutter.IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Name, StringComparer.Ordinal))
+                        types.Add(type);
             }
             return types;
         }

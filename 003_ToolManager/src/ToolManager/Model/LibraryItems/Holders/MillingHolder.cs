@@ -20,6 +20,7 @@ namespace ToolManager.Model.LibraryItems.Holders
         public override string Name => Resources.MillingHolder;
         public override string Keyword => "MILLING HOLDER";
         public override string ShapeCode => "N/A";
+        public override Type DefaultCutter => typeof(Cutters.Mill.EndMill);
 
         public MillingHolder()
         {

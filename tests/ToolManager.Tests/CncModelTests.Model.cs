@@ -45,6 +45,29 @@ namespace ToolManager.Tests
             }
         }
 
+        // Job: each kind of component draws its profile for the preview.
+        [Fact]
+        public void EveryComponentTypeDrawsItsProfile()
+        {
+            foreach (var type in ItemTypes.Where(t => typeof(Component).IsAssignableFrom(t)))
+                Assert.NotNull(LibraryItem.GenerateFromType(type).GenerateShape());
+        }
+
+        // Each holder with its default cutter makes an assembly whose cutter point is computed.
+        [Fact]
+        public void EveryHolderWithItsDefaultCutterHasACutterPoint()
+        {
+            foreach (var type in ItemTypes.Where(t => typeof(Holder).IsAssignableFrom(t)))
+            {
+                var holder = (Holder)LibraryItem.GenerateFromType(type);
+                var assembly = new Assembly();
+                assembly.AttachComponentAsRoot(holder);
+                Assert.True(assembly.AttachComponent(holder, (Component)LibraryItem.GenerateFromType(holder.DefaultCutter), "Cutter"));
+
+                Assert.NotNull(assembly.Parameters.Get<CutterPoint>(default(Model.Geometry.Point)));
+            }
+        }
+
         // Job: a parameter out of range gets its constraint's error.
         [Fact]
         public void TipAngleBelowItsLimitIsAnError()

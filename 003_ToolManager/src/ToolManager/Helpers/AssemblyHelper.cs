@@ -77,7 +77,8 @@ namespace ToolManager.Helpers
             var x = 0.0;
             var y = 0.0;
             // The radius is CornerRadius when the cutter has one, otherwise half the inscribed
-            // circle diameter. For example, IC 12.7 gives 6.35.
+            // circle diameter. For example, IC 12.7 gives 6.35. A cutter with neither (a custom
+            // lathe tool) counts as radius 0, so its point is the centre itself.
             if (cutterComponent.ValidParameters.Contains<CornerRadius>())
             {
                 x = XOffset(point.X, cutterComponent.Parameters.Get<CornerRadius>());
@@ -85,8 +86,9 @@ namespace ToolManager.Helpers
             }
             else
             {
-                x = XOffset(point.X, cutterComponent.Parameters.Get<InscribedCircleDiameter>() / 2);
-                y = YOffset(point.Y, cutterComponent.Parameters.Get<InscribedCircleDiameter>() / 2);
+                var radius = cutterComponent.Parameters.Has<InscribedCircleDiameter>() ? cutterComponent.Parameters.Get<InscribedCircleDiameter>() / 2 : 0;
+                x = XOffset(point.X, radius);
+                y = YOffset(point.Y, radius);
 
             }
 

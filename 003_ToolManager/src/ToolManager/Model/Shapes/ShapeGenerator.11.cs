@@ -118,7 +118,7 @@ namespace ToolManager.Model.Shapes
                     computationValue("VerticalDistanceToCornerAcute", leftMiddle.Y - leftCorner.Y);
                     computationValue("HorizontalDistanceToCornerObtuse", rightCorner.X - rightMiddle.X);
                     computationValue("VerticalDistanceToCornerObtuse", rightMiddle.Y - rightCorner.Y);
-                    return shape;
+                    return new ShapeComposite { shape };
                 });
         }
 
@@ -143,7 +143,7 @@ namespace ToolManager.Model.Shapes
             computationValue("CuttingOffset", (width - cuttingWidth) / 2);
             computationValue("CircleTriangleHeight", cornerRadius * Math.Sin(Math.PI / 4));
 
-            return DataTypeHandler.SubTypeBasedInvoke<GroovingInsert, IShape>(cutter.GetType(), cutter,
+            return new ShapeComposite { DataTypeHandler.SubTypeBasedInvoke<GroovingInsert, IShape>(cutter.GetType(), cutter,
                 t => new ShapeComposite(),
                 singleEndedGroovingInsertInvoke: t => GetPolygonShape(EShapeType.Cutter, DefaultInsertExtrude(cutter.GetDepth()), inputs,
                     (new Point(0, -width / 2), 0),
@@ -166,7 +166,7 @@ namespace ToolManager.Model.Shapes
                     (new Point(depth, cuttingWidth / 2), 0),
                     (new Point(0, cuttingWidth / 2), cornerRadius),
                     (new Point(0, -cuttingWidth / 2), cornerRadius),
-                    (new Point(depth, -cuttingWidth / 2), 0)));
+                    (new Point(depth, -cuttingWidth / 2), 0))) };
         }
 
         /// <summary>
@@ -178,8 +178,8 @@ namespace ToolManager.Model.Shapes
             if (strokes == null || strokes.Count == 0)
                 return new ShapeComposite();
 
-            return new Shape(strokes[0].EndPoint, EShapeType.Cutter, strokes.Skip(1).ToList(),
-                DefaultInsertExtrude(cutter.GetDepth()), typeof(CuttingSegments));
+            return new ShapeComposite { new Shape(strokes[0].EndPoint, EShapeType.Cutter, strokes.Skip(1).ToList(),
+                DefaultInsertExtrude(cutter.GetDepth()), typeof(CuttingSegments)) };
         }
 
         #endregion
@@ -323,8 +323,8 @@ namespace ToolManager.Model.Shapes
             if (strokes == null || strokes.Count == 0)
                 return new ShapeComposite();
 
-            return HandleOrientation(new Shape(strokes[0].EndPoint, EShapeType.TurningHolderShankExtrude, strokes.Skip(1).ToList(),
-                DefaultHolderExtrude(holder.GetDepth()), typeof(LatheHolderSegments)), holder.Parameters);
+            return new ShapeComposite { HandleOrientation(new Shape(strokes[0].EndPoint, EShapeType.TurningHolderShankExtrude, strokes.Skip(1).ToList(),
+                DefaultHolderExtrude(holder.GetDepth()), typeof(LatheHolderSegments)), holder.Parameters) };
         }
 
         #endregion

@@ -56,7 +56,8 @@ namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
 
         public override double GetDepth()
         {
-            return Parameters.Get<InscribedCircleDiameter>();
+            // The L insert has no inscribed circle: a quarter of its edge, as the K insert it is drawn like.
+            return Parameters.Get<TheoreticalCuttingEdgeLength>() / 4;
         }
 
         public TurningInsertL Clone()

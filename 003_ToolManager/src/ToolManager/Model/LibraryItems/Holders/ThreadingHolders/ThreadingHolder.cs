@@ -85,7 +85,7 @@ namespace ToolManager.Model.LibraryItems.Holders.ThreadingHolders
             var shape = new Shape(start, EShapeType.TurningHolderShankExtrude, strokes,
                 new Extrude { from = 0, to = ShankProfileWidth }, typeof(ShankLength));
             shape.Component = this;
-            return shape;
+            return new ShapeComposite { shape };
         }
 
         public override double GetMaxWidth() => Math.Max(ShankProfileWidth, Parameters.Get<FunctionalWidth>()) - ShankProfileWidth / 2.0;

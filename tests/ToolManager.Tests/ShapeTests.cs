@@ -16,9 +16,7 @@ namespace ToolManager.Tests
 {
     /// <summary>
     /// CNC tool library (003, ToolManager.*): the 2D profiles of the preview, through the
-    /// generators the items call. (An item's own GenerateShape dispatches through DataTypeHandler,
-    /// whose type scan needs the WPF assemblies Mono lacks, and rulers are WPF geometry, so
-    /// neither runs here.)
+    /// generators the items call. (Rulers are WPF geometry, so none runs here.)
     /// </summary>
     public class ShapeTests
     {

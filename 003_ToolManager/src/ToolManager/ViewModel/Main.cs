@@ -65,7 +65,7 @@ namespace ToolManager.ViewModel
 
         private Main()
         {
-            Preview = new ItemRender(() => SelectedItem, false);
+            Preview = new ItemRender(() => SelectedItem, false, (lookUp, distance) => new Ruler.PreviewRulerGenerator(lookUp, distance));
 
             DeleteLibraryCommand = new CallbackCommand(obj => obj is LibraryVM, obj =>
             {

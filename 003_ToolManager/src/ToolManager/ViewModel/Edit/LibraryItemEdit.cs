@@ -40,7 +40,9 @@ namespace ToolManager.ViewModel.Edit
             // An item already in a library can also be kept as a copy.
             ShowSaveAs = itemVm.LibraryVM != null;
 
-            Render = new ItemRender(() => CloneVM.Item, true);
+            Render = new ItemRender(() => CloneVM.Item, true, (lookUp, distance) => this is AssemblyEdit
+                ? new Ruler.AssemblyRulerGenerator(lookUp, distance)
+                : new Ruler.EditRulerGenerator(lookUp, distance));
             Render.RenderItemDoubleClickedEvent += OnRenderItemDoubleClicked;
 
             CloneVM.Item.PropertyChanged += (s, e) =>

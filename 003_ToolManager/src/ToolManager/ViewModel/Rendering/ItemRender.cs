@@ -2,10 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
+using System.Windows.Media;
+using ToolManager.Helpers;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems;
+using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;
 using ToolManager.Render;
+using ToolManager.ViewModel.Ruler;
 using Point = ToolManager.Model.Geometry.Point;
 using Component = ToolManager.Model.LibraryItems.Component;
 
@@ -15,18 +21,20 @@ namespace ToolManager.ViewModel.Rendering
     /// The 2D profile of one library item, fitted into the area the view gives it (SetDimensions).
     /// Items holds the drawn shapes; clicks and hovers on them are passed on as events, and the
     /// parameter an input has the focus of, the mouse over or the mouse down on is kept for the
-    /// view to highlight.
+    /// view to highlight. With a ruler generator, the item's dimension rulers are drawn with it.
     /// </summary>
     public class ItemRender : IRender, INotifyPropertyChanged
     {
         private readonly Func<LibraryItem> item;
+        private readonly Func<Func<string, double?>, double, RulerGenerator> rulerGenerator;
         private double width = 400, height = 400;
         private int? selectedItemIndex;
         private Type focusedParameter, mouseOverParameter, mouseDownParameter;
 
-        public ItemRender(Func<LibraryItem> item, bool isInteractable)
+        public ItemRender(Func<LibraryItem> item, bool isInteractable, Func<Func<string, double?>, double, RulerGenerator> rulerGenerator = null)
         {
             this.item = item;
+            this.rulerGenerator = rulerGenerator;
             IsInteractable = isInteractable;
         }
 
@@ -44,6 +52,12 @@ namespace ToolManager.ViewModel.Rendering
 
         /// <summary>The drawn leaves, in drawing order.</summary>
         public IList<IRenderItem> Leaves => Items.SelectMany(Flatten).ToList();
+
+        /// <summary>The marks of the item's rulers, in the frame of the drawn shape.</summary>
+        public ObservableCollection<IRulerRenderElement> RulerElements { get; } = new ObservableCollection<IRulerRenderElement>();
+
+        /// <summary>What the view draws: the leaves, then the ruler marks over them.</summary>
+        public IList<object> Drawing => Leaves.Cast<object>().Concat(RulerElements).ToList();
 
         public int? SelectedItemIndex
         {
@@ -88,7 +102,9 @@ namespace ToolManager.ViewModel.Rendering
         public void Update()
         {
             Items.Clear();
+            RulerElements.Clear();
             OnPropertyChanged(nameof(Leaves));
+            OnPropertyChanged(nameof(Drawing));
             var libraryItem = item();
             if (libraryItem == null)
                 return;
@@ -122,9 +138,184 @@ namespace ToolManager.ViewModel.Rendering
                 leaf.MouseOver += (s, e) => RenderItemMouseOverEvent?.Invoke(this, ((IRenderItem)s, ((IRenderItem)s).IsMouseOver));
             }
             Items.Add(rendered);
+            AddRulers(libraryItem, new MatrixTransform(scale, 0, 0, -scale, offsetX - min.X * scale, height - offsetY + min.Y * scale), margin / 2 / scale);
             OnPropertyChanged(nameof(Items));
             OnPropertyChanged(nameof(Leaves));
+            OnPropertyChanged(nameof(Drawing));
         }
+
+        /// <summary>
+        /// The item's rulers, RulerDistance half the canvas margin, moved into the drawing by the
+        /// same transform as the shape's points; each empty label gets the value of its ruler's
+        /// parameter. An item whose rulers need a value it lacks shows none.
+        /// </summary>
+        private void AddRulers(LibraryItem libraryItem, MatrixTransform transform, double rulerDistance)
+        {
+            if (rulerGenerator == null)
+                return;
+            IList<Ruler.Ruler> rulers;
+            try
+            {
+                rulers = GenerateRulers(libraryItem, rulerGenerator(ValueLookUp(libraryItem), rulerDistance));
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            foreach (var ruler in rulers)
+            {
+                var value = ruler.RulerParameter == null ? null : libraryItem.Parameters.GetByType(ruler.RulerParameter)?.ObjectValue;
+                foreach (var element in ruler.RulerRenderElements.Select(e => e.Transform(transform)))
+                    RulerElements.Add(element is Text text && text.Content == "" && value is IFormattable number
+                        ? new Text(text.AnchorPoint, text.TextPosition, number.ToString("0.###", CultureInfo.CurrentCulture))
+                        : element);
+            }
+        }
+
+        /// <summary>
+        /// The values a ruler generator asks for, by name: the item's parameters (by type name), the
+        /// values its shape generator reported while drawing (ComputationDictionary, keyed with the
+        /// item's guid), its widths, and for an assembly whether it has a cutter and its cutter
+        /// point. Null for anything else.
+        /// </summary>
+        public static Func<string, double?> ValueLookUp(LibraryItem libraryItem)
+        {
+            string guid = libraryItem.Parameters.Get<ItemGuid>().ToString();
+            return key =>
+            {
+                var parameter = libraryItem.Parameters.FirstOrDefault(p => p.Key == key).Value;
+                if (parameter?.ObjectValue is IConvertible value && !(value is string))
+                    return value.ToDouble(CultureInfo.InvariantCulture);
+                if (libraryItem.ComputationDictionary.TryGetValue(guid + key, out double computed))
+                    return computed;
+                switch (key)
+                {
+                    case "MaxWidth": return libraryItem.GetMaxWidth();
+                    case "TopWidth": return libraryItem.GetTopWidth();
+                    case "BottomWidth": return libraryItem.GetBottomWidth();
+                    case "IsIncomplete" when libraryItem is Assembly assembly: return assembly.IsComplete ? 0 : 1;
+                    case "CutterPointX" when libraryItem is Assembly assembly: return assembly.Parameters.Get<CutterPoint>().X;
+                    case "CutterPointY" when libraryItem is Assembly assembly: return assembly.Parameters.Get<CutterPoint>().Y;
+                    default: return null;
+                }
+            };
+        }
+
+        /// <summary>
+        /// The generator's rulers for the item's type: an assembly's by its kind (a boring assembly
+        /// as a turning one), a component's by its exact type as SubTypeBasedInvoke tells them
+        /// apart; none for a type without rulers.
+        /// </summary>
+        public static IList<Ruler.Ruler> GenerateRulers(LibraryItem libraryItem, RulerGenerator g) =>
+            libraryItem.GetType().SubTypeBasedInvoke<RulerGenerator, IList<Ruler.Ruler>>(g, _ => new List<Ruler.Ruler>(),
+                assemblyInvoke: _ => ((Assembly)libraryItem).ComputeAssemblyType() switch
+                {
+                    EAssemblyType.Milling => g.GenerateMillingAssemblyRulers(),
+                    EAssemblyType.Turning or EAssemblyType.Boring => g.GenerateTurningAssemblyRulers(),
+                    EAssemblyType.Threading => g.GenerateThreadingAssemblyRulers(),
+                    EAssemblyType.Grooving => g.GenerateGroovingAssemblyRulers(),
+                    EAssemblyType.Parting => g.GeneratePartingAssemblyRulers(),
+                    EAssemblyType.LatheDrilling => g.GenerateLatheDrillingAssemblyRulers(),
+                    _ => new List<Ruler.Ruler>()
+                },
+                commonProbeInvoke: r => r.GenerateCommonProbeRulers(),
+                ballMillInvoke: r => r.GenerateBallMillRulers(),
+                bullNoseMillInvoke: r => r.GenerateBullNoseMillRulers(),
+                chamferMillInvoke: r => r.GenerateChamferMillRulers(),
+                doveMillInvoke: r => r.GenerateDoveMillRulers(),
+                endMillInvoke: r => r.GenerateEndMillRulers(),
+                faceMillInvoke: r => r.GenerateFaceMillRulers(),
+                flatMillInvoke: r => r.GenerateFlatMillRulers(),
+                highFeedMillInvoke: r => r.GenerateHighFeedMillRulers(),
+                lollipopMillInvoke: r => r.GenerateLollipopMillRulers(),
+                radiusMillInvoke: r => r.GenerateRadiusMillRulers(),
+                reamerInvoke: r => r.GenerateReamerRulers(),
+                slotMillInvoke: r => r.GenerateSlotMillRulers(),
+                taperMillInvoke: r => r.GenerateTaperMillRulers(),
+                threadMillInvoke: r => r.GenerateThreadMillRulers(),
+                barrelFormInvoke: r => r.GenerateBarrelFormRulers(),
+                customToolInvoke: r => r.GenerateCustomToolRulers(),
+                lensFormInvoke: r => r.GenerateLensFormRulers(),
+                ovalFormInvoke: r => r.GenerateOvalFormRulers(),
+                turningInsertBInvoke: r => r.GenerateTurningInsertBRulers(),
+                turningInsertCInvoke: r => r.GenerateTurningInsertCRulers(),
+                turningInsertDInvoke: r => r.GenerateTurningInsertDRulers(),
+                turningInsertKInvoke: r => r.GenerateTurningInsertKRulers(),
+                turningInsertLInvoke: r => r.GenerateTurningInsertLRulers(),
+                turningInsertRInvoke: r => r.GenerateTurningInsertRRulers(),
+                turningInsertSInvoke: r => r.GenerateTurningInsertSRulers(),
+                turningInsertTInvoke: r => r.GenerateTurningInsertTRulers(),
+                turningInsertVInvoke: r => r.GenerateTurningInsertVRulers(),
+                turningInsertWInvoke: r => r.GenerateTurningInsertWRulers(),
+                externalTriangleThreadingInsertInvoke: r => r.GenerateExternalTriangleThreadingInsertRulers(),
+                internalTriangleThreadingInsertInvoke: r => r.GenerateInternalTriangleThreadingInsertRulers(),
+                externalThreadingHolderInvoke: r => r.GenerateExternalThreadingHolderRulers(),
+                internalThreadingHolderInvoke: r => r.GenerateInternalThreadingHolderRulers(),
+                squareShankGroovingHolderInvoke: r => r.GenerateSquareShankGroovingHolderRulers(),
+                cylindricalShankGroovingHolderInvoke: r => r.GenerateCylindricalShankGroovingHolderRulers(),
+                squareShankDeepPartingHolderInvoke: r => r.GenerateSquareShankDeepPartingHolderRulers(),
+                squareShankMediumPartingHolderInvoke: r => r.GenerateSquareShankMediumPartingHolderRulers(),
+                partingInsertStandardInvoke: r => r.GeneratePartingInsertStandardRulers(),
+                singleEndedGroovingInsertInvoke: r => r.GenerateSingleEndedGroovingInsertRulers(),
+                doubleEndedGroovingInsertInvoke: r => r.GenerateDoubleEndedGroovingInsertRulers(),
+                centerDrillInvoke: r => r.GenerateCenterDrillRulers(),
+                commonDrillInvoke: r => r.GenerateCommonDrillRulers(),
+                counterBoreInvoke: r => r.GenerateCounterBoreRulers(),
+                counterSinkInvoke: r => r.GenerateCounterSinkRulers(),
+                spotDrillInvoke: r => r.GenerateSpotDrillRulers(),
+                tapLeftHandInvoke: r => r.GenerateTapLeftRulers(),
+                tapRightHandInvoke: r => r.GenerateTapRightRulers(),
+                millingHolderInvoke: r => r.GenerateMillingHolderRulers(),
+                cylindricalShankDrillLatheHolderInvoke: r => r.GenerateCylindricalShankDrillLatheHolderRulers(),
+                squareShankDrillLatheHolderInvoke: r => r.GenerateSquareShankDrillLatheHolderRulers(),
+                externalTurningAHolderRInvoke: r => r.GenerateHolderARRulers(),
+                externalTurningAHolderStandardInvoke: r => r.GenerateHolderAStandardRulers(),
+                externalTurningAHolderWInvoke: r => r.GenerateHolderAWRulers(),
+                externalTurningBHolderInvoke: r => r.GenerateHolderBRulers(),
+                externalTurningCHolderStandardInvoke: r => r.GenerateHolderCStandardRulers(),
+                externalTurningCHolderRInvoke: r => r.GenerateHolderCRRulers(),
+                externalTurningDHolderRInvoke: r => r.GenerateHolderDRRulers(),
+                externalTurningDHolderStandardInvoke: r => r.GenerateHolderDStandardRulers(),
+                externalTurningDHolderWInvoke: r => r.GenerateHolderDWRulers(),
+                externalTurningEHolderStandardInvoke: r => r.GenerateHolderEStandardRulers(),
+                externalTurningEHolderWInvoke: r => r.GenerateHolderEWRulers(),
+                externalTurningFHolderInvoke: r => r.GenerateHolderFRulers(),
+                externalTurningGHolderStandardInvoke: r => r.GenerateHolderGStandardRulers(),
+                externalTurningGHolderRInvoke: r => r.GenerateHolderGRRulers(),
+                externalTurningGHolderRNeckInvoke: r => r.GenerateHolderGRNeckRulers(),
+                externalTurningHHolderStandardInvoke: r => r.GenerateHolderHStandardRulers(),
+                externalTurningHHolderSlantedInvoke: r => r.GenerateHolderHSlantedRulers(),
+                externalTurningJHolderInvoke: r => r.GenerateHolderJRulers(),
+                externalTurningKHolderInvoke: r => r.GenerateHolderKRulers(),
+                externalTurningLHolderInvoke: r => r.GenerateHolderLRulers(),
+                externalTurningNHolderStandardInvoke: r => r.GenerateHolderNStandardRulers(),
+                externalTurningNHolderSInvoke: r => r.GenerateHolderNSRulers(),
+                externalTurningMHolderInvoke: r => r.GenerateHolderMRulers(),
+                externalTurningOHolderStandardInvoke: r => r.GenerateHolderOStandardRulers(),
+                externalTurningOHolderSlantedInvoke: r => r.GenerateHolderOSlantedRulers(),
+                externalTurningPHolderSlantedInvoke: r => r.GenerateHolderPSlantedRulers(),
+                externalTurningPHolderStandardInvoke: r => r.GenerateHolderPStandardRulers(),
+                externalTurningRHolderInvoke: r => r.GenerateHolderRRulers(),
+                externalTurningSHolderRInvoke: r => r.GenerateHolderSRRulers(),
+                externalTurningSHolderStandardInvoke: r => r.GenerateHolderSStandardRulers(),
+                externalTurningVHolderInvoke: r => r.GenerateHolderVRulers(),
+                externalTurningTHolderStandardInvoke: r => r.GenerateHolderTStandardRulers(),
+                externalTurningTHolderSlantedInvoke: r => r.GenerateHolderTSlantedRulers(),
+                externalTurningQHolderInvoke: r => r.GenerateHolderQRulers(),
+                externalTurningXHolderInvoke: r => r.GenerateHolderXRulers(),
+                externalTurningZHolderInvoke: r => r.GenerateHolderZRulers(),
+                boringBarFInvoke: r => r.GenerateBoringBarFRulers(),
+                boringBarLStandardInvoke: r => r.GenerateBoringBarLStandardRulers(),
+                boringBarLAngledInvoke: r => r.GenerateBoringBarLAngledRulers(),
+                boringBarUInvoke: r => r.GenerateBoringBarURulers(),
+                boringBarKInvoke: r => r.GenerateBoringBarKRulers(),
+                boringBarMInvoke: r => r.GenerateBoringBarMRulers(),
+                boringBarXInvoke: r => r.GenerateBoringBarXRulers(),
+                boringBarYInvoke: r => r.GenerateBoringBarYRulers(),
+                boringBarPSlantedInvoke: r => r.GenerateBoringBarPSlantedRulers(),
+                boringBarPAngledInvoke: r => r.GenerateBoringBarPAngledRulers(),
+                boringBarSInvoke: r => r.GenerateBoringBarSRulers(),
+                boringBarQInvoke: r => r.GenerateBoringBarQRulers());
 
         /// <summary>Selects the drawn leaf at the index (or none).</summary>
         public void SetRenderItemSelectedWithIdx(int? index)

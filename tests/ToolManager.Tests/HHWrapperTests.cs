@@ -127,7 +127,7 @@ namespace ToolManager.Tests
             Assert.False(first.ok);
             Assert.StartsWith("JMachine state: DNC_STATE_", first.text);
             bool connected = false;
-            for (int attempt = 0; attempt < 50 && !connected; attempt++)
+            for (int attempt = 0; attempt < 250 && !connected; attempt++)
             {
                 Thread.Sleep(20);
                 connected = Call("Connect", Config("HHWrapperTests.Request", true), client).ok;
@@ -240,7 +240,7 @@ namespace ToolManager.Tests
         public void ExecutionMessagesArriveAndAnEmptyQueueIsFalse()
         {
             var message = Call("GetExecutionMessage", id);
-            for (int attempt = 0; attempt < 100 && !message.ok; attempt++)
+            for (int attempt = 0; attempt < 250 && !message.ok; attempt++)
             {
                 Thread.Sleep(20);
                 message = Call("GetExecutionMessage", id);

@@ -22,6 +22,7 @@ namespace System.Windows.Controls
     public class ContentControl : Control { }
     public class UserControl : ContentControl { }
     public class Border { }
+    public class TextBlock { }
     public class ItemsControl : Control { }
     public class ListBox : ItemsControl { }
     public class TabControl : ItemsControl { }

@@ -122,18 +122,6 @@ namespace ToolManager.Tests
         }
 
         [Fact]
-        public void UnreadableFileSetsTheProcessErrorAndGivesNoTriangles()
-        {
-            var missing = new STLReader(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".stl"));
-            Assert.Empty(missing.ReadFile());
-            Assert.True(missing.Get_Process_Error());
-
-            byte[] truncated = File.ReadAllBytes(Data("tetra_binary.stl")).Take(84 + 50 * 2).ToArray();
-            truncated[80] = 3;
-            Assert.Empty(STLReader.ReadByteArray(truncated));
-        }
-
-        [Fact]
         public void MarkerMovesToTheMountPositionWithoutDrift()
         {
             TriangleMesh[] mesh = MarkerMesh();

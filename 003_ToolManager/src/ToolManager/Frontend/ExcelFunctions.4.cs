@@ -31,7 +31,7 @@ namespace toolmanager.Frontend
             try
             {
                 //Start Excel and get Application object.
-                oXL = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                oXL = new Microsoft.Office.Interop.Excel.Application();
                 oXL.Visible = true;
                 oXL.ScreenUpdating = true;
 

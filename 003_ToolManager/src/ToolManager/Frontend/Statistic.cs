@@ -688,8 +688,7 @@ namespace toolmanager.Frontend
 
             try {
                 // Create a new excelApp instance
-                excelApp = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance
-                    (Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                excelApp = new Microsoft.Office.Interop.Excel.Application();
 
                 // Make the application visible to the user
                 excelApp.Visible = true;

@@ -41,6 +41,18 @@ namespace ToolManager.Tests
         }
 
         [Fact]
+        public void UnpackChecksAndStripsCrcAndTerminatorAndRefusesATruncatedAnswer()
+        {
+            object[] good = { "AVERSION;1;12345678;7;0;PROG3;" };
+            ComThread("pack", good);
+            Assert.True((bool)ComThread("unpack", good));
+            Assert.Equal("AVERSION;1;12345678;7;0;PROG3", good[0]);
+
+            object[] truncated = { "AB;" };
+            Assert.False((bool)ComThread("unpack", truncated));
+        }
+
+        [Fact]
         public void SchemaGivesVersionAndProgramRecordTheirFieldsInTelegramOrder()
         {
             string[] version = DataStruct.getTelegramFields("VERSION", "READ_RESPONSE");

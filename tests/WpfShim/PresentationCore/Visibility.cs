@@ -1,6 +1,8 @@
 // Test-only stand-in for the part of WPF's PresentationCore the converters use (see the csproj).
 namespace System.Windows
 {
+    public class UIElement { }
+
     public enum Visibility : byte
     {
         Visible = 0,

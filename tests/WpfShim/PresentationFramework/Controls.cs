@@ -1,9 +1,12 @@
 // Test-only stand-in: the WPF types the CNC tool library's views and view models derive from or
 // keep in fields, as bare types, so that Mono can load every type of that assembly (its host API
-// lists them through Assembly.GetTypes and Type.IsAssignableFrom). No view is created in a test.
+// lists them through Assembly.GetTypes and Type.IsAssignableFrom), and the bases and field types of
+// toolmanager.App, whose static log target every ThreadingHelper reads. No view is created in a test.
 namespace System.Windows
 {
     public class Window : Controls.ContentControl { }
+    public class FrameworkElement : UIElement { }
+    public class Application { }
 
     public struct GridLength
     {
@@ -18,7 +21,7 @@ namespace System.Windows
 
 namespace System.Windows.Controls
 {
-    public class Control { }
+    public class Control : FrameworkElement { }
     public class ContentControl : Control { }
     public class UserControl : ContentControl { }
     public class Border { }
@@ -54,4 +57,9 @@ namespace System.Windows.Markup
     {
         void Connect(int connectionId, object target);
     }
+}
+
+namespace System.Windows.Documents
+{
+    public class FixedDocument { }
 }

@@ -1,7 +1,14 @@
-// Test-only stand-in for the part of WPF's PresentationCore the converters use (see the csproj).
+// Test-only stand-in for the part of WPF's PresentationCore the converters use (see the csproj), and
+// the base and property metadata of the program's Tool (a FrameworkElement whose dependency properties
+// the chart maths' tool is built with; WindowsBase's DependencyObject is Mono's).
 namespace System.Windows
 {
-    public class UIElement { }
+    public class UIElement : DependencyObject { }
+
+    public class UIPropertyMetadata : PropertyMetadata
+    {
+        public UIPropertyMetadata(object defaultValue) : base(defaultValue) { }
+    }
 
     public enum Visibility : byte
     {

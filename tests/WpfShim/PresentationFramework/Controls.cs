@@ -1,7 +1,8 @@
 // Test-only stand-in: the WPF types the CNC tool library's views and view models derive from or
 // keep in fields, as bare types, so that Mono can load every type of that assembly (its host API
 // lists them through Assembly.GetTypes and Type.IsAssignableFrom), and the bases and field types of
-// toolmanager.App, whose static log target every ThreadingHelper reads. No view is created in a test.
+// toolmanager.App, whose static log target every ThreadingHelper reads, and of toolmanager.Frontend.Chart,
+// whose static new_Chart the curve maths call. No view is created in a test.
 namespace System.Windows
 {
     public class Window : Controls.ContentControl { }
@@ -39,6 +40,12 @@ namespace System.Windows.Controls
     public class Button : ContentControl { }
     public class RadioButton : Primitives.ToggleButton { }
     public class ContextMenu : ItemsControl { }
+    public class ComboBox : ItemsControl { }
+    public class ComboBoxItem : ContentControl { }
+    public class CheckBox : Primitives.ToggleButton { }
+    public class DataGridTextColumn { }
+    public class Image : FrameworkElement { }
+    public class ScrollViewer : ContentControl { }
 }
 
 namespace System.Windows.Controls.Primitives

@@ -86,6 +86,9 @@ for path, t in sources():
         for (where, v), s in VARIABLES.items():
             if v == var and re.search(r'(^|/)' + where + r'[.0-9]', path):
                 best = s
+        # Chart.2/Chart.5 hand calcDiagramRivet the GRAPH_PRIV block of a rivet tool
+        if path.endswith('/ChartMaths.cs') and var == 'dataStruct' and m.start() < t.find('calcDiagramNutrunner('):
+            best = 'GRAPH_PRIV'
         if best or fallback:
             add(best or fallback, p)
     for m in re.finditer(r'"([A-Za-z0-9_.]+)"\s*\)\s*\.(numberValue|realValue)', t):

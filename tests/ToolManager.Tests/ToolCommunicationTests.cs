@@ -53,7 +53,7 @@ namespace ToolManager.Tests
         }
 
         [Fact]
-        public void SchemaGivesVersionAndProgramRecordTheirFieldsInTelegramOrder()
+        public void SchemaGivesVersionProgramRecordAndRivetCurveTheirFieldsInTelegramOrder()
         {
             string[] version = DataStruct.getTelegramFields("VERSION", "READ_RESPONSE");
             Assert.Equal(10, version.Length);
@@ -66,6 +66,10 @@ namespace ToolManager.Tests
             string[] record = DataStruct.getTelegramFields("PROGRECORD", "READ_RESPONSE");
             Assert.Equal(15, record.Length);
             Assert.Equal("PROGRAMS_7", record[14]);
+            // a rivet curve's answer: 7 fields, then the 68 tab-separated values ComThread reads in order
+            string[] rivet = DataStruct.getTelegramFields("GRAPH_PRIV", "READ_RESPONSE");
+            Assert.Equal(7 + 68, rivet.Length);
+            Assert.Contains("LEN_BIN_BLOCK", rivet);
             Assert.Empty(DataStruct.getTelegramFields("NO_SUCH_STRUCT", "READ_RESPONSE"));
         }
 

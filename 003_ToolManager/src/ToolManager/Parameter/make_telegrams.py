@@ -38,6 +38,8 @@ DYNAMIC = {
     'DATE': [(n, None) for n in ('YEAR', 'MONTH', 'DAY', 'HOUR', 'MINUTE', 'SECOND')],
 }
 # Read requests that carry data: the lock request names the box and lock/unlock (LockDialog, MainFrame).
+# ComThread reads a GRAPH_PRIV answer as 7 fields followed by 68 tab-separated values.
+FIELD_COUNT = {'GRAPH_PRIV': 68}
 REQUEST_DATA = {'ETC_LOCK': ['COMMAND_PARAM', 'BOX_NUMBER']}
 HEADER = ['HEADER_TG_VERSION', 'HEADER_TOOL_SN', 'HEADER_TG_NUMBER']
 COMMON = ['HEADER_READ_REQUEST_COMMAND', 'HEADER_READ_RESPONSE_COMMAND', 'HEADER_WRITE_REQUEST_COMMAND',
@@ -89,6 +91,9 @@ for path, t in sources():
         # Chart.2/Chart.5 hand calcDiagramRivet the GRAPH_PRIV block of a rivet tool
         if path.endswith('/ChartMaths.cs') and var == 'dataStruct' and m.start() < t.find('calcDiagramNutrunner('):
             best = 'GRAPH_PRIV'
+        # ComThread's GRAPH_PRIV branch reads the answer of that block
+        if path.endswith('/ComThread.cs') and var == 'addElement' and t.find('(element.dataStructName == "GRAPH_PRIV")') < m.start() < t.find('//Fall GRAPH beim MV3'):
+            add('GRAPH_PRIV', p)
         if best or fallback:
             add(best or fallback, p)
     for m in re.finditer(r'"([A-Za-z0-9_.]+)"\s*\)\s*\.(numberValue|realValue)', t):
@@ -134,6 +139,7 @@ for s in structs:
         if p in COMMON or p in names:
             continue
         names.append(p)
+    names += ['RESERVE_%s_%d' % (s, i) for i in range(FIELD_COUNT.get(s, 0) - len(names))]
     dyn = dict(DYNAMIC.get(s, []))
     for p in list(names):
         if (s, p) in bits and not dyn.get(p):

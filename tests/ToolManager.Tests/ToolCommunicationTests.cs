@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Xml;
 using toolmanager;
 using toolmanager.Parameter;
@@ -11,15 +14,28 @@ using Xunit;
 namespace ToolManager.Tests
 {
     /// <summary>003 toolmanager tool communication: the com thread's telegram framing, the telegram
-    /// schema DataStruct loads, the ETC envelope and the tool file FileThread writes and reads.</summary>
+    /// schema DataStruct loads, the ETC envelope, the tool file FileThread writes and reads, and a tool
+    /// (the simulator) read and written by the com thread over TCP.</summary>
     public class ToolCommunicationTests : IDisposable
     {
         readonly string file = Path.Combine(Path.GetTempPath(), "tm-tool-" + Guid.NewGuid().ToString("N") + ".dat");
+        TcpListener listener;
+        TcpClient client;
+        Thread simulator;
+        Tool tool;
 
         public void Dispose()
         {
             if (File.Exists(file))
                 File.Delete(file);
+            // the com thread first (as searchTools stops one), then the socket, which ends the simulator
+            if (tool != null && tool.comThreadActive == THREAD_STATE.RUN)
+                tool.comThreadActive = THREAD_STATE.SUSPENDED;
+            for (int i = 0; tool != null && i < 40 && tool.comThreadActive != THREAD_STATE.TERMINATED; i++)
+                Thread.Sleep(50);
+            client?.Close();
+            listener?.Stop();
+            simulator?.Join(2000);
         }
 
         // ComThread is internal to the program: its static framing methods are called where they stand.
@@ -148,6 +164,70 @@ namespace ToolManager.Tests
             Assert.Equal(new[] { 1, -2, 3 }, read[0].curves[0]);
             Assert.Empty(read[0].curves[1]);
             Assert.Null(read[1].curves);
+        }
+
+        static DataStruct Synchronized(Tool tool, string name)
+        {
+            DataStruct block = (DataStruct)tool.dataStructsHash[name];
+            for (int i = 0; i < 100 && block.state != STATE.SYNCRONIZED; i++)
+                Thread.Sleep(50);
+            Assert.Equal(STATE.SYNCRONIZED, block.state);
+            return block;
+        }
+
+        // The tool simulator connects to the program's port and announces itself; the connection is
+        // taken as TcpServer takes it, its tool started as the search starts one (VERSION queued, com
+        // thread on the pool), then read on as the read thread does and a change written as Apply does.
+        [Fact]
+        public void ComThreadReadsTheSimulatedToolOverTcpAndWritesAChangeItKeeps()
+        {
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.GetType();   // the Tool's dispatcher (Mono)
+            listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            MethodInfo main = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ToolSimulator.exe"))
+                .GetType("ToolSimulator.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            simulator = new Thread(() => { try { main.Invoke(null, new object[] { new[] { port, "87654321", "localhost" } }); } catch { } }) { IsBackground = true };
+            simulator.Start();
+            var accept = listener.AcceptTcpClientAsync();
+            Assert.True(accept.Wait(5000));
+            client = accept.Result;
+
+            NetworkConnection connection = new NetworkConnection(client);
+            Assert.True(connection.open());
+            string[] hello = connection.streamReader.ReadLine().Split(';');
+            Assert.Equal(new[] { "RMSG", "87654321" }, new[] { hello[0], hello[2] });
+            connection.streamWriter.Write("AMSG;01;" + hello[2] + ";" + hello[3] + ";OK;CCCC;\r\n");
+            connection.streamWriter.Flush();
+
+            tool = new Tool();
+            tool.connection = connection;
+            tool.dataStructsHash.Add("VERSION", new DataStruct("VERSION", null));
+            tool.environment.estimateStructs++;
+            MethodInfo start = typeof(DataStruct).Assembly.GetType("toolmanager.Threads.ComThread").GetMethod("ComThreadStart");
+            ThreadPool.QueueUserWorkItem((WaitCallback)Delegate.CreateDelegate(typeof(WaitCallback), start), new ThreadingHelper("", tool, null));
+
+            DataStruct version = Synchronized(tool, "VERSION");
+            Assert.Equal("PROG3 SIMULATOR", version.getGuiParameter("TOOL_NAME").textValue);
+            Assert.Equal("2.6.0.20", version.getGuiParameter("FW_VERSION").textValue);
+            Assert.Equal("87654321", tool.toolSerienNumber);
+            tool.stringToolType = version.getGuiParameter("TOOL_NAME").textValue;
+            Assert.Equal(TOOL_TYPE.PROG3, tool.toolType);
+
+            tool.addNewStruct("TOOLCONFIG");
+            DataStruct config = Synchronized(tool, "TOOLCONFIG");
+            Assert.Equal("2.6.0.20", config.getGuiParameter("SOFTWARE_VERSION").textValue);
+            Assert.Equal(0, config.getGuiParameter("RPM_SPINDLE").numberValue);
+
+            config.getGuiParameter("RPM_SPINDLE").numberValue = 1500;
+            Assert.Equal(STATE.CHANGED, config.state);
+            tool.environment.comThreadPermitWrite = true;
+            Synchronized(tool, "TOOLCONFIG");
+            config.getGuiParameter("RPM_SPINDLE").telegramValue = "0";   // so only the tool's answer gives 1500
+            config.state = STATE.UNKNOWN;   // read again, as the updaters re-arm a block
+            tool.environment.estimateStructs++;
+            Assert.Equal(1500, Synchronized(tool, "TOOLCONFIG").getGuiParameter("RPM_SPINDLE").numberValue);
+            Assert.Equal(THREAD_STATE.RUN, tool.comThreadActive);
         }
     }
 }

@@ -12,9 +12,9 @@ namespace DataMatrix.net
 {
     public class DmtxImageEncoderOptions
     {
-        public int MarginSize { get; set; } = 10;
-        public int ModuleSize { get; set; } = 5;
-        public Color BackColor { get; set; } = Color.White;
+        public int MarginSize { get; set; }
+        public int ModuleSize { get; set; }
+        public Color BackColor { get; set; }
     }
 
     public class DmtxImageEncoder

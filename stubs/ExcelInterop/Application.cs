@@ -56,7 +56,7 @@ namespace Microsoft.Office.Interop.Excel
 		}
 	}
 
-	/// <summary>The window of the active workbook: freezing panes acts on its active worksheet.</summary>
+	/// <summary>The window of the active workbook: freezing panes keeps the rows above SplitRow of its active worksheet in view.</summary>
 	public class Window
 	{
 		private readonly Application application;
@@ -68,7 +68,6 @@ namespace Microsoft.Office.Interop.Excel
 		}
 
 		public int SplitRow { get; set; }
-		public int SplitColumn { get; set; }
 
 		public bool FreezePanes
 		{
@@ -78,18 +77,8 @@ namespace Microsoft.Office.Interop.Excel
 				freezePanes = value;
 				List<Workbook> open = application.Workbooks.list;
 				Worksheet sheet = open.Count > 0 ? open[open.Count - 1].activeSheet as Worksheet : null;
-				if (sheet == null)
-					return;
-				if (value)
-				{
-					sheet.xl.SheetView.FreezeRows(SplitRow);
-					sheet.xl.SheetView.FreezeColumns(SplitColumn);
-				}
-				else
-				{
-					sheet.xl.SheetView.FreezeRows(0);
-					sheet.xl.SheetView.FreezeColumns(0);
-				}
+				if (sheet != null)
+					sheet.xl.SheetView.FreezeRows(value ? SplitRow : 0);
 			}
 		}
 	}

@@ -4,8 +4,7 @@ namespace Microsoft.Office.Interop.Excel
 	public enum XlAxisType
 	{
 		xlCategory = 1,
-		xlValue = 2,
-		xlSeriesAxis = 3
+		xlValue = 2
 	}
 
 	public enum XlAxisGroup
@@ -23,9 +22,7 @@ namespace Microsoft.Office.Interop.Excel
 
 	public enum XlChartLocation
 	{
-		xlLocationAsNewSheet = 1,
-		xlLocationAsObject = 2,
-		xlLocationAutomatic = 3
+		xlLocationAsNewSheet = 1
 	}
 
 	public enum XlBordersIndex

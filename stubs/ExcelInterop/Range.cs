@@ -54,10 +54,6 @@ namespace Microsoft.Office.Interop.Excel
 
 		public Range EntireColumn => new Range(sheet, 1, column1, Worksheet.MaxRows, column2, false);
 
-		public int Row => row1;
-
-		public int Column => column1;
-
 		public string Address
 		{
 			get
@@ -112,31 +108,18 @@ namespace Microsoft.Office.Interop.Excel
 			Value = value;
 		}
 
-		public dynamic Value2
-		{
-			get { return Value; }
-			set { Value = value; }
-		}
-
 		public dynamic Formula
 		{
-			get
-			{
-				IXLCell cell = sheet.xl.Cell(row1, column1);
-				return cell.HasFormula ? "=" + cell.FormulaA1 : ToObject(cell);
-			}
 			set { Value = value; }
 		}
 
 		public dynamic NumberFormat
 		{
-			get { return sheet.xl.Cell(row1, column1).Style.NumberFormat.Format; }
 			set { Style.NumberFormat.Format = (string)value; }
 		}
 
 		public dynamic HorizontalAlignment
 		{
-			get { return XlHAlign.xlHAlignGeneral; }
 			set
 			{
 				switch ((XlHAlign)Convert.ToInt32(value))
@@ -186,28 +169,6 @@ namespace Microsoft.Office.Interop.Excel
 				for (int r = 1; r < row1; r++)
 					top += sheet.xl.Row(r).Height;
 				return top;
-			}
-		}
-
-		public double Width
-		{
-			get
-			{
-				double width = 0;
-				for (int c = column1; c <= column2; c++)
-					width += ColumnWidth(c);
-				return width;
-			}
-		}
-
-		public double Height
-		{
-			get
-			{
-				double height = 0;
-				for (int r = row1; r <= row2; r++)
-					height += sheet.xl.Row(r).Height;
-				return height;
 			}
 		}
 
@@ -294,22 +255,11 @@ namespace Microsoft.Office.Interop.Excel
 		/// <summary>An OLE colour: red in the low byte, then green, then blue.</summary>
 		public dynamic Color
 		{
-			get
-			{
-				XLColor color = range.sheet.xl.Cell(range.row1, range.column1).Style.Font.FontColor;
-				return color.ColorType == XLColorType.Color ? (double)(color.Color.R | color.Color.G << 8 | color.Color.B << 16) : 0d;
-			}
 			set
 			{
 				int ole = Convert.ToInt32(value);
 				range.Style.Font.FontColor = XLColor.FromArgb(ole & 0xFF, (ole >> 8) & 0xFF, (ole >> 16) & 0xFF);
 			}
-		}
-
-		public dynamic Bold
-		{
-			get { return range.sheet.xl.Cell(range.row1, range.column1).Style.Font.Bold; }
-			set { range.Style.Font.Bold = Convert.ToBoolean(value); }
 		}
 	}
 
@@ -330,7 +280,6 @@ namespace Microsoft.Office.Interop.Excel
 	{
 		private readonly Range range;
 		private readonly XlBordersIndex index;
-		private object lineStyle = XlLineStyle.xlLineStyleNone;
 
 		internal Border(Range range, XlBordersIndex index)
 		{
@@ -340,10 +289,8 @@ namespace Microsoft.Office.Interop.Excel
 
 		public dynamic LineStyle
 		{
-			get { return lineStyle; }
 			set
 			{
-				lineStyle = value;
 				XLBorderStyleValues style = ToStyle((XlLineStyle)Convert.ToInt32(value));
 				IXLRange area = range.XlRange;
 				switch (index)

@@ -1,7 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel (Excel itself): a workbook kept in memory in a
 // ClosedXML workbook; Close(true, name) writes it as a real .xlsx file.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -74,7 +73,7 @@ namespace Microsoft.Office.Interop.Excel
 	}
 
 	/// <summary>The worksheets and chart sheets of a workbook, numbered from 1.</summary>
-	public class Sheets : IEnumerable
+	public class Sheets
 	{
 		private readonly Workbook workbook;
 		internal readonly List<object> list = new List<object>();
@@ -140,9 +139,12 @@ namespace Microsoft.Office.Interop.Excel
 				workbook.activeSheet = list[0];
 		}
 
-		public IEnumerator GetEnumerator()
+		/// <summary>Excel refuses a name another sheet has (any case).</summary>
+		internal void CheckName(string name, object sheet)
 		{
-			return list.GetEnumerator();
+			object other = Find(name);
+			if (other != null && other != sheet)
+				throw new COMException("That name is already taken. Try a different one.");
 		}
 	}
 }

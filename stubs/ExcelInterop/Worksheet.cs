@@ -1,7 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel (Excel itself): a worksheet with its cells in a
 // ClosedXML worksheet and its embedded charts in memory.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using ClosedXML.Excel;
@@ -23,15 +22,13 @@ namespace Microsoft.Office.Interop.Excel
 			Shapes = new Shapes(this);
 		}
 
-		/// <summary>Excel refuses a name another sheet has (any case), longer than 31 characters or with : \ / ? * [ ].</summary>
+		/// <summary>Excel refuses a name another sheet has (any case); ClosedXML one longer than 31 characters or with : \ / ? * [ ].</summary>
 		public string Name
 		{
 			get { return xl.Name; }
 			set
 			{
-				object other = workbook.Sheets.Find(value);
-				if (other != null && other != this)
-					throw new COMException("That name is already taken. Try a different one.");
+				workbook.Sheets.CheckName(value, this);
 				xl.Name = value;
 			}
 		}
@@ -97,7 +94,7 @@ namespace Microsoft.Office.Interop.Excel
 	}
 
 	/// <summary>The embedded charts of a worksheet.</summary>
-	public class Shapes : IEnumerable
+	public class Shapes
 	{
 		private readonly Worksheet sheet;
 		internal readonly List<Shape> list = new List<Shape>();
@@ -121,11 +118,6 @@ namespace Microsoft.Office.Interop.Excel
 			Shape shape = new Shape(chart);
 			list.Add(shape);
 			return shape;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return list.GetEnumerator();
 		}
 	}
 

@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 
 namespace HeidenhainDNCLib
 {
-    /// <summary>The out-of-process machine object (its COM class ID as HHClient named it).</summary>
-    [Guid("8FA3D2F7-51B3-4E5F-BCC6-D2F7D7FCA7C1")]
+    /// <summary>The out-of-process machine object.</summary>
     public class JHMachine : IConnectionPointContainer
     {
         readonly ConnectionPoint<_IJHMachineEvents2> stateEvents;
@@ -123,7 +122,6 @@ namespace HeidenhainDNCLib
     }
 
     /// <summary>The in-process machine object: the same machine, loaded into the caller's process.</summary>
-    [Guid("BEB4B3C8-CCD6-4F37-97E6-21DD51BD2F23")]
     public class JHMachineInProcess : JHMachine
     {
     }

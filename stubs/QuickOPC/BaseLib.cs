@@ -1,7 +1,6 @@
 // Stands in for the OpcLabs.BaseLib part of OpcLabs QuickOPC (not served): licence registration,
 // operation results and the error raised by the simulated server.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace OpcLabs.BaseLib
@@ -34,12 +33,7 @@ namespace OpcLabs.BaseLib.Diagnostics
     /// <summary>An error reported by a server, named by its status or error code.</summary>
     public class OperationException : Exception
     {
-        public OperationException(string errorCode, string message) : base(errorCode + ": " + message)
-        {
-            ErrorCode = errorCode;
-        }
-
-        public string ErrorCode { get; }
+        public OperationException(string errorCode, string message) : base(errorCode + ": " + message) { }
     }
 }
 
@@ -53,15 +47,11 @@ namespace OpcLabs.BaseLib.ComponentModel
     {
         public static LicensingManagement Instance { get; } = new LicensingManagement();
 
-        private readonly List<string> registered = new List<string>();
-
         public void RegisterManagedResourceWithExistenceCheck(string componentName, string licenseType,
             Assembly assembly, string resourceName)
         {
             if (assembly.GetManifestResourceInfo(resourceName) == null)
                 throw new InvalidOperationException("The license resource \"" + resourceName + "\" does not exist in assembly " + assembly.GetName().Name + ".");
-            lock (registered)
-                registered.Add(componentName + "/" + licenseType + "/" + resourceName);
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stands in for the OPC DA (classic) client of OpcLabs QuickOPC (not served): EasyDAClient and the
 // types OPCClient uses with it, served by the in-process simulated server (OpcLabs.Simulation).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using OpcLabs.BaseLib;
@@ -69,7 +68,7 @@ namespace OpcLabs.EasyOpc.DataAccess
     /// </summary>
     public class EasyDAClient : IDisposable
     {
-        private readonly List<Sampler> samplers = new List<Sampler>();
+        private readonly SamplerList samplers = new SamplerList();
 
         public event EasyDAItemChangedEventHandler ItemChanged;
 
@@ -87,31 +86,11 @@ namespace OpcLabs.EasyOpc.DataAccess
             }).ToArray();
 
         /// <summary>Each item is sampled at its group's update rate; the first value and every change raise ItemChanged.</summary>
-        public int[] SubscribeMultipleItems(DAItemGroupArguments[] argumentsArray)
-        {
-            var handles = new int[argumentsArray.Length];
-            lock (samplers)
-            {
-                for (int i = 0; i < argumentsArray.Length; i++)
-                {
-                    DAItemGroupArguments arguments = argumentsArray[i];
-                    samplers.Add(new Sampler(arguments.GroupParameters.RequestedUpdateRate, () => Read(arguments),
-                        (value, error) => ItemChanged?.Invoke(this,
-                            new EasyDAItemChangedEventArgs(arguments, error == null ? new DAVtq(value) : null, error))));
-                    handles[i] = samplers.Count;
-                }
-            }
-            return handles;
-        }
+        public int[] SubscribeMultipleItems(DAItemGroupArguments[] argumentsArray) =>
+            samplers.Subscribe(argumentsArray, a => a.GroupParameters.RequestedUpdateRate, Read,
+                (a, value, error) => ItemChanged?.Invoke(this, new EasyDAItemChangedEventArgs(a, error == null ? new DAVtq(value) : null, error)));
 
-        public void UnsubscribeAllItems()
-        {
-            lock (samplers)
-            {
-                samplers.ForEach(s => s.Dispose());
-                samplers.Clear();
-            }
-        }
+        public void UnsubscribeAllItems() => samplers.Clear();
 
         public void Dispose() => UnsubscribeAllItems();
     }

@@ -23,8 +23,6 @@ namespace OpcLabs.EasyOpc.UA
         public UAUserIdentity UserIdentity { get; } = new UAUserIdentity();
 
         public static implicit operator UAEndpointDescriptor(string urlString) => new UAEndpointDescriptor(urlString);
-
-        public override string ToString() => UrlString;
     }
 
     public class UAUserIdentity
@@ -57,8 +55,6 @@ namespace OpcLabs.EasyOpc.UA
         public UANodeId NodeId { get; }
 
         public static implicit operator UANodeDescriptor(string nodeIdExpandedText) => new UANodeDescriptor(nodeIdExpandedText);
-
-        public override string ToString() => NodeId.ToString();
     }
 
     /// <summary>A range of array elements, first to last index, both included.</summary>
@@ -162,7 +158,7 @@ namespace OpcLabs.EasyOpc.UA
     /// </summary>
     public class EasyUAClient : IDisposable
     {
-        private readonly List<Sampler> samplers = new List<Sampler>();
+        private readonly SamplerList samplers = new SamplerList();
 
         public static EasyUAClientSharedParameters SharedParameters { get; } = new EasyUAClientSharedParameters();
 
@@ -240,33 +236,14 @@ namespace OpcLabs.EasyOpc.UA
         /// Each item is sampled at the slower of its sampling and publishing intervals; the first
         /// value and every change raise DataChangeNotification.
         /// </summary>
-        public int[] SubscribeMultipleMonitoredItems(EasyUAMonitoredItemArguments[] argumentsArray)
-        {
-            var handles = new int[argumentsArray.Length];
-            lock (samplers)
-            {
-                for (int i = 0; i < argumentsArray.Length; i++)
-                {
-                    EasyUAMonitoredItemArguments arguments = argumentsArray[i];
-                    samplers.Add(new Sampler(
-                        Math.Max(arguments.MonitoringParameters.SamplingInterval, arguments.SubscriptionParameters.PublishingInterval),
-                        () => Read(arguments.EndpointDescriptor, arguments.NodeDescriptor, arguments.IndexRangeList),
-                        (value, error) => DataChangeNotification?.Invoke(this,
-                            new EasyUADataChangeNotificationEventArgs(arguments, error == null ? new UAAttributeData(value) : null, error))));
-                    handles[i] = samplers.Count;
-                }
-            }
-            return handles;
-        }
+        public int[] SubscribeMultipleMonitoredItems(EasyUAMonitoredItemArguments[] argumentsArray) =>
+            samplers.Subscribe(argumentsArray,
+                a => Math.Max(a.MonitoringParameters.SamplingInterval, a.SubscriptionParameters.PublishingInterval),
+                a => Read(a.EndpointDescriptor, a.NodeDescriptor, a.IndexRangeList),
+                (a, value, error) => DataChangeNotification?.Invoke(this,
+                    new EasyUADataChangeNotificationEventArgs(a, error == null ? new UAAttributeData(value) : null, error)));
 
-        public void UnsubscribeAllMonitoredItems()
-        {
-            lock (samplers)
-            {
-                samplers.ForEach(s => s.Dispose());
-                samplers.Clear();
-            }
-        }
+        public void UnsubscribeAllMonitoredItems() => samplers.Clear();
 
         public void Dispose() => UnsubscribeAllMonitoredItems();
     }

@@ -1,6 +1,7 @@
 // Stands in for the subscription machinery of OpcLabs QuickOPC (not served): samples one item of
 // the simulated server at its interval and reports each change (the first sample always).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -51,6 +52,36 @@ namespace OpcLabs.Simulation
             {
                 disposed = true;
                 timer.Dispose();
+            }
+        }
+    }
+
+    /// <summary>The subscriptions of one client: a sampler per item, handles numbered from 1.</summary>
+    internal sealed class SamplerList
+    {
+        private readonly List<Sampler> samplers = new List<Sampler>();
+
+        public int[] Subscribe<T>(T[] argumentsArray, Func<T, int> interval, Func<T, object> read, Action<T, object, Exception> notify)
+        {
+            var handles = new int[argumentsArray.Length];
+            lock (samplers)
+            {
+                for (int i = 0; i < argumentsArray.Length; i++)
+                {
+                    T arguments = argumentsArray[i];
+                    samplers.Add(new Sampler(interval(arguments), () => read(arguments), (value, error) => notify(arguments, value, error)));
+                    handles[i] = samplers.Count;
+                }
+            }
+            return handles;
+        }
+
+        public void Clear()
+        {
+            lock (samplers)
+            {
+                samplers.ForEach(s => s.Dispose());
+                samplers.Clear();
             }
         }
     }

@@ -1,6 +1,5 @@
 // Stand-in for Xceed.Wpf.Toolkit's DoubleUpDown and IntegerUpDown (Extended WPF Toolkit): a text
-// box holding a number between Minimum and Maximum; Up/Down keys and the mouse wheel step it by
-// Increment, typed text is parsed in the current culture when it is valid, and ValueChanged
+// box holding a number; Up/Down keys and the mouse wheel step it by Increment, typed text is parsed in the current culture when it is valid, and ValueChanged
 // reports each change.
 using System;
 using System.Globalization;
@@ -28,8 +27,6 @@ namespace Xceed.Wpf.Toolkit
 
         public string FormatString { get; set; } = "";
 
-        protected double? Minimum_ { get; set; }
-        protected double? Maximum_ { get; set; }
         protected double Increment_ { get; set; } = 1;
         protected abstract bool IsInteger { get; }
 
@@ -41,13 +38,8 @@ namespace Xceed.Wpf.Toolkit
 
         private void SetNumber(double? value, bool updateText)
         {
-            if (value.HasValue)
-            {
-                double v = IsInteger ? Math.Round(value.Value) : value.Value;
-                if (Minimum_.HasValue && v < Minimum_.Value) v = Minimum_.Value;
-                if (Maximum_.HasValue && v > Maximum_.Value) v = Maximum_.Value;
-                value = v;
-            }
+            if (value.HasValue && IsInteger)
+                value = Math.Round(value.Value);
             var old = number;
             number = value;
             if (updateText)
@@ -90,8 +82,6 @@ namespace Xceed.Wpf.Toolkit
     {
         protected override bool IsInteger => false;
         public double? Value { get => Number; set => Number = value; }
-        public double? Minimum { get => Minimum_; set => Minimum_ = value; }
-        public double? Maximum { get => Maximum_; set => Maximum_ = value; }
         public double Increment { get => Increment_; set => Increment_ = value; }
     }
 
@@ -99,8 +89,5 @@ namespace Xceed.Wpf.Toolkit
     {
         protected override bool IsInteger => true;
         public int? Value { get => (int?)Number; set => Number = value; }
-        public int? Minimum { get => (int?)Minimum_; set => Minimum_ = value; }
-        public int? Maximum { get => (int?)Maximum_; set => Maximum_ = value; }
-        public int Increment { get => (int)Increment_; set => Increment_ = value; }
     }
 }

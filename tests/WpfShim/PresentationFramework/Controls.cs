@@ -13,11 +13,7 @@ namespace System.Windows
     }
     public class Application { }
 
-    public struct GridLength
-    {
-        public double Value;
-        public int GridUnitType;
-    }
+    public struct GridLength { }
 
     public class RoutedPropertyChangedEventArgs<T> : EventArgs { }
 

@@ -106,6 +106,5 @@ unsafe class Program
         destroy(da);
         destroy(ua);
         Console.WriteLine("DestroyOPCClient: " + da + ", " + ua);
-        Print("ReadOPCMultipleValue after destroy", read(&output, ua), ref output);
     }
 }

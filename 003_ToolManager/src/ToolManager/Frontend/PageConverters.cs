@@ -358,7 +358,7 @@ namespace toolmanager.Frontend
 
     public class port78Converter : IMultiValueConverter
     {
-        // The digital values of port 7 and port 8 side by side, e.g. "512 / 498".
+        // The digital values of port 7 and port 8 side by side, e.g. "512 / 498", and back.
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
             return ((int)value[0]).ToString() + " / " + ((int)value[1]).ToString();
@@ -366,7 +366,8 @@ namespace toolmanager.Frontend
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            throw new NotImplementedException();
+            string[] parts = ((string)value ?? string.Empty).Split('/');
+            return new object[] { int.Parse(parts[0].Trim()), int.Parse(parts[1].Trim()) };
         }
     }
 

@@ -3,7 +3,6 @@ namespace toolmanager.Parameter
     /// <summary> GRAPH_MODE of a curve: which measured series a calibrated graph carries. </summary>
     public enum GRAPH_MODE
     {
-        STANDARD = 0,
         TORQUE = 1,
         FORCE = 2
     }
@@ -11,7 +10,6 @@ namespace toolmanager.Parameter
     /// <summary> ANGLE_RESOLUTION of a curve: 1 = 1/4 degree, 2 = 1/10, 3 = 1/100, else full degrees (as ComThread scales it). </summary>
     public enum ANGLE_RESOLUTION
     {
-        FULL = 0,
         QUATER = 1,
         TENTH = 2,
         HUNDREDTH = 3
@@ -20,7 +18,6 @@ namespace toolmanager.Parameter
     /// <summary> COLUMN_VIEW of a curve: what its column (bar) values hold, in the order ChartMaths treats them. </summary>
     public enum COLUMNVIEW
     {
-        NONE = 0,
         MEAN_END = 1,
         MEAN_START_END = 2,
         MEAN_START_END_END = 3,
@@ -31,11 +28,9 @@ namespace toolmanager.Parameter
         BREACH_OR_ANGEL_RATE = 8
     }
 
-    /// <summary> TOOLCONFIG TORQUE_SOURCE: 1 = force sensor (IXLELIN), 2 = torque from motor current. </summary>
+    /// <summary> TOOLCONFIG TORQUE_SOURCE: 2 = torque from motor current, 3 = gas spring. </summary>
     public enum TORQUE_SOURCE
     {
-        TRANSDUCER = 0,
-        FORCE = 1,
         CURRENT_WRENCH = 2,
         GAS_SPRING = 3
     }

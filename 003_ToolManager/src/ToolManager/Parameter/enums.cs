@@ -137,9 +137,7 @@ namespace toolmanager.Parameter
 		/// <summary> Parameter could not be read or Wwtten due to a mismatch in raw data, eg. floatingpoint has been expected, but qword gained. </summary>
 		FAIL_PARAM = 0x05,
 
-		EMPTY = 0x06,
-
-		NEW = 0x07
+		EMPTY = 0x06
 	}
 
 	/// <summary> Facet for the different temperature characters of materials. </summary>

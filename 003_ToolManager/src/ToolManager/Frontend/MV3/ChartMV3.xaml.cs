@@ -91,7 +91,7 @@ namespace toolmanager.Frontend.MV3
                     try
                     {
                         if (ds != null && ds.state == STATE.SYNCRONIZED)
-                            chartsList.Add(new ChartWrapperMV3(n, ds) { number = n });
+                            chartsList.Add(new ChartWrapperMV3(n, ds));
                     }
                     catch (Exception ex)
                     {

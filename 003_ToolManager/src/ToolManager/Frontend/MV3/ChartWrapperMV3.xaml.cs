@@ -102,6 +102,7 @@ namespace toolmanager.Frontend.MV3
             : this()
         {
 
+            this.number = number;
             if (dataStruct != null)
                 this.dataStruct = dataStruct;
 

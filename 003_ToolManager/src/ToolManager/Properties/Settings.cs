@@ -2,7 +2,7 @@ namespace toolmanager.Properties
 {
     /// <summary>
     /// The application's user settings (the designer class beside Resources.Designer.cs); it
-    /// holds no setting yet, the Networking page only saves it.
+    /// holds no setting; the Networking page only saves it.
     /// </summary>
     internal sealed partial class Settings : System.Configuration.ApplicationSettingsBase
     {

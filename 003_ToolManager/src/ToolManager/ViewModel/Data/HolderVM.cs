@@ -1,4 +1,9 @@
+using ToolManager.Helpers;
+using ToolManager.Model.Enums;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems.Holders;
+using ToolManager.Model.Parameters;
+using ToolManager.ViewModel.Edit;
 
 namespace ToolManager.ViewModel.Data
 {
@@ -10,7 +15,19 @@ namespace ToolManager.ViewModel.Data
 
         public abstract Holder Holder { get; }
 
-        /// <summary>The total length as shown in the list, in the item's own units.</summary>
-        public abstract string TotalLength { get; }
+        /// <summary>
+        /// The stored total length as shown in the list, in the item's own unit system (metric and
+        /// 0 where absent).
+        /// </summary>
+        public virtual string TotalLength
+        {
+            get
+            {
+                var rawLength = Item.Parameters.Get<TotalLength>(0);
+                var unitSystem = Item.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric);
+                var context = new ItemEditorContext(() => unitSystem);
+                return UnitHelper.FormatDisplayValue(EMeasurement.Length, rawLength, context);
+            }
+        }
     }
 }

@@ -1,7 +1,3 @@
-using ToolManager.Helpers;
-using ToolManager.Model.Enums;
-using ToolManager.Model.Enums.ParameterEnums;
-using ToolManager.Model.LibraryItems.Holders;
 using ToolManager.Model.LibraryItems.Holders;
 using ToolManager.Model.Parameters;
 using ToolManager.ViewModel.Edit;
@@ -17,20 +13,6 @@ namespace ToolManager.ViewModel.Data
         }
         public MillingHolder MillingHolder { get; set; }
         public override Holder Holder => MillingHolder;
-
-        /// <summary>
-        /// The stored total length in the item's own unit system (metric and 0 where absent).
-        /// </summary>
-        public override string TotalLength
-        {
-            get
-            {
-                var rawLength = Item.Parameters.Get<TotalLength>(0);
-                var unitSystem = Item.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric);
-                var context = new ItemEditorContext(() => unitSystem);
-                return UnitHelper.FormatDisplayValue(EMeasurement.Length, rawLength, context);
-            }
-        }
 
         public override double RawDiameter => Item.Parameters.Get<ShaftDiameter>(0);
         public override ComponentEdit AsEditViewModel(bool partOfAssemblyEdit = false)

@@ -17,8 +17,5 @@ namespace ToolManager.Model.LibraryItems.Holders
 
         /// <summary>The cutter type an assembly puts on this holder when none is chosen.</summary>
         public virtual Type DefaultCutter => null;
-
-        public override bool IsSupported => base.IsSupported;
-        public override bool TypeHasBeenReplaced => base.TypeHasBeenReplaced;
     }
 }

@@ -50,18 +50,6 @@ namespace ToolManager.Model.LibraryItems.Cutters.Mill
                 throw new ArgumentException("Argument must be BallMill");
             Absorb(other as BallMill);
         }
-        public override double GetBottomWidth()
-        {
-            // The ball end narrows to a point on the axis.
-            return 0;
-        }
-        public override bool IsSupported
-        {
-            get
-            {
-                return base.IsSupported;
-            }
-        }
         /// <summary>Old files still hold this type; the upgrader turns it into an EndMill.</summary>
         public override bool TypeHasBeenReplaced
         {

@@ -54,13 +54,6 @@ namespace ToolManager.Model.LibraryItems.Cutters.Mill
         {
             return Parameters.Get<FluteDiameter>(0.0);
         }
-        public override bool IsSupported
-        {
-            get
-            {
-                return base.IsSupported;
-            }
-        }
         /// <summary>Old files still hold this type; the upgrader turns it into an EndMill.</summary>
         public override bool TypeHasBeenReplaced
         {

@@ -67,13 +67,6 @@ namespace ToolManager.Model.LibraryItems.Cutters.Mill
         {
             return Parameters.Get<FluteDiameter>(0.0);
         }
-        public override bool IsSupported
-        {
-            get
-            {
-                return base.IsSupported;
-            }
-        }
 
         #endregion
     }

@@ -9,34 +9,27 @@ namespace ToolManager.Render
     /// </summary>
     public class Dashes : IRulerRenderElement
     {
-        private Dashes(Geometry data, bool isOutline)
+        public Dashes(Geometry data)
         {
             Data = data;
-            IsOutline = isOutline;
-        }
-
-        public Dashes(Geometry data) : this(data, false)
-        {
         }
 
         /// <summary>
-        /// isOutline marks a guide that traces the outline of the item (a theoretical corner, a
-        /// bound) rather than leading a dimension to its ruler line.
+        /// A dashed line between two points. The flag some ruler code passes with its guides
+        /// changes nothing in how they are drawn.
         /// </summary>
         public Dashes(Point startPoint, Point endPoint, bool isOutline = false)
-            : this(new LineGeometry(startPoint, endPoint), isOutline)
+            : this(new LineGeometry(startPoint, endPoint))
         {
         }
 
         public Geometry Data { get; }
 
-        public bool IsOutline { get; }
-
         public IRulerRenderElement Transform(MatrixTransform transform)
         {
             Geometry data = Data.Clone();
             data.Transform = new MatrixTransform(Data.Transform.Value * transform.Value);
-            return new Dashes(data, IsOutline);
+            return new Dashes(data);
         }
     }
 }

@@ -17,12 +17,10 @@ namespace ToolManager.Model.Shapes
         /// <summary>The arc is a cutting edge: its center can become the cutter point (marked by the profile code).</summary>
         public bool CanBeCuttingArc { get; }
 
-        /// <summary>The direction the drawing code gave for the arc (the three points decide it).</summary>
-        public bool IsClockwise { get; }
-
-        /// <summary>The arc is the shorter one of the circle (the three points decide it).</summary>
-        public bool IsSmallArc { get; }
-
+        /// <summary>
+        /// isClockwise and isSmallArc, which some drawing code passes, change nothing: the three
+        /// points decide the arc.
+        /// </summary>
         public Arc(Point endPoint, Point throughPoint, bool isStroked = true, bool isCosmetic = false, bool canBeCuttingArc = false, bool isClockwise = false, bool isSmallArc = false)
         {
             EndPoint = endPoint;
@@ -30,8 +28,6 @@ namespace ToolManager.Model.Shapes
             IsStroked = isStroked;
             IsCosmetic = isCosmetic;
             CanBeCuttingArc = canBeCuttingArc;
-            IsClockwise = isClockwise;
-            IsSmallArc = isSmallArc;
         }
 
         /// <summary>

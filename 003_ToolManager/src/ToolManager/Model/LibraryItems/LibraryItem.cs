@@ -13,7 +13,7 @@ namespace ToolManager.Model.LibraryItems
     /// description, a file name and a guid.
     /// </summary>
     [Serializable]
-    public abstract partial class LibraryItem : INotifyPropertyChanged
+    public abstract class LibraryItem : INotifyPropertyChanged
     {
         private ParameterContainer parameters;
 
@@ -74,6 +74,9 @@ namespace ToolManager.Model.LibraryItems
         public abstract ParameterValidatorBase ParameterValidator { get; }
 
         public abstract IShape GenerateShape();
+
+        /// <summary>The item as a row of the item lists, in the view model of its library.</summary>
+        public abstract ViewModel.Data.LibraryItemVM AsViewModel();
 
         public virtual double GetMaxWidth() => 0;
         public virtual double GetTopWidth() => 0;

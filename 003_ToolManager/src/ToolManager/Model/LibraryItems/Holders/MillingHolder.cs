@@ -95,6 +95,8 @@ namespace ToolManager.Model.LibraryItems.Holders
 
         public override bool IsSupported => base.IsSupported && (Settings.Default.Mode == EMode.Mixed || Settings.Default.Mode == EMode.Milling);
 
+        public override ViewModel.Data.LibraryItemVM AsViewModel() => new ViewModel.Data.MillingHolderVM(this) { LibraryVM = ViewModel.Main.Instance.GetLibraryVM(Library) };
+
         public override LibraryItem CloneAsBase() => Clone();
 
         public MillingHolder Clone()

@@ -47,6 +47,8 @@ namespace ToolManager.Model.LibraryItems.Mounts
 
         public override bool IsSupported => base.IsSupported && (Settings.Default.Mode == EMode.Mixed || Settings.Default.Mode == EMode.Milling);
 
+        public override ViewModel.Data.LibraryItemVM AsViewModel() => new ViewModel.Data.MountVM(this) { LibraryVM = ViewModel.Main.Instance.GetLibraryVM(Library) };
+
         public override LibraryItem CloneAsBase() => Clone();
 
         public Mount Clone()

@@ -94,6 +94,8 @@ namespace ToolManager.Model.LibraryItems.Holders.ThreadingHolders
         public override double GetDepth() => ShankProfileWidth;
 
         public override bool IsSupported => base.IsSupported && (Settings.Default.Mode == EMode.Mixed || Settings.Default.Mode == EMode.Turning);
+
+        public override ViewModel.Data.LibraryItemVM AsViewModel() => new ViewModel.Data.ThreadingHolderVM(this) { LibraryVM = ViewModel.Main.Instance.GetLibraryVM(Library) };
     }
 
     /// <summary>A square-shank holder for external threading.</summary>

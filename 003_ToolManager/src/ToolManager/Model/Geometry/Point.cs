@@ -23,9 +23,6 @@ namespace ToolManager.Model.Geometry
 
         public static Point operator +(Point a, Point b) => new Point(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Point operator -(Point a, Point b) => new Point(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point operator -(Point a) => new Point(-a.X, -a.Y, -a.Z);
-        public static Point operator *(Point a, double f) => new Point(a.X * f, a.Y * f, a.Z * f);
-        public static Point operator /(Point a, double f) => new Point(a.X / f, a.Y / f, a.Z / f);
 
         /// <summary>Scales each coordinate by the matching component of the vector.</summary>
         public static Point operator *(Point a, Vector v) => new Point(a.X * v.X, a.Y * v.Y, a.Z * v.Z);

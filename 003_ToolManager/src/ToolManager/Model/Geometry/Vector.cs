@@ -18,6 +18,5 @@ namespace ToolManager.Model.Geometry
 
         public static Vector operator *(Vector a, double f) => new Vector(a.X * f, a.Y * f, a.Z * f);
         public static Vector operator +(Vector a, Vector b) => new Vector(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
-        public static Vector operator -(Vector a, Vector b) => new Vector(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
     }
 }

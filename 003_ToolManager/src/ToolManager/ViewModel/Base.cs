@@ -41,11 +41,7 @@ namespace ToolManager.ViewModel
         /// <summary>The top of the stack when it is a modal, else null.</summary>
         public object Modal => stack.Count > 0 && stack[stack.Count - 1].viewModel is IModal ? stack[stack.Count - 1].viewModel : null;
 
-        public object Current => stack.Count > 0 ? stack[stack.Count - 1].viewModel : null;
-
         public string Title => (SubWindow as ISubWindow)?.ViewTitle;
-
-        public int Count => stack.Count;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -93,9 +89,6 @@ namespace ToolManager.ViewModel
             while (stack.Count > 0)
                 Pop(result);
         }
-
-        /// <summary>Shows the window modally, with the current sub window in it.</summary>
-        public bool? ShowDialog() => Window?.ShowDialog();
 
         private void Changed()
         {

@@ -18,8 +18,6 @@ namespace ToolManager.ViewModel.Data
 
         public Assembly Assembly { get; }
 
-        public string AssemblyType => Assembly.Parameters.GetParameter<AssemblyType>()?.ValueName ?? "";
-
         /// <summary>The root node of the component tree (as a one-element list for a tree view).</summary>
         public IList<ComponentNodeVM> Root => new List<ComponentNodeVM> { Assembly.Root.AsViewModel() };
 

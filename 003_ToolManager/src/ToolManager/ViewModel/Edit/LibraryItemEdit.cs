@@ -281,7 +281,7 @@ namespace ToolManager.ViewModel.Edit
 
             public void Render() => events.Render();
 
-            public new event PropertyChangedEventHandler PropertyChanged { add => events.PropertyChanged += value; remove => events.PropertyChanged -= value; }
+            public event PropertyChangedEventHandler PropertyChanged { add => events.PropertyChanged += value; remove => events.PropertyChanged -= value; }
             event EventHandler IUpDown.FocusAcquired { add => events.FocusAcquired += value; remove => events.FocusAcquired -= value; }
             event EventHandler IUpDown.MouseEnter { add => events.MouseEnter += value; remove => events.MouseEnter -= value; }
             event EventHandler IUpDown.MouseLeave { add => events.MouseLeave += value; remove => events.MouseLeave -= value; }
@@ -310,7 +310,7 @@ namespace ToolManager.ViewModel.Edit
 
             public void Render() => events.Render();
 
-            public new event PropertyChangedEventHandler PropertyChanged { add => events.PropertyChanged += value; remove => events.PropertyChanged -= value; }
+            public event PropertyChangedEventHandler PropertyChanged { add => events.PropertyChanged += value; remove => events.PropertyChanged -= value; }
             event EventHandler IUpDown.FocusAcquired { add => events.FocusAcquired += value; remove => events.FocusAcquired -= value; }
             event EventHandler IUpDown.MouseEnter { add => events.MouseEnter += value; remove => events.MouseEnter -= value; }
             event EventHandler IUpDown.MouseLeave { add => events.MouseLeave += value; remove => events.MouseLeave -= value; }

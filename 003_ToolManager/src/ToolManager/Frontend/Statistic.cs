@@ -679,7 +679,7 @@ namespace toolmanager.Frontend
         }
 
         /// <summary>
-        /// Starts Excel through COM by class id, adds a workbook with only its first sheet left and
+        /// Starts Excel, adds a workbook with only its first sheet left and
         /// offers to save it as .xls. Any error is swallowed. Excel is quit in all cases, including
         /// after the early return.
         /// </summary>

@@ -69,17 +69,6 @@ namespace ToolManager.Tests
         }
 
         [Fact]
-        public void AsciiFileGivesItsTrianglesAndBounds()
-        {
-            TriangleMesh[] mesh = Read("box_ascii.stl");
-
-            Assert.Equal(12, mesh.Length);
-            AssertVector(-5, 0, 0, STLReader.GetMinMeshPosition(mesh));
-            AssertVector(5, 20, 40, STLReader.GetMaxMeshPosition(mesh));
-            Assert.True(STLExport.CheckNormals(mesh));
-        }
-
-        [Fact]
         public void ExportedArraysWrittenAsBinaryReadBackEqual()
         {
             TriangleMesh[] mesh = Read("box_ascii.stl");

@@ -84,7 +84,9 @@ namespace ToolManager.Tests
                 if (read.result == 0)
                 {
                     JObject values = JObject.Parse(read.text);
-                    if (values["hasValue"].All(h => (int)h == 1) && values["errValue"].All(e => (string)e == "") || i == 100)
+                    // The lists are serialized while updates land, so a value can still be empty when its flags are set.
+                    if (values["hasValue"].All(h => (int)h == 1) && values["errValue"].All(e => (string)e == "")
+                        && values["value"].All(v => v["val"].All(t => (string)t != "")) || i == 100)
                         return values;
                 }
                 Assert.True(i < 100, read.text);

@@ -28,7 +28,7 @@ namespace ToolManager.ViewModel.Edit
 
         public double LargeIncrement => 15;
 
-        /// <summary>True while the angle is being typed, so the text box is not rewritten.</summary>
+        /// <summary>True while the angle is being typed in the text box.</summary>
         public bool TextChangedByTextBox { get; set; }
 
         public double Angle

@@ -6,6 +6,9 @@ using System.Windows.Data;
 using toolmanager.Parameter;
 
 #if MONO_COMPILER
+using System.Windows.Controls.DataVisualization;
+using System.Windows.Controls.DataVisualization.Charting;
+using System.Windows.Controls.DataVisualization.Charting.Primitives;
 #else
 using System.Windows.Forms.DataVisualization.Charting;
 #endif

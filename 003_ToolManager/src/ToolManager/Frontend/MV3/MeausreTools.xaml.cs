@@ -17,12 +17,9 @@ namespace toolmanager.Frontend.MV3
     /// </summary>
     public partial class MeausreTools : UserControl
     {
-        public Tool tool { get; set; }
-
         public MeausreTools(Tool tool)
         {
             InitializeComponent();
-            this.tool = tool;
 
             // The devices outlive the tab: a second tab shows the devices already connected.
             if (App.voltmeter == null)

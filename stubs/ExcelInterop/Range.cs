@@ -67,18 +67,9 @@ namespace Microsoft.Office.Interop.Excel
 			}
 		}
 
-		/// <summary>One cell: its value; several: a 1-based [rows, columns] array. Setting an array fills the cells from the top left.</summary>
+		/// <summary>Setting an array fills the cells from the top left; any other value goes to every cell.</summary>
 		public dynamic Value
 		{
-			get
-			{
-				if (row1 == row2 && column1 == column2)
-					return ToObject(sheet.xl.Cell(row1, column1));
-				object[,] values = (object[,])Array.CreateInstance(typeof(object), new[] { row2 - row1 + 1, column2 - column1 + 1 }, new[] { 1, 1 });
-				foreach (IXLCell cell in sheet.xl.Range(row1, column1, row2, column2).CellsUsed())
-					values[cell.Address.RowNumber - row1 + 1, cell.Address.ColumnNumber - column1 + 1] = ToObject(cell);
-				return values;
-			}
 			set
 			{
 				if (value is Array array && array.Rank == 2)
@@ -87,12 +78,6 @@ namespace Microsoft.Office.Interop.Excel
 					for (int r = 0; r < array.GetLength(0) && row1 + r <= row2; r++)
 						for (int c = 0; c < array.GetLength(1) && column1 + c <= column2; c++)
 							SetCell(sheet.xl.Cell(row1 + r, column1 + c), array.GetValue(rowBase + r, columnBase + c));
-				}
-				else if (value is Array row && row.Rank == 1)
-				{
-					for (int r = row1; r <= row2; r++)
-						for (int c = 0; c < row.Length && column1 + c <= column2; c++)
-							SetCell(sheet.xl.Cell(r, column1 + c), row.GetValue(row.GetLowerBound(0) + c));
 				}
 				else
 				{
@@ -122,17 +107,7 @@ namespace Microsoft.Office.Interop.Excel
 		{
 			set
 			{
-				switch ((XlHAlign)Convert.ToInt32(value))
-				{
-					case XlHAlign.xlHAlignLeft: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Left; break;
-					case XlHAlign.xlHAlignRight: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Right; break;
-					case XlHAlign.xlHAlignCenter: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center; break;
-					case XlHAlign.xlHAlignCenterAcrossSelection: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.CenterContinuous; break;
-					case XlHAlign.xlHAlignDistributed: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Distributed; break;
-					case XlHAlign.xlHAlignFill: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Fill; break;
-					case XlHAlign.xlHAlignJustify: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Justify; break;
-					default: Style.Alignment.Horizontal = XLAlignmentHorizontalValues.General; break;
-				}
+				Style.Alignment.Horizontal = (XlHAlign)Convert.ToInt32(value) == XlHAlign.xlHAlignLeft ? XLAlignmentHorizontalValues.Left : XLAlignmentHorizontalValues.General;
 			}
 		}
 
@@ -183,21 +158,6 @@ namespace Microsoft.Office.Interop.Excel
 		private double ColumnWidth(int column)
 		{
 			return (sheet.xl.Column(column).Width * 7 + 5) * 0.75;
-		}
-
-		private static object ToObject(IXLCell cell)
-		{
-			XLCellValue value = cell.Value;
-			switch (value.Type)
-			{
-				case XLDataType.Blank: return null;
-				case XLDataType.Boolean: return value.GetBoolean();
-				case XLDataType.Number: return value.GetNumber();
-				case XLDataType.Text: return value.GetText();
-				case XLDataType.DateTime: return value.GetDateTime();
-				case XLDataType.TimeSpan: return value.GetTimeSpan();
-				default: return value.ToString();
-			}
 		}
 
 		/// <summary>
@@ -291,7 +251,7 @@ namespace Microsoft.Office.Interop.Excel
 		{
 			set
 			{
-				XLBorderStyleValues style = ToStyle((XlLineStyle)Convert.ToInt32(value));
+				XLBorderStyleValues style = (XlLineStyle)Convert.ToInt32(value) == XlLineStyle.xlContinuous ? XLBorderStyleValues.Thin : XLBorderStyleValues.None;
 				IXLRange area = range.XlRange;
 				switch (index)
 				{
@@ -322,21 +282,6 @@ namespace Microsoft.Office.Interop.Excel
 						area.Style.Border.DiagonalBorder = style;
 						break;
 				}
-			}
-		}
-
-		private static XLBorderStyleValues ToStyle(XlLineStyle style)
-		{
-			switch (style)
-			{
-				case XlLineStyle.xlContinuous: return XLBorderStyleValues.Thin;
-				case XlLineStyle.xlDash: return XLBorderStyleValues.Dashed;
-				case XlLineStyle.xlDashDot: return XLBorderStyleValues.DashDot;
-				case XlLineStyle.xlDashDotDot: return XLBorderStyleValues.DashDotDot;
-				case XlLineStyle.xlDot: return XLBorderStyleValues.Dotted;
-				case XlLineStyle.xlDouble: return XLBorderStyleValues.Double;
-				case XlLineStyle.xlSlantDashDot: return XLBorderStyleValues.SlantDashDot;
-				default: return XLBorderStyleValues.None;
 			}
 		}
 	}

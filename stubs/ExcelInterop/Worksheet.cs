@@ -106,16 +106,10 @@ namespace Microsoft.Office.Interop.Excel
 
 		public int Count => list.Count;
 
+		/// <summary>An embedded chart of the default type; the program gives no type or position here.</summary>
 		public Shape AddChart(object XlChartType = null, object Left = null, object Top = null, object Width = null, object Height = null)
 		{
-			Chart chart = new Chart(sheet);
-			if (Application.Given(XlChartType))
-				chart.ChartType = (XlChartType)Convert.ToInt32(XlChartType);
-			if (Application.Given(Left)) chart.ChartArea.Left = Convert.ToDouble(Left);
-			if (Application.Given(Top)) chart.ChartArea.Top = Convert.ToDouble(Top);
-			if (Application.Given(Width)) chart.ChartArea.Width = Convert.ToDouble(Width);
-			if (Application.Given(Height)) chart.ChartArea.Height = Convert.ToDouble(Height);
-			Shape shape = new Shape(chart);
+			Shape shape = new Shape(new Chart(sheet));
 			list.Add(shape);
 			return shape;
 		}

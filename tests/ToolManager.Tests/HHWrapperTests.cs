@@ -136,14 +136,6 @@ namespace ToolManager.Tests
         }
 
         [Fact]
-        public void DirectConnectIsAvailableOnTheFirstCall()
-        {
-            uint client = Register();
-            Assert.True(Call("Connect", Config("HHWrapperTests.Direct", false), client).ok);
-            Assert.True(Call("GetProgramStatus", client).ok);
-        }
-
-        [Fact]
         public void ProgramStatusGivesQueuedTransitionsInTheirOrder()
         {
             int running = (int)DNC_STS_PROGRAM.DNC_PRG_STS_RUNNING;

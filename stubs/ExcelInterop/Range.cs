@@ -67,9 +67,10 @@ namespace Microsoft.Office.Interop.Excel
 			}
 		}
 
-		/// <summary>Setting an array fills the cells from the top left; any other value goes to every cell.</summary>
+		/// <summary>Read from one cell (the program reads single cells). Setting an array fills the cells from the top left; any other value goes to every cell.</summary>
 		public dynamic Value
 		{
+			get { return ToObject(sheet.xl.Cell(row1, column1)); }
 			set
 			{
 				if (value is Array array && array.Rank == 2)
@@ -158,6 +159,21 @@ namespace Microsoft.Office.Interop.Excel
 		private double ColumnWidth(int column)
 		{
 			return (sheet.xl.Column(column).Width * 7 + 5) * 0.75;
+		}
+
+		private static object ToObject(IXLCell cell)
+		{
+			XLCellValue value = cell.Value;
+			switch (value.Type)
+			{
+				case XLDataType.Blank: return null;
+				case XLDataType.Boolean: return value.GetBoolean();
+				case XLDataType.Number: return value.GetNumber();
+				case XLDataType.Text: return value.GetText();
+				case XLDataType.DateTime: return value.GetDateTime();
+				case XLDataType.TimeSpan: return value.GetTimeSpan();
+				default: return value.ToString();
+			}
 		}
 
 		/// <summary>

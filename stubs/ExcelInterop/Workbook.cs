@@ -98,23 +98,11 @@ namespace Microsoft.Office.Interop.Excel
 			}
 		}
 
-		/// <summary>Adds Count new worksheets before Before, after After, or else before the active sheet; the last one added becomes active.</summary>
+		/// <summary>Adds one worksheet after After (the program always adds one after the last sheet); it becomes active.</summary>
 		public dynamic Add(object Before = null, object After = null, object Count = null, object Type = null)
 		{
-			int index;
-			if (Application.Given(Before))
-				index = list.IndexOf(Before);
-			else if (Application.Given(After))
-				index = list.IndexOf(After) + 1;
-			else
-				index = Math.Max(0, list.IndexOf(workbook.activeSheet));
-			int count = Application.Given(Count) ? Convert.ToInt32(Count) : 1;
-			object added = null;
-			for (int i = 0; i < count; i++)
-			{
-				added = new Worksheet(workbook, workbook.NewSheetName());
-				list.Insert(index + i, added);
-			}
+			object added = new Worksheet(workbook, workbook.NewSheetName());
+			list.Insert(list.IndexOf(After) + 1, added);
 			workbook.activeSheet = added;
 			return added;
 		}

@@ -60,36 +60,18 @@ namespace Microsoft.Office.Interop.Excel
 			xl.Delete();
 		}
 
-		/// <summary>An A1 reference: a cell, an area "A1:B2", or whole columns "A:B" ($ signs allowed).</summary>
+		/// <summary>An A1 reference to one cell ($ signs allowed), as the program gives each corner.</summary>
 		private Range Parse(string reference)
 		{
-			string[] parts = reference.Replace("$", "").Split(':');
-			int row1, column1, row2, column2;
-			ParseCell(parts[0], out row1, out column1);
-			if (parts.Length > 1)
-				ParseCell(parts[1], out row2, out column2);
-			else
-			{
-				row2 = row1;
-				column2 = column1;
-			}
-			if (row1 == 0)
-			{
-				row1 = 1;
-				row2 = MaxRows;
-			}
-			return new Range(this, row1, column1, row2, column2, false);
-		}
-
-		private static void ParseCell(string cell, out int row, out int column)
-		{
+			string cell = reference.Replace("$", "");
 			int i = 0;
 			while (i < cell.Length && char.IsLetter(cell[i]))
 				i++;
-			if (i == 0)
+			if (i == 0 || i == cell.Length)
 				throw new COMException("Exception from HRESULT: 0x800A03EC");
-			column = XLHelper.GetColumnNumberFromLetter(cell.Substring(0, i));
-			row = i < cell.Length ? int.Parse(cell.Substring(i)) : 0;
+			int column = XLHelper.GetColumnNumberFromLetter(cell.Substring(0, i));
+			int row = int.Parse(cell.Substring(i));
+			return new Range(this, row, column, row, column, false);
 		}
 	}
 

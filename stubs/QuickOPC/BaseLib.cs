@@ -40,8 +40,7 @@ namespace OpcLabs.BaseLib.Diagnostics
 namespace OpcLabs.BaseLib.ComponentModel
 {
     /// <summary>
-    /// Licence registration. The resource must be embedded in the assembly named; nothing here
-    /// makes or checks a licence key.
+    /// Licence registration: the stand-in checks no licence and refuses every registration.
     /// </summary>
     public class LicensingManagement
     {
@@ -50,8 +49,7 @@ namespace OpcLabs.BaseLib.ComponentModel
         public void RegisterManagedResourceWithExistenceCheck(string componentName, string licenseType,
             Assembly assembly, string resourceName)
         {
-            if (assembly.GetManifestResourceInfo(resourceName) == null)
-                throw new InvalidOperationException("The license resource \"" + resourceName + "\" does not exist in assembly " + assembly.GetName().Name + ".");
+            throw new InvalidOperationException("The license resource \"" + resourceName + "\" of " + componentName + " is not accepted.");
         }
     }
 }

@@ -43,6 +43,24 @@ namespace ToolManager.Tests
             Assert.All(parameters, p => Assert.True(mill.Parameters.Has(p)));
         }
 
+        // Job: the preview's rulers of a drill and of a tap (whose rulers read the ThreadHeight its
+        // profile reports) name the dimensions of their profiles, each a parameter the item has.
+        [Theory]
+        [InlineData("CommonDrill", new[] { typeof(ShaftDiameter), typeof(FluteDiameter), typeof(BodyLength), typeof(ShoulderDiameter),
+            typeof(ShoulderLength), typeof(TaperLength), typeof(FluteLength), typeof(TipAngle) })]
+        [InlineData("TapRightHand", new[] { typeof(ShaftDiameter), typeof(FluteDiameter), typeof(BodyLength), typeof(ShoulderDiameter),
+            typeof(ShoulderLength), typeof(TaperLength), typeof(TipAngle), typeof(ThreadPitch), typeof(FluteLength) })]
+        public void DrillAndTapRulersNameTheirDimensions(string type, Type[] expected)
+        {
+            var item = LibraryItem.GenerateFromType(typeof(Mill).Assembly.GetType("ToolManager.Model.LibraryItems.Cutters.Drill." + type));
+            item.GenerateShape();
+
+            var parameters = RulerParameters(item);
+
+            Assert.Equal(expected.OrderBy(t => t.Name), parameters.Distinct().OrderBy(t => t.Name));
+            Assert.All(parameters, p => Assert.True(item.Parameters.Has(p)));
+        }
+
         // The corner type is an enum parameter: the generator reads it as its number, so a
         // chamfered end mill gets its chamfer distance ruler first.
         [Fact]

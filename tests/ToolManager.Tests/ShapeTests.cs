@@ -75,6 +75,31 @@ namespace ToolManager.Tests
             Assert.All(parts, p => Assert.Equal(0, End(p).X, 6));
         }
 
+        // Job: each drill, tap and probe type is drawn: its half profile runs from the axis to half
+        // its widest diameter and from the tip to BodyLength, and it reports the value its rulers
+        // or limits read (taps ThreadHeight, countersinks TipHeight).
+        [Theory]
+        [InlineData("Drill.CommonDrill", null)]
+        [InlineData("Drill.CenterDrill", null)]
+        [InlineData("Drill.SpotDrill", null)]
+        [InlineData("Drill.Countersink", "TipHeight")]
+        [InlineData("Drill.Counterbore", null)]
+        [InlineData("Drill.TapLeftHand", "ThreadHeight")]
+        [InlineData("Drill.TapRightHand", "ThreadHeight")]
+        [InlineData("Probe.CommonProbe", null)]
+        public void DrillTapAndProbeProfilesAreDrawnAndReportTheirRulerValues(string type, string key)
+        {
+            var item = LibraryItem.GenerateFromType(typeof(Mill).Assembly.GetType("ToolManager.Model.LibraryItems.Cutters." + type));
+
+            var shape = (ShapeComposite)item.GenerateShape();
+
+            Assert.NotEmpty(shape.Cast<Shape>().SelectMany(s => s.strokes));
+            AssertPoint(0, 0, shape.GetBounds().Item1);
+            AssertPoint(item.GetMaxWidth() / 2, item.Parameters.Get<BodyLength>(), shape.GetBounds().Item2);
+            if (key != null)
+                Assert.True(item.ComputationDictionary[item.Parameters.Get<ItemGuid>() + key] > 0);
+        }
+
         // Job: a boring bar (L, angled 95°) is its round shank up to ShankLength and a closed head
         // from there to OverallLength reaching FunctionalWidth past the axis.
         [Fact]

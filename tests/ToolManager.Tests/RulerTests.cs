@@ -13,8 +13,8 @@ namespace ToolManager.Tests
     /// <summary>
     /// CNC tool library (003, ToolManager.*): the dimension rulers the preview draws with an item,
     /// picked by the item's type and fed from its parameters and drawn values as ItemRender does.
-    /// (Only rulers of solid and dashed lines and labels run here: the test-only WPF stand-in
-    /// holds line geometry, no arrows, arcs or transforms.)
+    /// (Only rulers of solid and dashed lines and labels are checked here: the test-only WPF
+    /// stand-in keeps the points of line geometry only.)
     /// </summary>
     public class RulerTests
     {

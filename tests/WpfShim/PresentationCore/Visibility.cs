@@ -1,9 +1,10 @@
 // Test-only stand-in for the part of WPF's PresentationCore the converters use (see the csproj), and
 // the base and property metadata of the program's Tool (a FrameworkElement whose dependency properties
-// the chart maths' tool is built with; WindowsBase's DependencyObject is Mono's).
+// the chart maths' tool is built with; WindowsBase's DependencyObject is Mono's), and the
+// UIElement.IsVisible that Base.Pop names.
 namespace System.Windows
 {
-    public class UIElement : DependencyObject { }
+    public class UIElement : DependencyObject { public bool IsVisible => false; }
 
     public class UIPropertyMetadata : PropertyMetadata
     {

@@ -2,10 +2,15 @@
 // keep in fields, as bare types, so that Mono can load every type of that assembly (its host API
 // lists them through Assembly.GetTypes and Type.IsAssignableFrom), and the bases and field types of
 // toolmanager.App, whose static log target every ThreadingHelper reads, and of toolmanager.Frontend.Chart,
-// whose static new_Chart the curve maths call, and the members the com thread names. No view is created in a test.
+// whose static new_Chart the curve maths call, and the members the com thread names, and those the
+// editors and Base.Pop name (GridLength, GridUnitType, Window.DialogResult, Close). No view is created in a test.
 namespace System.Windows
 {
-    public class Window : Controls.ContentControl { }
+    public class Window : Controls.ContentControl
+    {
+        public bool? DialogResult { get; set; }
+        public void Close() { }
+    }
     public class FrameworkElement : UIElement
     {
         // named by the com thread's error paths (a dialog text), so Mono can compile the method; no test calls it
@@ -13,7 +18,9 @@ namespace System.Windows
     }
     public class Application { }
 
-    public struct GridLength { }
+    public struct GridLength { public GridLength(double value, GridUnitType type) { } }
+
+    public enum GridUnitType { Auto, Pixel, Star }
 
     public class RoutedPropertyChangedEventArgs<T> : EventArgs { }
 

@@ -24,6 +24,10 @@ namespace System.Windows.Data
 
 namespace System.Windows.Data
 {
-    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs).
-    public class CollectionViewSource { }
+    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs); no view is kept
+    // over a collection here.
+    public class CollectionViewSource
+    {
+        public static ComponentModel.ICollectionView GetDefaultView(object source) => null;
+    }
 }

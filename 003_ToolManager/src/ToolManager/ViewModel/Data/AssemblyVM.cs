@@ -23,7 +23,8 @@ namespace ToolManager.ViewModel.Data
 
         /// <summary>
         /// A node of the assembly's component tree: its component and the nodes hanging under it.
-        /// Double-clicking it opens the component's editor as part of the assembly.
+        /// Double-clicking it opens the component's editor as part of the assembly; on Save or Save
+        /// As the edited component takes the node's place in the assembly being edited.
         /// </summary>
         public class ComponentNodeVM
         {
@@ -35,7 +36,15 @@ namespace ToolManager.ViewModel.Data
                     if (Node.Component.AsViewModel() is ComponentVM vm)
                     {
                         var edit = vm.AsEditViewModel(true);
-                        Base.Instance.Push(edit, _ => { });
+                        var assemblyEdit = (Edit.AssemblyEdit)Base.Instance.SubWindow;
+                        Base.Instance.Push(edit, saved =>
+                        {
+                            if (!saved)
+                                return;
+                            Node.Component = (Component)edit.CloneVM.Item;
+                            assemblyEdit.ChangesDetected = true;
+                            assemblyEdit.UpdateDependencies();
+                        });
                     }
                 });
             }

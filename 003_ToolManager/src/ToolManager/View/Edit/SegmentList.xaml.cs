@@ -180,6 +180,25 @@ namespace ToolManager.View.Edit
       return null;
     }
 
+    /// <summary>
+    /// A field of a segment that loses the focus runs that segment's focus-lost command with the
+    /// box as parameter.
+    /// </summary>
+    private void UpperTextBox_LostFocus(object sender, RoutedEventArgs e)
+    {
+      ((MillingHolderEdit.Segment)(sender as TextBox).DataContext).UpperFocusLostCommand.Execute(sender);
+    }
+
+    private void LowerTextBox_LostFocus(object sender, RoutedEventArgs e)
+    {
+      ((MillingHolderEdit.Segment)(sender as TextBox).DataContext).LowerFocusLostCommand.Execute(sender);
+    }
+
+    private void LengthTextBox_LostFocus(object sender, RoutedEventArgs e)
+    {
+      ((MillingHolderEdit.Segment)(sender as TextBox).DataContext).LengthFocusLostCommand.Execute(sender);
+    }
+
     private void TextBox_GotFocus(object sender, RoutedEventArgs e)
     {
       (sender as TextBox).SelectAll();

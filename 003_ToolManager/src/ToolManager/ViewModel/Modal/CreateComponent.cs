@@ -73,6 +73,9 @@ namespace ToolManager.ViewModel.Modal
 
         public ICommand SelectTypeCommand { get; }
 
+        /// <summary>Closes this modal, which shows the type choice under it again.</summary>
+        public ICommand BackCommand { get; }
+
         /// <summary>
         /// Defaults to true through the constructor.
         /// </summary>
@@ -83,6 +86,7 @@ namespace ToolManager.ViewModel.Modal
             this.ItemTypes = itemTypes;
             this.MainType = mainType;
             this.ShowBackButton = showBackButton;
+            this.BackCommand = new CallbackCommand(_ => true, _ => Base.Instance.Pop(false));
 
             // The command parameter must be a Type. Any other value is ignored.
             this.SelectTypeCommand = new CallbackCommand(_ => true, i =>

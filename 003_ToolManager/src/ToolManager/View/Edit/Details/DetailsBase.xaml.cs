@@ -10,6 +10,8 @@ namespace ToolManager.View.Edit.Details
     public DetailsBase()
     {
       InitializeComponent();
+      // The metric/imperial choice is shown only for component editors, which have a unit system.
+      DataContextChanged += (o, e) => UnitSystemChoice.Visibility = DataContext is ComponentEdit ? Visibility.Visible : Visibility.Collapsed;
     }
 
     private void BrowseButton_Click(object sender, RoutedEventArgs e)

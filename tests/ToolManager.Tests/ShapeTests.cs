@@ -10,6 +10,7 @@ using ToolManager.Model.LibraryItems.Holders.BoringBars;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;
 using ToolManager.Model.Shapes.Enums;
+using ToolManager.ViewModel.Rendering;
 using Xunit;
 
 namespace ToolManager.Tests
@@ -116,6 +117,51 @@ namespace ToolManager.Tests
                 .Select(s => Math.Round(s.EndPoint.X, 6)).ToList();
             Assert.Equal(new[] { -9.0, -6.0, -3.0, 0.0, 3.0, 6.0, 9.0 }, tips);
             Assert.Equal(shape.startPoint, End(shape));
+        }
+
+        // Job: every mill type offered draws its cutter, an end mill by its corner type with its
+        // tip as wide as its bottom width, and reports the values its rulers read.
+        [Theory]
+        [InlineData("ChamferMill", null, "IsSingleAngled")]
+        [InlineData("DoveMill", null, "FluteTopRadius", "TaperStartX", "TaperStartY")]
+        [InlineData("FaceMill", null, "FluteHeightAfterChamfer")]
+        [InlineData("EndMill", EEndMillCornerType.Ball)]
+        [InlineData("EndMill", EEndMillCornerType.Bull)]
+        [InlineData("EndMill", EEndMillCornerType.Chamfer)]
+        [InlineData("EndMill", EEndMillCornerType.Flat)]
+        public void MillProfilesHaveStrokesAndTheValuesTheirRulersRead(string type, EEndMillCornerType? cornerType, params string[] values)
+        {
+            var mill = (Mill)LibraryItem.GenerateFromType(typeof(Mill).Assembly.GetType("ToolManager.Model.LibraryItems.Cutters.Mill." + type));
+            if (cornerType != null)
+            {
+                mill.Parameters.Set<EndMillCornerType>(cornerType.Value);
+                mill.Parameters.Set<CornerRadius>(1.0);
+                mill.Parameters.Set<ChamferDistance>(1.0);
+            }
+
+            var parts = ((ShapeComposite)mill.GenerateShape()).Cast<Shape>().ToList();
+
+            Assert.All(parts, p => Assert.NotEmpty(p.strokes));
+            var flute = parts.Single(p => p.type == EShapeType.Cutter);
+            var points = flute.strokes.Select(st => st.EndPoint).Append(flute.startPoint).ToList();
+            double tip = points.Max(p => p.Y);
+            Assert.Equal(mill.GetBottomWidth() / 2, points.Where(p => Math.Abs(p.Y - tip) < 1e-9).Max(p => p.X), 6);
+            var lookUp = ItemRender.ValueLookUp(mill);
+            Assert.All(values, v => Assert.True(lookUp(v) is double d && !double.IsNaN(d), v));
+        }
+
+        // Job: a turning assembly (holder and insert) reports where its functional length ruler
+        // ends: across at its cutter point, along at its functional length.
+        [Fact]
+        public void TurningAssemblyReportsTheTipOfItsFunctionalLengthRuler()
+        {
+            var assembly = new Assembly(EAssemblyType.Turning);
+
+            assembly.GenerateShape();
+
+            var lookUp = ItemRender.ValueLookUp(assembly);
+            Assert.Equal(assembly.Parameters.Get<CutterPoint>().X, lookUp("TipRulerX"));
+            Assert.Equal(assembly.Parameters.Get<FunctionalLength>(), lookUp("TipRulerY"));
         }
     }
 }

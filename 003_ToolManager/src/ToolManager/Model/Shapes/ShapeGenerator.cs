@@ -136,7 +136,10 @@ namespace ToolManager.Model.Shapes
                 (_) =>
                 { return new List<IShape>(); },
                 ballMillInvoke: (_) => RadiusEndMill(parameters, computationValue),
-                endMillInvoke: (_) => EndMill(parameters, computationValue),
+                endMillInvoke: (_) => EndMillByCornerType(parameters, computationValue),
+                chamferMillInvoke: (_) => ChamferMill(parameters, computationValue),
+                doveMillInvoke: (_) => DoveMill(parameters, computationValue),
+                faceMillInvoke: (_) => FaceMill(parameters, computationValue),
                 flatMillInvoke: (_) => EndMill(parameters, computationValue),
                 highFeedMillInvoke: (_) => AngleEndMill(parameters, computationValue),
                 lollipopMillInvoke: (_) => RadiusEndMill(parameters, computationValue),
@@ -215,9 +218,9 @@ namespace ToolManager.Model.Shapes
         }
 
         /// <summary>
-        /// Bounds and orientation are reported under keys prefixed with the assembly's ItemGuid,
-        /// such as the guid followed by "MinBoundX", so values from different assemblies do not
-        /// collide. computationValue must not be null here, while the other generators never call
+        /// Bounds, orientation and the cutter's tip are reported under keys prefixed with the
+        /// assembly's ItemGuid, such as the guid followed by "MinBoundX", so values from different
+        /// assemblies do not collide. computationValue must not be null here, while the other generators never call
         /// it. Orientation is passed as the enum's numeric value.
         /// </summary>
         public static IShape GenerateAssemblyShape(LibraryItems.Assembly assembly, Action<string, double> computationValue)
@@ -230,6 +233,13 @@ namespace ToolManager.Model.Shapes
             computationValue(base_ + "MaxBoundX", assemblyContent.GetBounds().Item2.X);
             computationValue(base_ + "MaxBoundY", assemblyContent.GetBounds().Item2.Y);
             computationValue(base_ + "AssemblyOrientation", (double)assembly.Parameters.Get<AssemblyOrientation>());
+            // The cutter's tip, where the functional length ruler ends: across at the cutter
+            // point, along at the functional length. An assembly without a cutter has no point.
+            if (assembly.Parameters.Get<CutterPoint>() is Point tip)
+            {
+                computationValue(base_ + "TipRulerX", tip.X);
+                computationValue(base_ + "TipRulerY", assembly.Parameters.Get<FunctionalLength>());
+            }
 
             return assemblyContent;
         }

@@ -55,7 +55,8 @@ namespace ToolManager.Model.LibraryItems.Holders.ThreadingHolders
 
         /// <summary>
         /// The outline: the shank from the top down to the head, then the head out to the functional
-        /// width and down to the tip. Reported values: ShankLength, HeadLength, FunctionalWidth.
+        /// width and down to the tip. Reported values: ShankLength, HeadLength, FunctionalWidth,
+        /// HeightOfTopBackTriangle.
         /// </summary>
         public override IShape GenerateShape()
         {
@@ -71,6 +72,8 @@ namespace ToolManager.Model.LibraryItems.Holders.ThreadingHolders
             ComputationDictionary[id + "ShankLength"] = shankLength;
             ComputationDictionary[id + "HeadLength"] = headLength;
             ComputationDictionary[id + "FunctionalWidth"] = functionalWidth;
+            // The head's back edge runs straight up to the tip's height: no back triangle.
+            ComputationDictionary[id + "HeightOfTopBackTriangle"] = 0;
 
             var start = new Point(-half, 0);
             var strokes = new List<IStroke>

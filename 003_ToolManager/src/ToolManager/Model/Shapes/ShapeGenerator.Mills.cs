@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using ToolManager.Extensions;
+using ToolManager.Model.Enums.ParameterEnums;
+using ToolManager.Model.Geometry;
+using ToolManager.Model.Parameters;
+using ToolManager.Model.Shapes.Enums;
+
+namespace ToolManager.Model.Shapes
+{
+    public static partial class ShapeGenerator
+    {
+        /// <summary>
+        /// End mill by EndMillCornerType: Ball as the ball mill, Flat as the plain end mill, Bull
+        /// and Chamfer with their corner.
+        /// </summary>
+        private static IList<IShape> EndMillByCornerType(ParameterContainer parameters, Action<string, double> computationValue)
+        {
+            return ((EEndMillCornerType)parameters.Get<EndMillCornerType>(EUnitSystem.Metric)) switch
+            {
+                EEndMillCornerType.Ball => RadiusEndMill(parameters, computationValue),
+                EEndMillCornerType.Flat => EndMill(parameters, computationValue),
+                var cornerType => CornerEndMill(parameters, cornerType == EEndMillCornerType.Bull),
+            };
+        }
+
+        /// <summary>
+        /// End mill whose tip corner is a quarter circle of CornerRadius (round) or a 45° chamfer
+        /// of ChamferDistance; flute, shoulder and shaft as the plain end mill.
+        /// </summary>
+        private static IList<IShape> CornerEndMill(ParameterContainer parameters, bool isRound)
+        {
+            double r = parameters.Get<FluteDiameter>() / 2;
+            double c = isRound ? parameters.Get<CornerRadius>() : parameters.Get<ChamferDistance>();
+            double h = parameters.Get<FluteLength>();
+            double m = Math.Sin(Math.PI / 4) * c;
+
+            List<IStroke> strokes = GetLines((r - c, 0));
+            strokes.Add(isRound && c > 0 ? new Arc(new Point(r, c), new Point(r - c + m, c - m)) : new Line(new Point(r, c)));
+            strokes.AddRange(GetLines((r, h), (0, h)));
+            Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),
+                typeof(FluteDiameter), typeof(FluteLength), isRound ? typeof(CornerRadius) : typeof(ChamferDistance));
+
+            (Shape shoulder, Shape shaft) = GetMillShaftWithShoulder(parameters, h);
+            return new IShape[] { flute, shoulder, shaft };
+        }
+
+        /// <summary>
+        /// Chamfer mill: a cone from the tip radius out to the flute radius, leaning TaperAngle
+        /// from the axis; double-angled it comes back in at the same angle to the shaft radius.
+        /// The flute then runs up to FluteLength, the shoulder at the shaft radius to
+        /// ShoulderLength. Reports IsSingleAngled (1 or 0).
+        /// </summary>
+        private static IList<IShape> ChamferMill(ParameterContainer parameters, Action<string, double> computationValue)
+        {
+            double r = parameters.Get<FluteDiameter>() / 2;
+            double rt = parameters.Get<TipDiameter>() / 2;
+            double rs = parameters.Get<ShaftDiameter>() / 2;
+            double h = parameters.Get<FluteLength>();
+            double tan = Math.Tan(parameters.Get<TaperAngle>().ToRad());
+            bool isSingle = parameters.Get<ChamferType>(EUnitSystem.Metric) == EChamferType.SingleAngled;
+            computationValue("IsSingleAngled", isSingle ? 1 : 0);
+
+            double coneTop = (r - rt) / tan;
+            List<IStroke> strokes = GetLines((rt, 0), (r, coneTop));
+            if (!isSingle)
+                strokes.AddRange(GetLines((rs, coneTop + (r - rs) / tan)));
+            strokes.AddRange(GetLines((isSingle ? r : rs, h), (0, h)));
+            Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),
+                typeof(FluteDiameter), typeof(TipDiameter), typeof(TaperAngle), typeof(FluteLength), typeof(ChamferType));
+
+            (Shape shoulder, Shape shaft) = GetMillShaftWithShoulder(parameters, h, rs, false);
+            return new IShape[] { flute, shoulder, shaft };
+        }
+
+        /// <summary>
+        /// Dovetail mill: the flat tip out to CornerRadius short of the flute radius, the corner
+        /// arc over the widest point (the flute radius, CornerRadius up) to the flank, which leans
+        /// TaperAngle in from the axis up to FluteLength; the shoulder at the flank's top radius.
+        /// Reports TaperStartX/Y (where the flank starts) and FluteTopRadius.
+        /// </summary>
+        private static IList<IShape> DoveMill(ParameterContainer parameters, Action<string, double> computationValue)
+        {
+            double r = parameters.Get<FluteDiameter>() / 2;
+            double cr = parameters.Get<CornerRadius>();
+            double h = parameters.Get<FluteLength>();
+            double a = parameters.Get<TaperAngle>().ToRad();
+
+            // The corner circle's centre is (r - cr, cr); the arc runs from its bottom to angle a
+            // and passes halfway through.
+            Point taperStart = new(r - cr + cr * Math.Cos(a), cr + cr * Math.Sin(a));
+            double half = (a - Math.PI / 2) / 2;
+            Point through = new(r - cr + cr * Math.Cos(half), cr + cr * Math.Sin(half));
+            double topRadius = taperStart.X - (h - taperStart.Y) * Math.Tan(a);
+            computationValue("TaperStartX", taperStart.X);
+            computationValue("TaperStartY", taperStart.Y);
+            computationValue("FluteTopRadius", topRadius);
+
+            List<IStroke> strokes = GetLines((r - cr, 0));
+            if (cr > 0)
+                strokes.Add(new Arc(taperStart, through));
+            strokes.AddRange(GetLines((topRadius, h), (0, h)));
+            Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),
+                typeof(FluteDiameter), typeof(CornerRadius), typeof(TaperAngle), typeof(FluteLength));
+
+            (Shape shoulder, Shape shaft) = GetMillShaftWithShoulder(parameters, h, topRadius, false);
+            return new IShape[] { flute, shoulder, shaft };
+        }
+
+        /// <summary>
+        /// Face mill: the flat tip out to the tip radius, the corner arc (CornerRadius) turning up
+        /// to the taper, which leans TaperAngle out from the axis to the flute radius, then the
+        /// flute radius up to FluteLength and the shoulder at it up to ShoulderLength. Reports
+        /// FluteHeightAfterChamfer, the height where the taper reaches the flute radius.
+        /// </summary>
+        private static IList<IShape> FaceMill(ParameterContainer parameters, Action<string, double> computationValue)
+        {
+            double r = parameters.Get<FluteDiameter>() / 2;
+            double rt = parameters.Get<TipDiameter>() / 2;
+            double cr = parameters.Get<CornerRadius>();
+            double h = parameters.Get<FluteLength>();
+            double a = parameters.Get<TaperAngle>().ToRad();
+
+            // The corner circle's centre is (rt, cr); the arc turns by 90° - a and passes halfway
+            // through.
+            Point arcEnd = new(rt + cr * Math.Cos(a), cr - cr * Math.Sin(a));
+            double half = (Math.PI / 2 - a) / 2;
+            Point through = new(rt + cr * Math.Sin(half), cr - cr * Math.Cos(half));
+            double taperTop = arcEnd.Y + (r > arcEnd.X ? (r - arcEnd.X) / Math.Tan(a) : 0);
+            computationValue("FluteHeightAfterChamfer", taperTop);
+
+            List<IStroke> strokes = GetLines((rt, 0));
+            if (cr > 0)
+                strokes.Add(new Arc(arcEnd, through));
+            strokes.AddRange(GetLines((r, taperTop), (r, h), (0, h)));
+            Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),
+                typeof(FluteDiameter), typeof(TipDiameter), typeof(CornerRadius), typeof(TaperAngle), typeof(FluteLength));
+
+            (Shape shoulder, Shape shaft) = GetMillShaftWithShoulder(parameters, h, r, false);
+            return new IShape[] { flute, shoulder, shaft };
+        }
+    }
+}

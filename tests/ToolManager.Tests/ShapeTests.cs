@@ -120,7 +120,8 @@ namespace ToolManager.Tests
         }
 
         // Job: every mill type offered draws its cutter, an end mill by its corner type with its
-        // tip as wide as its bottom width, and reports the values its rulers read.
+        // tip as wide as its bottom width, and reports the values its rulers and constraints read
+        // (its defaults valid).
         [Theory]
         [InlineData("ChamferMill", null, "IsSingleAngled")]
         [InlineData("DoveMill", null, "FluteTopRadius", "TaperStartX", "TaperStartY")]
@@ -148,6 +149,7 @@ namespace ToolManager.Tests
             Assert.Equal(mill.GetBottomWidth() / 2, points.Where(p => Math.Abs(p.Y - tip) < 1e-9).Max(p => p.X), 6);
             var lookUp = ItemRender.ValueLookUp(mill);
             Assert.All(values, v => Assert.True(lookUp(v) is double d && !double.IsNaN(d), v));
+            Assert.DoesNotContain(mill.ParameterValidator.ValidateAll().Values.SelectMany(e => e.Messages), m => m.Type == Model.Enums.EMessageType.Error);
         }
 
         // Job: a turning assembly (holder and insert) reports where its functional length ruler

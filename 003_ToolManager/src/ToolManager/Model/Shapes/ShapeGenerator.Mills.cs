@@ -74,10 +74,10 @@ namespace ToolManager.Model.Shapes
         }
 
         /// <summary>
-        /// Dovetail mill: the flat tip out to CornerRadius short of the flute radius, the corner
-        /// arc over the widest point (the flute radius, CornerRadius up) to the flank, which leans
-        /// TaperAngle in from the axis up to FluteLength; the shoulder at the flank's top radius.
-        /// Reports TaperStartX/Y (where the flank starts) and FluteTopRadius.
+        /// Dovetail mill: the flank runs from the flute radius at the tip up to FluteLength,
+        /// leaning TaperAngle in from the axis; the corner between tip and flank is rounded by
+        /// CornerRadius. The shoulder is at the flank's top radius. Reports TaperStartX/Y (where
+        /// the flank starts) and FluteTopRadius.
         /// </summary>
         private static IList<IShape> DoveMill(ParameterContainer parameters, Action<string, double> computationValue)
         {
@@ -86,17 +86,18 @@ namespace ToolManager.Model.Shapes
             double h = parameters.Get<FluteLength>();
             double a = parameters.Get<TaperAngle>().ToRad();
 
-            // The corner circle's centre is (r - cr, cr); the arc runs from its bottom to angle a
-            // and passes halfway through.
-            Point taperStart = new(r - cr + cr * Math.Cos(a), cr + cr * Math.Sin(a));
+            // The corner arc touches tip and flank t from the sharp corner (r, 0), whose angle is
+            // 90° - a; it is centred at (r - t, cr), ends at angle a and passes through halfway.
+            double t = cr / Math.Tan((Math.PI / 2 - a) / 2);
+            Point taperStart = new(r - t * Math.Sin(a), t * Math.Cos(a));
             double half = (a - Math.PI / 2) / 2;
-            Point through = new(r - cr + cr * Math.Cos(half), cr + cr * Math.Sin(half));
-            double topRadius = taperStart.X - (h - taperStart.Y) * Math.Tan(a);
+            Point through = new(r - t + cr * Math.Cos(half), cr + cr * Math.Sin(half));
+            double topRadius = r - h * Math.Tan(a);
             computationValue("TaperStartX", taperStart.X);
             computationValue("TaperStartY", taperStart.Y);
             computationValue("FluteTopRadius", topRadius);
 
-            List<IStroke> strokes = GetLines((r - cr, 0));
+            List<IStroke> strokes = GetLines((r - t, 0));
             if (cr > 0)
                 strokes.Add(new Arc(taperStart, through));
             strokes.AddRange(GetLines((topRadius, h), (0, h)));
@@ -109,7 +110,7 @@ namespace ToolManager.Model.Shapes
 
         /// <summary>
         /// Face mill: the flat tip out to the tip radius, the corner arc (CornerRadius) turning up
-        /// to the taper, which leans TaperAngle out from the axis to the flute radius, then the
+        /// to the taper, which rises TaperAngle from the tip face to the flute radius, then the
         /// flute radius up to FluteLength and the shoulder at it up to ShoulderLength. Reports
         /// FluteHeightAfterChamfer, the height where the taper reaches the flute radius.
         /// </summary>
@@ -121,16 +122,15 @@ namespace ToolManager.Model.Shapes
             double h = parameters.Get<FluteLength>();
             double a = parameters.Get<TaperAngle>().ToRad();
 
-            // The corner circle's centre is (rt, cr); the arc turns by 90° - a and passes halfway
+            // The corner circle's centre is (rt, cr); the arc turns by a and passes halfway
             // through.
-            Point arcEnd = new(rt + cr * Math.Cos(a), cr - cr * Math.Sin(a));
-            double half = (Math.PI / 2 - a) / 2;
-            Point through = new(rt + cr * Math.Sin(half), cr - cr * Math.Cos(half));
-            double taperTop = arcEnd.Y + (r > arcEnd.X ? (r - arcEnd.X) / Math.Tan(a) : 0);
+            Point arcEnd = new(rt + cr * Math.Sin(a), cr - cr * Math.Cos(a));
+            Point through = new(rt + cr * Math.Sin(a / 2), cr - cr * Math.Cos(a / 2));
+            double taperTop = arcEnd.Y + (r - arcEnd.X) * Math.Tan(a);
             computationValue("FluteHeightAfterChamfer", taperTop);
 
             List<IStroke> strokes = GetLines((rt, 0));
-            if (cr > 0)
+            if (cr > 0 && a > 0)
                 strokes.Add(new Arc(arcEnd, through));
             strokes.AddRange(GetLines((r, taperTop), (r, h), (0, h)));
             Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),

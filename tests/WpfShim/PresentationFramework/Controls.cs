@@ -13,7 +13,12 @@ namespace System.Windows
     }
     public class Application { }
 
-    public struct GridLength { }
+    // the CNC dialog's Main view model keeps the preview's column width
+    public struct GridLength
+    {
+        public GridLength(double value, GridUnitType type) { }
+    }
+    public enum GridUnitType { Auto, Pixel, Star }
 
     public class RoutedPropertyChangedEventArgs<T> : EventArgs { }
 

@@ -24,6 +24,11 @@ namespace System.Windows.Data
 
 namespace System.Windows.Data
 {
-    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs).
-    public class CollectionViewSource { }
+    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs); its panels set
+    // Source and refresh View when their library or filter changes.
+    public class CollectionViewSource
+    {
+        public object Source { get; set; }
+        public System.ComponentModel.ICollectionView View => null;
+    }
 }

@@ -20,7 +20,7 @@ namespace ToolManager.Helpers
 
         /// <summary>
         /// The libraries of each folder, ordered by their ListOrderChar (taken from librariesOrder,
-        /// keyed by file path, where given). Without contents only names and paths are read.
+        /// keyed by library name, where given). Without contents only names and paths are read.
         /// </summary>
         public Dictionary<string, List<Library>> LoadDirectories(string[] paths, bool loadContents = true, Dictionary<string, char> librariesOrder = null)
         {
@@ -36,7 +36,7 @@ namespace ToolManager.Helpers
 
                     library.Name = Path.GetFileNameWithoutExtension(file);
                     library.Path = file;
-                    if (librariesOrder != null && librariesOrder.TryGetValue(file, out var order))
+                    if (librariesOrder != null && librariesOrder.TryGetValue(library.Name, out var order))
                         library.ListOrderChar = order;
                     libraries.Add(library);
                 }

@@ -4,13 +4,17 @@ using System.IO;
 using System.Linq;
 using ToolManager.Helpers;
 using ToolManager.Model;
+using ToolManager.Model.LibraryItems;
+using ToolManager.Model.Parameters;
 using ToolManager.ViewModel;
+using ToolManager.ViewModel.Data;
+using ToolManager.ViewModel.Edit;
 using Xunit;
 
 namespace ToolManager.Tests
 {
     /// <summary>
-    /// CNC tool library dialog: the main view's view models (Main, the panels)
+    /// CNC tool library dialog: the main view's view models (Main, the panels, the assembly editor)
     /// over the current document and a library folder, run without a window.
     /// </summary>
     public class CncDialogTests : IDisposable
@@ -27,13 +31,47 @@ namespace ToolManager.Tests
             Directory.Delete(folder, true);
         }
 
+        /// <summary>The folder's library Milling: an end mill and a milling holder, and an assembly of both.</summary>
+        string MillingLibrary()
+        {
+            int library = CppHelper.CreateLibrary("Milling");
+            string cutter = CppHelper.CreateItem(library, "EndMill");
+            string holder = CppHelper.CreateItem(library, "MillingHolder");
+            CppHelper.AddNewHolderSegmentAt(library, holder, 0, 40, 25, 30);
+            string assembly = CppHelper.CreateAssemblyWithRoot(library, holder);
+            CppHelper.AttachItemToAssembly(library, assembly, cutter, "Cutter");
+            File.WriteAllText(Path.Combine(folder, "Milling.tmlib"), CppHelper.GetStateXML(library));
+            return assembly;
+        }
+
         /// <summary>The dialog over the document and the folder as the host's loader lists it (the preview is not drawn).</summary>
         Main Open(Dictionary<string, char> librariesOrder = null)
         {
+            Base.ResetInstance();
             Main.ResetInstance();
             Main.Instance.PreviewVisible = false;
             Main.Initialize(new Library { Name = "Document" }, new PersistentDataManager().LoadDirectories(new[] { folder }, false, librariesOrder));
             return Main.Instance;
+        }
+
+        static Guid GuidOf(LibraryItem item) => item.Parameters.Get<ItemGuid>(Guid.Empty);
+
+        static LibraryItemVM Row(LibraryVM library, string guid) => library.Single(vm => GuidOf(vm.Item) == Guid.Parse(guid));
+
+        // Job: an item saved in a folder library is in the library's file.
+        [Fact]
+        public void ItemSavedInAFolderLibraryIsReadBackFromItsFile()
+        {
+            var assembly = MillingLibrary();
+            var lower = Open().LowerPanelViewModel;
+            lower.EditCommand.Execute(Row(lower.SelectedLibrary, assembly));
+            var edit = (AssemblyEdit)Base.Instance.SubWindow;
+            edit.CloneVM.Description = "Saved";
+
+            edit.SaveCommand.Execute(null);
+
+            var file = new PersistentDataManager().LoadLibrary(Path.Combine(folder, "Milling.tmlib"));
+            Assert.Equal("Saved", file.GetItemByGuid(Guid.Parse(assembly)).Parameters.Get<Description>(""));
         }
 
         // Job: the order the host got from GetLibrariesOrderString is kept when the dialog lists

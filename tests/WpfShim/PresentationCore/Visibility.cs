@@ -3,7 +3,11 @@
 // the chart maths' tool is built with; WindowsBase's DependencyObject is Mono's).
 namespace System.Windows
 {
-    public class UIElement : DependencyObject { }
+    public class UIElement : DependencyObject
+    {
+        // named by the CNC dialog's Base.Pop (see Window)
+        public bool IsVisible => false;
+    }
 
     public class UIPropertyMetadata : PropertyMetadata
     {

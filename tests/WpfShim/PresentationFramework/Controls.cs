@@ -5,7 +5,12 @@
 // whose static new_Chart the curve maths call, and the members the com thread names. No view is created in a test.
 namespace System.Windows
 {
-    public class Window : Controls.ContentControl { }
+    public class Window : Controls.ContentControl
+    {
+        // named by the CNC dialog's Base.Pop, which closes the window when the last view is popped; tests show none
+        public bool? DialogResult { get; set; }
+        public void Close() { }
+    }
     public class FrameworkElement : UIElement
     {
         // named by the com thread's error paths (a dialog text), so Mono can compile the method; no test calls it

@@ -265,7 +265,8 @@ namespace ToolManager.Helpers
             // The callback reloads the libraries with loader(true) and saves them. The primary
             // library is saved only when started from the sample project, to the ToolsUpper folder
             // beside the executing assembly. Each secondary library is saved to its dictionary key
-            // path.
+            // path where it has no file yet (SaveLibrary); the lower panel writes the changes of a
+            // library that has one as they are made.
             Base.Instance.Push(Main.Instance, _ =>
             {
                 var persistentDataManager = new PersistentDataManager();

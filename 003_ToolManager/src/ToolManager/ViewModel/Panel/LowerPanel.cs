@@ -110,7 +110,7 @@ namespace ToolManager.ViewModel.Panel
             SaveLibraryChanges(libraryToMove);
             SaveLibraryChanges(libraryToSwap);
         }
-        private void SaveLibraryChanges(LibraryVM libraryVM)
+        protected override void SaveLibraryChanges(LibraryVM libraryVM)
         {
             PersistentDataManager dataManager = new();
             dataManager.SaveLibraryWithFullPath(libraryVM.Library, libraryVM.Library.Path);

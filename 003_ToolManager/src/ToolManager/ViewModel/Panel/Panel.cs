@@ -194,6 +194,12 @@ namespace ToolManager.ViewModel.Panel
             SelectedTab = itemVm is AssemblyVM ? 0 : itemVm is CutterVM ? 1 : 2;
             UpdateFilters();
             SelectedItems = new List<LibraryItemVM> { itemVm };
+            SaveLibraryChanges(itemVm.LibraryVM);
+        }
+
+        /// <summary>Writes the library to its file (only the lower panel's libraries have one).</summary>
+        protected virtual void SaveLibraryChanges(LibraryVM libraryVM)
+        {
         }
 
         private void Edit(LibraryItemVM vm)
@@ -206,10 +212,12 @@ namespace ToolManager.ViewModel.Panel
             };
             if (edit == null)
                 return;
-            Base.Instance.Push(edit, _ =>
+            Base.Instance.Push(edit, saved =>
             {
                 vm.ForceUpdate();
                 Main.Instance.UpdatePreview();
+                if (saved)
+                    SaveLibraryChanges(vm.LibraryVM);
             });
         }
 

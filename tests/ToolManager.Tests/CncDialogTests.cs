@@ -20,6 +20,7 @@ namespace ToolManager.Tests
     public class CncDialogTests : IDisposable
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "tm-libraries-" + Guid.NewGuid().ToString("N"));
+        readonly Library document = new Library { Name = "Document" };
 
         public CncDialogTests()
         {
@@ -32,7 +33,7 @@ namespace ToolManager.Tests
         }
 
         /// <summary>The folder's library Milling: an end mill and a milling holder, and an assembly of both.</summary>
-        string MillingLibrary()
+        (string cutter, string assembly) MillingLibrary()
         {
             int library = CppHelper.CreateLibrary("Milling");
             string cutter = CppHelper.CreateItem(library, "EndMill");
@@ -41,7 +42,7 @@ namespace ToolManager.Tests
             string assembly = CppHelper.CreateAssemblyWithRoot(library, holder);
             CppHelper.AttachItemToAssembly(library, assembly, cutter, "Cutter");
             File.WriteAllText(Path.Combine(folder, "Milling.tmlib"), CppHelper.GetStateXML(library));
-            return assembly;
+            return (cutter, assembly);
         }
 
         /// <summary>The dialog over the document and the folder as the host's loader lists it (the preview is not drawn).</summary>
@@ -50,7 +51,7 @@ namespace ToolManager.Tests
             Base.ResetInstance();
             Main.ResetInstance();
             Main.Instance.PreviewVisible = false;
-            Main.Initialize(new Library { Name = "Document" }, new PersistentDataManager().LoadDirectories(new[] { folder }, false, librariesOrder));
+            Main.Initialize(document, new PersistentDataManager().LoadDirectories(new[] { folder }, false, librariesOrder));
             return Main.Instance;
         }
 
@@ -58,11 +59,51 @@ namespace ToolManager.Tests
 
         static LibraryItemVM Row(LibraryVM library, string guid) => library.Single(vm => GuidOf(vm.Item) == Guid.Parse(guid));
 
+        // Job: an assembly copied from a library into the current document comes with its
+        // components, each a new item of the document.
+        [Fact]
+        public void AssemblyCopiedIntoTheDocumentComesWithItsComponents()
+        {
+            var (_, assembly) = MillingLibrary();
+            var lower = Open().LowerPanelViewModel;
+            lower.SelectedItem = Row(lower.SelectedLibrary, assembly);
+
+            lower.CopyCommand.Execute(null);
+
+            var copy = Assert.Single(document.OfType<Assembly>());
+            Assert.Equal(3, document.Count);
+            Assert.Equal(2, copy.ComponentsFlattened.Count);
+            Assert.All(copy.ComponentsFlattened, c => Assert.Contains(c, document));
+            Assert.Empty(document.Select(GuidOf).Intersect(lower.SelectedLibrary.Library.Select(GuidOf)));
+        }
+
+        // Job: the item selected in the document takes the state of the library's item and stays
+        // the document's item.
+        [Fact]
+        public void ReplacedDocumentItemTakesTheLibraryItemAndKeepsItsGuid()
+        {
+            var (cutter, _) = MillingLibrary();
+            var own = LibraryItem.GenerateFromType(DataTypeHandler.GetLibraryItemType("EndMill"));
+            own.Parameters.Set<ItemGuid>(Guid.NewGuid());
+            own.Parameters.Set<FluteDiameter>(10.0);
+            document.Add(own);
+            var main = Open();
+            main.UpperPanelViewModel.SelectedItem = main.UpperLibrary.Single();
+            main.LowerPanelViewModel.SelectedItem = Row(main.LowerPanelViewModel.SelectedLibrary, cutter);
+
+            var ownGuid = GuidOf(own);
+            main.LowerPanelViewModel.ReplaceCommand.Execute(null);
+
+            Assert.Same(own, Assert.Single(document));
+            Assert.Equal(4.0, own.Parameters.Get<FluteDiameter>(0.0));
+            Assert.Equal(ownGuid, GuidOf(own));
+        }
+
         // Job: an item saved in a folder library is in the library's file.
         [Fact]
         public void ItemSavedInAFolderLibraryIsReadBackFromItsFile()
         {
-            var assembly = MillingLibrary();
+            var (_, assembly) = MillingLibrary();
             var lower = Open().LowerPanelViewModel;
             lower.EditCommand.Execute(Row(lower.SelectedLibrary, assembly));
             var edit = (AssemblyEdit)Base.Instance.SubWindow;

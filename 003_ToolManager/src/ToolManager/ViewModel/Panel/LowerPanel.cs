@@ -7,8 +7,11 @@ using System.Windows.Input;
 using ToolManager.Commands;
 using ToolManager.Helpers;
 using ToolManager.Model;
+using ToolManager.Model.LibraryItems;
+using ToolManager.Model.Parameters;
 using ToolManager.ViewModel.Data;
 using ToolManager.ViewModel.Modal;
+using Component = ToolManager.Model.LibraryItems.Component;
 
 namespace ToolManager.ViewModel.Panel
 {
@@ -35,6 +38,14 @@ namespace ToolManager.ViewModel.Panel
             get;
         }
         public ICommand MoveLibraryDownCommand
+        {
+            get;
+        }
+        public ICommand CopyCommand
+        {
+            get;
+        }
+        public ICommand ReplaceCommand
         {
             get;
         }
@@ -73,6 +84,58 @@ namespace ToolManager.ViewModel.Panel
 
             MoveLibraryUpCommand = new CallbackCommand(_ => CanMoveLibrary(-1), _ => MoveLibrary(-1));
             MoveLibraryDownCommand = new CallbackCommand(_ => CanMoveLibrary(1), _ => MoveLibrary(1));
+
+            CopyCommand = new CallbackCommand(_ => SelectedLibrary != null && Main.Instance.FocusedPanelViewModel.SelectedItems.Any(), _ => CopySelectedItems());
+            ReplaceCommand = new CallbackCommand(_ => SelectedItem != null && Main.Instance.UpperPanelViewModel.SelectedItem?.Item.GetType() == SelectedItem.Item.GetType(), _ => ReplaceSelectedItem());
+        }
+        /// <summary>
+        /// Copies the focused panel's selected items into the other panel's library: from the
+        /// selected library into the current document when this panel is focused, otherwise the
+        /// reverse.
+        /// </summary>
+        private void CopySelectedItems()
+        {
+            Panel target = Main.Instance.FocusedPanelViewModel == this ? Main.Instance.UpperPanelViewModel : this;
+            LibraryItemVM copyVm = null;
+            foreach (LibraryItemVM itemVm in Main.Instance.FocusedPanelViewModel.SelectedItems.ToList())
+            {
+                copyVm = CopyItem(itemVm.Item, target.SelectedLibrary);
+            }
+            target.RegisterNewItemCreated(copyVm);
+        }
+        /// <summary>
+        /// The item selected in the current document takes the state of the item selected in this
+        /// panel's library; it keeps its ItemGuid.
+        /// </summary>
+        private void ReplaceSelectedItem()
+        {
+            LibraryItemVM replacedVm = Main.Instance.UpperPanelViewModel.SelectedItem;
+            LibraryItemVM replacementVm = CopyItem(SelectedItem.Item, Main.Instance.UpperLibrary);
+            replacementVm.Item.Parameters.Set<ItemGuid>(replacedVm.Item.Parameters.Get<ItemGuid>(Guid.Empty));
+            replacedVm.Item.AbsorbAsBase(replacementVm.Item);
+            Main.Instance.UpperLibrary.Remove(replacementVm);
+            replacedVm.ForceUpdate();
+            Main.Instance.UpperPanelViewModel.UpdateFilters();
+            Main.Instance.UpdatePreview();
+        }
+        /// <summary>
+        /// Adds a clone of the item with a new ItemGuid to the library; an assembly's components
+        /// are copied into the library with it.
+        /// </summary>
+        private static LibraryItemVM CopyItem(LibraryItem item, LibraryVM library)
+        {
+            LibraryItem copy = item.CloneAsBase();
+            copy.Parameters.Set<ItemGuid>(Guid.NewGuid());
+            if (copy is Assembly assembly)
+            {
+                foreach (Assembly.ComponentNode node in assembly.NodesFlattened.Where(n => n.Component != null))
+                {
+                    node.Component = (Component)CopyItem(node.Component, library).Item;
+                }
+            }
+            LibraryItemVM copyVm = copy.AsViewModel();
+            library.Add(copyVm);
+            return copyVm;
         }
         /// <summary>
         /// Both the list index and the new ListOrderChar must stay within 'A' (65) through 'A' +

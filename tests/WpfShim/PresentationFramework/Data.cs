@@ -24,10 +24,12 @@ namespace System.Windows.Data
 
 namespace System.Windows.Data
 {
-    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs); no view is kept
-    // over a collection here.
+    // Test-only: a type the CNC tool library keeps in fields (see Controls.cs); its panels set
+    // Source and refresh View when their library or filter changes; no view is kept over a collection here.
     public class CollectionViewSource
     {
         public static ComponentModel.ICollectionView GetDefaultView(object source) => null;
+        public object Source { get; set; }
+        public System.ComponentModel.ICollectionView View => null;
     }
 }

@@ -44,6 +44,7 @@ namespace ToolManager.ViewModel.Data
                             Node.Component = (Component)edit.CloneVM.Item;
                             assemblyEdit.ChangesDetected = true;
                             assemblyEdit.UpdateDependencies();
+                            assemblyEdit.OnPropertyChanged(nameof(assemblyEdit.Root));
                         });
                     }
                 });

@@ -82,6 +82,20 @@ namespace ToolManager.Tests
             Assert.Contains(errors[tipAngle].Messages, m => m.Type == EMessageType.Error && m.Message.Contains("60°"));
         }
 
+        // An internal grooving holder's usable length ends above the lower back triangle, where
+        // the head widens from its upper width to the shank radius (24 / 2 − 7 = 5 of 64).
+        [Fact]
+        public void UsableLengthReachingTheLowerBackTriangleIsAnError()
+        {
+            var holder = new Model.LibraryItems.Holders.GroovingHolders.CylindricalShankGroovingHolder();
+            holder.Parameters.Set<UsableLength>(60.0);
+
+            var errors = holder.ParameterValidator.ValidateAll();
+
+            var usableLength = Assert.Single(errors, e => e.Value.Messages.Any(m => m.Type == EMessageType.Error)).Key;
+            Assert.IsType<UsableLength>(usableLength);
+        }
+
         // Job: an assembly of a holder and a cutter.
         [Fact]
         public void HolderAndCutterMakeAMillingAssembly()

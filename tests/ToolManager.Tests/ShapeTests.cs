@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ToolManager.Helpers;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.LibraryItems;
@@ -150,7 +151,7 @@ namespace ToolManager.Tests
         [Theory]
         [InlineData("ChamferMill", null, "IsSingleAngled")]
         [InlineData("DoveMill", null, "FluteTopRadius", "TaperStartX", "TaperStartY")]
-        [InlineData("FaceMill", null, "FluteHeightAfterChamfer")]
+        [InlineData("FaceMill", null, "FluteHeightAfterChamfer", "ArcPointX", "ArcPointY")]
         [InlineData("EndMill", EEndMillCornerType.Ball)]
         [InlineData("EndMill", EEndMillCornerType.Bull)]
         [InlineData("EndMill", EEndMillCornerType.Chamfer)]
@@ -175,6 +176,24 @@ namespace ToolManager.Tests
             var lookUp = ItemRender.ValueLookUp(mill);
             Assert.All(values, v => Assert.True(lookUp(v) is double d && !double.IsNaN(d), v));
             Assert.DoesNotContain(mill.ParameterValidator.ValidateAll().Values.SelectMany(e => e.Messages), m => m.Type == Model.Enums.EMessageType.Error);
+        }
+
+        // The face mill's taper leans TaperAngle from the axis, as its taper-angle ruler measures
+        // it: past the corner arc its run across over its rise is tan TaperAngle.
+        [Fact]
+        public void FaceMillTaperLeansTaperAngleFromTheAxis()
+        {
+            var mill = (Mill)LibraryItem.GenerateFromType(DataTypeHandler.GetLibraryItemType("FaceMill"));
+            mill.Parameters.Set<TaperAngle>(30.0);
+            mill.Parameters.Set<CornerRadius>(2.0);
+            mill.Parameters.Set<FluteLength>(10.0);
+
+            var flute = ((ShapeComposite)mill.GenerateShape()).Cast<Shape>().Single(p => p.type == EShapeType.Cutter);
+
+            int taper = flute.strokes.FindIndex(st => Math.Abs(st.EndPoint.X - 25) < 1e-9);
+            Point from = flute.strokes[taper - 1].EndPoint, to = flute.strokes[taper].EndPoint;
+            Assert.Equal(Math.Tan(30.0 * Math.PI / 180), Math.Abs((to.X - from.X) / (to.Y - from.Y)), 9);
+            Assert.Equal(mill.Parameters.Get<BodyLength>() - to.Y, (double)ItemRender.ValueLookUp(mill)("FluteHeightAfterChamfer"), 9);
         }
 
         // Job: a turning assembly (holder and insert) reports where its functional length ruler

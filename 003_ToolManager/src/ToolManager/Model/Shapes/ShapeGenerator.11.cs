@@ -297,6 +297,10 @@ namespace ToolManager.Model.Shapes
                     // The back of the head's tip is cut at 45° over the upper head width.
                     double upperBackTriangleHeight = Math.Max(0, Math.Min(upperHeadWidth, usableLength));
                     computationValue("HeightOfUpperBackTriangle", upperBackTriangleHeight);
+                    // Below the usable length the back widens at 45° from the upper head width to
+                    // the shank radius.
+                    double lowerBackTriangleHeight = Math.Max(0, shankDiameter / 2 - upperHeadWidth);
+                    computationValue("HeightOfLowerBackTriangle", lowerBackTriangleHeight);
 
                     var shank = GenerateBoringShank(shankLength, shankDiameter, functionalWidth + shankDiameter / 2).TranslateShape(-shankDiameter / 2, 0);
                     var head = GetPolygonShape(EShapeType.TurningHolderHead, DefaultBoringBarOvalArc(0, functionalWidth, holder.GetDepth()),
@@ -309,7 +313,8 @@ namespace ToolManager.Model.Shapes
                         (new Point(functionalWidth, top), 0),
                         (new Point(0, top), 0),
                         (new Point(-upperHeadWidth, top - upperBackTriangleHeight), 0),
-                        (new Point(-upperHeadWidth, top - usableLength), 0));
+                        (new Point(-upperHeadWidth, top - usableLength), 0),
+                        (new Point(-shankDiameter / 2, top - usableLength - lowerBackTriangleHeight), 0));
                     return new ShapeComposite { shank, head };
                 }), parameters);
         }

@@ -110,9 +110,11 @@ namespace ToolManager.Model.Shapes
 
         /// <summary>
         /// Face mill: the flat tip out to the tip radius, the corner arc (CornerRadius) turning up
-        /// to the taper, which rises TaperAngle from the tip face to the flute radius, then the
+        /// to the taper, which leans TaperAngle from the axis out to the flute radius, then the
         /// flute radius up to FluteLength and the shoulder at it up to ShoulderLength. Reports
-        /// FluteHeightAfterChamfer, the height where the taper reaches the flute radius.
+        /// FluteHeightAfterChamfer, the height where the taper reaches the flute radius, and
+        /// ArcPointX/Y, the middle of the corner arc (the corner point without one), Y measured
+        /// back from BodyLength.
         /// </summary>
         private static IList<IShape> FaceMill(ParameterContainer parameters, Action<string, double> computationValue)
         {
@@ -121,16 +123,20 @@ namespace ToolManager.Model.Shapes
             double cr = parameters.Get<CornerRadius>();
             double h = parameters.Get<FluteLength>();
             double a = parameters.Get<TaperAngle>().ToRad();
+            double turn = Math.PI / 2 - a;
 
-            // The corner circle's centre is (rt, cr); the arc turns by a and passes halfway
-            // through.
-            Point arcEnd = new(rt + cr * Math.Sin(a), cr - cr * Math.Cos(a));
-            Point through = new(rt + cr * Math.Sin(a / 2), cr - cr * Math.Cos(a / 2));
-            double taperTop = arcEnd.Y + (r - arcEnd.X) * Math.Tan(a);
+            // The corner circle's centre is (rt, cr); the arc turns by 90° − TaperAngle and passes
+            // halfway through.
+            Point arcEnd = new(rt + cr * Math.Sin(turn), cr - cr * Math.Cos(turn));
+            Point through = new(rt + cr * Math.Sin(turn / 2), cr - cr * Math.Cos(turn / 2));
+            // The taper's rise is its run across over tan TaperAngle.
+            double taperTop = arcEnd.Y + (r - arcEnd.X) * Math.Tan(turn);
             computationValue("FluteHeightAfterChamfer", taperTop);
+            computationValue("ArcPointX", through.X);
+            computationValue("ArcPointY", parameters.Get<BodyLength>() - through.Y);
 
             List<IStroke> strokes = GetLines((rt, 0));
-            if (cr > 0 && a > 0)
+            if (cr > 0 && turn > 0)
                 strokes.Add(new Arc(arcEnd, through));
             strokes.AddRange(GetLines((r, taperTop), (r, h), (0, h)));
             Shape flute = new(new Point(), EShapeType.Cutter, strokes, DefaultRevolve(),

@@ -264,9 +264,14 @@ namespace ToolManager.Tests
         }
 
         [Fact]
-        public void MalformedConfigThrowsOutOfConnectBeforeTheLookup()
+        public void MalformedJsonGivesFalseAndTheParseErrorBeforeTheLookup()
         {
-            Assert.ThrowsAny<JsonException>(() => Call("Connect", "{\"Alias\": ", uint.MaxValue));
+            foreach (string name in new[] { "Connect", "SetDataAccessPath", "GetDataAccessValue" })
+            {
+                var result = Call(name, "{\"Alias\": ", uint.MaxValue);
+                Assert.False(result.ok);
+                Assert.Contains("line 1, position", result.text);
+            }
         }
 
         [Fact]

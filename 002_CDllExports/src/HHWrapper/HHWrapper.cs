@@ -35,9 +35,9 @@ namespace HHWrapper
             get {
                 lock (identifierLock)
                 {
-                    // Lock order is identifierLock then dictionaryLock; RegistrClient takes only
-                    // dictionaryLock and then reads this property, so a new path that takes them
-                    // in the opposite order could deadlock.
+                    // Lock order is identifierLock then dictionaryLock; RegistrClient takes them
+                    // in the same order, and a new path that takes them in the opposite order
+                    // could deadlock.
                     lock (dictionaryLock)
                     {
                         // Example: with keys 1, 2 and 4 in use and _identifier at 1, the loop
@@ -196,14 +196,15 @@ namespace HHWrapper
             // Creates a new HHClient under the lowest free identifier and returns it. 0 means
             // failure and *OutputPointer holds the error.
             uint result = 1;
+            lock (identifierLock)
             lock (dictionaryLock)
             {
                 result = 1;
                 // Resetting to 1 makes the search reuse the lowest identifier freed by
                 // DestroyHHClient. Example: with keys 1 and 3 in use, the new client gets 2.
                 _identifier = 1;
-                // This takes identifierLock while holding dictionaryLock, which is the opposite
-                // order to the nextIdentifier getter.
+                // identifierLock is already held here, so this keeps the same lock order as the
+                // nextIdentifier getter.
                 result = nextIdentifier;
                 // Always true for a uint, so the else branch does not run.
                 if (result >= 0)
@@ -246,12 +247,21 @@ namespace HHWrapper
             UInt32 instanceRef)
         {
 
-            // Deserializing runs before the lookup and outside the try, so malformed JSON throws
-            // out of the exported function instead of filling OutputPointer. A null pointer
-            // becomes a null string, which can make hhCongifuration null.
-            var hhCongifuration = JsonConvert
+            // Deserializing runs before the lookup; malformed JSON fills OutputPointer with the
+            // error and returns false. A null pointer becomes a null string, which can make
+            // hhCongifuration null.
+            HHClient.HHConnectParams hhCongifuration;
+            try
+            {
+                hhCongifuration = JsonConvert
                               .DeserializeObject<HHClient.HHConnectParams>
                               (Marshal.PtrToStringAnsi((System.IntPtr)cstrConfigAsJson));
+            }
+            catch (Exception e)
+            {
+                string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
+                return false;
+            }
 
 
             HHClient hh = GetInstance(instanceRef);
@@ -610,11 +620,20 @@ namespace HHWrapper
             UInt32 instanceRef
             )
         {
-            // Takes a JSON array of paths. Like Connect, a parse error throws before the lookup or
-            // try. A JSON null gives a null list.
-            var pathParam = JsonConvert
+            // Takes a JSON array of paths. Like Connect, a parse error is reported before the
+            // lookup. A JSON null gives a null list.
+            List<HHClient.DataAceesPath> pathParam;
+            try
+            {
+                pathParam = JsonConvert
                               .DeserializeObject<List<HHClient.DataAceesPath>>
                               (Marshal.PtrToStringAnsi((System.IntPtr)cstrConfigAsJson));
+            }
+            catch (Exception e)
+            {
+                string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
+                return false;
+            }
 
 
             HHClient hh = GetInstance(instanceRef);
@@ -657,9 +676,18 @@ namespace HHWrapper
         {
 
             // Takes a single path object, not the array that SetDataAccessPath takes.
-            var pathParam = JsonConvert
+            HHClient.DataAceesPath pathParam;
+            try
+            {
+                pathParam = JsonConvert
                               .DeserializeObject<HHClient.DataAceesPath>
                               (Marshal.PtrToStringAnsi((System.IntPtr)cstrConfigAsJson));
+            }
+            catch (Exception e)
+            {
+                string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
+                return false;
+            }
 
             HHClient hh = GetInstance(instanceRef);
             if (hh == null)

@@ -90,7 +90,11 @@ namespace toolmanager
 					return false;
 				} else {
 					// Until a connect succeeds the reader is null and this reports false.
-					return ((NetworkStream)streamReader.BaseStream).DataAvailable;
+					try {
+						return ((NetworkStream)streamReader.BaseStream).DataAvailable;
+					} catch (ObjectDisposedException) {
+						return false;
+					}
 				}
 			}
 		}

@@ -215,6 +215,8 @@ namespace toolmanager.Frontend.BUMBLE
             // Binding toolTypeProperty is what triggers toolTypeChangedCallback and so sets the
             // tab visibility; without this line the role-based tabs keep their default state.
             this.SetBinding(toolTypeProperty, this.tool.getParameter("BUMBLE_VALUE_0", "PARAM_00").getBindingNumberValue());
+            // A bound value equal to the default raises no change, so the rules are applied here as well.
+            toolTypeChangedCallback(this, default(DependencyPropertyChangedEventArgs));
 
             // The tool name parameter is only bound for firmware at or above Tool.V2_6_0_15; older
             // firmware gets a disabled field instead.

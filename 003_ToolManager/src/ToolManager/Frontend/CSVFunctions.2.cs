@@ -251,15 +251,15 @@ namespace toolmanager.Frontend
                     punkt1x_achse.AxisTitle.Text = (String)App.mainWindow.FindResource("Excel_Label_88") + " " + (String)App.mainWindow.FindResource("Time_Unit") + ":";
 
                     // Series indices restart here. Excel numbers series from 1 in source column
-                    // order. When the time column exists, it is the x column, not a series, so
-                    // counting starts at 1 and way is series 1.
+                    // order. The first present column (time, else way) is the x column, not a
+                    // series, so counting starts at 1. Way is series 1 only when time exists.
                     spalteHerz0 = 0;
                     punkt1y_achse = (Axis)punkt1Diagramm.Axes(XlAxisType.xlValue, XlAxisGroup.xlPrimary);
                     punkt1y_achse.HasTitle = false;
-                    if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0)
+                    if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 || ((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
                         spalteHerz0++;
 
-                    if (((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
+                    if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 && ((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
                     {
                         Microsoft.Office.Interop.Excel.Series weg = (Series)punkt1Diagramm.SeriesCollection(spalteHerz0);
                         weg.XValues = xWertePunkt1;

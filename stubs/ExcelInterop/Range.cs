@@ -2,13 +2,14 @@
 // Values, formulas and formats go to the ClosedXML cells; positions follow the column widths
 // and row heights.
 using System;
+using System.Collections;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using ClosedXML.Excel;
 
 namespace Microsoft.Office.Interop.Excel
 {
-	public class Range
+	public class Range : IEnumerable
 	{
 		internal readonly Worksheet sheet;
 		internal readonly int row1, column1, row2, column2;
@@ -54,6 +55,13 @@ namespace Microsoft.Office.Interop.Excel
 
 		public Range EntireColumn => new Range(sheet, 1, column1, Worksheet.MaxRows, column2, false);
 
+		/// <summary>Each column in turn (the program enumerates Columns collections only).</summary>
+		public IEnumerator GetEnumerator()
+		{
+			for (int column = column1; column <= column2; column++)
+				yield return new Range(sheet, row1, column, row2, column, false);
+		}
+
 		public string Address
 		{
 			get
@@ -88,6 +96,9 @@ namespace Microsoft.Office.Interop.Excel
 				}
 			}
 		}
+
+		/// <summary>The first cell as shown, with its number format.</summary>
+		public dynamic Text => sheet.xl.Cell(row1, column1).GetFormattedString();
 
 		public void set_Value(object RangeValueDataType, object value)
 		{

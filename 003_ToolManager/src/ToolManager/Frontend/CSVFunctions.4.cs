@@ -254,6 +254,17 @@ namespace toolmanager.Frontend
                     string toColumn = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset - 1].Address).Split('$')[1];
                     raTime = xlWorkSheet.Range[time + "2", time + (maxCount + 1).ToString()];
                     ra1 = xlWorkSheet.Range[fromColumn + "1", toColumn + (maxCount + 1).ToString()];
+                    // Every measured channel of this job is also added to the shared comparison chart.
+                    if (xlChart != null)
+                    {
+                        foreach (excel.Range col in ra1.Columns)
+                        {
+                            series = ((excel.SeriesCollection)xlChart.SeriesCollection()).NewSeries();
+                            series.Name = xlWorkSheet.Name + " " + (string)col.Cells[1, 1].Text;
+                            series.XValues = raTime;
+                            series.Values = xlWorkSheet.Range[col.Cells[2, 1], col.Cells[maxCount + 1, 1]];
+                        }
+                    }
 
                     excel.Chart jobChart = xlWorkSheet.Shapes.AddChart().Chart;
                     jobChart.ChartWizard(ra1, excel.XlChartType.xlXYScatterSmoothNoMarkers, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, "", Type.Missing, Type.Missing);

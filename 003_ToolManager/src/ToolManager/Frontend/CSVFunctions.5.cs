@@ -115,10 +115,10 @@ namespace toolmanager.Frontend
                                                     ToWrite = check.ToString("0.000000000"); break;
                                                 case 10:
                                                     ToWrite = check.ToString("0.0000000000"); break;
-                                                // Widths above 10 are written as "N/A" instead of
-                                                // the value.
+                                                // Widths above 10 are padded or rounded to that
+                                                // count of places in the same way.
                                                 default:
-                                                    ToWrite = "N/A"; break;
+                                                    ToWrite = check.ToString("0." + new string('0', columnDigits[column])); break;
                                             }
                                             // The semicolon goes before every cell but the first,
                                             // so rows carry no trailing separator.
@@ -156,7 +156,10 @@ namespace toolmanager.Frontend
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }

@@ -638,6 +638,7 @@ namespace toolmanager.Frontend
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_50") + " " + (string)App.mainWindow.FindResource("Force_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
                                                 writeLine = ds7.getGuiParameter("VALUE_MDP").textValue;
+                                                sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_51") + " " + (string)App.mainWindow.FindResource("Force_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);

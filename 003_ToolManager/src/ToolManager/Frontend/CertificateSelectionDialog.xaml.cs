@@ -55,8 +55,8 @@ namespace toolmanager.Frontend
                 }
             }
             // Children[0] is used, not collection[0]: if the first certificate failed to render,
-            // the first shown one is pushed, and if all failed this index throws.
-            if (collection.Count > 0)
+            // the first shown one is pushed, and if all failed nothing is pushed.
+            if (CertificatsListStackPanel.Children.Count > 0)
             {
                 ((CertificateElement)CertificatsListStackPanel.Children[0]).pushButton();
             }

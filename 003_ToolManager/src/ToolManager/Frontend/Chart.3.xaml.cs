@@ -1608,7 +1608,11 @@ namespace toolmanager.Frontend
                                         ((ToolNumberParameter)stepsList[i].getGuiParameter("WSp")).decPointPosition = 2;
                                     }
 
-                                    if (tool.toolType != TOOL_TYPE.IXLELIN)
+                                    if (currentProgramStep == null)
+                                    {
+                                        valuewminrivbee = valuewmaxrivbee = valuemminrivbee = valuemmaxrivbee = 0;
+                                    }
+                                    else if (tool.toolType != TOOL_TYPE.IXLELIN)
                                     {
 
                                         valuewminrivbee = currentProgramStep.getGuiParameter("VALUE_W_MIN").realValue;
@@ -1623,8 +1627,8 @@ namespace toolmanager.Frontend
                                         valuemminrivbee = currentProgramStep.getGuiParameter("VALUE_M_MIN_IXLELIN").realValue;
                                         valuemmaxrivbee= currentProgramStep.getGuiParameter("VALUE_M_MAX_IXLELIN").realValue;
                                     }
-                                    // This null check comes too late. The field reads above would
-                                    // already have thrown on a null program step.
+                                    // Without a program step record, no tolerance windows are
+                                    // drawn for this step.
                                     if (currentProgramStep != null)
                                     {
                                         double startPointerNew = stepsList[i].getGuiParameter("START_POINTER").realValue;

@@ -448,16 +448,16 @@ namespace toolmanager.Frontend
                         if (!this.superPosOn)
                         {
                             // Rivet exports look up GRAPH_PRIV: by the displayed screw number text
-                            // of the entry, not by program number. In overlay mode, every entry in
-                            // chartsList is exported, whether or not it is checked.
-                            datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + this.chartsList[this.ScrewsListBox.SelectedIndex].ScrewNumberTextValue]);
+                            // of the entry, not by program number. In overlay mode, every listed
+                            // entry is exported, whether or not it is checked.
+                            datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + ((ChartStepValuesWrapper)this.ScrewsListBox.SelectedItems[0]).ScrewNumberTextValue]);
                         }
                         else
                         {
 
                             for (int i = 0; i < this.ScrewsListBox.Items.Count; i++)
                             {
-                                datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + this.chartsList[i].ScrewNumberTextValue]);
+                                datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + ((ChartStepValuesWrapper)this.ScrewsListBox.Items[i]).ScrewNumberTextValue]);
                                 
                             }
                         }

@@ -474,12 +474,13 @@ namespace toolmanager.Frontend
                         {
                             for (int i = 0; i < count; i++)
                             {
-                                // Unlike the other group there is no null check here. A missing
-                                // step makes the next call throw, and the catch below then stops
-                                // filling both the step grids and the setup grid.
+                                // As in the other group, a missing step is skipped.
                                 DataStruct step = (DataStruct)tool.dataStructsHash["CHARTSTEP:" + stepItemNumber + ":" + i];
-                                step.modifyParamDefinititons(tool);
-                                steps.Add(new ChartStepValuesWrapper(i, step));
+                                if (step != null)
+                                {
+                                    step.modifyParamDefinititons(tool);
+                                    steps.Add(new ChartStepValuesWrapper(i, step));
+                                }
                             }
                         }
                         // Both grids share one collection of step rows.

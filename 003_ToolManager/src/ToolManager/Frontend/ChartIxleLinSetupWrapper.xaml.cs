@@ -200,8 +200,8 @@ namespace toolmanager.Frontend
         public object[] ConvertBack(object value, System.Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
             // Each result lists the orientation first and the curve type second, matching the
-            // inner bindings. Variants 0 and 1 keep curve type 0, and any value other than 0, 1 or
-            // 2 writes back 0 for both.
+            // inner bindings. Variants 0 and 1 keep curve type 0, and any value other than 0, 1, 2
+            // or 3 writes back 0 for both.
             switch ((int)value)
             {
                 case 0: return new object[] { 0, 0 };
@@ -211,6 +211,7 @@ namespace toolmanager.Frontend
                 // was already set.
                 case 2: ((ToolNumberParameter)parameter).numberValue = 0;
                     return new object[] { 1, 1 };
+                case 3: return new object[] { 0, 1 };
                 default: return new object[] { 0, 0 };
             }
         }

@@ -34,6 +34,7 @@ namespace toolmanager.Frontend
         this.dataStruct = dataStruct;
       }
       this.isEnabled = isEnabled;
+      dataStruct = this.dataStruct;
 
       // Even numbers set up a window and odd numbers a curve, so each window and curve pair shares
       // one displayed index, e.g. number 4 gives window 3 and number 5 gives curve 3.
@@ -100,7 +101,7 @@ namespace toolmanager.Frontend
       {
         ((ToolNumberParameter)forceMaxValueParam).updateTextBoxString();
       }
-      if (toleranceValueParam != null)
+      if (toleranceValueParam is ToolNumberParameter)
       {
         ((ToolNumberParameter)toleranceValueParam).updateTextBoxString();
       }

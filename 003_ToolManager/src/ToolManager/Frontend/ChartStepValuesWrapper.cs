@@ -546,9 +546,8 @@ namespace toolmanager.Frontend
         #region constructorsection
 
         /// <summary>
-        /// The dataStruct argument is still dereferenced below even when it is null. The guard
-        /// above only avoids overwriting the placeholder; passing null throws at the first
-        /// getGuiParameter call.
+        /// When the dataStruct argument is null, the placeholder built by the parameterless
+        /// constructor is kept and used for every binding below.
         /// </summary>
         public ChartStepValuesWrapper(int number, DataStruct dataStruct)
             : this()
@@ -557,6 +556,7 @@ namespace toolmanager.Frontend
             {
                 this.dataStruct = dataStruct;
             }
+            dataStruct = this.dataStruct;
             this.number = number;
 
             // These two bindings are set for every layout, before the layout-specific switch. A

@@ -821,9 +821,7 @@ namespace toolmanager.Frontend
             if ((reason & (1 << (int)(toolmanager.IOData.NIO_REASON.A_LOWER_LIMIT_REACHED))) != 0)
             {
                 res += (res != "" ? ", " : "");
-                res += (reversedJob
-                       ? (string)App.mainWindow.FindResource("NioReason_22")
-                       : (string)App.mainWindow.FindResource("NioReason_IXLELIN_21"));
+                res += (string)App.mainWindow.FindResource("NioReason_22");
             }
 
             if ((reason & (1 << (int)(toolmanager.IOData.NIO_REASON.AREA_TORQUE_UPPER_LIMIT_REACHED))) != 0)

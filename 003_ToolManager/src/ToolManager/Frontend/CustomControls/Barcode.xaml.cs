@@ -86,6 +86,7 @@ namespace toolmanager.Frontend.CustomControls
             : this()
         {
             this.wrapPanel = wrapPanel;
+            this.tool = tool;
         }
 
         public Barcode(Tool tool, WrapPanel wrapPanel, byte number)
@@ -398,10 +399,9 @@ namespace toolmanager.Frontend.CustomControls
             // The version is copied from BARCODE:0, so that entry has to exist.
             datastruct.version = ((DataStruct)tool.dataStructsHash["BARCODE:0"]).version;
             
-            // An existing structure under this key is kept in the table, but this control binds to
-            // the new one, so the two can differ.
-            if(tool.dataStructsHash["BARCODE:" + tempNumber.ToString()]==null)
-                tool.dataStructsHash.Add("BARCODE:" + tempNumber.ToString(), datastruct);
+            // An existing structure under this key is replaced in the table by the new one, so
+            // this control binds to the registered structure.
+            tool.dataStructsHash["BARCODE:" + tempNumber.ToString()] = datastruct;
             barcode = datastruct;
             tool.barcode_record[tempNumber].numberValue = 1;
             barcodeIsPresent = true;
@@ -515,8 +515,8 @@ namespace toolmanager.Frontend.CustomControls
                 byte unusedindex = 0;
 
             
-                // Unlike in the add handler, the search here starts at 0.
-                for (unusedindex = 0; unusedindex < 100; unusedindex++)
+                // As in the add handler, the search here starts at 1.
+                for (unusedindex = 1; unusedindex < 100; unusedindex++)
                 {
                     if (tool.barcode_record[unusedindex].numberValue == 0)
                         break;

@@ -587,11 +587,14 @@ namespace toolmanager.Frontend.CustomControls
             structTemp.parent = (DataStruct)tool.dataStructsHash["SCANRECORD"];
             structTemp.version = ((DataStruct)this.tool.dataStructsHash["BARCODE:0"]).version;
 
-            // An existing hash entry is kept rather than replaced, but this card still binds to
-            // the newly created struct.
+            // An existing hash entry is replaced, so this card binds to the stored struct.
             if (tool.dataStructsHash["BARCODE:" + this.tempNumber.ToString()] == null)
             {
                 tool.dataStructsHash.Add("BARCODE:" + this.tempNumber.ToString(), structTemp);
+            }
+            else
+            {
+                tool.dataStructsHash["BARCODE:" + this.tempNumber.ToString()] = structTemp;
             }
             this.barcode = structTemp;
             // Marking the slot used before searching for a free slot keeps this slot from being
@@ -696,8 +699,8 @@ namespace toolmanager.Frontend.CustomControls
                     }
                 }
                 byte i_new = 0;
-                // This search starts at slot 0, unlike addButton_Click, which starts at 1.
-                for (i_new = 0; i_new < 100; ++i_new)
+                // This search starts at slot 1, like addButton_Click.
+                for (i_new = 1; i_new < 100; ++i_new)
                     if (tool.barcode_record[i_new].numberValue == 0) break;
 
                 if (i_new != 100)

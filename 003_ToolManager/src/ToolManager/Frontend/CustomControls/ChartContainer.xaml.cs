@@ -404,6 +404,15 @@ namespace toolmanager.Frontend.CustomControls
                 return this.elementRectangle.Contains(position);
             }
 
+            private bool stepTolerance(int step)
+            {
+                System.Drawing.PointF before = this.centerPoint;
+                if (step < 0 && tolerance.numberValue <= 0) { return false; }
+                tolerance.numberValue = tolerance.numberValue + step;
+                this.calculatePixelPosition();
+                return this.centerPoint != before;
+            }
+
             /// <summary>
             /// This grows the axis maxima so that the dragged values stay visible. It does nothing
             /// for inactive elements, for tolerance handles whose orientation does not apply, and
@@ -723,22 +732,20 @@ namespace toolmanager.Frontend.CustomControls
                             // A tolerance handle is moved by stepping the tolerance one unit at a
                             // time and recomputing the handle position until it passes the mouse.
                             // For C2 the handle sits left of the curve middle, so a larger
-                            // tolerance moves it left. The loop ends only once the handle position
-                            // has crossed the mouse.
+                            // tolerance moves it left. The loop ends once the handle position
+                            // has crossed the mouse, or when a step no longer moves it.
                             if (mousePos.X > centerPoint.X)
                             {
                                 while (mousePos.X > centerPoint.X)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue - 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(-1)) { break; }
                                 }
                             }
                             else
                             {
                                 while (mousePos.X < centerPoint.X)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue + 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(1)) { break; }
                                 }
                             }
                             break;
@@ -751,16 +758,14 @@ namespace toolmanager.Frontend.CustomControls
                             {
                                 while (mousePos.X > centerPoint.X)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue + 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(1)) { break; }
                                 }
                             }
                             else
                             {
                                 while (mousePos.X < centerPoint.X)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue - 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(-1)) { break; }
                                 }
                             }
                             break;
@@ -773,16 +778,14 @@ namespace toolmanager.Frontend.CustomControls
                             {
                                 while (mousePos.Y > centerPoint.Y)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue + 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(1)) { break; }
                                 }
                             }
                             else
                             {
                                 while (mousePos.Y < centerPoint.Y)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue - 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(-1)) { break; }
                                 }
                             }
                             break;
@@ -793,16 +796,14 @@ namespace toolmanager.Frontend.CustomControls
                             {
                                 while (mousePos.Y > centerPoint.Y)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue - 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(-1)) { break; }
                                 }
                             }
                             else
                             {
                                 while (mousePos.Y < centerPoint.Y)
                                 {
-                                    tolerance.numberValue = tolerance.numberValue + 1;
-                                    this.calculatePixelPosition();
+                                    if (!stepTolerance(1)) { break; }
                                 }
                             }
                             break;

@@ -114,7 +114,7 @@ namespace toolmanager.Frontend.CustomControls
                     // Auto columns are stored as -1 so they restore as Auto rather than freezing
                     // their current measured width.
                     if (this.Columns[i].Width.UnitType != DataGridLengthUnitType.Auto)
-                        newWidths[i] = (int)this.Columns[i].Width.Value;
+                        newWidths[i] = (int)(this.Columns[i].Width.UnitType == DataGridLengthUnitType.Pixel ? this.Columns[i].Width.Value : this.Columns[i].ActualWidth);
                     else
                         newWidths[i] = -1;
                 }

@@ -13,7 +13,8 @@ namespace toolmanager.Frontend.CustomControls
             InitializeComponent();
             // The change callback never runs for the registered default of false, so the starting
             // visibility has to be set here by hand.
-            EndValCanvas.Visibility = Visibility.Hidden;
+            EndValCanvas.Visibility = Visibility.Visible;
+            MaxValCanvas.Visibility = Visibility.Hidden;
         }
 
         public bool PowerIsOn

@@ -410,6 +410,11 @@ namespace toolmanager.Frontend.CustomControls
         /// </summary>
         private void DuplicateProgramMenuItem_Click(object sender, RoutedEventArgs e)
         {
+            // An empty slot tile has no program to copy.
+            if (program == null)
+            {
+                return;
+            }
             //Prüfe ob L Tool, kein Duplizieren möglich
             try
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using toolmanager.Threads;
@@ -29,6 +30,9 @@ namespace toolmanager.Frontend
         private DispatcherFrame frame;
         private string barcodeString { get; set; }
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Entwickler DataMatrix
         /// </summary>
@@ -52,11 +56,14 @@ namespace toolmanager.Frontend
                 // instead of showing a differently coloured box.
                 options.BackColor = System.Drawing.Color.FromArgb(255, 209,209,209 ); ;
                 var temp = encoder.EncodeImage(barcodeString, options);
+                IntPtr hBitmap = temp.GetHbitmap();
                 var temp2 = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        temp.GetHbitmap(),
+                        hBitmap,
                         IntPtr.Zero,
                         Int32Rect.Empty,
                         BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
+                temp.Dispose();
 
                 BarcodeImage.Source = temp2;
             }
@@ -131,11 +138,14 @@ namespace toolmanager.Frontend
                     // grey screen colour. Margin and module size stay the same as on screen.
                     options.BackColor = System.Drawing.Color.FromArgb(255, 255, 255, 255);
                     var bitmap = encoder.EncodeImage(barcodeString, options);
+                    IntPtr hBitmap = bitmap.GetHbitmap();
                     var barcodeImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                            bitmap.GetHbitmap(),
+                            hBitmap,
                             IntPtr.Zero,
                             Int32Rect.Empty,
                             BitmapSizeOptions.FromEmptyOptions());
+                    DeleteObject(hBitmap);
+                    bitmap.Dispose();
                     Image i = new Image();
                     i.Source = barcodeImage;
                     PrintWindow.PrintBarcode(i);

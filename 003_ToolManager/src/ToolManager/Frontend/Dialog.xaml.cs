@@ -98,10 +98,10 @@ namespace toolmanager.Frontend
                     Abort_Button.Visibility = Visibility.Visible;
                     break;
             }
-            // Both captions are read from the main window resources under fixed keys. This happens
+            // Both captions are taken from the given parameters. This happens
             // after the switch and for every dialog type.
-            Ok_Button.Content = (string)App.mainWindow.FindResource("okButtonCaption");
-            Abort_Button.Content = (string)App.mainWindow.FindResource("abortButtonCaption");
+            Ok_Button.Content = okButtonCaption;
+            Abort_Button.Content = abortButtonCaption;
         }
 
 

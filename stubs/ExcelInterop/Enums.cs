@@ -20,6 +20,11 @@ namespace Microsoft.Office.Interop.Excel
 		xlXYScatterLinesNoMarkers = 75
 	}
 
+	public enum XlRowCol
+	{
+		xlColumns = 2
+	}
+
 	public enum XlChartLocation
 	{
 		xlLocationAsNewSheet = 1

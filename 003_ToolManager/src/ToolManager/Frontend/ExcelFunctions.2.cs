@@ -244,32 +244,34 @@ namespace toolmanager.Frontend
                     BorderAround(workSheet.Range[wegX + "2", wegY + Convert.ToString(maxPoints + 1)]);
 
                     // wegXSec is column B and wegYSec is column G, the first data column. The
-                    // chart source range is therefore B1:G1.
+                    // chart source range runs from column G to the last data column over all rows.
                     string wegXSec = workSheet.Cells[cell, 2].Address.Split('$')[1];
                     string wegYSec = workSheet.Cells[cell, offset].Address.Split('$')[1];
 
-                    // weg2X is the column after the first data column, and weg2Y is the last
-                    // written data column. Together they give the span this program contributes to
+                    // weg2X is the travel column, and weg2Y is the force column for DMS, otherwise
+                    // the current column. Together they give the curve this program contributes to
                     // the shared comparison chart.
-                    string weg2X = workSheet.Cells[cell, offset + 1].Address.Split('$')[1];
-                    string weg2Y = workSheet.Cells[cell, offset + unit].Address.Split('$')[1];
+                    string weg2X = workSheet.Cells[cell, offset + (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 ? 1 : 0)].Address.Split('$')[1];
+                    string weg2Y = workSheet.Cells[cell, offset + (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 ? 1 : 0) + (((List<List<int>>)dataStruct.optionalData)[1].Count > 0 ? 1 : 0) + ((isDMS || ((List<List<int>>)dataStruct.optionalData)[0].Count == 0) ? 0 : 1)].Address.Split('$')[1];
 
-                    range = (Microsoft.Office.Interop.Excel.Range)workSheet.Range[weg2X + "1", weg2Y + "1"];
+                    range = (Microsoft.Office.Interop.Excel.Range)workSheet.Range[weg2X + "2", weg2X + (maxPoints + 1).ToString()];
                     // chartWeg2 exists only when more than one program is exported. Each program
                     // adds one series to it, named after its sheet.
                     if (chartWeg2 != null)
                     {
                         Microsoft.Office.Interop.Excel.Series seriesWeg2 = ((Microsoft.Office.Interop.Excel.Series)chartWeg2.SeriesCollection(System.Type.Missing).NewSeries());
                         seriesWeg2.XValues = range;
-                        seriesWeg2.Values = workSheet.Range[weg2X + "1", weg2Y + (maxPoints + 1).ToString()];
+                        seriesWeg2.Values = workSheet.Range[weg2Y + "2", weg2Y + (maxPoints + 1).ToString()];
                         seriesWeg2.Name = workSheet.Name;
                     }
 
-                    range = (Microsoft.Office.Interop.Excel.Range)workSheet.Range[wegXSec + "1", wegYSec + "1"];
+                    range = (Microsoft.Office.Interop.Excel.Range)workSheet.Range[wegYSec + "1", workSheet.Cells[cell, offset + unit - 1].Address.Split('$')[1] + (maxPoints + 1).ToString()];
                     // Each program sheet gets its own smoothed XY chart. Its series are fetched by
                     // index below, so their order must match the column order written above.
                     Microsoft.Office.Interop.Excel.Chart chart1 = workSheet.Shapes.AddChart(Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing).Chart;
-                    chart1.ChartWizard(range, Microsoft.Office.Interop.Excel.XlChartType.xlXYScatterSmoothNoMarkers, missValue, missValue, missValue, missValue, missValue, missValue, "", missValue, missValue);
+                    chart1.ChartWizard(range, Microsoft.Office.Interop.Excel.XlChartType.xlXYScatterSmoothNoMarkers, missValue, Microsoft.Office.Interop.Excel.XlRowCol.xlColumns, (((List<List<int>>)dataStruct.optionalData)[4].Count > 0) ? 1 : 0, 1, missValue, missValue, "", missValue, missValue);
+                    // The series below take their X values from the data rows of the first data column.
+                    range = (Microsoft.Office.Interop.Excel.Range)workSheet.Range[wegYSec + "2", wegYSec + (maxPoints + 1).ToString()];
                     // The chart is anchored at the top-left corner of cell D3.
                     chart1.ChartArea.Left = (double)workSheet.Range["D3", "D3"].Left;
                     chart1.ChartArea.Top = (double)workSheet.Range["D3", "D3"].Top;
@@ -283,15 +285,16 @@ namespace toolmanager.Frontend
                     Microsoft.Office.Interop.Excel.Axis myAxis = null;
                     chartAxis.HasTitle = true;
                     chartAxis.AxisTitle.Text = (string)App.mainWindow.FindResource("Excel_Label_88") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
-                    // From here offset counts series instead of columns. It is reset to 0 and
-                    // moves forward once per channel that is present, so that
-                    // SeriesCollection(offset) follows the same channel order as the columns.
-                    offset = 0;
+                    // From here offset counts series instead of columns. It starts at 0 when a
+                    // time column is present and at 1 otherwise, and moves forward once per
+                    // channel that is present, so that SeriesCollection(offset) follows the same
+                    // channel order as the columns.
+                    offset = (((List<List<int>>)dataStruct.optionalData)[4].Count > 0) ? 0 : 1;
                     myAxis = (Microsoft.Office.Interop.Excel.Axis)chart1.Axes(Microsoft.Office.Interop.Excel.XlAxisType.xlValue, Microsoft.Office.Interop.Excel.XlAxisGroup.xlPrimary);
                     myAxis.HasTitle = false;
 
                     // unit is reset to 0 and is not increased again in the rest of this loop, so
-                    // every offset + unit below equals offset, the number of channels present.
+                    // every offset + unit below equals offset, one past the last series index.
                     unit = 0;
                     // The time channel gets no series of its own. It only moves the series index
                     // forward, so that travel and the later channels pick the following series.
@@ -442,29 +445,29 @@ namespace toolmanager.Frontend
                                 // tolerance 5 give "=10-10*0.05" = 9.5 and "=10+10*0.05" = 10.5.
                                 if ((dataStruct.getGuiParameter("CURVE_ORIENTATION_BIT_" + b).numberValue) == 0)
                                 {
-                                    workSheet.Cells[cell, offset + unit + 7].Formula = "=" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                            + "-" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                            + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 8].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 7].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 9].Formula = "=" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                            + "+" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 8].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
+                                            + "-" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 10].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 9].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
-                                            + "-" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 10].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
+                                            + "+" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                             + "-" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 13].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
-                                            + "+" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
+                                            + "-" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 13].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                             + "+" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                            + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
+                                    workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
+                                            + "+" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
 
 
@@ -502,29 +505,29 @@ namespace toolmanager.Frontend
                                     // In the other orientation, only the upper and lower Y limits
                                     // of the band are swapped (+ and - on columns +11 to +14). The
                                     // X columns are built the same way as for orientation 0.
-                                    workSheet.Cells[cell, offset + unit + 7].Formula = "=" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                                    + "-" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                                    + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 8].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 7].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 9].Formula = "=" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
-                                                    + "+" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 8].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
+                                                    + "-" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 10].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
+                                    workSheet.Cells[cell, offset + unit + 9].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
-                                                    + "+" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 10].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
+                                                    + "+" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                                     + "+" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 13].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
-                                                    + "-" + (workSheet.Cells[cell, offset + unit + 3].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
+                                                    + "+" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                    workSheet.Cells[cell, offset + unit + 13].Formula = "=" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
                                                     + "-" + (workSheet.Cells[cell, offset + unit + 4].Value * relationY).ToString()
+                                                    + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
+                                    workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
+                                                    + "-" + (workSheet.Cells[cell, offset + unit + 5].Value * relationY).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
 
                                     Microsoft.Office.Interop.Excel.SeriesCollection mySeriescol = (Microsoft.Office.Interop.Excel.SeriesCollection)chart1.SeriesCollection(missValue);
@@ -606,18 +609,20 @@ namespace toolmanager.Frontend
                             if (dataStruct.getGuiParameter("CURVE_BIT_" + b).numberValue == 1)//Kurve
                             {
                                 workSheet.Cells[cell, offset + unit + 1] = (string)App.mainWindow.FindResource("Excel_Label_PRIV_151") + " " + (b + 1);
-                                // Only the Y limits are written for a curve in this branch.
-                                // Columns +2 and +5 keep whatever the previous window or curve
-                                // left in this same row.
+                                // The X limits go to columns +2 and +3, the Y limits to columns
+                                // +4 and +5, and the tolerance to column +6.
+                                workSheet.Cells[cell, offset + unit + 2] = dataStruct.getGuiParameter("CURV_X1_" + b).realValue;
+                                workSheet.Cells[cell, offset + unit + 3] = dataStruct.getGuiParameter("CURV_X2_" + b).realValue;
+                                workSheet.Cells[cell, offset + unit + 6] = dataStruct.getGuiParameter("CURV_TOLERANCE_MIN_" + b).realValue;
                                 if (dataStruct.getGuiParameter("DMS").numberValue == 0)//WP
                                 {
                                     workSheet.Cells[cell, offset + unit + 4] = dataStruct.getGuiParameter("CURV_Y2_" + b).realValue;
-                                    workSheet.Cells[cell, offset + unit + 3] = dataStruct.getGuiParameter("CURV_Y1_" + b).realValue;
+                                    workSheet.Cells[cell, offset + unit + 5] = dataStruct.getGuiParameter("CURV_Y1_" + b).realValue;
                                 }
                                 else//DMS
                                 {
                                     workSheet.Cells[cell, offset + unit + 4] = dataStruct.getGuiParameter("CURV_Y2_" + b).realValue;
-                                    workSheet.Cells[cell, offset + unit + 3] = dataStruct.getGuiParameter("CURV_Y1_" + b).realValue;
+                                    workSheet.Cells[cell, offset + unit + 5] = dataStruct.getGuiParameter("CURV_Y1_" + b).realValue;
                                 }
                                 #region curve
                                 if (dataStruct.getGuiParameter("CURVE_ORIENTATION_BIT_" + b).numberValue == 0)
@@ -637,11 +642,11 @@ namespace toolmanager.Frontend
                                     workSheet.Cells[cell, offset + unit + 10].Formula = "=" + (workSheet.Cells[cell, offset + unit + 5].Value).ToString()
                                             + "+" + (workSheet.Cells[cell, offset + unit + 5].Value).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
-                                    // The position edges mix two columns. Each is built as column
-                                    // n+1 times relationX, minus or plus column n times relationX
-                                    // times the tolerance.
+                                    // The position edges take the X limits from columns +2 and +3.
+                                    // Each is built as the limit times relationX, minus or plus the
+                                    // first limit (column +2) times relationX times the tolerance.
                                     workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
-                                            + "-" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                            + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                             + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
@@ -650,7 +655,7 @@ namespace toolmanager.Frontend
                                             + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
-                                            + "+" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                            + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                             + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     Microsoft.Office.Interop.Excel.SeriesCollection mySeriescol = (Microsoft.Office.Interop.Excel.SeriesCollection)chart1.SeriesCollection(missValue);
                                     Microsoft.Office.Interop.Excel.Series series7to8 = ((Microsoft.Office.Interop.Excel.Series)mySeriescol.NewSeries());
@@ -685,7 +690,7 @@ namespace toolmanager.Frontend
                                                     + "+" + (workSheet.Cells[cell, offset + unit + 5].Value).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     workSheet.Cells[cell, offset + unit + 11].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
-                                                    + "+" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                                    + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     workSheet.Cells[cell, offset + unit + 12].Formula = "=" + (workSheet.Cells[cell, offset + unit + 3].Value * relationX).ToString()
                                                     + "+" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
@@ -694,7 +699,7 @@ namespace toolmanager.Frontend
                                                     + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     workSheet.Cells[cell, offset + unit + 14].Formula = "=" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
-                                                    + "-" + (workSheet.Cells[cell, offset + unit + 1].Value * relationX).ToString()
+                                                    + "-" + (workSheet.Cells[cell, offset + unit + 2].Value * relationX).ToString()
                                                     + "*" + (workSheet.Cells[cell, offset + unit + 6].Value / 100).ToString();
                                     Microsoft.Office.Interop.Excel.SeriesCollection mySeriescol = (Microsoft.Office.Interop.Excel.SeriesCollection)chart1.SeriesCollection(missValue);
                                     Microsoft.Office.Interop.Excel.Series series7to8 = ((Microsoft.Office.Interop.Excel.Series)mySeriescol.NewSeries());
@@ -722,8 +727,8 @@ namespace toolmanager.Frontend
 
                     // The information table starts two columns after the tolerance helper area.
                     // For example, with all five channels present, offset 5 and unit 0 put it at
-                    // column 7 (G).
-                    offset = offset + unit + 2;
+                    // column 21 (U).
+                    offset = offset + unit + 16;
 
                     //Zusatzinformationen
                     cell = 1;
@@ -828,9 +833,10 @@ namespace toolmanager.Frontend
                                 workSheet.Cells[cell, offset + 4] = dataStruct.getGuiParameter("CURV_Y2_" + i).realValue;
                                 workSheet.Cells[cell, offset + 3] = dataStruct.getGuiParameter("CURV_Y1_" + i).realValue;
                             }
-                            // The tolerance is written to column +5, while the band formulas below
-                            // read column +6 for the percentage.
+                            // The tolerance is written to column +5 and copied to column +6, which
+                            // the band formulas below read for the percentage.
                             workSheet.Cells[cell, offset + 5] = dataStruct.getGuiParameter("CURV_TOLERANCE_MIN_" + i).realValue;
+                            workSheet.Cells[cell, offset + 6] = dataStruct.getGuiParameter("CURV_TOLERANCE_MIN_" + i).realValue;
 
                             #region curve
                             if (dataStruct.getGuiParameter("CURVE_ORIENTATION_BIT_" + i).numberValue == 0)//Richtung Kurve

@@ -36,7 +36,7 @@ namespace toolmanager.Frontend
         {
             // Both properties default to 0; for ShowLanguage that is an empty bit mask with no
             // language offered until the constructor copies the stored value.
-            LanguageGUIProperty = DependencyProperty.Register("Language", typeof(int), typeof(GuiSetup), new PropertyMetadata(0));
+            LanguageGUIProperty = DependencyProperty.Register("LanguageGUI", typeof(int), typeof(GuiSetup), new PropertyMetadata(0));
             ShowLanguageProperty = DependencyProperty.Register("ShowLanguage", typeof(int), typeof(GuiSetup), new PropertyMetadata(0));
         }
 
@@ -48,9 +48,9 @@ namespace toolmanager.Frontend
             LanguageGUI = App.mainFrame.language;
             ShowLanguage = App.mainFrame.showLanguage;
 
-            Binding LanguageGUIBinding = new Binding("Language");
+            Binding LanguageGUIBinding = new Binding("LanguageGUI");
             LanguageGUIBinding.Source = this;
-            // The combo box index and the Language property are bound both ways, so the language
+            // The combo box index and the LanguageGUI property are bound both ways, so the language
             // index equals the item position in the XAML list.
             LanguageComboBox.SetBinding(Selector.SelectedIndexProperty, LanguageGUIBinding);
 
@@ -583,8 +583,8 @@ namespace toolmanager.Frontend
                 if (System.Windows.Forms.DialogResult.OK == filedlg)
                 {
                     string str = folderBrowserDialog.SelectedPath;
-                    // Doubled backslashes are collapsed so the text box shows a plain path.
-                    PfadTextBox.Text = str.Replace(@"\\", @"\");
+                    // Doubled backslashes after a leading share prefix are collapsed so the text box shows a plain path.
+                    PfadTextBox.Text = str.StartsWith(@"\\") ? @"\" + str.Replace(@"\\", @"\") : str.Replace(@"\\", @"\");
                 }
             }
             catch (Exception ex)
@@ -671,9 +671,16 @@ namespace toolmanager.Frontend
             bool filecheck = true;
 
             ResourceDictionary rd = new ResourceDictionary();
-            // Loading the source parses the file immediately, outside the try block, so an
-            // unreadable or malformed file is not caught here.
-            rd.Source = new Uri((string)path, UriKind.Absolute);
+            // Loading the source parses the file immediately; an unreadable or malformed file
+            // marks the import as rejected.
+            try
+            {
+                rd.Source = new Uri((string)path, UriKind.Absolute);
+            }
+            catch
+            {
+                filecheck = false;
+            }
 
             // The import is accepted only when keys 1 to 25 each have an abbreviation and both
             // configuration bit entries; one missing key rejects the whole file.

@@ -35,7 +35,7 @@ namespace toolmanager.Frontend.IXLELIN
                 tool.environment.adjustionIsActive = false;
 
 
-            if (DateTabItem.IsSelected && !tool.environment.readDateIsActive)
+            if (DateTabItem.IsSelected && tool != null && !tool.environment.readDateIsActive)
             {
                 if (tool != null)
                 {

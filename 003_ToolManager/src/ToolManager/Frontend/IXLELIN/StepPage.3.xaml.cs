@@ -330,14 +330,20 @@ namespace toolmanager.Frontend.IXLELIN
             int minTorqueMin = this.step.getGuiParameter("VALUE_M_MIN_IXLELIN").numberValue;
             // This is the lower force limit as tenths of a percent below the set force, with the
             // sign flipped so it shows as positive. For example, with set force 200 and minimum
-            // 180: -(180 - 200) * 1000 / 200 = 100. When the set force is 0, the double division
-            // gives infinity or NaN, and the int cast of that has no defined value.
-            this.forceMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minTorqueMin - currentTorqueMin) * 1000d / currentTorqueMin);
+            // 180: -(180 - 200) * 1000 / 200 = 100. When the set force is 0, the percent is left
+            // at its current value.
+            if (currentTorqueMin != 0)
+            {
+                this.forceMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minTorqueMin - currentTorqueMin) * 1000d / currentTorqueMin);
+            }
             // M_MAX Limit
             int maxTorqueMax = this.step.getGuiParameter("VALUE_M_MAX_IXLELIN").numberValue;
             // This is the upper force limit in tenths of a percent above the set force. For
             // example, with set force 200 and maximum 230: (230 - 200) * 1000 / 200 = 150.
-            this.forceMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxTorqueMax - currentTorqueMin) * 1000d / currentTorqueMin);
+            if (currentTorqueMin != 0)
+            {
+                this.forceMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxTorqueMax - currentTorqueMin) * 1000d / currentTorqueMin);
+            }
 
 
             this.SetBinding(controlThresHoldPercentProperty, this.step.getGuiParameter("CONTROL_THRESHOLD").getBindingNumberValue());
@@ -377,13 +383,17 @@ namespace toolmanager.Frontend.IXLELIN
             int currentAngleMin = this.step.getGuiParameter("VALUE_WA_IXLELIN").numberValue;
             int minAngleMin = this.step.getGuiParameter("VALUE_W_MIN_IXLELIN").numberValue;
             int maxAngleMin = this.step.getGuiParameter("VALUE_W_MAX_IXLELIN").numberValue;
-            // Unlike the force and current lines, here only the product is rounded, before the
-            // division. The int cast then truncates toward zero. For example, set 300 and minimum
-            // 289: -(int)(-3300 / 300.0) = 11, but 299 gives -(int)(-3.33) = 3, not a rounded
-            // value.
-            this.angleMinLimitPercentParameter.numberValue = -(int)(Math.Round(((double)minAngleMin - currentAngleMin) * 1000d) / currentAngleMin);
+            // This uses the same rounded tenths-of-a-percent scheme as force. With a set angle of
+            // 0, the percent is left at its current value.
+            if (currentAngleMin != 0)
+            {
+                this.angleMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minAngleMin - currentAngleMin) * 1000d / currentAngleMin);
+            }
             // W_MAX Limit
-            this.angleMaxLimitPercentParameter.numberValue = (int)(Math.Round(((double)maxAngleMin - currentAngleMin) * 1000d) / currentAngleMin);
+            if (currentAngleMin != 0)
+            {
+                this.angleMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxAngleMin - currentAngleMin) * 1000d / currentAngleMin);
+            }
             echoPropertyChange++;
             this.SetBinding(angleLimitMinPercentProperty, this.angleMinLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(angleLimitMaxPercentProperty, this.angleMaxLimitPercentParameter.getBindingNumberValue());
@@ -406,10 +416,16 @@ namespace toolmanager.Frontend.IXLELIN
             int minCurrentMin = this.step.getGuiParameter("VALUE_I_MIN").numberValue;
             int maxCurrentMin = this.step.getGuiParameter("VALUE_I_MAX").numberValue;
             // This uses the same tenths-of-a-percent scheme as force. With a set current of 0, the
-            // result again comes from a division by zero.
-            this.currentMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
+            // percent is left at its current value.
+            if (currentCurrentMin != 0)
+            {
+                this.currentMinLimitPercentParameter.numberValue = -(int)Math.Round(((double)minCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
+            }
             // I_MAX Limit
-            this.currentMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
+            if (currentCurrentMin != 0)
+            {
+                this.currentMaxLimitPercentParameter.numberValue = (int)Math.Round(((double)maxCurrentMin - currentCurrentMin) * 1000d / currentCurrentMin);
+            }
             echoPropertyChange++;
             this.SetBinding(currentLimitMinPercentProperty, this.currentMinLimitPercentParameter.getBindingNumberValue());
             this.SetBinding(currentLimitMaxPercentProperty, this.currentMaxLimitPercentParameter.getBindingNumberValue());

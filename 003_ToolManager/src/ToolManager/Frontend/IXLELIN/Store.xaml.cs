@@ -88,9 +88,10 @@ namespace toolmanager.Frontend.IXLELIN
             cal_next.Bindings.Add(this.tool.getParameter("TOOLSTORE", "CAL_TIME_NEXT_1").getBindingNumberValue());
             cal_next.Bindings.Add(this.tool.getParameter("TOOLSTORE", "CAL_TIME_NEXT_0").getBindingNumberValue());
             cal_next.Converter = new parameterToDateTime();
-            // One-way from the tool, so local edits of NextCalibrationDate stay in the panel until
-            // Calibrated is pressed.
-            cal_next.Mode = BindingMode.OneWay;
+            // Reads from the tool only; the explicit trigger keeps the binding in place while local
+            // edits of NextCalibrationDate stay in the panel until Calibrated is pressed.
+            cal_next.Mode = BindingMode.TwoWay;
+            cal_next.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
             ((Binding)cal_next.Bindings[0]).Mode = BindingMode.OneWay;
             ((Binding)cal_next.Bindings[1]).Mode = BindingMode.OneWay;
             SetBinding(Store1.NextCalibrationDateProperty, cal_next);
@@ -304,7 +305,7 @@ namespace toolmanager.Frontend.IXLELIN
         private void Calibrated_Button_Click(object sender, RoutedEventArgs e)
         {
             // Copying the chosen next date into NextCalibrationDateTemp pushes it through the
-            // two-way binding into CAL_TIME_NEXT. NextCalibrationDate's own binding is one-way, so
+            // two-way binding into CAL_TIME_NEXT. NextCalibrationDate's own binding never writes back, so
             // edits made in the date picker and the days box only reach the tool this way.
             NextCalibrationDateTemp = NextCalibrationDate;
             // Setting the last-calibration date writes today's midnight back into CAL_TIME_ACT

@@ -283,7 +283,7 @@ namespace toolmanager.Frontend.IXLELIN
                 {
                     typ = "PF" ;
                 }
-                else if (aTyp[0].StartsWith("EB"))
+                else if (aTyp[0].StartsWith("EB") && !aTyp[0].StartsWith("EBNL"))
                 {
                     // Indexes [2] and [3] throw on "EB" or "EBS" alone, which the catch turns into
                     // "L".

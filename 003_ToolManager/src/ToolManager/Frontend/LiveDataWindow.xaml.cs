@@ -24,9 +24,10 @@ namespace toolmanager.Frontend
         private static StreamReader streamReader;
         /// <summary>
         /// Raw bytes appended by the reader thread and read by Convert and Clear on the UI thread,
-        /// with no locking between them.
+        /// all under chartLock.
         /// </summary>
         private static List<byte> chartData;
+        private static readonly object chartLock = new object();
         /// <summary>
         /// Counts bytes, not samples; Convert reads valuesCounter / 2 little-endian 16-bit words.
         /// </summary>
@@ -146,8 +147,11 @@ namespace toolmanager.Frontend
         private void Clear_Click(object sender, RoutedEventArgs e)
         {
             // Resetting valuesCounter stops Convert from reading past the emptied buffer.
-            chartData?.Clear();
-            valuesCounter = 0;
+            lock (chartLock)
+            {
+                chartData?.Clear();
+                valuesCounter = 0;
+            }
         }
 
         private void Convert_Click(object sender, RoutedEventArgs e)
@@ -163,6 +167,7 @@ namespace toolmanager.Frontend
             // Words form records of six: word 0 holds status bits, words 1 to 5 the five measured
             // channels. A trailing partial record leaves the later lists shorter than
             // channelData0.
+            lock (chartLock)
             for (var i = 0; i < valuesCounter / 2; i++)
             {
                 try
@@ -290,8 +295,11 @@ namespace toolmanager.Frontend
                                     break;
                                 else
                                 {
-                                    chartData.Add((byte)read);
-                                    valuesCounter++;
+                                    lock (chartLock)
+                                    {
+                                        chartData.Add((byte)read);
+                                        valuesCounter++;
+                                    }
                                 }
                             }
                         }

@@ -225,9 +225,13 @@ namespace toolmanager.Frontend
                             App.ccurrentTool.connection.close();
                             break;
                         }
-                        // Ends every pushed dispatcher frame on each 100 ms pass, so open modal
-                        // dialogs return out of PushFrame while the unlock is pending.
-                        Dispatcher.ExitAllFrames();
+                        // Ends the frames of open lock dialogs on the UI thread on each 100 ms
+                        // pass, so they return out of PushFrame while the unlock is pending.
+                        App.mainWindow.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                        {
+                            foreach (DispatcherFrame openFrame in App.mainFrame.openDialogsFrames)
+                                openFrame.Continue = false;
+                        }));
                         System.Threading.Thread.Sleep(100);
                     }
 
@@ -273,8 +277,8 @@ namespace toolmanager.Frontend
             if (!App.mainFrame.cmdMode)
             {
                 App.mainFrame.openDialogsFrames.Add(this.frame);
-                // Blocks here while still pumping messages, until Continue is false or
-                // ExitAllFrames is called; the frame is in openDialogsFrames only for this span.
+                // Blocks here while still pumping messages, until Continue is false; the frame is
+                // in openDialogsFrames only for this span, where unlockThread can end it.
                 Dispatcher.PushFrame(this.frame);
                 App.mainFrame.openDialogsFrames.Remove(this.frame);
             }

@@ -76,6 +76,7 @@ namespace toolmanager.Frontend.MV3
         public int PortDigitsPort4_P2 { get; set; }
         public int PortDigitsPort5_P2 { get; set; }
         public bool calibrationThreadRun { get; set; }
+        private int calibrationRun;
 
         public Calibration(Tool tool)
             : this()
@@ -125,6 +126,7 @@ namespace toolmanager.Frontend.MV3
 
             //Write
             ((DataStruct)tool.dataStructsHash["DIAG_SETUP_MV3"]).state = STATE.CHANGED;
+            ((DataStruct)tool.dataStructsHash["TOOL_VALUES_MV3"]).state = STATE.CHANGED;
             App.mainFrame.Button_ToolWrite(null, null);
             addTextLog("Werte initialisieren");
             addTextLog("Lade-Funktion aktivieren");
@@ -161,6 +163,8 @@ namespace toolmanager.Frontend.MV3
                     NextButton.IsEnabled = true;
                     AbortButton.IsEnabled = true;
                     addTextLog("weiter...");
+                    calibrationRun++;
+                    calibrationThreadRun = true;
                     // The worker gets this control as its parameter and calls back into it through
                     // the dispatcher.
                     System.Threading.ThreadPool.QueueUserWorkItem(Calibration_Thread, this);
@@ -193,6 +197,7 @@ namespace toolmanager.Frontend.MV3
         public static void Calibration_Thread(object param)
         {
             Calibration calibration = (Calibration)param;
+            int run = calibration.calibrationRun;
 
             // Invoke blocks the worker until the UI thread has run the action, so log order
             // follows step order.
@@ -204,18 +209,21 @@ namespace toolmanager.Frontend.MV3
                 })
             );
             Thread.Sleep(5000);
+            if (!calibration.calibrationThreadRun || run != calibration.calibrationRun)
+            {
+                return;
+            }
             // Step 10 is the first case of the sequence; the worker advances it automatically, and
             // the Weiter button can also call the same handler in between.
             calibration.step = 10;
 
             // Abort_Button_Click clears this flag. The loop only sees the change after its current
             // invoke and sleep, so one more step can still run.
-            calibration.calibrationThreadRun = true;
 
             // Each pass drives one step on the UI thread, then waits 10 s. Steps 30, 50 and 70
             // only change targets and set the next step, so the following pass does the measuring
             // after that settling time.
-            while (calibration.calibrationThreadRun)
+            while (calibration.calibrationThreadRun && run == calibration.calibrationRun)
             {
                 App.mainFrame.Dispatcher.Invoke(
                 DispatcherPriority.DataBind,
@@ -765,6 +773,7 @@ namespace toolmanager.Frontend.MV3
                             {
                                 addTextLog("Abgleichswerte sind zu groß oder zu klein");
                                 step = 90;
+                                Nex_Button_Click(null, null);
                                 return;
                             }
 

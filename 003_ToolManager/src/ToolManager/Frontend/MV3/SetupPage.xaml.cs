@@ -55,6 +55,10 @@ namespace toolmanager.Frontend.MV3
         private toolmanager.Parameter.Tool tool { get; set; }
         private bool basicSettigsAdwanced { get; set; }
 
+        // Newest page built for each tool, held weakly so it does not keep the page alive.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<toolmanager.Parameter.Tool, WeakReference> latestPages =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<toolmanager.Parameter.Tool, WeakReference>();
+
         public ObservableCollection<ValueWrapper20> boschAccuValueStructs { get; set; }
         public ObservableCollection<ValueWrapper20> makitaAccuLIIONValueStructs { get; set; }
         public ObservableCollection<ValueWrapper20> makitaAccuNIMHValueStructs { get; set; }
@@ -75,11 +79,15 @@ namespace toolmanager.Frontend.MV3
 
         /// <summary>
         /// The finalizer clears the three activity flags on the shared tool environment so that
-        /// background updaters started from this page see them as off.
+        /// background updaters started from this page see them as off. It leaves them alone while
+        /// a newer page on the same tool is still alive.
         /// </summary>
         ~Setup()
         {
             if (this.tool == null)
+                return;
+            WeakReference latest;
+            if (latestPages.TryGetValue(this.tool, out latest) && latest.Target != null)
                 return;
             this.tool.environment.adjustionIsActive = false;
             this.tool.environment.readDateIsActive = false;
@@ -102,6 +110,11 @@ namespace toolmanager.Frontend.MV3
             : this()
         {
             this.tool = tool;
+            if (this.tool != null)
+            {
+                latestPages.Remove(this.tool);
+                latestPages.Add(this.tool, new WeakReference(this));
+            }
             this.toolType = " ";
 
             // The sub-pages are created before the tool null check and receive the same tool
@@ -829,7 +842,8 @@ namespace toolmanager.Frontend.MV3
         {
             string temp = DiagrammNumberTextBlock.Text;
             DataStruct mv3Graph = new DataStruct("GRAPH_MV3:" + temp);
-            this.tool.dataStructsHash.Add("GRAPH_MV3:" + temp, mv3Graph);
+            lock (this.tool.dataStructsHash.SyncRoot)
+                this.tool.dataStructsHash["GRAPH_MV3:" + temp] = mv3Graph;
             this.tool.environment.estimateStructs++;
             System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(ReadChart), this);
 

@@ -377,7 +377,7 @@ namespace toolmanager.Frontend
             if (showLanguage == 0)
             {
                 showLanguage = 1;
-                App.configuration.language = showLanguage;
+                App.configuration.showLanguage = showLanguage;
             }
 
 
@@ -426,9 +426,9 @@ namespace toolmanager.Frontend
                 {
                     int eTCClientPortRemote;
                     IPAddress eTCClientIpAddress;
-                    // If reading the ETC endpoint from the configuration throws, the constructor
-                    // returns here. That skips the ETC bindings, the log window, the button
-                    // visibility settings and the print animation below.
+                    // If reading the ETC endpoint from the configuration throws, the connect is
+                    // skipped and start-up carries on with the code below.
+                    bool eTCClientEndPointRead = true;
                     try
                     {
                         eTCClientPortRemote = App.configurationEtc.eTCClientPortRemote;
@@ -436,15 +436,20 @@ namespace toolmanager.Frontend
                     }
                     catch
                     {
-                        return;
+                        eTCClientPortRemote = 0;
+                        eTCClientIpAddress = null;
+                        eTCClientEndPointRead = false;
                     }
-                    IPEndPoint eTCClientEndPoint = new IPEndPoint(eTCClientIpAddress, eTCClientPortRemote);
+                    if (eTCClientEndPointRead)
+                    {
+                        IPEndPoint eTCClientEndPoint = new IPEndPoint(eTCClientIpAddress, eTCClientPortRemote);
 
-                    // A failed connect is only traced; start-up carries on either way.
-                    if (App.etcClient.Connect(eTCClientEndPoint))
-                        Trace.Write("ETC-Client vebunden");
-                    else
-                        Trace.Write("ETC-Client konnte keine Verbindung zum Server aufbauen");
+                        // A failed connect is only traced; start-up carries on either way.
+                        if (App.etcClient.Connect(eTCClientEndPoint))
+                            Trace.Write("ETC-Client vebunden");
+                        else
+                            Trace.Write("ETC-Client konnte keine Verbindung zum Server aufbauen");
+                    }
                 }
 
                 Binding etcclientStateToEtcclientVisibility = new Binding("etcClientState");
@@ -1222,6 +1227,10 @@ namespace toolmanager.Frontend
                             break;
                         case TOOL_TYPE.TCB:
                             new NavigationElement(new TCB.ToolInfo(App.ccurrentTool));
+
+                            break;
+                        case TOOL_TYPE.TC_SMALL:
+                            new NavigationElement(new TC_SMALL.ToolInfo(App.ccurrentTool));
 
                             break;
                         default:

@@ -202,10 +202,12 @@ namespace toolmanager.Frontend
                 if (App.ccurrentTool != null && App.ccurrentTool.connection.GetType() == typeof(ETCConnection) && App.ccurrentTool.toolStateDP == Parameter.TOOL_STATE.LOCKED)
                 {
                     ThreadPool.QueueUserWorkItem(new WaitCallback(LockDialog.unlockThread), new Threads.ThreadingHelper("", App.ccurrentTool, null));
-                    // This wait has no upper bound, so the UI stays frozen until the thread
-                    // reports TERMINATED.
-                    while (App.ccurrentTool.comThreadActive != Threads.THREAD_STATE.TERMINATED)
+                    // As when disconnecting, the wait is capped at 50 sleeps of 100 ms, about 5
+                    // seconds, after which the connect goes ahead anyway.
+                    int timeout = 50;
+                    while (App.ccurrentTool.comThreadActive != Threads.THREAD_STATE.TERMINATED && timeout != 0)
                     {
+                        timeout--;
                         Thread.Sleep(100);
                     }
                 }
@@ -251,7 +253,7 @@ namespace toolmanager.Frontend
                 if (App.ccurrentTool != null && App.ccurrentTool.connection.GetType() == typeof(ETCConnection) && App.ccurrentTool.toolStateDP == Parameter.TOOL_STATE.LOCKED)
                 {
                     ThreadPool.QueueUserWorkItem(new WaitCallback(LockDialog.unlockThread), new Threads.ThreadingHelper("", App.ccurrentTool, null));
-                    // Unlike connecting, the wait here is capped at 50 sleeps of 100 ms, about 5
+                    // As when connecting, the wait is capped at 50 sleeps of 100 ms, about 5
                     // seconds, after which the client is disconnected anyway.
                     int timeout = 50;
                     while (App.ccurrentTool.comThreadActive != Threads.THREAD_STATE.TERMINATED && timeout != 0)
@@ -283,13 +285,13 @@ namespace toolmanager.Frontend
             // The UI thread polls up to 10 times at 100 ms, about one second, for the server to
             // reach SERVING; a slower start is shown as a failure.
             int i = 10;
-            while (i > 0 && App.server.serverState != SERVERSTATE.SERVING)
+            while (i > 0 && (App.server == null || App.server.serverState != SERVERSTATE.SERVING))
             {
                 i--;
                 Thread.Sleep(100);
             }
 
-            if (App.server.serverState == SERVERSTATE.SERVING)
+            if (App.server != null && App.server.serverState == SERVERSTATE.SERVING)
             {
                 TMStatusTextBlock.SetResourceReference(TextBlock.TextProperty, "Network_Label_21");
                 TMConnectButton.Visibility = Visibility.Hidden;

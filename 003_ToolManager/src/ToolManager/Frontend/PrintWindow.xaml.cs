@@ -285,11 +285,10 @@ namespace toolmanager.Frontend
                     }
                     else
                     {
-                        // In landscape, width and height are taken from the swapped sides. The box
-                        // is therefore sized as if portrait and stays inside the smaller
-                        // dimension.
-                        viewBox.Height = docSize.Width - offsetTopGlobal - offsetBottomGlobal;
-                        viewBox.Width = docSize.Height - offsetSetupTitle - offsetLeftGlobal;
+                        // In landscape, the box likewise fills the page minus the margins, so it
+                        // stays inside the shorter height.
+                        viewBox.Height = docSize.Height - offsetTopGlobal - offsetBottomGlobal;
+                        viewBox.Width = docSize.Width - offsetSetupTitle - offsetLeftGlobal;
                     }
 
                    
@@ -2450,7 +2449,8 @@ namespace toolmanager.Frontend
                                 DataStruct dataStruct = (DataStruct)tool.dataStructsHash["CURRENT_DATA_PRIV:" + j];
                                 if (dataStruct == null)
                                 {
-                                    tool.addNewStruct("CURRENT_DATA_PRIV:" + i, null);
+                                    tool.addNewStruct("CURRENT_DATA_PRIV:" + j, null);
+                                    dataStruct = (DataStruct)tool.dataStructsHash["CURRENT_DATA_PRIV:" + j];
                                 }
 
 
@@ -2764,11 +2764,11 @@ namespace toolmanager.Frontend
         #region PrintActualViewThread
         public static void PrintActualViewThread(object param)
         {
+            PrintWindow printWindow = (PrintWindow)param;
             try
             {
 
 
-                PrintWindow printWindow = (PrintWindow)param;
                 Grid newMainGrid = null;
                 Grid mainGrid = App.mainFrame.MainArea;
 
@@ -2820,7 +2820,7 @@ namespace toolmanager.Frontend
                     #endregion
 
                     // Every child must be a UserControl; any other element makes the cast throw,
-                    // and the empty catch ends the print with nothing printed.
+                    // and the catch below ends the print with nothing printed.
                     foreach (UserControl userControl in mainGrid.Children)
                     {
                         controls.Add(userControl);
@@ -2857,14 +2857,21 @@ namespace toolmanager.Frontend
                 {
 
 
-                    printWindow.elements.Add(page);
-                    int elementsOnPage = App.configuration.printElementsOnPage;
+                    try
+                    {
+                        printWindow.elements.Add(page);
+                        int elementsOnPage = App.configuration.printElementsOnPage;
 
-                    printWindow.mainPanel.Children.Clear();
-                    printWindow.addFixedPages(printWindow.elements, elementsOnPage, false);
-                    // Printing runs here on the dispatcher, before the controls are moved back,
-                    // while they are still inside the page.
-                    printDocument();
+                        printWindow.mainPanel.Children.Clear();
+                        printWindow.addFixedPages(printWindow.elements, elementsOnPage, false);
+                        // Printing runs here on the dispatcher, before the controls are moved back,
+                        // while they are still inside the page.
+                        printDocument();
+                    }
+                    catch (Exception printEx)
+                    {
+                        Trace.WriteLine("Print actual view: " + printEx.Message);
+                    }
 
                     // The controls are detached from the temporary grid before they are returned
                     // to the main area.
@@ -2885,8 +2892,17 @@ namespace toolmanager.Frontend
                     printWindow.Close();
                 }));
             }
-            catch
+            catch (Exception ex)
             {
+                Trace.WriteLine("Print actual view: " + ex.Message);
+                try
+                {
+                    printWindow.Dispatcher.Invoke(DispatcherPriority.DataBind, new Action(delegate()
+                    {
+                        printWindow.Close();
+                    }));
+                }
+                catch { }
             }
         }
         #endregion

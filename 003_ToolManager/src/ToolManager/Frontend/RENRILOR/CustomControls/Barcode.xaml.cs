@@ -40,6 +40,7 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             : this()
         {
             this.wrapPanel = wrapPanel;
+            this.tool = tool;
         }
 
         public Barcode(Tool tool, WrapPanel wrapPanel, byte number)
@@ -178,7 +179,8 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
 
             Binding b = barcode.getGuiParameter("PROGRAM").getBindingNumberValue();
             ProgramSelectionComboBox.SetBinding(ComboBox.SelectedIndexProperty, b);
-            fillCombo(ref ProgramSelectionComboBox);
+            if (ProgramSelectionComboBox.Items.Count == 0)
+                fillCombo(ref ProgramSelectionComboBox);
         }
 
         public void fillCombo(ref ComboBox combo)
@@ -215,6 +217,7 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             emptyitem.IsEnabled = false;
             emptyitem.Visibility = Visibility.Hidden;
             emptyitem.Content = panel1;
+            combo.Items.Add(emptyitem);
 
             StackPanel panel2 = new StackPanel();
             panel2.Orientation = System.Windows.Controls.Orientation.Horizontal;

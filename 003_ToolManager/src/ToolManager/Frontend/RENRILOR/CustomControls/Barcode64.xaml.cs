@@ -181,9 +181,10 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             Binding b_9 = barcode.getGuiParameter("PROGRAM").getBindingNumberValue();
             this.ProgramSelectionComboBox.SetBinding(Selector.SelectedIndexProperty, b_9);
 
-            // SelectedIndex is bound before any items exist. Entries 0 to 99 map to program
-            // records, and the entry that follows them is the chain entry.
-            fillCombo(ref ProgramSelectionComboBox);
+            // SelectedIndex is bound before the items are added, and they are added only once.
+            // Entries 0 to 99 map to program records, and the entry that follows them is the chain entry.
+            if (ProgramSelectionComboBox.Items.Count == 0)
+                fillCombo(ref ProgramSelectionComboBox);
         }
 
         /// <summary>
@@ -386,12 +387,12 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             // Copies the version from "BARCODE:0", so that entry must already exist, or the cast
             // and the property access throw.
             dataStruct.version = ((DataStruct) tool.dataStructsHash["BARCODE:0"]).version;
-            // Keeps an existing entry in the table, but the control then binds to the new,
-            // unregistered struct.
+            // Keeps an existing entry in the table, and the control then binds to that stored
+            // struct.
             if(tool.dataStructsHash["BARCODE:" + tempNumber] == null)
                 tool.dataStructsHash.Add("BARCODE:" + tempNumber, dataStruct);
 
-            barcode = dataStruct;
+            barcode = (DataStruct)tool.dataStructsHash["BARCODE:" + tempNumber];
             tool.barcode_record[tempNumber].numberValue = 1;
 
             this.barcodeIsPresent = true;

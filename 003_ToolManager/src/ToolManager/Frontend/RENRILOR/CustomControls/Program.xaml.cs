@@ -161,6 +161,10 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
                     {
                         this.tool.dataStructsHash.Add("WINDOWB_PRIV:" + number, new DataStruct("WINDOWB_PRIV:" + number, null));
                     }
+                    if (this.tool.dataStructsHash["PROGRAM_STEP_PRIV:" + number + ":4"] == null)
+                    {
+                        this.tool.dataStructsHash.Add("PROGRAM_STEP_PRIV:" + number + ":4", new DataStruct("PROGRAM_STEP_PRIV:" + number + ":4", null));
+                    }
                 }
                 // program must already be assigned here, because the ProgramIsPresent setter reads
                 // OPT_PROG_NUMBER from it.
@@ -355,8 +359,10 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
                 tool.program_record[personellNumber].numberValue = 0;
             }
 
-            // Counts the occupied slots among the first ten. This runs whether or not the dialog
+            // Counts the occupied slots among the first ten. This runs only after the dialog
             // was confirmed.
+            if (dg.Result != DIALOGRESULT.OK)
+                return;
             byte anzahl = 0;
             for (int i = 0; i < 10; i++)
             {

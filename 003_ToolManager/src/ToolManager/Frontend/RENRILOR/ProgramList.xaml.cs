@@ -256,9 +256,13 @@ namespace toolmanager.Frontend.RENRILOR
             for (byte i = 0; i < 25; i++)
             {
                 DataStruct currentData = (DataStruct)this.tool.dataStructsHash["CURRENT_DATA_PRIV:" + i.ToString()];
-                // addNewStruct does not assign currentData, so a missing struct still reaches
-                // getGuiParameter on a null reference and throws.
-                if (currentData == null) this.tool.addNewStruct("CURRENT_DATA_PRIV:" + i.ToString(), null);
+                // addNewStruct does not assign currentData, so a missing struct is added and then
+                // read back from the hash.
+                if (currentData == null)
+                {
+                    this.tool.addNewStruct("CURRENT_DATA_PRIV:" + i.ToString(), null);
+                    currentData = (DataStruct)this.tool.dataStructsHash["CURRENT_DATA_PRIV:" + i.ToString()];
+                }
                 // The sixth argument is the same shared RADIO_NET parameter for every row, not a
                 // per-row value.
                 currentSwitchValueStructs.Add(new CurrentSwitchWrapper(i * 4 + 1, currentData.getGuiParameter("START_UP_TIME_00"), currentData.getGuiParameter("SPEED_00"), currentData.getGuiParameter("TICKS_VALUE_00"), currentData.getGuiParameter("CURRENT_VALUE_00"), currentData.getGuiParameter("END_SPEED_00"), readonlyTorque));

@@ -351,7 +351,7 @@ namespace toolmanager.Frontend
                                         if (control.tool.getParameter("TOOLCONFIG", "868MHZ").numberValue == 1)
                                         {
                                             control.RF868TabItem.IsSelected = true;
-                                            control.RF868TabItem.Visibility = Visibility.Collapsed;
+                                            control.RF868TabItem.Visibility = Visibility.Visible;
                                             control.WlanTabItem.Visibility = Visibility.Collapsed;
                                             control.IPTabItem.Visibility = Visibility.Collapsed;
                                             control.RoamingTabItem.Visibility = Visibility.Collapsed;

@@ -46,6 +46,7 @@ namespace toolmanager.Frontend
         /// </summary>
         ~Setup()
         {
+            if (tool == null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive= false;
         }

@@ -111,8 +111,8 @@ namespace toolmanager.Frontend
             tempStr = "";
             foreach (ChartStepValuesWrapper stepValue in view)
             {
-                // The same date and time text is built in Filter and compared there as a string,
-                // so both must stay in this form.
+                // The same date and time text is built in Filter and parsed back to DateTime there
+                // for comparison, so both must stay in this form.
                 string myString = stepValue.Date.ToString("d") + "  " + stepValue.Date.ToString("T");
                 if (tempStr != myString)
                 {
@@ -154,14 +154,14 @@ namespace toolmanager.Frontend
 
             // Number of matching entries to hide so that only the requested count stays visible,
             // e.g. 50 matches and 20 requested gives 30 hidden. The loop below checks only for
-            // zero, so a negative result never reaches zero and hides every match.
+            // zero or above, so a negative result hides nothing.
             int toManyElementsInFiltered = (filteredCount - allreadyHunters);
 
             // sort by screw number and set additionFilter to false for the surplus first stepValues
             view.SortDescriptions.Add(new SortDescription("ScrewNumber", ListSortDirection.Ascending));
             foreach (ChartStepValuesWrapper stepValue in view)
             {
-                if(toManyElementsInFiltered!=0)
+                if(toManyElementsInFiltered>0)
                 {
                     stepValue.additionFilter = false;
                     toManyElementsInFiltered--;
@@ -211,12 +211,11 @@ namespace toolmanager.Frontend
 
         private void UserControl_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Escape ends the dialog like Abbrechen, but leaves the filter, the additionFilter
-            // flags and the sorting as they are.
+            // Escape ends the dialog like Abbrechen, restoring the filter, the additionFilter
+            // flags and the sorting.
             if (e.Key == Key.Escape)
             {
-                result = DIALOGRESULT.OK_ABBR;
-                frame.Continue = false;
+                Abort_Button_Click(sender, null);
                 e.Handled = true;
             }
         }
@@ -283,9 +282,9 @@ namespace toolmanager.Frontend
             }
             if (TimeFromComboBox.SelectedIndex != 0)
             {
-                // The time range is checked by string order of the shown date text, not by
-                // DateTime comparison.
-                if (String.Compare(stepValue.Date.ToString("d") + "  " + stepValue.Date.ToString("T"), (string)((ComboBoxItem)TimeFromComboBox.SelectedItem).Content)>=0)
+                // The time range is checked by DateTime comparison of the shown date text parsed
+                // back.
+                if (DateTime.Parse(stepValue.Date.ToString("d") + "  " + stepValue.Date.ToString("T")) >= DateTime.Parse((string)((ComboBoxItem)TimeFromComboBox.SelectedItem).Content))
                 {
                     filterResult = true;
                 }
@@ -296,7 +295,7 @@ namespace toolmanager.Frontend
             }
             if (TimeTillcomboBox.SelectedIndex != 0)
             {
-                if (String.Compare(stepValue.Date.ToString("d") + "  " + stepValue.Date.ToString("T"), (string)((ComboBoxItem)TimeTillcomboBox.SelectedItem).Content) <= 0)
+                if (DateTime.Parse(stepValue.Date.ToString("d") + "  " + stepValue.Date.ToString("T")) <= DateTime.Parse((string)((ComboBoxItem)TimeTillcomboBox.SelectedItem).Content))
                 {
                     filterResult = true;
                 }

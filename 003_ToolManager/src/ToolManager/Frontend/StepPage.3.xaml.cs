@@ -325,7 +325,8 @@ namespace toolmanager.Frontend
 
             // unsrewProgram of -1 is the only case where non-manufacturer users see the
             // clutch-suppress checkbox.
-            int unsrewProgram = ((toolmanager.Parameter.DataStruct)(tool.dataStructsHash["PROGFLOW:" + this.step.getGuiParameter("OPT_PROG_NUMBER").numberValue])).getGuiParameter("UNSREW_PROGRAM").numberValue;
+            toolmanager.Parameter.DataStruct progFlow = (toolmanager.Parameter.DataStruct)(tool.dataStructsHash["PROGFLOW:" + this.step.getGuiParameter("OPT_PROG_NUMBER").numberValue]);
+            int unsrewProgram = (progFlow != null) ? progFlow.getGuiParameter("UNSREW_PROGRAM").numberValue : 0;
 			if (App.mainFrame.runlevel == RUNLEVEL.MANUFACTURER)
 			{
 				this.MSwitchComboBox.Visibility = Visibility.Visible;

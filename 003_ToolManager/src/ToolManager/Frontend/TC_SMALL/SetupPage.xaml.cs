@@ -30,8 +30,10 @@ namespace toolmanager.Frontend.TC_SMALL
             // This runs on the finalizer thread at an unpredictable time after the page is
             // dropped, so the update loops keep running until the page is collected unless a tab
             // change clears their flags first.
+            if (tool == null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive = false;
+            tool.environment.readEAsIsActive = false;
         }
 
         public Setup()
@@ -336,12 +338,13 @@ namespace toolmanager.Frontend.TC_SMALL
 
         /// <summary>
         /// SelectionChanged is a routed event, so it also reaches this handler from the combo boxes
-        /// and the inner parameter TabControl. Each call re-reads which outer tab is selected.
+        /// and the inner parameter TabControl. Calls raised by those inner controls are ignored.
         /// </summary>
         private void SetupTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
+                if (!ReferenceEquals(e.OriginalSource, sender)) return;
                 if (ToolStatusTabItem.IsSelected)
                 {
                     if (tool != null)

@@ -797,11 +797,11 @@ namespace toolmanager.Frontend
 					// The two-letter tests come before the one-letter tests, so "CC" and "CT" are
 					// not taken as plain "C" or "T". "RT" and "R2T" are still reached because an
 					// 'R' at index 3 fails the single-letter tests.
-					if (splitType[1].Substring(3, 2) == "CC")
+					if (splitType[1].Length > 4 && splitType[1].Substring(3, 2) == "CC")
 					{
 						str = "SO";
 					}
-					else if (splitType[1].Substring(3, 2) == "CT")
+					else if (splitType[1].Length > 4 && splitType[1].Substring(3, 2) == "CT")
 					{
 						str = "SOP";
 					}

@@ -375,6 +375,7 @@ namespace toolmanager.Frontend
                 }
                 // Two hex characters per byte. Any line break, space or odd trailing character
                 // makes Byte.Parse or the index throw, and the method returns silently.
+                updateFileOkay = false;
                 updateDataBytes = new byte[hexString.Length / 2];
                 for (int i = 0; i < hexString.Length; i += 2)
                 {
@@ -406,8 +407,8 @@ namespace toolmanager.Frontend
                 }
                 else
                 {
-                    // A trailing fragment too short for a length field ends parsing before
-                    // updateFileOkay or the tool label is touched.
+                    // A trailing fragment too short for a length field ends parsing with
+                    // updateFileOkay still false and the tool label untouched.
                     return;
                 }
                 jumpForward += 2;
@@ -782,7 +783,7 @@ namespace toolmanager.Frontend
             ReadFirmwareButton.IsEnabled = false;
             RecoveryModeComboBox.IsEditable = false;
             ReadParameterButton.IsEnabled = false;
-            UpdateStartButton.IsEnabled = false;
+            updateInProcess = true;
         }
         public void EnableControl()
         {
@@ -803,7 +804,7 @@ namespace toolmanager.Frontend
                     ReadParameterButton.IsEnabled = true;
                     break;
             }
-            UpdateStartButton.IsEnabled = true;
+            updateInProcess = false;
         }
 
 
@@ -1154,7 +1155,7 @@ namespace toolmanager.Frontend
                 // % after the CRC record. For example, flash up to 0x1FE00 gives (0x1FE00 + 0x200)
                 // × 75 / 0x40000 = 37, and 0x800 of 0x1000 EEPROM bytes adds 10.
                 // eepromBytesToWrite is the sum computed when the file was loaded.
-                page.progress = (int)((((((maxActualAddress + flashBytesPage) * 75) / flashBytesTotal) + ((actualEeprom * 20) / page.eepromBytesToWrite)) + (progress * 5)));
+                page.progress = (int)((((((maxActualAddress + flashBytesPage) * 75) / flashBytesTotal) + (page.eepromBytesToWrite == 0 ? 0 : (actualEeprom * 20) / page.eepromBytesToWrite)) + (progress * 5)));
                 // Must come before the state assignment, because the state setter reads this field
                 // for the status text.
                 page.actualAddress = actualAddress;
@@ -1710,7 +1711,7 @@ namespace toolmanager.Frontend
                                                 }
                                                 else
                                                 {
-                                                    myDataStruct.version = ((DataStruct)page.tool.dataStructsHash[myDataStruct.dataStructName]).version;
+                                                    continue;
                                                 }
                                                 page.tool.dataStructsHash.Add(myDataStruct.dataStructName, myDataStruct);
                                                 break;
@@ -1790,7 +1791,7 @@ namespace toolmanager.Frontend
                                                 }
                                                 else
                                                 {
-                                                    myDataStruct.version = ((DataStruct)page.tool.dataStructsHash[myDataStruct.dataStructName]).version;
+                                                    continue;
                                                 }
                                                 page.tool.dataStructsHash.Add(myDataStruct.dataStructName, myDataStruct);
                                                 break;
@@ -1838,7 +1839,7 @@ namespace toolmanager.Frontend
                                                 }
                                                 else
                                                 {
-                                                    myDataStruct.version = ((DataStruct)page.tool.dataStructsHash[myDataStruct.dataStructName]).version;
+                                                    continue;
                                                 }
                                                 page.tool.dataStructsHash.Add(myDataStruct.dataStructName, myDataStruct);
                                                 break;

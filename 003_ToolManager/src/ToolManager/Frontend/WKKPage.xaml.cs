@@ -48,6 +48,7 @@ namespace toolmanager.Frontend
                     tool.dataStructsHash.Add("SENSOR:86:0", dataStruct);
                 }
             }
+            STATE initialState = ((DataStruct)tool.dataStructsHash["SENSOR:86:0"]).state;
 
             // Firmware at or above Tool.sensorData takes 99 steps; older firmware takes 70.
             if (tool.compareFWVersion(Tool.sensorData) >= 0)
@@ -112,7 +113,7 @@ namespace toolmanager.Frontend
             mb2.Converter = new SensorValuesToText();
             SNTextBlock.SetBinding(TextBlock.TextProperty, mb2);
             
-            ((DataStruct)tool.dataStructsHash["SENSOR:86:0"]).state = STATE.SYNCRONIZED;
+            ((DataStruct)tool.dataStructsHash["SENSOR:86:0"]).state = initialState;
         }
 
 

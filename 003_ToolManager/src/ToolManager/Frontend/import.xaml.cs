@@ -941,6 +941,7 @@ namespace toolmanager.Frontend
                                         App.ccurrentTool.dataStructsHash.Remove("CHAIN:" + selectedChain.ToString());
                                     }
                                     App.ccurrentTool.dataStructsHash.Add("CHAIN:" + selectedChain.ToString(), chain);
+                                    chain.version = chainVersion;
                                     App.ccurrentTool.chain_record[selectedChain].numberValue = 1;
                                 }
                             }

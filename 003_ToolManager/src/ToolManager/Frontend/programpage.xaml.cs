@@ -152,6 +152,8 @@ namespace toolmanager.Frontend
 
                 // The default marker follows this program to its new number. Example: if program 5
                 // was the default and is renumbered to 9, STANDARD_PROGRAM becomes 9.
+                if (otherProgram != null && tool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue == newValue)
+                    tool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue = temp;
                 if (UnscrewWasStandard)
                 {
 
@@ -429,7 +431,7 @@ namespace toolmanager.Frontend
                 CurrentTorqueFactorStackPanel.Visibility = Visibility.Collapsed;
                 MDCorFractor1StackPanel.Visibility = Visibility.Visible;
                 MDCorFractor1CurrentStackPanel.Visibility = Visibility.Collapsed;
-                DiagramStrartForceStackPanel.Visibility = Visibility.Visible;
+                DiagramStrartForceStackPanel.Visibility = ((this.tool.toolType == TOOL_TYPE.TORQBEE || this.tool.toolType == TOOL_TYPE.PANASONIC) && toolTypeTorque == "SO" && App.mainFrame.runlevel != RUNLEVEL.MANUFACTURER) ? Visibility.Hidden : Visibility.Visible;
                 DiagramStrartCurrentStackPanel.Visibility = Visibility.Collapsed;
             }
             

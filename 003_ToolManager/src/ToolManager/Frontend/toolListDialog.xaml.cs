@@ -139,7 +139,9 @@ namespace toolmanager.Frontend
 
         private void Ok_Button_Click(object sender, RoutedEventArgs e)
         {
-            // Leaves Result unchanged.
+            // Takes Result from the selected row, or null when no row is selected.
+            int index = toolListDataGrid.SelectedIndex;
+            this.Result = (index >= 0 && this.tools != null && index < this.tools.Count) ? this.tools[index] : null;
             frame.Continue = false;
         }
 

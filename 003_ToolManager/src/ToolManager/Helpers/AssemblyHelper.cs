@@ -315,7 +315,7 @@ namespace ToolManager.Helpers
         {
             int orientation = assembly.Parameters.Get<AssemblyOrientation>();
             var pnt = ComputeCutterPoint(assembly);
-            if (assembly.IsMilling)
+            if (assembly.IsMilling || pnt == null)
                 return pnt;
             pnt = Transformer.RotatePoint(pnt, orientation);
             var origin = ComputeCircleCenter(assembly, assembly.Root.Component as Holder, assembly.Root["Cutter"].Component as Cutter);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -100,7 +101,7 @@ namespace ToolManager.Helpers {
                     // Strokes hold only end points, and each start is implied by the previous
                     // stroke. When merging a shape that does not start where the last one ended, a
                     // connecting line is inserted so the chain stays continuous.
-                    if (!shape.startPoint.Equals(finalShapes.Last().strokes.Last().EndPoint)) {
+                    if (!shape.startPoint.Equals(finalShapes.Last().strokes.Count > 0 ? finalShapes.Last().strokes.Last().EndPoint : finalShapes.Last().startPoint)) {
                         finalShapes.Last().strokes.Add(new Line(shape.startPoint));
                     }
 
@@ -302,7 +303,7 @@ namespace ToolManager.Helpers {
                 const string fpRegex = @"([\d\.eE\-]+)";
                 var regex = new Regex(@"seg\(\s*" + fpRegex + @"\s*,\s*" + fpRegex + @"\s*,\s*" + fpRegex + @"\s*\)", RegexOptions.IgnoreCase);
                 MatchCollection collection = regex.Matches(value);
-                List<HolderSegment> shapes = collection.OfType<Match>().Select(regexMatch => HolderSegment.CreateHolderSegment(float.Parse(regexMatch.Groups[1].Value), float.Parse(regexMatch.Groups[2].Value), float.Parse(regexMatch.Groups[3].Value))).ToList();
+                List<HolderSegment> shapes = collection.OfType<Match>().Select(regexMatch => HolderSegment.CreateHolderSegment(float.Parse(regexMatch.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(regexMatch.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(regexMatch.Groups[3].Value, CultureInfo.InvariantCulture))).ToList();
                 parameter.ObjectValue = shapes;
                 return;
             }

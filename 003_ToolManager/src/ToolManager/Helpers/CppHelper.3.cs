@@ -107,6 +107,7 @@ namespace ToolManager.Helpers
                 // The value is stored before the early return below. Milling and lathe drilling
                 // assemblies therefore still get the new orientation, but their cutter point index
                 // is left unrotated.
+                int oldValue = (int)parameter.ObjectValue;
                 parameter.ObjectValue = value;
                 if (parameter is AssemblyOrientation)
                 {
@@ -116,12 +117,12 @@ namespace ToolManager.Helpers
                         return;
                     }
 
-                    // Normalises the angle only for the rotation; the parameter keeps the raw
+                    // Normalises the change in angle only for the rotation; the parameter keeps the raw
                     // value. Example: -90 becomes 270 and 450 becomes 90. Below -360 the C#
                     // remainder stays negative, so -450 becomes -90.
-                    value = (360 + value) % 360;
+                    value = (360 + value - oldValue) % 360;
                     dynamic cpi = item.Parameters.Get<CutterPointIndex>(ParameterEnums.EUnitSystem.Metric);
-                    // The current index is rotated by the full normalised angle.
+                    // The current index is rotated by the normalised change in angle.
                     dynamic rotatedCpi = CutterPointIndexHelper.RotateCutterPointIndex(cpi, value);
 
                     item.Parameters.Set<CutterPointIndex>(rotatedCpi);

@@ -274,15 +274,15 @@ namespace ToolManager.Helpers
                     start *= transformationMatrix;
                     end *= transformationMatrix;
 
-                    arc.isYAlligned = rotation % 180 == 0;
+                    bool yAlligned = rotation % 180 == 0 ? arc.isYAlligned : !arc.isYAlligned;
 
                     returnShape.transformation = new OvalArc
                     {
                         depthStart = arc.depthStart,
                         depthEnd = arc.depthEnd,
-                        heightStart = arc.isYAlligned ? start.X : start.Y,
-                        heightEnd = arc.isYAlligned ? end.X : end.Y,
-                        isYAlligned = arc.isYAlligned
+                        heightStart = yAlligned ? start.X : start.Y,
+                        heightEnd = yAlligned ? end.X : end.Y,
+                        isYAlligned = yAlligned
                     };
                 }
 

@@ -39,7 +39,7 @@ namespace ToolManager.Helpers
             if (Math.Abs(value) >= 0.01 || value == 0)
                 scientificForm = value.ToString(CultureInfo.InvariantCulture);
             else
-                scientificForm = string.Format("{0:#.##E+0}", value);
+                scientificForm = string.Format(CultureInfo.InvariantCulture, "{0:#.##E+0}", value);
             
             var numberParts = new[] { "", "", "" };
             var group = 0;
@@ -151,9 +151,9 @@ namespace ToolManager.Helpers
                 case EUnit.ThreadsPerInch:
                     return "tpi";
                 case EUnit.InchesPerMinutePerRevolution:
-                    return "in/min";
+                    return "in/rev";
                 case EUnit.InchesPerMinutePerTooth:
-                    return "in/min";
+                    return "in/t";
                 case EUnit.RevolutionsPerMinute:
                     return "rpm";
                 case EUnit.Seconds:

@@ -113,9 +113,9 @@ namespace ToolManager.Model.LibraryItems
             // Clone shares Component instances between the two trees. The snapshot therefore swaps
             // in copies of the root and its "Cutter" child, so later edits to the live components
             // don't also change the baseline.
-            trackedState.Root.Component = trackedState.Root.Component.CloneAsBase() as Component;
+            trackedState.Root.Component = trackedState.Root.Component?.CloneAsBase() as Component;
 
-            if (trackedState.Root["Cutter"].Component != null)
+            if (trackedState.Root["Cutter"]?.Component != null)
             {
                 trackedState.Root["Cutter"].Component = trackedState.Root["Cutter"].Component.CloneAsBase() as Component;
             }
@@ -663,6 +663,25 @@ namespace ToolManager.Model.LibraryItems
 
             private readonly ForgivingDictionary<string, ComponentNode> backingDictionary = new ForgivingDictionary<string, ComponentNode>();
 
+            private readonly Dictionary<string, (PropertyChangedEventHandler Handler, Component Child, Component Parent)> childHandlers =
+                new Dictionary<string, (PropertyChangedEventHandler Handler, Component Child, Component Parent)>();
+
+            private void DetachChildHandler(string key)
+            {
+                if (childHandlers.TryGetValue(key, out var previous))
+                {
+                    if (previous.Child != null)
+                    {
+                        previous.Child.PropertyChanged -= previous.Handler;
+                    }
+                    if (previous.Parent != null)
+                    {
+                        previous.Parent.PropertyChanged -= previous.Handler;
+                    }
+                    childHandlers.Remove(key);
+                }
+            }
+
             public ICollection<string> Keys => backingDictionary.Keys;
 
             public ICollection<ComponentNode> Values => backingDictionary.Values;
@@ -861,16 +880,15 @@ namespace ToolManager.Model.LibraryItems
                 if (action == InertTransformAction.Add && ContainsKey(key))
                 {
                     Component.Connections[key].SetChildConnectionTransform(value.Component);
-                    value.Component.PropertyChanged -= handler;
-                    Component.PropertyChanged -= handler;
+                    DetachChildHandler(key);
                     value.Component.PropertyChanged += handler;
                     Component.PropertyChanged += handler;
+                    childHandlers[key] = (handler, value.Component, Component);
                 }
                 else
                 {
                     Component.Connections[key].RemoveChildConnectionTransform(value.Component);
-                    value.Component.PropertyChanged -= handler;
-                    Component.PropertyChanged -= handler;
+                    DetachChildHandler(key);
                 }
             }
 
@@ -1154,7 +1172,7 @@ namespace ToolManager.Model.LibraryItems
 
             // Components are compared pairwise in flattened order, so the same parts in a
             // different tree position compare unequal.
-            if (!ComponentsFlattened.Zip(assembly.ComponentsFlattened, (a, b) => a.IsEquivalentTo(b)).Aggregate((a, b) => a & b))
+            if (!ComponentsFlattened.Zip(assembly.ComponentsFlattened, (a, b) => a.IsEquivalentTo(b)).Aggregate(true, (a, b) => a & b))
             {
                 return false;
             }

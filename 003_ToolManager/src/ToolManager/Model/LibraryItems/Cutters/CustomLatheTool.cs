@@ -15,7 +15,7 @@ namespace ToolManager.Model.LibraryItems.Cutters;
 public class CustomLatheTool : Cutter, ICloneable<CustomLatheTool>
 {
     // set when the inferred parameters (insert width and insert length) already matched the shape
-    // in this case they are not inferred again
+    // in this case they are not inferred again while the shape still matches them
     private bool ComputedInferredParameters = false;
 
 	public override string Name => Resources.CustomLatheTool;
@@ -39,8 +39,7 @@ public class CustomLatheTool : Cutter, ICloneable<CustomLatheTool>
 			{ new Line(new Point(0, 0, 0), true, false) },
 		});
 		Parameters.Create<InsertWidth>(5);
-        // Starts at 25 while the default outline spans 20; the signed test in InferParameters
-        // still treats 20 as matching.
+        // Starts at 25 while the default outline spans 20; the first inference replaces it.
         Parameters.Create<InsertLength>(25);
 	}
 
@@ -50,7 +49,10 @@ public class CustomLatheTool : Cutter, ICloneable<CustomLatheTool>
 		// clear the computation dictionary before the shape generator fills it again
 		string guid = Parameters.Get<ItemGuid>().ToString();
         ComputationDictionary.Clear();
-		if (!ComputedInferredParameters)
+		var strokes = Parameters.GetCutterSegments<CuttingSegments>();
+		if (!ComputedInferredParameters
+			|| Math.Abs(GetLength(strokes, false) - Parameters.Get<InsertWidth>()) >= 1e-06
+			|| Math.Abs(GetLength(strokes, true) - Parameters.Get<InsertLength>()) >= 1e-06)
 			InferParameters();
         return ShapeGenerator.GenerateCustomLatheCutterShape(this, (string k, double v) => ComputationDictionary[guid + k] = v);
     }
@@ -98,15 +100,15 @@ public class CustomLatheTool : Cutter, ICloneable<CustomLatheTool>
 	{
 		var strokes = Parameters.GetCutterSegments<CuttingSegments>();
 		double lx = GetLength(strokes, false);
-        // Signed difference: a span shrinking below the stored value still counts as matching.
-        bool ud = (lx - Parameters.Get<InsertWidth>()) < 1e-06;
+        // Absolute difference: only a span equal to the stored value counts as matching.
+        bool ud = Math.Abs(lx - Parameters.Get<InsertWidth>()) < 1e-06;
         Parameters.Set<InsertWidth>(lx);
 
         double ly = GetLength(strokes, true);
-        ud = ud && (ly - Parameters.Get<InsertLength>()) < 1e-06;
+        ud = ud && Math.Abs(ly - Parameters.Get<InsertLength>()) < 1e-06;
         Parameters.Set<InsertLength>(ly);
 
-        // When true, later GenerateShape calls skip inference until a new instance is made.
+        // When true, later GenerateShape calls skip inference while the shape still matches.
         ComputedInferredParameters = ud;
     }
 

@@ -173,22 +173,22 @@ namespace ToolManager.ViewModel.Ruler
         
         public virtual IList<Ruler> GenerateCustomToolRulers()
         {
-            // All length rulers here sit MaxWidth plus RulerDistance left of the axis. Both
+            // All length rulers here sit half of MaxWidth plus RulerDistance left of the axis. Both
             // diameter rulers are measured at the tip height.
             return new List<Ruler>
             {
                 VerticalCustomRuler<BodyLength>(
                     new Point(-GetValue<FluteDiameter>() / 2, GetValue<BodyLength>()),
                     new Point(-GetValue<ShankDiameter>() / 2, 0),
-                    -GetValue("MaxWidth") - RulerDistance, false), //BodyLength
+                    -GetValue("MaxWidth") / 2 - RulerDistance, false), //BodyLength
                 VerticalCustomRuler<FluteLength>(
                     new Point(-GetValue<FluteDiameter>() / 2, GetValue<BodyLength>()),
                     new Point(-GetValue<FluteDiameter>() / 2 , GetValue<BodyLength>() - GetValue<FluteLength>()),
-                    -GetValue("MaxWidth") - RulerDistance, false),//FluteLength
+                    -GetValue("MaxWidth") / 2 - RulerDistance, false),//FluteLength
                  VerticalCustomRuler<ShoulderLength>(
                     new Point(-GetValue<FluteDiameter>() / 2, GetValue<BodyLength>()),
                     new Point(-GetValue<ShankDiameter>() / 2 , GetValue<BodyLength>() - GetValue<ShoulderLength>()),
-                    -GetValue("MaxWidth") - RulerDistance, false),//ShoulderLength
+                    -GetValue("MaxWidth") / 2 - RulerDistance, false),//ShoulderLength
                 HorizontalCustomRuler<FluteDiameter>(
                     new Point(-GetValue<FluteDiameter>() / 2, GetValue<BodyLength>()),
                     new Point(GetValue<FluteDiameter>() / 2, GetValue<BodyLength>()),

@@ -19,7 +19,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
 {
     /// <summary>
     /// Set true once an inference pass finds no inferred value more than 1e-6 above the stored one.
-    /// From then on GenerateShape skips inference.
+    /// GenerateShape clears it before each check, so strokes edited since the last shape are inferred again.
     /// </summary>
     private bool ComputedInferredParameters = false;
 
@@ -82,6 +82,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
         // Cleared on every call so entries from an earlier shape never survive into this one.
         ComputationDictionary.Clear();
 
+        ComputedInferredParameters = false;
         if (!ComputedInferredParameters)
         {
             // Runs before the generator so it sees dimensions that agree with the strokes.
@@ -174,8 +175,8 @@ public class CustomTool : Mill, ICloneable<CustomTool>
 
     public override double GetMaxWidth()
     {
-        // Largest X over all three sections, taken from end points and through points. It is 0
-        // when every section is empty.
+        // Largest X over all three sections, taken from end points and through points, doubled
+        // into a diameter. It is 0 when every section is empty.
         var strokes = Enumerable.Concat(Enumerable.Concat(
         Parameters.GetCutterSegments<CuttingSegments>()
         , Parameters.GetCutterSegments<ShoulderSegments>())
@@ -192,7 +193,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
             }
 
         }
-        return width;
+        return 2 * width;
     }
 
     public override double GetTopWidth()

@@ -104,8 +104,8 @@ namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
             
             if (parent is BoringBarX || parent is BoringBarY)
             {
-                return new Point(Math.Cos(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2 - 40.0.ToRad()) * r,
-                Math.Sin(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2 + 30.0.ToRad()) * (r - noseRadius), 0);
+                return new Point(Math.Cos(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r,
+                Math.Sin(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r - noseRadius, 0);
             }
             
             

@@ -15,7 +15,7 @@ namespace ToolManager.Model.LibraryItems.Holders;
 public class CustomLatheHolder : Holder, ICloneable<CustomLatheHolder>
 {
     // set when the inferred parameters (shank width and shank length) already matched the shape
-    // in this case they are not inferred again
+    // in this case they are not inferred again while the shape still matches them
     private bool ComputedInferredParameters = false;
 
 	public override string Name => Resources.CustomLatheHolder;
@@ -54,7 +54,8 @@ public class CustomLatheHolder : Holder, ICloneable<CustomLatheHolder>
 		// Entries are keyed by this item's guid plus the generator's key, so clearing first drops
 		// values from an earlier outline.
 		ComputationDictionary.Clear();
-		if (!ComputedInferredParameters)
+		var strokes = Parameters.GetCutterSegments<LatheHolderSegments>();
+		if (!ComputedInferredParameters || Math.Abs(GetLength(strokes, false) - Parameters.Get<ShankWidth>()) >= 1e-06 || Math.Abs(GetLength(strokes, true) - Parameters.Get<ShankLength>()) >= 1e-06)
 			InferParameters();
 		// Runs after InferParameters so the generator sees the width and length taken from the
 		// current outline.
@@ -144,8 +145,8 @@ public class CustomLatheHolder : Holder, ICloneable<CustomLatheHolder>
 		ud = ud && (ly - Parameters.Get<ShankLength>()) < 1e-06;
 		Parameters.Set<ShankLength>(ly);
 
-		// Once true, later GenerateShape calls skip inference even if the outline changes, since
-		// nothing shown resets the flag.
+		// Once true, later GenerateShape calls skip inference while the stored values still match
+		// the outline's spans.
 		ComputedInferredParameters = ud;
 	}
 

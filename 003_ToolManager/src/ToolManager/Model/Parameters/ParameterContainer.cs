@@ -301,7 +301,7 @@ namespace ToolManager.Model.Parameters
       var type = a.ObjectValue.GetType();
 
       if (!(type?.Equals(value.GetType()) ?? false))
-        new ArgumentException($"Got argument of type {value.GetType().Name}, but expected type {type?.Name}");
+        throw new ArgumentException($"Got argument of type {value.GetType().Name}, but expected type {type?.Name}");
 
       a.ObjectValue = value;
       SetParameter(a);
@@ -312,7 +312,7 @@ namespace ToolManager.Model.Parameters
       var a = (Parameter) Activator.CreateInstance(typeof(T));
       var type = a.ObjectValue.GetType();
       if (!type.Equals(value.GetType()))
-        new ArgumentException(
+        throw new ArgumentException(
           $"Create got argument of type {value.GetType().Name}, but expected type {type.Name}");
 
       a.ObjectValue = value;

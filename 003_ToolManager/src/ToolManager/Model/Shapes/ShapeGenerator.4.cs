@@ -113,8 +113,8 @@ namespace ToolManager.Model.Shapes
 					double radius = cutter.Parameters.Get<CornerRadius>();
 					double width = cutter.Parameters.Get<InsertWidth>();
 					//Calculating tanget intersect length to the radius
-					double tanGentIntersectLength = radius / Math.Sin(theta / 2);
-					double tangentLength = radius / Math.Tan(theta / 2);
+					double tanGentIntersectLength = radius / Math.Tan(theta / 2);
+					double tangentLength = radius / Math.Sin(theta / 2);
 					double fullSideToSimpleSide = sideLength - tanGentIntersectLength;
 					// This is the horizontal run of the sloped side over the full width. A width
 					// of 5 at 60° gives 2.89.

@@ -274,7 +274,7 @@ namespace ToolManager.Model.Shapes
                         GetLines((0, overallLength - lowerBackTriangleHeight - topBackTriangleHeight),
                             (finalHeadDiameter - functionalWidth, overallLength - lowerBackTriangleHeight),
                             (finalHeadDiameter, overallLength), (headWidth, overallLength-frontTriangleWidth),
-                            (headWidth, shankLength)), DefaultBoringBarOvalArc(0, headWidth+uppperHeadCuttingLength, holder.GetDepth()),
+                            (headWidth, shankLength), (0, shankLength)), DefaultBoringBarOvalArc(0, headWidth+uppperHeadCuttingLength, holder.GetDepth()),
                         typeof(HeadLength), typeof(FunctionalWidth), typeof(CuttingDepthRadialMaximum),
                         typeof(HeadWidth), typeof(HeadTopAngle));
                     ShapeComposite composite =

@@ -126,10 +126,10 @@ namespace ToolManager.Model.Validation.Holder
 
             double radius = shankD / 2;
             double frontLen = overall - shank - headLen;
-            // Here the angle is the top angle minus 5°. With 50° this is 45° and tan is 1, so
-            // frontLen 20 gives leng 20 and width 10 + 12 - 20 = 2.
-            double frontAngle = topAngle - 5;
-            // A top angle of exactly 5° makes tan 0. The double division then gives infinity or
+            // Here the angle is 5° plus the top angle. With 50° this is 55° and tan ≈ 1.43, so
+            // frontLen 20 gives leng ≈ 14 and width 10 + 12 - 14 = 8.
+            double frontAngle = 5 + topAngle;
+            // A top angle of exactly -5° makes tan 0. The double division then gives infinity or
             // NaN instead of throwing.
             double leng = frontLen / Math.Tan(frontAngle.ToRad());
             double width = radius + functional - leng;

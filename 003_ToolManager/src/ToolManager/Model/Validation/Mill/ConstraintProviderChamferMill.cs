@@ -157,7 +157,7 @@ namespace ToolManager.Model.Validation.Mill
               double additionalLength = (fluteDiameter- shaftDiameter) / 2.0 / Tan(angleRad);
 
               yield return new Constraint(EComparer.GreaterThanOrEqualTo,
-                                            calculatedFluteLength + additionalLength,
+                                            calculatedFluteLength + additionalLength - epsilon,
                                             Resources.TipLength,
                                             parameter);
             }

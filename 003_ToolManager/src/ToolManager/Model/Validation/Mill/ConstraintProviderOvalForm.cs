@@ -51,9 +51,9 @@ namespace ToolManager.Model.Validation.Mill
         {
             yield return LessThanHugeValue(parameter);
             yield return GreaterEqualZero(parameter);
-            // Strict bound: with flute diameter 10, a radius of 5 fails here, while the Bull end
+            // Inclusive bound: with flute diameter 10, a radius of 5 passes here, as the Bull end
             // mill accepts it.
-            yield return new Constraint(EComparer.LessThan, Parameters.Get<FluteDiameter>() / 2, Resources.HalfOfFluteDiameter, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, Parameters.Get<FluteDiameter>() / 2, Resources.HalfOfFluteDiameter, parameter);
             yield return new Constraint(EComparer.LessThanOrEqualTo, Parameters.Get<FluteLength>(), Resources.FluteLength, parameter);
         }
 

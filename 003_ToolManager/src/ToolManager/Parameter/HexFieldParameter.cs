@@ -77,9 +77,9 @@ namespace toolmanager.Parameter
                     // skipped entirely.
                     if (parameterList[i].GetType() == typeof(ToolNumberParameter))
                     {
-                        // "X4" formats the stored scaled int. A negative value produces 8 hex
-                        // digits and shifts every field after it.
-                        tempstr += parameterList[i].numberValue.ToString("X4");
+                        // "X4" formats the low 16 bits of the stored scaled int, so a negative
+                        // value is written as 4 hex digits in two's complement.
+                        tempstr += (parameterList[i].numberValue & 0xFFFF).ToString("X4");
                     }
                     else if (parameterList[i].GetType() == typeof(ToolStringParameter))
                     {

@@ -57,8 +57,11 @@ namespace toolmanager.Parameter {
                 // notifyChange is cleared only for the duration of the assignment so that values
                 // loaded from a file or interface do not count as user changes.
                 this.notifyChange = false;
-                this.textValue = value;
-                this.notifyChange = true;
+                try {
+                    this.textValue = value;
+                } finally {
+                    this.notifyChange = true;
+                }
                 updateTextBoxString();
             }
         }
@@ -83,7 +86,7 @@ namespace toolmanager.Parameter {
                 // with decPointPosition 2, "1.25" becomes 125. The cast to UInt16 below does not
                 // check range, so values beyond 65535 or negative ones are not caught here but by
                 // the width check after wrapping.
-                a = Math.Round(a * (int)Math.Pow(10, this.decPointPosition));
+                a = Math.Round(a * Math.Pow(10, this.decPointPosition));
                 UInt16 numberValue = (UInt16)a;
 
                 if (numberValue == 0) {
@@ -272,8 +275,11 @@ namespace toolmanager.Parameter {
             get { return this.textValue; }
             set {
                 this.notifyChange = false;
-                this.textValue = value;
-                this.notifyChange = true;
+                try {
+                    this.textValue = value;
+                } finally {
+                    this.notifyChange = true;
+                }
             }
         }
         public override string textValue {

@@ -92,9 +92,8 @@ namespace toolmanager.Parameter
                 {
                     // Converts to the scaled int before the range check, e.g. "12.345" with
                     // decPointPosition 2 becomes 1234.5, which rounds to 1234 (Math.Round rounds
-                    // halves to even). A negative position makes the (int) cast of Math.Pow yield
-                    // 0, so every value becomes 0.
-                    invaliValue = Math.Round(invaliValue * (int)Math.Pow(10, decPointPosition));
+                    // halves to even).
+                    invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
                     if (invaliValue <= max && invaliValue >= min)
                     {
                         // Unlike the other setters, this one leaves dataStruct.state alone, so
@@ -157,11 +156,15 @@ namespace toolmanager.Parameter
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
                                     if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
                                         invaliValue = Display.calculateBackUpkForce(invaliValue);
-                                if (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN)
+                                if (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN && App.ccurrentTool.dataStructsHash["TOOLCONFIG"] != null
+                                    && App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 1)
                                     invaliValue = Display.calculateBackUpkForce(invaliValue);
                             }
                             else if (dataStruct.getGuiParameter("DMS").numberValue == 1)
                                 invaliValue = Display.calculateBackUpkForce(invaliValue);
+                            break;
+                        case "akForce":
+                            invaliValue = Display.calculateBackUpkForce(invaliValue);
                             break;
                         case "Tempr":
                             invaliValue = Display.calculateBackUpTemperature(invaliValue);
@@ -174,10 +177,10 @@ namespace toolmanager.Parameter
                     // the text.
                     if (tempdecPointPosition != 0)
                     {
-                        invaliValue = Math.Round(invaliValue * (int)Math.Pow(10, tempdecPointPosition));
+                        invaliValue = Math.Round(invaliValue * Math.Pow(10, tempdecPointPosition));
                     }
                     else
-                        invaliValue = Math.Round(invaliValue * (int)Math.Pow(10, decPointPosition));
+                        invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
                     // Must run before the range check so that min and max reflect the linked
                     // parameter's current value.
                     checkLinkedParameter();
@@ -260,7 +263,7 @@ namespace toolmanager.Parameter
         {
             get
             {
-                double displayValue = ((double)_data / (double)((int)Math.Pow(10, decPointPosition)));
+                double displayValue = ((double)_data / Math.Pow(10, decPointPosition));
                 switch (type)
                 {
                     case "Torque":
@@ -511,7 +514,7 @@ namespace toolmanager.Parameter
 
         /// <summary>
         /// A signed parameter is sent as an unsigned 16-bit value, e.g. -1 is sent as "65535".
-        /// Values below -32768 are not wrapped here.
+        /// When min is below -32768, the value is wrapped as a 32-bit number instead.
         /// </summary>
         public override string telegramValue
         {
@@ -522,7 +525,7 @@ namespace toolmanager.Parameter
                 else
                 {
                     if (_data < 0)
-                        return (65536 + _data).ToString();
+                        return (min < -32768 ? 4294967296L + _data : 65536 + _data).ToString();
                     else
                         return _data.ToString();
                 }

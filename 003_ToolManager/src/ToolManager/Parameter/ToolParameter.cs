@@ -108,7 +108,9 @@ namespace toolmanager.Parameter
 
         public object Clone()
         {
-            return (object)this;
+            ToolParameter copy = (ToolParameter)this.MemberwiseClone();
+            copy.PropertyChanged = null;
+            return (object)copy;
         }
 
         public Binding getBindigTextValue()

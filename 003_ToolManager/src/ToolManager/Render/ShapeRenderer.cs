@@ -160,12 +160,19 @@ namespace ToolManager.Render
                     // height are equal, so the ellipse is a circle and the rotation does not
                     // change the drawn arc.
                     var rotationAngle = Math.Acos(dotProduct / magnitudeProduct);
+                    // The arc spans more than half a circle when the through point and the centre
+                    // lie on the same side of the chord from start to end.
+                    var chordX = arc.EndPoint.X - previousPoint.X;
+                    var chordY = arc.EndPoint.Y - previousPoint.Y;
+                    var throughSide = chordX * (arc.ThroughPoint.Y - previousPoint.Y) - chordY * (arc.ThroughPoint.X - previousPoint.X);
+                    var centerSide = chordX * (center.Y - previousPoint.Y) - chordY * (center.X - previousPoint.X);
+                    var isLargeArc = throughSide * centerSide > 0;
 
                     yield return new ArcSegment(
                         pointConverter2(arc.EndPoint),
                         new System.Windows.Size(scaler(radius), scaler(radius)),
                         rotationAngle,
-                        false,
+                        isLargeArc,
                         arc.IsCounterClockwise(previousPoint) ? SweepDirection.Counterclockwise : SweepDirection.Clockwise,
                         arc.IsStroked);
 

@@ -509,6 +509,10 @@ namespace ToolManager.Serialization
                assembly.AttachComponent(parent, component, connectionName);
 
                this.DeserializeComponentTreeNode(ref assembly, component, compNode, componentTreeResolver, errors);
+               if(assembly is null)
+               {
+                  return;
+               }
             }
          }
       }

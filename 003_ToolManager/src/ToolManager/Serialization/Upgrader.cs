@@ -546,9 +546,9 @@ namespace ToolManager.Serialization
 						}
 
 						// ShaftDiameter
-						if (shaftDiameterParameter == null && diameterParameter != null)
+						if (shaftDiameterParameter == null && (diameterParameter ?? fluteDiameterParameter) != null && dummyCutter.ValidParameters.Contains<ShaftDiameter>())
 						{
-							DefineParamWithValue("ShaftDiameter",deserializer.DeserializeDouble(diameterParameter));
+							DefineParamWithValue("ShaftDiameter",deserializer.DeserializeDouble(diameterParameter ?? fluteDiameterParameter));
 						}
 
 						// TaperLength

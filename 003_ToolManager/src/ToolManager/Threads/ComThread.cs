@@ -879,6 +879,7 @@ namespace toolmanager.Threads
                                 DataStruct element = (DataStruct)tool.dataStructsHash["VERSION"];
                                 if (element == null)
                                 {
+                                    element = new DataStruct("VERSION");
                                     Monitor.Enter(tool.dataStructsHash.SyncRoot);
                                     try
                                     {
@@ -1316,6 +1317,7 @@ namespace toolmanager.Threads
                                         + "chartValueString:\r\n" + CMD.stringToHexEditorLike(ref chartValueString)
                                         + "receiveBuffer:\r\n" + CMD.stringToHexEditorLike(ref receiveBuffer));
                                     closeThread(threadingHelper, element, STATE.FAIL_PARAM, "");
+                                    return;
                                 }
 
                                 threadingHelper.addLog("Receive:   " + receivedString);

@@ -85,11 +85,13 @@ namespace ToolManager.ViewModel.Edit
 
             DeleteSegmentCommand = new CallbackCommand
             (
-                _ => true,
+                _ => selectedIndex >= 0,
                 _ =>
                 {
+                    // Acts on the selected row; with no selection nothing is removed.
+                    if (!(selectedIndex >= 0))
+                        return;
                     suppressHolderCollectionChanged = true;
-                    // Acts on the selected row; with no selection, GetValueOrDefault gives 0.
                     HolderSegments.RemoveAt(selectedIndex.GetValueOrDefault());
                     SelectedIndex = null;
                     suppressHolderCollectionChanged = false;
@@ -428,13 +430,13 @@ namespace ToolManager.ViewModel.Edit
         }
 
         /// <summary>
-        /// Moves the selected row. The item passed must be that row, because the position comes
-        /// from SelectedIndex. Only the insert is left unsuppressed, so the parameter is written
+        /// Moves the given row and selects it at its new position. The position comes from the
+        /// item itself. Only the insert is left unsuppressed, so the parameter is written
         /// once with the new order.
         /// </summary>
         public void MoveHolderSegment(int direction, Segment item)
         {
-            var currentIndex = SelectedIndex ?? -1;
+            var currentIndex = HolderSegments.IndexOf(item);
 
             suppressHolderCollectionChanged = true;
             HolderSegments.RemoveAt(currentIndex);

@@ -137,11 +137,11 @@ namespace ToolManager.ViewModel.Edit
             // equals the current HeadTopAngle. Any other angle, or a holder without one, falls
             // back to the last entry, which is Custom.
             get => AngleList.FirstOrDefault(f =>
-                ExpectedInsertToAngle(f.Tag as Type, CloneVM.Item as BoringBar, f.Name) ==
+                ExpectedInsertToAngle(f.Tag as Type, CloneVM.Item as Holder, f.Name) ==
                 CloneVM.Item.Parameters.GetParameter<HeadTopAngle>()?.Value) ?? AngleList.Last();
             set
             {
-                var expected = ExpectedInsertToAngle(value.Tag as Type, CloneVM.Item as BoringBar, value.Name);
+                var expected = ExpectedInsertToAngle(value.Tag as Type, CloneVM.Item as Holder, value.Name);
                 var old = CloneVM.Item.Parameters.GetParameter<HeadTopAngle>()?.Value;
                 // A null expected angle leaves HeadTopAngle untouched, and so does a holder
                 // without that parameter. Picking the entry that is already active changes nothing

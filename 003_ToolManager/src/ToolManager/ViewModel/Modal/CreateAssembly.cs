@@ -184,11 +184,11 @@ namespace ToolManager.ViewModel.Modal
                         // wins.
                         foreach (Library library in new Library[] { Main.Instance.FocusedPanelViewModel.SelectedLibrary.Library, cutter.Library }.Concat(libraries))
                         {
-                            // Keeps items whose runtime type is a compatible parent type or a base
-                            // of one, and only those that are Components.
+                            // Keeps items whose runtime type is a compatible parent type or derives
+                            // from one, and only those that are Components.
                             foreach (Component component in Connection.GetParentCompatibleTypes(cutter)
                                 .Keys
-                                .SelectMany(k => library.Where(Vm => Vm.GetType().IsAssignableFrom(k)))
+                                .SelectMany(k => library.Where(Vm => k.IsAssignableFrom(Vm.GetType())))
                                 .OfType<Component>())
                             {
                                 // A component without a "Cutter" connection cannot take the

@@ -216,6 +216,7 @@ namespace ToolManager.ViewModel.Panel
                     {
                         Message couldNotCreateLibraryModal = new(Resources.CouldNotCreateLibrary, string.Format(Resources.CouldNotCreateLibraryWithNameX, newLibrary.Name));
                         Base.Instance.Push(couldNotCreateLibraryModal, _ => { });
+                        return;
                     }
 
                     // The mapping is used both from folder to libraries and from library to

@@ -263,6 +263,15 @@ namespace ToolManager.Tests
         }
 
         [Fact]
+        public void InitWithMalformedConfigOrADestroyedHandleGivesZero()
+        {
+            uint client = UaClient(false);
+            Assert.Equal(0u, Call((s, o) => Export<InitFn>("OPCInit")((char*)s[0], client), "{\"OpcServer\": ").result);
+            Destroy(client);
+            Assert.Equal(0u, Call((s, o) => Export<InitFn>("OPCInit")((char*)s[0], client), "{\"OpcServer\":\"" + Endpoint + "\"}").result);
+        }
+
+        [Fact]
         public void OpcTypeOtherThanDaOrUaHasNoClient()
         {
             var registered = Register(3);

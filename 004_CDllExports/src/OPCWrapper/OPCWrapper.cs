@@ -145,6 +145,7 @@ namespace OPCWrapper
 			uint result = 1;
 			// The lock is held from the probe through the Add, so the handle chosen is the one
 			// stored.
+			lock (identifierLock)
 			lock (dictionaryLock)
 			{
 				string TrustedEndpoints = Marshal.PtrToStringAnsi((IntPtr)uaTrustedEndpoints);
@@ -190,11 +191,19 @@ namespace OPCWrapper
 
 		private unsafe static uint OPCInit(char* cstrConfigAsJson, uint instanceRef)
 		{
-			OPCClient.OPCClientConfig cfg =
-				JsonConvert.DeserializeObject<OPCClient.OPCClientConfig>(Marshal.PtrToStringAnsi((IntPtr)cstrConfigAsJson));
-			// Replaces the whole configuration with the deserialized JSON. Fields missing from the
-			// JSON get their default values.
-			GetInstance(instanceRef).m_cfg = cfg;
+			try
+			{
+				OPCClient.OPCClientConfig cfg =
+					JsonConvert.DeserializeObject<OPCClient.OPCClientConfig>(Marshal.PtrToStringAnsi((IntPtr)cstrConfigAsJson));
+				// Replaces the whole configuration with the deserialized JSON. Fields missing from the
+				// JSON get their default values.
+				GetInstance(instanceRef).m_cfg = cfg;
+			}
+			catch (Exception)
+			{
+				// Returns 0 on failure. Handles start at 1, so 0 never names a client.
+				return 0;
+			}
 
 
 			return instanceRef;

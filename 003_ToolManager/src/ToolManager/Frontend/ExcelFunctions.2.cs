@@ -373,6 +373,9 @@ namespace toolmanager.Frontend
                         }
                         offset++;
                     }
+                    // From here offset is a column again, moved past the data columns from G, so
+                    // the window and curve cells below, in row 1, leave the data headers intact.
+                    offset += 7;
                     double relationY;
                     double relationX;
 
@@ -726,8 +729,8 @@ namespace toolmanager.Frontend
                     }
 
                     // The information table starts two columns after the tolerance helper area.
-                    // For example, with all five channels present, offset 5 and unit 0 put it at
-                    // column 21 (U).
+                    // For example, with all five channels present, offset 12 and unit 0 put it at
+                    // column 28 (AB).
                     offset = offset + unit + 16;
 
                     //Zusatzinformationen

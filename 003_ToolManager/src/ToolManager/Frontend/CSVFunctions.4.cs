@@ -284,14 +284,15 @@ namespace toolmanager.Frontend
                     excel.Axis valueAxis_Y = null, secondaryValueAxis_Y = null;
                     categoryAxis_X.HasTitle = true;
                     categoryAxis_X.AxisTitle.Text = (string)App.mainWindow.FindResource("Excel_Label_88") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
-                    // SeriesCollection is 1-based, and ra1 excludes time. Counting the time
-                    // channel here makes the first value channel address series 1.
+                    // SeriesCollection is 1-based, and ra1 excludes the first present column
+                    // (time, else voltage), the x column. Counting it here makes the next channel
+                    // address series 1. Voltage has a series only when time exists.
                     int seriesCreized = 0;
                     valueAxis_Y = (excel.Axis)jobChart.Axes(excel.XlAxisType.xlValue, excel.XlAxisGroup.xlPrimary);
                     valueAxis_Y.HasTitle = false;
-                    if (((List<List<int>>)rec.optionalData)[0].Count > 0)
+                    if (((List<List<int>>)rec.optionalData)[0].Count > 0 || ((List<List<int>>)rec.optionalData)[1].Count > 0)
                         seriesCreized++;
-                    if (((List<List<int>>)rec.optionalData)[1].Count > 0)
+                    if (((List<List<int>>)rec.optionalData)[0].Count > 0 && ((List<List<int>>)rec.optionalData)[1].Count > 0)
                     {
                         // Series are styled in the same order their columns were written. An empty
                         // channel neither writes a column nor advances the counter, so both stay

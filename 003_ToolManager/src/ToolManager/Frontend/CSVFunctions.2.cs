@@ -374,7 +374,7 @@ namespace toolmanager.Frontend
                         Microsoft.Office.Interop.Excel.SeriesCollection p1AchsenZuweisung = (Microsoft.Office.Interop.Excel.SeriesCollection)excelDiagramm.SeriesCollection(Type.Missing);
                         Microsoft.Office.Interop.Excel.Series series1 = p1AchsenZuweisung.NewSeries();
                         series1.XValues = setwertenChartPtCursor1;
-                        series1.Values = excelDaten.Range[cursor1Y + "1", cursor1Y + (maxRowsNum + 1).ToString()];
+                        series1.Values = excelDaten.Range[cursor1Y + "2", cursor1Y + (maxRowsNum + 1).ToString()];
                         series1.Name = excelDaten.Name;
                     }
 

@@ -710,7 +710,7 @@ namespace toolmanager.Frontend
                     case TOOL_TYPE.RENRILOR:
                         if (!this.superPosOn)
                         {
-                            datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + this.chartsList[this.ScrewsListBox.SelectedIndex].ScrewNumberTextValue]);
+                            datastructList.Add((DataStruct)this.tool.dataStructsHash["GRAPH_PRIV:" + ((ChartStepValuesWrapper)this.ScrewsListBox.SelectedItems[0]).ScrewNumberTextValue]);
                         }
                         else
                         {

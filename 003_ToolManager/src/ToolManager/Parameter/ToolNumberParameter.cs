@@ -227,7 +227,7 @@ namespace toolmanager.Parameter
                 double invaliValue;
                 if (double.TryParse(value, out invaliValue))
                 {
-                    invaliValue = Math.Round(invaliValue * (int)Math.Pow(10, decPointPosition));
+                    invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
                     checkLinkedParameter();
                     if (invaliValue <= max && invaliValue >= min)
                     {

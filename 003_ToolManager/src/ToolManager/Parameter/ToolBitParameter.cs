@@ -461,8 +461,11 @@ namespace toolmanager.Parameter {
             get { return this.textValue.Replace(';','\xA0'); }
             set {
                 this.notifyChange = false;
-                this.textValue = value.Replace('\xA0', ';');
-                this.notifyChange = true;
+                try {
+                    this.textValue = value.Replace('\xA0', ';');
+                } finally {
+                    this.notifyChange = true;
+                }
             }
         }
         public override string textValue {

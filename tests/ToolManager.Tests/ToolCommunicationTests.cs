@@ -166,6 +166,47 @@ namespace ToolManager.Tests
             Assert.Null(read[1].curves);
         }
 
+        // Decimal position -1 shows ten times the stored value; a parameter below -32768 goes out as a
+        // 32-bit number; a negative field of a hex field takes its 4 hex digits.
+        [Fact]
+        public void NumberParametersKeepTenfoldAndNegativeValuesInTextAndTelegram()
+        {
+            ToolNumberParameter tenfold = new ToolNumberParameter("TENFOLD", "0", "1000", "", "-1", "0");
+            tenfold.textValue = "50";
+            Assert.Equal(5, tenfold.numberValue);
+            Assert.Equal(50, tenfold.realValue, 9);
+            tenfold.InvariantCultureTextValue = "120";
+            Assert.Equal("120", tenfold.InvariantCultureTextValue);
+
+            ToolNumberParameter wide = new ToolNumberParameter("WIDE", "-100000", "100000", "", "0", "-1");
+            ToolNumberParameter read = new ToolNumberParameter("WIDE", "-100000", "100000", "", "0", "0");
+            read.telegramValue = wide.telegramValue;
+            Assert.Equal(-1, read.numberValue);
+
+            HexFieldParameter hex = new HexFieldParameter("HEX");
+            hex.parameterList.Add(new ToolNumberParameter("VALUE", "-32768", "32767", "", "0", "0"));
+            hex.parameterList.Add(new ToolNumberParameter("CRC", "0", "65535", "", "0", "0"));
+            hex.telegramValue = "80000000";
+            Assert.Equal(-32768, hex.parameterList[0].numberValue);
+            Assert.Equal("8000" + ((string)ComThread("crc_16", "8000")).ToUpper(), hex.telegramValue);
+        }
+
+        [Fact]
+        public void EditAfterARefusedLoadedValueStillMarksTheBlockChanged()
+        {
+            DataStruct block = new DataStruct("VERSION", null);
+            ToolBitParameter bits = new ToolBitParameter(block, "BITS", "4", "0");
+            ToolStringParameter text = new ToolStringParameter(block, "TEXT", "4");
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => bits.InvariantCultureTextValue = "16");
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => text.InvariantCultureTextValue = "12345");
+            block.state = STATE.SYNCRONIZED;
+            bits.textValue = "3";
+            Assert.Equal(STATE.CHANGED, block.state);
+            block.state = STATE.SYNCRONIZED;
+            text.textValue = "ab";
+            Assert.Equal(STATE.CHANGED, block.state);
+        }
+
         static DataStruct Synchronized(Tool tool, string name)
         {
             DataStruct block = (DataStruct)tool.dataStructsHash[name];

@@ -71,7 +71,7 @@ namespace toolmanager.Frontend
             distanceUnitsComboBox.SelectedIndex = (int)Parameter.Display.wayUnits;
             ExportFormatComboBox.SelectedIndex = App.configuration.exportFormat;
 
-            PfadTextBox.Text = App.configurationEtc.dataFolder.Replace(@"\\", @"\");
+            PfadTextBox.Text = (App.configurationEtc.dataFolder.StartsWith(@"\\") ? @"\" : "") + App.configurationEtc.dataFolder.Replace(@"\\", @"\");
 
             // Array position i must match bit i of the ShowLanguage mask and combo box item i;
             // reordering the XAML items or this array changes which language a bit stands for.

@@ -235,8 +235,8 @@ namespace toolmanager.Frontend.MV3
 
 
                 // Step 80 ends by setting 90 and running case 90 in the same call, so 90 is the
-                // only value seen here once the sequence finishes. Error paths also set 90 without
-                // running case 90, and the loop ends on the same check.
+                // only value seen here once the sequence finishes. The calculation error paths of
+                // step 40 set 90 without running case 90, and the loop ends on the same check.
                 if (calibration.step > 80)
                 {
                     calibration.calibrationThreadRun = false;
@@ -621,6 +621,7 @@ namespace toolmanager.Frontend.MV3
                             {
                                 addTextLog("Abgleichswerte sind zu groß oder zu klein");
                                 step = 90;
+                                Nex_Button_Click(null, null);
                                 return;
                             }
 

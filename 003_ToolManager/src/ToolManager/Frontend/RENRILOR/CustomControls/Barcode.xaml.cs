@@ -250,8 +250,8 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
         private void addButton_Click(object sender, RoutedEventArgs e)
         {
             // The new entry copies its version from "BARCODE:0", and that entry must already
-            // exist. An entry that is already stored under this key is not replaced, yet this
-            // control still switches to the new object.
+            // exist. An entry that is already stored under this key is not replaced, and this
+            // control then binds to that stored entry.
             DataStruct barcode1 = new DataStruct("BARCODE:" + this.tempNumber.ToString(), null);
             barcode1.state = STATE.CHANGED;
             barcode1.parent = (DataStruct)tool.dataStructsHash["SCANRECORD"];
@@ -261,7 +261,7 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             {
                 tool.dataStructsHash.Add("BARCODE:" + this.tempNumber.ToString(), barcode1);
             }
-            barcode = barcode1;
+            barcode = (DataStruct)tool.dataStructsHash["BARCODE:" + this.tempNumber.ToString()];
 
             tool.barcode_record[this.tempNumber].numberValue = 1;
             this.barcodeIsPresent = true;

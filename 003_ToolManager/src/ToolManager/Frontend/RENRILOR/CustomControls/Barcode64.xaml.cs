@@ -44,13 +44,14 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
         private DataStruct barcode;
 
         /// <summary>
-        /// Leaves tool and barcode unset. setBindings and the button handlers dereference barcode,
-        /// so they must not run on a control built this way.
+        /// Leaves barcode unset. setBindings and the close button dereference barcode, so they
+        /// must not run on a control built this way before add has set it.
         /// </summary>
         public Barcode64(Tool tool, WrapPanel wrapPanel)
             : this()
         {
             this.wrapPanel = wrapPanel;
+            this.tool = tool;
         }
 
         public Barcode64(Tool tool, WrapPanel wrapPanel, byte number)

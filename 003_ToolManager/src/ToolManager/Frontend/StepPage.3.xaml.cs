@@ -406,10 +406,16 @@ namespace toolmanager.Frontend
             // The lower limit is stored as a positive distance below the set torque, in
             // thousandths of VALUE_MA. For example, MASoll 200 and MMin 180 give -((180 - 200) *
             // 1000 / 200) = 100.
-            forceMinLimitPercentParameter.numberValue = -(int)Math.Round((MMin - MASoll) * 1000.0 / MASoll);
+			if (MASoll != 0)
+			{
+				forceMinLimitPercentParameter.numberValue = -(int)Math.Round((MMin - MASoll) * 1000.0 / MASoll);
+			}
             // The upper limit uses the same scale without negation. For example, MASoll 200 and
             // MMax 230 give (230 - 200) * 1000 / 200 = 150.
-            forceMaxLimitPercentParameter.numberValue = (int)Math.Round((MMax - MASoll) * 1000.0 / MASoll);
+			if (MASoll != 0)
+			{
+				forceMaxLimitPercentParameter.numberValue = (int)Math.Round((MMax - MASoll) * 1000.0 / MASoll);
+			}
 
 			this.SetBinding(controlThresHoldPercentProperty, this.step.getGuiParameter("CONTROL_THRESHOLD").getBindingNumberValue());
 			this.SetBinding(stopThresHoldPercentProperty, this.step.getGuiParameter("HALT_FORCE_PERCENT").getBindingNumberValue());
@@ -449,10 +455,16 @@ namespace toolmanager.Frontend
 			int WMax = this.step.getGuiParameter("VALUE_W_MAX").numberValue;
             // Same per-mille distance below the set angle as for torque. For example, WASoll 360
             // and WMin 324 give 100.
-            angleMinLimitPercentParameter.numberValue = -(int)Math.Round((WMin - WASoll) * 1000.0 / WASoll);
+			if (WASoll != 0)
+			{
+				angleMinLimitPercentParameter.numberValue = -(int)Math.Round((WMin - WASoll) * 1000.0 / WASoll);
+			}
             // Per-mille distance above the set angle. For example, WASoll 360 and WMax 396 give
             // 100.
-            angleMaxLimitPercentParameter.numberValue = (int)Math.Round((WMax - WASoll) * 1000.0 / WASoll);
+			if (WASoll != 0)
+			{
+				angleMaxLimitPercentParameter.numberValue = (int)Math.Round((WMax - WASoll) * 1000.0 / WASoll);
+			}
 
             // Opens the angle block. The percent values must already be computed above, because
             // the bindings push them immediately.
@@ -484,10 +496,16 @@ namespace toolmanager.Frontend
 			int IMax = this.step.getGuiParameter("VALUE_I_MAX").numberValue;
 			// Same per-mille distance below the set current. For example, CISoll 500 and IMin 450
 			// give 100.
-			currentMinLimitPercentParameter.numberValue = -(int)Math.Round((IMin - CISoll) * 1000.0 / CISoll);
+			if (CISoll != 0)
+			{
+				currentMinLimitPercentParameter.numberValue = -(int)Math.Round((IMin - CISoll) * 1000.0 / CISoll);
+			}
 			// Per-mille distance above the set current. For example, CISoll 500 and IMax 550 give
 			// 100.
-			currentMaxLimitPercentParameter.numberValue = (int)Math.Round((IMax - CISoll) * 1000.0 / CISoll);
+			if (CISoll != 0)
+			{
+				currentMaxLimitPercentParameter.numberValue = (int)Math.Round((IMax - CISoll) * 1000.0 / CISoll);
+			}
 
             // Opens the current block.
             echoPropertyChange++;

@@ -120,16 +120,21 @@ namespace toolmanager.Frontend.IXLELIN
                         {
                             // This is the inverse of the percent rule. The minus sign turns a
                             // limit below nominal into a positive min percent. Example: nominal
-                            // 2000 and min 1940 give -(-60000/2000) = 30. A nominal of zero makes
-                            // the double division give infinity or NaN, and the int cast of that
-                            // is undefined.
-                            page.forceMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueM) * 1000.0) / nominalValueM);
+                            // 2000 and min 1940 give -(-60000/2000) = 30. With a nominal of zero,
+                            // the percent is left at its current value.
+                            if (nominalValueM != 0)
+                            {
+                                page.forceMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueM) * 1000.0) / nominalValueM);
+                            }
 
 
                         }
                         if (property == "forceLimitMaxAbsolute")
                         {
-                            page.forceMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueM) * 1000.0) / nominalValueM);
+                            if (nominalValueM != 0)
+                            {
+                                page.forceMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueM) * 1000.0) / nominalValueM);
+                            }
                         }
 
 
@@ -224,14 +229,20 @@ namespace toolmanager.Frontend.IXLELIN
                         {
                             // Rounding is applied to the scaled difference before the integer
                             // division. The result is then truncated toward zero by the cast.
-                            page.angleMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueW) * 1000.0, MidpointRounding.ToEven) / nominalValueW);
+                            if (nominalValueW != 0)
+                            {
+                                page.angleMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueW) * 1000.0, MidpointRounding.ToEven) / nominalValueW);
+                            }
                         }
 
 
 
                         if (property == "angleLimitMaxAbsolute")
                         {
-                            page.angleMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueW) * 1000.0, MidpointRounding.ToEven) / nominalValueW);
+                            if (nominalValueW != 0)
+                            {
+                                page.angleMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueW) * 1000.0, MidpointRounding.ToEven) / nominalValueW);
+                            }
                         }
 
                     }
@@ -308,15 +319,21 @@ namespace toolmanager.Frontend.IXLELIN
 
                         if (property == "currentLimitMinAbsolute")
                         {
-                            // A nominal current of zero divides by zero here. The int cast of that
-                            // result is undefined.
-                            page.currentMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueI) * 1000.0) / nominalValueI);
+                            // With a nominal current of zero, the percent is left at its current
+                            // value.
+                            if (nominalValueI != 0)
+                            {
+                                page.currentMinLimitPercentParameter.numberValue = -(int)(Math.Round((newValue - nominalValueI) * 1000.0) / nominalValueI);
+                            }
 
 
                         }
                         if (property == "currentLimitMaxAbsolute")
                         {
-                            page.currentMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueI) * 1000.0) / nominalValueI);
+                            if (nominalValueI != 0)
+                            {
+                                page.currentMaxLimitPercentParameter.numberValue = (int)(Math.Round((newValue - nominalValueI) * 1000.0) / nominalValueI);
+                            }
                         }
 
 

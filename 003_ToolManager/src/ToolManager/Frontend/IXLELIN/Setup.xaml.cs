@@ -61,6 +61,7 @@ namespace toolmanager.Frontend.IXLELIN
         /// </summary>
         ~Setup()//Destructor to stop acitve Thread when changeing User Control
         {
+            if (tool == null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive = false;
         }

@@ -30,6 +30,8 @@ namespace toolmanager.Frontend
             this.tool = tool;
             if (this.tool != null)
             {
+                latestPages.Remove(this.tool);
+                latestPages.Add(this.tool, new WeakReference(this));
                 // Other threads may use dataStructsHash, so the check and the Add for each key
                 // happen under its SyncRoot. A missing key reads as null, and adding a key twice
                 // would throw.

@@ -24,6 +24,10 @@ namespace toolmanager.Frontend
 
         private Parameter.Tool tool { get; set; }
 
+        // Newest page built for each tool, held weakly so it does not keep the page alive.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference> latestPages =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference>();
+
         private bool basicSettigsAdwanced { get; set; }
 
         #region private void PropertyChangedCallback
@@ -47,6 +51,8 @@ namespace toolmanager.Frontend
         ~Setup()
         {
             if (tool == null) return;
+            WeakReference latest;
+            if (latestPages.TryGetValue(tool, out latest) && latest.Target != null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive= false;
         }

@@ -27,6 +27,8 @@ namespace toolmanager.Frontend.IXLELIN
             // after this block reads this.tool without a null check.
             if (this.tool != null)
             {
+                latestPages.Remove(this.tool);
+                latestPages.Add(this.tool, new WeakReference(this));
                 // The check-then-add sequence runs under the hashtable's SyncRoot. Without the
                 // lock, another thread could add the same key between the check and the Add, and
                 // Hashtable.Add throws on a duplicate key.

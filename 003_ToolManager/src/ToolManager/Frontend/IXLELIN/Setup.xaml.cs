@@ -15,6 +15,10 @@ namespace toolmanager.Frontend.IXLELIN
     {
         private Parameter.Tool tool { get; set; }
 
+        // Newest page built for each tool, held weakly so it does not keep the page alive.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference> latestPages =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference>();
+
         bool basicSettigsAdwanced { get; set; }
 
 
@@ -62,6 +66,8 @@ namespace toolmanager.Frontend.IXLELIN
         ~Setup()//Destructor to stop acitve Thread when changeing User Control
         {
             if (tool == null) return;
+            WeakReference latest;
+            if (latestPages.TryGetValue(tool, out latest) && latest.Target != null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive = false;
         }

@@ -20,6 +20,9 @@ namespace toolmanager.Frontend.TC_SMALL
         public static readonly DependencyProperty pageLabelProperty = DependencyProperty.Register("pageLabel", typeof(String), typeof(Setup), new UIPropertyMetadata("???"));
 
         private toolmanager.Parameter.Tool tool { get; set; }
+        // Newest page built for each tool, held weakly so it does not keep the page alive.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<toolmanager.Parameter.Tool, WeakReference> latestPages =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<toolmanager.Parameter.Tool, WeakReference>();
         private static void PropertyChangedCallback(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Setup setup = (Setup)obj;
@@ -31,6 +34,8 @@ namespace toolmanager.Frontend.TC_SMALL
             // dropped, so the update loops keep running until the page is collected unless a tab
             // change clears their flags first.
             if (tool == null) return;
+            WeakReference latest;
+            if (latestPages.TryGetValue(tool, out latest) && latest.Target != null) return;
             tool.environment.adjustionIsActive = false;
             tool.environment.readDateIsActive = false;
             tool.environment.readEAsIsActive = false;
@@ -43,6 +48,11 @@ namespace toolmanager.Frontend.TC_SMALL
         public Setup(toolmanager.Parameter.Tool tool) : this()
         {
             this.tool = tool;
+            if (this.tool != null)
+            {
+                latestPages.Remove(this.tool);
+                latestPages.Add(this.tool, new WeakReference(this));
+            }
             pageLabel = "Setup_Label_00";
             // Only MANUFACTURER shows the raw parameter tab. A runlevel not listed here leaves
             // both tabs as the XAML declares them.

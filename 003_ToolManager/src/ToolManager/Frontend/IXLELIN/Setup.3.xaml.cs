@@ -472,7 +472,7 @@ namespace toolmanager.Frontend.IXLELIN
                                 if (mor_setup.tool.getParameter("TOOLCONFIG", "868MHZ").numberValue == 1)
                                 {
                                     mor_setup.RF868TabItem.IsSelected = true;
-                                    mor_setup.RF868TabItem.Visibility = Visibility.Collapsed;
+                                    mor_setup.RF868TabItem.Visibility = Visibility.Visible;
                                     mor_setup.WlanTabItem.Visibility = Visibility.Collapsed;
                                     mor_setup.IPTabItem.Visibility = Visibility.Collapsed;
                                     mor_setup.RoamingTabItem.Visibility = Visibility.Collapsed;

@@ -585,11 +585,12 @@ namespace toolmanager.Frontend.MV3
 
         /// <summary>
         /// SelectionChanged is a routed event that bubbles, so this handler also runs when a nested
-        /// TabControl, ComboBox or DataGrid inside the page changes selection. Both branches
-        /// therefore re-check which tab is selected instead of trusting the sender.
+        /// TabControl, ComboBox or DataGrid inside the page changes selection. Calls raised by those
+        /// inner controls are ignored.
         /// </summary>
         private void SetupTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!ReferenceEquals(e.OriginalSource, sender)) return;
             if (AdjustmentTabItem.IsSelected || AdjustmentTabItem1.IsSelected || AdjustmentTabItem2.IsSelected)
             {
                 // The adjustment updater is queued only while the flag is false. Because the flag

@@ -5,6 +5,7 @@ using System.Linq;
 using ToolManager.Helpers;
 using ToolManager.Model;
 using ToolManager.Model.LibraryItems;
+using ToolManager.Model.LibraryItems.Holders;
 using ToolManager.Model.Parameters;
 using ToolManager.ViewModel;
 using ToolManager.ViewModel.Data;
@@ -113,6 +114,26 @@ namespace ToolManager.Tests
 
             var file = new PersistentDataManager().LoadLibrary(Path.Combine(folder, "Milling.tmlib"));
             Assert.Equal("Saved", file.GetItemByGuid(Guid.Parse(assembly)).Parameters.Get<Description>(""));
+        }
+
+        // Job: a milling holder's segments are deleted and moved in its editor: delete acts only
+        // on a selected row, and a row's own up/down button moves that row.
+        [Fact]
+        public void HolderSegmentEditorDeletesOnlyTheSelectedRowAndMovesThePressedRow()
+        {
+            Open();
+            var holder = (MillingHolder)LibraryItem.GenerateFromType(typeof(MillingHolder));
+            foreach (var diameter in new[] { 10, 20, 30 })
+                holder.Parameters.Get<HolderSegments>().Add(new HolderSegment(diameter, diameter, 10));
+            var edit = new MillingHolderEdit((MillingHolderVM)holder.AsViewModel(), false);
+            var rows = edit.HolderSegments.ToList();
+
+            edit.DeleteSegmentCommand.Execute(null);
+            Assert.Equal(rows, edit.HolderSegments);
+
+            edit.SelectedIndex = 0;
+            rows[1].DownCommand.Execute(null);
+            Assert.Equal(new[] { rows[0], rows[2], rows[1] }, edit.HolderSegments);
         }
 
         // Job: the order the host got from GetLibrariesOrderString is kept when the dialog lists

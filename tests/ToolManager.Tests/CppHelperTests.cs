@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using ToolManager.Helpers;
 using ToolManager.Model.Enums;
 using Xunit;
@@ -81,6 +83,46 @@ namespace ToolManager.Tests
             Assert.False(CppHelper.HasGenericToolChanged(library, assembly));
             CppHelper.SetParameterValueDouble(library, "FluteLength", cutter, 25);
             Assert.True(CppHelper.HasGenericToolChanged(library, assembly));
+        }
+
+        // Turning the assembly to 90 and then to 180 leaves the cutter point where turning it to 180 at once does.
+        [Fact]
+        public void CutterPointFollowsOnlyTheChangeOfOrientation()
+        {
+            int library = CppHelper.CreateLibrary("Turning");
+            string[] assemblies = new string[2];
+            for (int i = 0; i < 2; i++)
+            {
+                string holder = CppHelper.CreateItem(library, "ExternalTurningCHolderStandard");
+                assemblies[i] = CppHelper.CreateAssemblyWithRoot(library, holder);
+                CppHelper.AttachItemToAssembly(library, assemblies[i], CppHelper.CreateItem(library, "TurningInsertC"), "Cutter");
+            }
+
+            CppHelper.SetParameterValueInt(library, "AssemblyOrientation", assemblies[0], 90);
+            CppHelper.SetParameterValueInt(library, "AssemblyOrientation", assemblies[0], 180);
+            CppHelper.SetParameterValueInt(library, "AssemblyOrientation", assemblies[1], 180);
+
+            Assert.Equal(CppHelper.GetParameterValueInt(library, "CutterPointIndex", assemblies[1]),
+                CppHelper.GetParameterValueInt(library, "CutterPointIndex", assemblies[0]));
+        }
+
+        // The host writes holder segments with a decimal point, whatever the machine's culture.
+        [Fact]
+        public void HolderSegmentsAreReadWithADecimalPointInAnyCulture()
+        {
+            var (library, _, holder) = MillingLibrary();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                CppHelper.SetParameterValueString(library, "HolderSegments", holder, "seg(40, 25.5, 30)");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal(25.5, CppHelper.GetHolderSegmentLowerAt(library, holder, 0), 6);
         }
 
         [Fact]

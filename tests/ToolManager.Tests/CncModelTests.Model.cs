@@ -96,6 +96,17 @@ namespace ToolManager.Tests
             Assert.IsType<UsableLength>(usableLength);
         }
 
+        // An X boring bar's upper head width may grow until the back triangle its head is drawn
+        // with vanishes: 12 + 18 − 11.9 / tan(5° + 55°) ≈ 23.1 with the defaults.
+        [Fact]
+        public void UpperHeadWidthUpToTheDrawnBackTriangleIsValid()
+        {
+            var bar = new Model.LibraryItems.Holders.BoringBars.BoringBarX();
+            bar.Parameters.Set<UpperHeadWidth>(22.0);
+
+            Assert.Empty(Errors(bar));
+        }
+
         // Job: an assembly of a holder and a cutter.
         [Fact]
         public void HolderAndCutterMakeAMillingAssembly()
@@ -167,6 +178,37 @@ namespace ToolManager.Tests
             Assert.Equal(5, item.Parameters.Get<ItemNumber>());
             Assert.Equal(6.0, item.Parameters.Get<FluteDiameter>());
             Assert.Equal(EEndMillCornerType.Ball, (EEndMillCornerType)item.Parameters.Get<EndMillCornerType>(EUnitSystem.Metric));
+        }
+
+        // An old mill stored with a Diameter and no ShaftDiameter takes its shaft from the
+        // diameter; a custom mill, which has no shaft diameter, still loads without errors.
+        [Fact]
+        public void OldMillWithoutShaftDiameterTakesItsDiameter()
+        {
+            const string oldFile =
+                "<Library Name=\"Old\" Type=\"Mill\"><Components>" +
+                "<Tool><Parameter Type=\"CutterType\">FlatMill</Parameter>" +
+                "<Parameter Type=\"Diameter\">16</Parameter></Tool>" +
+                "</Components></Library>";
+            var custom = new Library { LibraryItem.GenerateFromType(DataTypeHandler.GetLibraryItemType("CustomTool")) };
+
+            var item = Assert.Single(new Deserializer().DeserializeLibrary(oldFile, "old.tmlib"));
+            var loaded = new Deserializer().DeserializeLibrary(Xml(custom), "custom.tmlib");
+
+            Assert.Equal(16.0, item.Parameters.Get<ShaftDiameter>());
+            Assert.False(loaded.DeserializeErrorInformation.ContainsErrors);
+        }
+
+        // Job: an assembly with no components yet is tracked for changes (as the host does for a
+        // generic tool) and compares equal to its snapshot.
+        [Fact]
+        public void EmptyAssemblyIsTrackedUnchanged()
+        {
+            var assembly = new Assembly();
+
+            assembly.TrackChanges();
+
+            Assert.False(assembly.HasChanged());
         }
 
         // Job: an imperial item is written in inches and read back in millimetres.

@@ -5,6 +5,7 @@ using ToolManager.Helpers;
 using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.LibraryItems;
+using ToolManager.Model.LibraryItems.Cutters;
 using ToolManager.Model.LibraryItems.Cutters.Mill;
 using ToolManager.Model.LibraryItems.Cutters.ThreadingInserts;
 using ToolManager.Model.LibraryItems.Holders.BoringBars;
@@ -194,6 +195,31 @@ namespace ToolManager.Tests
             Point from = flute.strokes[taper - 1].EndPoint, to = flute.strokes[taper].EndPoint;
             Assert.Equal(Math.Tan(30.0 * Math.PI / 180), Math.Abs((to.X - from.X) / (to.Y - from.Y)), 9);
             Assert.Equal(mill.Parameters.Get<BodyLength>() - to.Y, (double)ItemRender.ValueLookUp(mill)("FluteHeightAfterChamfer"), 9);
+        }
+
+        // Job: the custom tools take their sizes from their outlines, also from an outline edited
+        // after a first preview; the custom mill's widest stroke X is a radius, so its maximum
+        // width is twice it.
+        [Fact]
+        public void CustomToolsTakeTheirSizesFromTheEditedOutline()
+        {
+            var latheTool = new CustomLatheTool();
+            latheTool.GenerateShape();
+            latheTool.Parameters.Set<CuttingSegments>(new List<IStroke>
+            {
+                new Line(new Point(0, 0)), new Line(new Point(8, 0)), new Line(new Point(8, 30)), new Line(new Point(0, 30)), new Line(new Point(0, 0)),
+            });
+            var mill = new CustomTool();
+            mill.GenerateShape();
+            mill.Parameters.Set<CuttingSegments>(new List<IStroke> { new Line(new Point(8, 0)), new Line(new Point(8, 25)), new Line(new Point(0, 25)) });
+
+            latheTool.GenerateShape();
+            mill.GenerateShape();
+
+            Assert.Equal(8.0, latheTool.Parameters.Get<InsertWidth>(), 6);
+            Assert.Equal(30.0, latheTool.Parameters.Get<InsertLength>(), 6);
+            Assert.Equal(16.0, mill.Parameters.Get<FluteDiameter>(), 6);
+            Assert.Equal(16.0, mill.GetMaxWidth(), 6);
         }
 
         // Job: a turning assembly (holder and insert) reports where its functional length ruler

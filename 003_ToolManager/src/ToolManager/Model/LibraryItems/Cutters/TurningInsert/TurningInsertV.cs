@@ -123,7 +123,7 @@ namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
 
             if (parent is BoringBarY)
             {
-                return new Point(Math.Cos(Math.PI / 2 + baseAngle - NoseAngle.ToRad() / 2 - 40.ToRad()) * a, Math.Sin(Math.PI / 2 + baseAngle - NoseAngle.ToRad() / 2 + 15.ToRad()) * (a - r), 0);
+                return new Point(Math.Cos(Math.PI / 2 + baseAngle - noseAngle / 2) * a, Math.Sin(Math.PI / 2 + baseAngle - noseAngle / 2) * a - r, 0);
             }
             return new Point(Math.Cos(Math.PI / 2 + baseAngle - noseAngle / 2) * a, Math.Sin(Math.PI / 2 + baseAngle - noseAngle / 2) * a - r, 0);
         }

@@ -331,6 +331,17 @@ namespace toolmanager.Frontend
                     // Includes the header row so the chart takes the column headers as series
                     // names; the time column is left out and set per series as XValues instead.
                     Microsoft.Office.Interop.Excel.Range aggregated = oSheet.get_Range(range_opt_first + "1", range_opt_last + (longest + 1));
+                    // Every value column of this program is also added to the summary chart.
+                    if (oChart != null)
+                    {
+                        foreach (Microsoft.Office.Interop.Excel.Range column in aggregated.Columns)
+                        {
+                            Microsoft.Office.Interop.Excel.Series summarySerie = ((Microsoft.Office.Interop.Excel.SeriesCollection)oChart.SeriesCollection(Type.Missing)).NewSeries();
+                            summarySerie.Name = oSheet.Name + " " + (string)column.Cells[1, 1].Text;
+                            summarySerie.XValues = range_time;
+                            summarySerie.Values = oSheet.get_Range(column.Cells[2, 1], column.Cells[longest + 1, 1]);
+                        }
+                    }
 
                     // chart in excel-worksheet embedded (normal sheets have their own graph sheets)
                     Microsoft.Office.Interop.Excel.Chart oSheetChart = oSheet.Shapes.AddChart(Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing).Chart;

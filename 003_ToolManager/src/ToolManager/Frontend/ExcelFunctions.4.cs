@@ -374,12 +374,14 @@ namespace toolmanager.Frontend
                      // whether a channel already put its name there.
                      axis2   = (Microsoft.Office.Interop.Excel.Axis)( oSheetChart.Axes(Microsoft.Office.Interop.Excel.XlAxisType.xlValue, Microsoft.Office.Interop.Excel.XlAxisGroup.xlPrimary));
                      axis2.HasTitle = false;
-                    if (dataStruct.optionalData[(int)DataStruct.OptionalModel.Time].Count > 0)
+                    // aggregated leaves out the first present column (time, else voltage); counting
+                    // it makes the next channel series 1. Voltage has a series only when time exists.
+                    if (dataStruct.optionalData[(int)DataStruct.OptionalModel.Time].Count > 0 || dataStruct.optionalData[(int)DataStruct.OptionalModel.Volt].Count > 0)
                     {
                         dataOffset += 1;
                     }
 
-                    if (dataStruct.optionalData[(int)DataStruct.OptionalModel.Volt].Count > 0)
+                    if (dataStruct.optionalData[(int)DataStruct.OptionalModel.Time].Count > 0 && dataStruct.optionalData[(int)DataStruct.OptionalModel.Volt].Count > 0)
                     {
                         Microsoft.Office.Interop.Excel.Series serie = (Microsoft.Office.Interop.Excel.Series)(oSheetChart.SeriesCollection(dataOffset));
                         serie.XValues = range_time;                        

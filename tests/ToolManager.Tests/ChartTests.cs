@@ -42,7 +42,7 @@ namespace ToolManager.Tests
 
         // A curve block as the program holds one read back from a tool file (FileThread.ReadFromFileThread):
         // a block of the schema, its parameters set by name as telegram values, the raw curve slots in
-        // optionalData. Chart.2 then links it to the row shown for it and gives it its calculation object.
+        // optionalData. Chart.Reading then links it to the row shown for it and gives it its calculation object.
         static DataStruct Curve(Tool tool, string name, string parameters, params int[][] slots)
         {
             OwnDispatcher();

@@ -88,7 +88,7 @@ for path, t in sources():
         for (where, v), s in VARIABLES.items():
             if v == var and re.search(r'(^|/)' + where + r'[.0-9]', path):
                 best = s
-        # Chart.2/Chart.5 hand calcDiagramRivet the GRAPH_PRIV block of a rivet tool
+        # Chart.Reading/Chart.EventHandlers hand calcDiagramRivet the GRAPH_PRIV block of a rivet tool
         if path.endswith('/ChartMaths.cs') and var == 'dataStruct' and m.start() < t.find('calcDiagramNutrunner('):
             best = 'GRAPH_PRIV'
         # ComThread's GRAPH_PRIV branch reads the answer of that block

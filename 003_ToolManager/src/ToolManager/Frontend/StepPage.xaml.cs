@@ -40,7 +40,7 @@ namespace toolmanager.Frontend
 
         /// <summary>
         /// These three have no change callback; the other properties and their callbacks stand in
-        /// StepPage.2 and the partial pieces after it.
+        /// StepPage.DependencyProperties.cs and the other partial pieces.
         /// </summary>
         public static readonly DependencyProperty ratingWindowsProperty =
            DependencyProperty.Register("ratingWindows", typeof(Boolean), typeof(StepPage),

@@ -517,7 +517,7 @@ namespace toolmanager.Frontend.IXLELIN
 
             AccuVoltageComboBox.SelectionChanged += AccuVoltageComboBox_SelectionChanged;
             ScannerComboBox.Items.Add(ScannerNoScannerComboBoxItem);
-            // Setup.2 addresses the column entries 4 to 10 of both column lists and the two accu
+            // Setup.Constructor.cs addresses the column entries 4 to 10 of both column lists and the two accu
             // voltages by index (GrafikParameterToIndex: entry k is (k + 1) * 100 columns).
             for (int i = 0; i < 11; i++)
             {

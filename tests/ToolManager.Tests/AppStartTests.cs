@@ -91,7 +91,7 @@ namespace ToolManager.Tests
         {
             // MainFrame.SetLanguageDictionary reads "<unit>_<enum value>" outside any try and then adds the
             // neutral "<unit>" key to the loaded dictionary: a missing label or an already present neutral key throws.
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "003_ToolManager", "src", "Internalization", "en-EN.xaml");
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "ToolManager", "src", "Internalization", "en-EN.xaml");
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             var keys = XDocument.Load(file).Root.Elements().Select(e => (string)e.Attribute(x + "Key")).ToList();
             Assert.Equal(keys.Count, keys.Distinct().Count());

@@ -249,11 +249,11 @@ namespace HHWrapper
 
             // Deserializing runs before the lookup; malformed JSON fills OutputPointer with the
             // error and returns false. A null pointer becomes a null string, which can make
-            // hhCongifuration null.
-            HHClient.HHConnectParams hhCongifuration;
+            // hhConfiguration null.
+            HHClient.HHConnectParams hhConfiguration;
             try
             {
-                hhCongifuration = JsonConvert
+                hhConfiguration = JsonConvert
                               .DeserializeObject<HHClient.HHConnectParams>
                               (Marshal.PtrToStringAnsi((System.IntPtr)cstrConfigAsJson));
             }
@@ -276,7 +276,7 @@ namespace HHWrapper
                 string msg = "";
                 // Whatever text the client puts in msg goes back to the caller even when Connect
                 // returns false.
-                sucess = hh.Connect(ref msg, hhCongifuration);
+                sucess = hh.Connect(ref msg, hhConfiguration);
                 *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
             }
             catch (Exception e)

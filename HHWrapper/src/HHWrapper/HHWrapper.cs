@@ -270,13 +270,13 @@ namespace HHWrapper
                 string e = "Cannot find client instance in the wrapper."; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(e);
                 return false;
             }
-            bool sucess = false;
+            bool success = false;
             try
             {
                 string msg = "";
                 // Whatever text the client puts in msg goes back to the caller even when Connect
                 // returns false.
-                sucess = hh.Connect(ref msg, hhConfiguration);
+                success = hh.Connect(ref msg, hhConfiguration);
                 *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
             }
             catch (Exception e)
@@ -286,7 +286,7 @@ namespace HHWrapper
                 string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
                 return false;
             }
-            return sucess;
+            return success;
         }
 
 
@@ -642,11 +642,11 @@ namespace HHWrapper
                 string e = "Cannot find client instance in the wrapper."; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(e);
                 return false;
             }
-            bool sucess = false;
+            bool success = false;
             try
             {
                 string msg = "";
-                sucess = hh.SetDataAccessPath(ref msg, pathParam);
+                success = hh.SetDataAccessPath(ref msg, pathParam);
                 *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
             }
             catch (Exception e)
@@ -654,7 +654,7 @@ namespace HHWrapper
                 string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
                 return false;
             }
-            return sucess;
+            return success;
 
         }
 
@@ -695,11 +695,11 @@ namespace HHWrapper
                 string e = "Cannot find client instance in the wrapper."; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(e);
                 return false;
             }
-            bool sucess = false;
+            bool success = false;
             try
             {
                 string msg = "";
-                sucess = hh.GetDataAccessValue(ref msg, pathParam);
+                success = hh.GetDataAccessValue(ref msg, pathParam);
                 *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
             }
             catch (Exception e)
@@ -707,7 +707,7 @@ namespace HHWrapper
                 string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
                 return false;
             }
-            return sucess;
+            return success;
 
         }
         /// <summary>
@@ -729,11 +729,11 @@ namespace HHWrapper
                 string e = "Cannot find client instance in the wrapper."; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(e);
                 return false;
             }
-            bool sucess = false;
+            bool success = false;
             try
             {
                 string msg = "";
-                sucess = hh.GetExecutionMessage(ref msg);
+                success = hh.GetExecutionMessage(ref msg);
                 *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
             }
             catch (Exception e)
@@ -741,7 +741,7 @@ namespace HHWrapper
                 string msg = e.Message; *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(msg);
                 return false;
             }
-            return sucess;
+            return success;
         }
 
         #endregion

@@ -842,12 +842,12 @@ public class HHClient : IDisposable
     /// Only works for paths already registered through SetDataAccessPath. For an unknown path it
     /// returns false and leaves outParam unchanged.
     /// </summary>
-    public Boolean GetDataAccessValue(ref string outParam, DataAceesPath dataAccessPathList)
+    public Boolean GetDataAccessValue(ref string outParam, DataAceesPath dataAccessPath)
     {
         Boolean isNoException = true;
         IJHDataEntry JHDataEntry;
 
-        if (!JHDataAccessMap.TryGetValue(dataAccessPathList.dataAccessPath, out JHDataEntry))
+        if (!JHDataAccessMap.TryGetValue(dataAccessPath.dataAccessPath, out JHDataEntry))
         {
             return isNoException = false;
         }

@@ -127,12 +127,12 @@ namespace ToolsWrapper
                 // parameter is declared as char*.
                 string sFilename = Marshal.PtrToStringAnsi((IntPtr)fileName);
                 retval = inst.GetFileVersionInfo(sFilename, (ToolsClient.FILEVERSIONINFO)infoType, ref output);
-                *OutputPointer = (byte*)(IntPtr)Marshal.StringToHGlobalAnsi(output);
+                *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(output);
             }
             catch (Exception ex)
             {
                 string errString = ex.Message;
-                *OutputPointer = (byte*)(IntPtr)Marshal.StringToHGlobalAnsi(errString);
+                *OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(errString);
                 return false;
             }
             return retval;

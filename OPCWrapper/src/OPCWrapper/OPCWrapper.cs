@@ -165,7 +165,7 @@ namespace OPCWrapper
 					catch (Exception ex)
 					{
 						string reVal = ex.ToString();
-						*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(reVal);
+						*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(reVal);
 						// Returns 0 as the failure handle. Handles start at 1, so 0 never names a
 						// client.
 						return 0;
@@ -176,7 +176,7 @@ namespace OPCWrapper
 				else
 				{
 					string reVal = "Could not add client.";
-					*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(reVal);
+					*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(reVal);
 					return 0;
 				}
 			}
@@ -184,7 +184,7 @@ namespace OPCWrapper
 			// OutputPointer is written on every path. The caller owns that buffer and must release
 			// it with ReleaseBuffer.
 			string reVal2 = "No Error.";
-			*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(reVal2);
+			*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(reVal2);
 
 			return result;
 		}
@@ -223,7 +223,7 @@ namespace OPCWrapper
 			catch (Exception ex)
 			{
 				string reVal = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(reVal);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(reVal);
 				// On an exception this returns 1 and puts the exception text in OutputPointer. On
 				// success OutputPointer is not written.
 				_res = 1;
@@ -243,7 +243,7 @@ namespace OPCWrapper
 			catch (Exception ex)
 			{
 				string reVal = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(reVal);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(reVal);
 				// Unlike the other wrappers, an exception here returns 0 together with the
 				// exception text.
 				_res = 0;
@@ -275,7 +275,7 @@ namespace OPCWrapper
 				// Serializes the conversion to a string across callers.
 				lock (multipleRead)
 				{
-					*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(CurOpcClient.GetValuesAsString());
+					*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(CurOpcClient.GetValuesAsString());
 				}
 
 				_res = 4;
@@ -284,7 +284,7 @@ namespace OPCWrapper
 			catch (Exception)
 			{
 				*OutputPointer =
-					(byte*)(void*)Marshal.StringToHGlobalAnsi("ReadOPCMultipleValue() internal error. Section: " +
+					(byte*)Marshal.StringToHGlobalAnsi("ReadOPCMultipleValue() internal error. Section: " +
 					                                          _res.ToString());
 				return (uint)1;
 			}
@@ -305,12 +305,12 @@ namespace OPCWrapper
 				// returned.
 				String res = JsonConvert.SerializeObject(CurOpcClient.m_fileList);
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(res);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(res);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -334,12 +334,12 @@ namespace OPCWrapper
 					error = CurOpcClient.m_dncError;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(error);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(error);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -362,12 +362,12 @@ namespace OPCWrapper
 					error = CurOpcClient.m_dncError;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(error);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(error);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -389,12 +389,12 @@ namespace OPCWrapper
 					error = CurOpcClient.m_dncError;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(error);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(error);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -418,12 +418,12 @@ namespace OPCWrapper
 					error = CurOpcClient.m_dncError;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(error);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(error);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -451,12 +451,12 @@ namespace OPCWrapper
 					val = CurOpcClient.m_rawData;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(val);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(val);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -483,12 +483,12 @@ namespace OPCWrapper
 					val = CurOpcClient.m_rawData;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(val);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(val);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 
@@ -516,12 +516,12 @@ namespace OPCWrapper
 					val = CurOpcClient.m_rawData;
 				}
 
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(val);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(val);
 			}
 			catch (Exception ex)
 			{
 				string nx = ex.ToString();
-				*OutputPointer = (byte*)(void*)Marshal.StringToHGlobalAnsi(nx);
+				*OutputPointer = (byte*)Marshal.StringToHGlobalAnsi(nx);
 				reVal = 1;
 			}
 

@@ -279,14 +279,14 @@ namespace OPCWrapper
 				}
 
 				_res = 4;
-				return (uint)0;
+				return 0;
 			}
 			catch (Exception)
 			{
 				*OutputPointer =
 					(byte*)Marshal.StringToHGlobalAnsi("ReadOPCMultipleValue() internal error. Section: " +
 					                                          _res.ToString());
-				return (uint)1;
+				return 1;
 			}
 		}
 

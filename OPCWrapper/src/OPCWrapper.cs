@@ -403,7 +403,7 @@ internal class OPCClient: IDisposable
         // opcRef encodes client and item. With m_clientRef 3, item 7 gives 3007. Notifications
         // carry it back as State and are matched against the state list, so it is unique only
         // while a client has fewer than 1000 tags.
-        int opcRef =(int)(m_clientRef * 1000) + itemNr;
+        int opcRef =m_clientRef * 1000 + itemNr;
         string serverClass = m_cfg.OpcServer;
 
         string tag = m_allOPCtags[itemNr].tag;
@@ -508,7 +508,7 @@ internal class OPCClient: IDisposable
       {
        
         
-         opcRef =(int)(m_clientRef * 1000) + itemNr;
+         opcRef =m_clientRef * 1000 + itemNr;
         string machineName = m_cfg.MachineName;
         string serverClass = m_cfg.OpcServer;
 
@@ -547,7 +547,7 @@ internal class OPCClient: IDisposable
              // The DA group update rate reuses the sampling interval.
              s.GroupParameters.RequestedUpdateRate = m_samplingInterval;
  
-             s.State = (int)opcRef;
+             s.State = opcRef;
 
            
             m_DA_listSubscrArguments.Add(s) ;

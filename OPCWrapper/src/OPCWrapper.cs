@@ -147,12 +147,12 @@ internal class OPCClient: IDisposable
 
           // These settings go on the shared engine parameters, so they affect every EasyUAClient
           // in the process, not just this one.
-          UASmartEngineParameters unsuccessfulReadCachingPeriod =
+          UASmartEngineParameters smartEngineParameters =
         EasyUAClient.SharedParameters.EngineParameters as UASmartEngineParameters;
-            unsuccessfulReadCachingPeriod.GarbageCollectionPeriod = 1000;
-          UAClientServerEngineParameters acceptAnyCertificate =
+            smartEngineParameters.GarbageCollectionPeriod = 1000;
+          UAClientServerEngineParameters clientServerEngineParameters =
            EasyUAClient.SharedParameters.EngineParameters as UAClientServerEngineParameters;
-          acceptAnyCertificate.CertificateAcceptancePolicy.AcceptAnyCertificate = false;
+          clientServerEngineParameters.CertificateAcceptancePolicy.AcceptAnyCertificate = false;
 
            // The list is split on commas without trimming, so "a, b" registers " b" with its
            // leading space.
@@ -166,7 +166,7 @@ internal class OPCClient: IDisposable
                {
 
 
-                   acceptAnyCertificate.CertificateAcceptancePolicy.TrustedEndpointUrlStrings.Add(telems[i]);
+                   clientServerEngineParameters.CertificateAcceptancePolicy.TrustedEndpointUrlStrings.Add(telems[i]);
 
 
                }

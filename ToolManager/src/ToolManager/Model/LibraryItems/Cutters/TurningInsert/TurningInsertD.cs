@@ -102,13 +102,6 @@ namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
             // Distance from the sharp corner to the nose-circle centre: 0.4 / sin 27.5° ≈ 0.87.
             var r = noseRadius / Math.Sin(NoseAngle.ToRad() / 2);
             
-            if (parent is BoringBarX || parent is BoringBarY)
-            {
-                return new Point(Math.Cos(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r,
-                Math.Sin(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r - noseRadius, 0);
-            }
-            
-            
             return new Point(Math.Cos(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r,
                 Math.Sin(Math.PI / 2 + cutterAngle - NoseAngle.ToRad() / 2) * r - noseRadius, 0);
         }

@@ -121,10 +121,6 @@ namespace ToolManager.Model.LibraryItems.Cutters.TurningInsert
             // = 0.4: 0.4 / sin 17.5° ≈ 1.33.
             var a = r / Math.Sin(noseAngle / 2);
 
-            if (parent is BoringBarY)
-            {
-                return new Point(Math.Cos(Math.PI / 2 + baseAngle - noseAngle / 2) * a, Math.Sin(Math.PI / 2 + baseAngle - noseAngle / 2) * a - r, 0);
-            }
             return new Point(Math.Cos(Math.PI / 2 + baseAngle - noseAngle / 2) * a, Math.Sin(Math.PI / 2 + baseAngle - noseAngle / 2) * a - r, 0);
         }
 

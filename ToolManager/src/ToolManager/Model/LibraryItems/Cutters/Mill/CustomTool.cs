@@ -19,7 +19,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
 {
     /// <summary>
     /// Set true once an inference pass finds no inferred value more than 1e-6 above the stored one.
-    /// GenerateShape clears it before each check, so strokes edited since the last shape are inferred again.
+    /// GenerateShape infers on every call whatever it holds, so strokes edited since the last shape are inferred again.
     /// </summary>
     private bool ComputedInferredParameters = false;
 
@@ -82,12 +82,8 @@ public class CustomTool : Mill, ICloneable<CustomTool>
         // Cleared on every call so entries from an earlier shape never survive into this one.
         ComputationDictionary.Clear();
 
-        ComputedInferredParameters = false;
-        if (!ComputedInferredParameters)
-        {
-            // Runs before the generator so it sees dimensions that agree with the strokes.
-            InferParameters();
-        }
+        // Runs before the generator so it sees dimensions that agree with the strokes.
+        InferParameters();
         return ShapeGenerator.GenerateCustomCutterShape(this, (k, v) => { ComputationDictionary[guid + k] = v; });
     }
 

@@ -18,68 +18,68 @@ namespace ToolManager.Model.Validation.Mill
 
         public override IEnumerable<IConstraint> Visit(FluteDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
             double cornerRadius = this.Parameters.Get<CornerRadius>(0.0);
             double tipDiam = this.Parameters.Get<TipDiameter>(0.0);
             // For example, CR 1 and tip diameter 4 require a flute diameter of at least 6. The
             // flute diameter must also be at least the shoulder diameter.
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius * 2.0 + tipDiam, string.Format("{0} * 2 + {1}", (object)Resources.CornerRadius, (object)Resources.TipDiameter), (Parameter)parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius * 2.0 + tipDiam, string.Format("{0} * 2 + {1}", Resources.CornerRadius, Resources.TipDiameter), parameter);
             double shouldDiam = this.Parameters.Get<ShoulderDiameter>(0.0);
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, shouldDiam, Resources.ShoulderDiameter, (Parameter)parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shouldDiam, Resources.ShoulderDiameter, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(CornerRadius parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             // Corner radius may not exceed half the flute diameter or the flute length. With FD 10
             // and FL 3 the limit is 3.
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, this.Parameters.Get<FluteDiameter>(0.0) / 2.0, Resources.HalfOfFluteDiameter, (Parameter)parameter);
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, this.Parameters.Get<FluteLength>(0.0), Resources.FluteLength, (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, this.Parameters.Get<FluteDiameter>(0.0) / 2.0, Resources.HalfOfFluteDiameter, parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, this.Parameters.Get<FluteLength>(0.0), Resources.FluteLength, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ShoulderLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             // The shared shoulder-length checks come first, then the lower bound of the corner
             // radius.
             foreach (IConstraint commonShoulderLength in this.CommonMillShoulderLength(parameter))
                 yield return commonShoulderLength;
             double cornerRadius = this.Parameters.Get<CornerRadius>(0.0);
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius, Resources.CornerRadius, (Parameter)parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius, Resources.CornerRadius, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(FluteLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             foreach (IConstraint commonMillFluteLength in this.CommonMillFluteLength(parameter))
                 yield return commonMillFluteLength;
             // ProfileEndHeight comes from the computation dictionary. Flute length must reach both
             // it and the corner radius.
             double num = this.ComputationDictionary.Invoke("ProfileEndHeight");
             double cornerRadius = this.Parameters.Get<CornerRadius>(0.0);
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius, Resources.CornerRadius, (Parameter)parameter);
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, num, Resources.TopOfCircleSegment, (Parameter)parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius, Resources.CornerRadius, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num, Resources.TopOfCircleSegment, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(TipDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             double num1 = this.Parameters.Get<ShoulderDiameter>(0.0);
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num1, Resources.ShoulderDiameter, (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, num1, Resources.ShoulderDiameter, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ProfileRadius parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             // The lower bound is FD/2 - tip/2. With FD 10 and tip diameter 4 the radius must be at
             // least 3.
             double num1 = this.Parameters.Get<FluteDiameter>(0.0) / 2.0;
             double num2 = this.Parameters.Get<TipDiameter>(0.0) / 2.0;
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, num1 - num2, string.Format("{0} + {1}", (object)Resources.HalfOfFluteDiameter, (object)Resources.HalfOfTipDiameter), (Parameter)parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num1 - num2, string.Format("{0} + {1}", Resources.HalfOfFluteDiameter, Resources.HalfOfTipDiameter), parameter);
         }
     }
 }

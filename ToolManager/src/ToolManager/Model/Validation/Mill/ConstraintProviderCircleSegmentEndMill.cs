@@ -24,26 +24,26 @@ namespace ToolManager.Model.Validation.Mill
 
         public override IEnumerable<IConstraint> Visit(ShaftDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(BodyLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             foreach (IConstraint commonMillBodyLength in this.CommonMillBodyLength(parameter))
                 yield return commonMillBodyLength;
         }
 
         public override IEnumerable<IConstraint> Visit(TaperAngle parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(TaperLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             // The taper checks are followed by a marker that depends on whether the shaft and
             // flute diameters match.
             foreach (IConstraint commonMillTaperLength in this.CommonMillTaperLength(parameter))
@@ -52,10 +52,10 @@ namespace ToolManager.Model.Validation.Mill
             // these copies, so later edits reach it only after Visit is enumerated again.
             double shaftDiam = this.Parameters.Get<ShaftDiameter>(0.0);
             double fluteDiam = this.Parameters.Get<FluteDiameter>(0.0);
-            string reason = string.Format(Resources.XAndYAreEqual, (object)Resources.ShaftDiameter, (object)Resources.FluteDiameter);
+            string reason = string.Format(Resources.XAndYAreEqual, Resources.ShaftDiameter, Resources.FluteDiameter);
             // The predicate is false only when the two diameters are exactly equal as doubles,
             // which is the case the reason text names.
-            yield return (IConstraint)new NonActiveConstraint((() => shaftDiam == fluteDiam ? false : true), reason);
+            yield return new NonActiveConstraint((() => shaftDiam == fluteDiam ? false : true), reason);
         }
     }
 }

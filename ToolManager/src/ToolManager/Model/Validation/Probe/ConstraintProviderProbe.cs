@@ -18,24 +18,24 @@ namespace ToolManager.Model.Validation.Probe
 
         public override IEnumerable<IConstraint> Visit(FluteDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
             double num = this.Parameters.Get<BodyLength>(0.0);
             // This is a strict comparison, so while body length is unset (0) no positive flute
             // diameter passes.
-            yield return (IConstraint)new Constraint(EComparer.LessThan, num, Resources.BodyLength, (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThan, num, Resources.BodyLength, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ShaftDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(BodyLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
         }
     }
 }

@@ -22,20 +22,20 @@ namespace ToolManager.Model.Validation.ThreadingInsert
 
         public override IEnumerable<IConstraint> Visit(TheoreticalCuttingEdgeLength parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(InscribedCircleDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ProfileDistanceEx parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             // The bounds are ThreadXLength - pitch/2 and pitch/2. With pitch 2 and ThreadXLength
             // 10, Ex must lie between 1 and 9.
             double threadPitch = this.Parameters.Get<ThreadPitch>(0.0);
@@ -45,14 +45,14 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
             double limit = toolDimension - threadPitch / 2.0;
             double num = threadPitch / 2.0;
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
-            yield return (IConstraint)new Constraint(EComparer.GreaterThanOrEqualTo, num, UnitConverter.Convert(num, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num, UnitConverter.Convert(num, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ProfileDistanceEy parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             double tcel = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
             double num1 = this.Parameters.Get<InscribedCircleDiameter>(0.0);
             // Ey may be at most (TCEL - IC)/2. With TCEL 16 and IC 9.525 the limit is 3.2375,
@@ -60,20 +60,20 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             // this check and GreaterEqualZero.
             double num2 = (tcel - num1) / 2.0;
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).Round(3).ToString(), (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).Round(3).ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(NumberOfThreadTeeth parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
             double threadPitch = this.Parameters.Get<ThreadPitch>(0.0);
             double profileDist = this.Parameters.Get<ProfileDistanceEx>(0.0);
             // Ex/pitch is rounded half up. With Ex 5 and pitch 2 the result is floor(3.0) = 3
             // teeth. A zero pitch gives a bound of 0, which together with GreaterZero rejects
             // every tooth count. The count has no unit, so its label is not converted.
             double num = threadPitch > 0.0 ? System.Math.Floor(profileDist / threadPitch + 0.5) : 0.0;
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num, num.ToString(), (Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, num, num.ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ThreadPitch parameter)
@@ -86,17 +86,17 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             if (val1 > 0.0)
             {
                 EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
-                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, val1, UnitConverter.Convert(val1, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, val1, UnitConverter.Convert(val1, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
             }
-            yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, tcel / 2.0, Resources.HalfOfTheoreticalCuttingEdgeLength, (Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterZero((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, tcel / 2.0, Resources.HalfOfTheoreticalCuttingEdgeLength, parameter);
+            yield return ConstraintProviderBase.GreaterZero(parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(FixingHoleDiameter parameter)
         {
-            yield return (IConstraint)ConstraintProviderBase.LessThanHugeValue((Parameter)parameter);
-            yield return (IConstraint)ConstraintProviderBase.GreaterEqualZero((Parameter)parameter);
+            yield return ConstraintProviderBase.LessThanHugeValue(parameter);
+            yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             double inscribedCircleDiameter = this.Parameters.Get<InscribedCircleDiameter>(0.0);
             double threadLength = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
             double num1 = this.ComputationDictionary.Invoke("ThreadYLength");
@@ -105,9 +105,9 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             double num2 = 2.0 * (threadLength / 2.0 - num1);
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
             if (num2 > 0.0 && num2 <= inscribedCircleDiameter)
-                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), (Parameter)parameter);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
             else
-                yield return (IConstraint)new Constraint(EComparer.LessThanOrEqualTo, inscribedCircleDiameter, Resources.InscribedCircleDiameter, (Parameter)parameter);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, inscribedCircleDiameter, Resources.InscribedCircleDiameter, parameter);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace ToolManager.Model.LibraryItems
                     {
                         // TotalLength always mirrors BodyLength. It is 0 when no BodyLength
                         // exists.
-                        totalLength.Value = (double)(Parameters.GetParameter<BodyLength>()?.Value ?? 0.0);
+                        totalLength.Value = Parameters.GetParameter<BodyLength>()?.Value ?? 0.0;
                         return;
                     }
                     // TotalLength is the only meta parameter handled here; any other type throws.
@@ -50,7 +50,7 @@ namespace ToolManager.Model.LibraryItems
                 {
                     // ShoulderDiameter is optional and counts as 0 when absent. Example: shaft 10,
                     // flute 10, shoulder 12 gives 12.
-                    double shoulder = (double)(Parameters.GetParameter<ShoulderDiameter>()?.Value ?? 0.0);
+                    double shoulder = Parameters.GetParameter<ShoulderDiameter>()?.Value ?? 0.0;
                     return Math.Max(Math.Max(Parameters.Get<ShaftDiameter>(), Parameters.Get<FluteDiameter>()), shoulder);
                 }
                 public override double GetTopWidth()

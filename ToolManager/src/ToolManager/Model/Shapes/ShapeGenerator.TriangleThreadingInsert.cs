@@ -23,19 +23,19 @@ namespace ToolManager.Model.Shapes
         private static IShape GenerateTriangleThreadingInsert(ThreadingInsert cutter, Action<string, double> computationValue, Func<Shape, Shape> transform, bool isExternal)
         {
             // Rozměry vepsané kružnice
-            double iCircleDia = (double)cutter.Parameters.Get<InscribedCircleDiameter>();
-            double fixingHoleDia = (double)cutter.Parameters.Get<FixingHoleDiameter>();
-            double edgeLen = (double)cutter.Parameters.Get<TheoreticalCuttingEdgeLength>();
+            double iCircleDia = cutter.Parameters.Get<InscribedCircleDiameter>();
+            double fixingHoleDia = cutter.Parameters.Get<FixingHoleDiameter>();
+            double edgeLen = cutter.Parameters.Get<TheoreticalCuttingEdgeLength>();
 
             // Norma závitu
             dynamic threadingStandard = cutter.Parameters.Get<ThreadStandard>(EUnitSystem.Metric);
 
             // Rozměry vrcholů
-            int teethCount = (int)cutter.Parameters.Get<NumberOfThreadTeeth>();
-            double limitPitch = (double)cutter.Parameters.Get<ThreadPitch>();
-            double cornerRadius = (double)cutter.Parameters.Get<CornerRadius>();
-            double overlay = (double)cutter.Parameters.Get<ProfileDistanceEx>();
-            double valY = (double)cutter.Parameters.Get<ProfileDistanceEy>();
+            int teethCount = cutter.Parameters.Get<NumberOfThreadTeeth>();
+            double limitPitch = cutter.Parameters.Get<ThreadPitch>();
+            double cornerRadius = cutter.Parameters.Get<CornerRadius>();
+            double overlay = cutter.Parameters.Get<ProfileDistanceEx>();
+            double valY = cutter.Parameters.Get<ProfileDistanceEy>();
 
             // The caller receives a 1/0 flag for whether the standard is ISO unified round.
             if (threadingStandard == EThreadStandard.ISOUnifiedRound)

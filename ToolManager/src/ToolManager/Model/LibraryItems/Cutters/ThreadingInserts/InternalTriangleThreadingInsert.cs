@@ -103,7 +103,7 @@ namespace ToolManager.Model.LibraryItems.Cutters.ThreadingInserts
             double L2 = Parameters.Get<TheoreticalCuttingEdgeLength>();
             double DInscribed = Parameters.Get<InscribedCircleDiameter>();
 
-            double angle = (double)parent.Connections["Cutter"].GetTransform(this).Angle;
+            double angle = parent.Connections["Cutter"].GetTransform(this).Angle;
             angle.ToRad();
 
             // Only the ISO unified round standard uses the corner radius for tooth height; the

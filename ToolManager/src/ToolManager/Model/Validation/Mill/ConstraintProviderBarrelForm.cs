@@ -25,8 +25,8 @@ namespace ToolManager.Model.Validation.Mill
             // For example, CR 1 and tip diameter 4 require a flute diameter of at least 6. The
             // flute diameter must also be at least the shoulder diameter.
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius * 2.0 + tipDiam, string.Format("{0} * 2 + {1}", Resources.CornerRadius, Resources.TipDiameter), parameter);
-            double shouldDiam = this.Parameters.Get<ShoulderDiameter>(0.0);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shouldDiam, Resources.ShoulderDiameter, parameter);
+            double shoulderDiam = this.Parameters.Get<ShoulderDiameter>(0.0);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shoulderDiam, Resources.ShoulderDiameter, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(CornerRadius parameter)
@@ -57,18 +57,18 @@ namespace ToolManager.Model.Validation.Mill
                 yield return commonMillFluteLength;
             // ProfileEndHeight comes from the computation dictionary. Flute length must reach both
             // it and the corner radius.
-            double num = this.ComputationDictionary.Invoke("ProfileEndHeight");
+            double profileEndHeight = this.ComputationDictionary.Invoke("ProfileEndHeight");
             double cornerRadius = this.Parameters.Get<CornerRadius>(0.0);
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius, Resources.CornerRadius, parameter);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num, Resources.TopOfCircleSegment, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, profileEndHeight, Resources.TopOfCircleSegment, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(TipDiameter parameter)
         {
             yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             yield return ConstraintProviderBase.GreaterEqualZero(parameter);
-            double num1 = this.Parameters.Get<ShoulderDiameter>(0.0);
-            yield return new Constraint(EComparer.LessThanOrEqualTo, num1, Resources.ShoulderDiameter, parameter);
+            double shoulderDiameter = this.Parameters.Get<ShoulderDiameter>(0.0);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, shoulderDiameter, Resources.ShoulderDiameter, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ProfileRadius parameter)
@@ -77,9 +77,9 @@ namespace ToolManager.Model.Validation.Mill
             yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             // The lower bound is FD/2 - tip/2. With FD 10 and tip diameter 4 the radius must be at
             // least 3.
-            double num1 = this.Parameters.Get<FluteDiameter>(0.0) / 2.0;
-            double num2 = this.Parameters.Get<TipDiameter>(0.0) / 2.0;
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num1 - num2, string.Format("{0} + {1}", Resources.HalfOfFluteDiameter, Resources.HalfOfTipDiameter), parameter);
+            double halfFluteDiameter = this.Parameters.Get<FluteDiameter>(0.0) / 2.0;
+            double halfTipDiameter = this.Parameters.Get<TipDiameter>(0.0) / 2.0;
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, halfFluteDiameter - halfTipDiameter, string.Format("{0} + {1}", Resources.HalfOfFluteDiameter, Resources.HalfOfTipDiameter), parameter);
         }
     }
 }

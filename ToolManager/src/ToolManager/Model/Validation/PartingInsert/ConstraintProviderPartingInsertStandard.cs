@@ -20,14 +20,14 @@ namespace ToolManager.Model.Validation.PartingInsert
         {
             double il = this.Parameters.Get<InsertLength>(0.0);
             double cw = this.Parameters.Get<CuttingWidth>(0.0);
-            double num = this.Parameters.Get<CuttingEdgeAngleMajor>(0.0);
+            double cuttingEdgeAngle = this.Parameters.Get<CuttingEdgeAngleMajor>(0.0);
             yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             // Corner radius must be below IL/5, for example below 4 for IL 20. The cutting-width
             // tenth applies only when the major cutting edge angle is above 0; with CW 3 the
             // radius must then be below 0.3.
             yield return new Constraint(EComparer.LessThan, il / 5.0, Resources.AFifthOfInsertLength, parameter);
-            if (num > 0.0)
+            if (cuttingEdgeAngle > 0.0)
                 yield return new Constraint(EComparer.LessThan, cw / 10.0, Resources.ATenthOfCuttingWidth, parameter);
         }
 
@@ -35,12 +35,12 @@ namespace ToolManager.Model.Validation.PartingInsert
         {
             double cornerRadius = this.Parameters.Get<CornerRadius>(0.0);
             double cw = this.Parameters.Get<CuttingWidth>(0.0);
-            double num1 = this.Parameters.Get<CuttingEdgeAngleMajor>(0.0);
-            double num2 = this.ComputationDictionary.Invoke("HeightOfCuttingEdgeAngleTriangle");
+            double cuttingEdgeAngle = this.Parameters.Get<CuttingEdgeAngleMajor>(0.0);
+            double headTriangleHeight = this.ComputationDictionary.Invoke("HeightOfCuttingEdgeAngleTriangle");
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, cornerRadius * 2.0, Resources.CornerDiameter, parameter);
             // HeightOfCuttingEdgeAngleTriangle comes from the computation dictionary, and IL must
             // be at least twice that value.
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, 2.0 * num2, Resources.HeightOfHeadTriangle, parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, 2.0 * headTriangleHeight, Resources.HeightOfHeadTriangle, parameter);
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, cw, Resources.CuttingWidth, parameter);
             yield return ConstraintProviderBase.GreaterZero(parameter);
             yield return ConstraintProviderBase.LessThanHugeValue(parameter);

@@ -20,10 +20,10 @@ namespace ToolManager.Model.Validation.Probe
         {
             yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             yield return ConstraintProviderBase.GreaterZero(parameter);
-            double num = this.Parameters.Get<BodyLength>(0.0);
+            double bodyLength = this.Parameters.Get<BodyLength>(0.0);
             // This is a strict comparison, so while body length is unset (0) no positive flute
             // diameter passes.
-            yield return new Constraint(EComparer.LessThan, num, Resources.BodyLength, parameter);
+            yield return new Constraint(EComparer.LessThan, bodyLength, Resources.BodyLength, parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ShaftDiameter parameter)

@@ -44,9 +44,9 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             // interface unit. If no unit system is set, Metric is used.
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
             double limit = toolDimension - threadPitch / 2.0;
-            double num = threadPitch / 2.0;
+            double halfPitch = threadPitch / 2.0;
             yield return new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, num, UnitConverter.Convert(num, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, halfPitch, UnitConverter.Convert(halfPitch, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ProfileDistanceEy parameter)
@@ -54,13 +54,13 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             yield return ConstraintProviderBase.LessThanHugeValue(parameter);
             yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             double tcel = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
-            double num1 = this.Parameters.Get<InscribedCircleDiameter>(0.0);
+            double inscribedCircleDiameter = this.Parameters.Get<InscribedCircleDiameter>(0.0);
             // Ey may be at most (TCEL - IC)/2. With TCEL 16 and IC 9.525 the limit is 3.2375,
             // shown as 3.238. If IC exceeds TCEL the limit is negative, and no value can pass both
             // this check and GreaterEqualZero.
-            double num2 = (tcel - num1) / 2.0;
+            double limit = (tcel - inscribedCircleDiameter) / 2.0;
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
-            yield return new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).Round(3).ToString(), parameter);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).Round(3).ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(NumberOfThreadTeeth parameter)
@@ -72,8 +72,8 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             // Ex/pitch is rounded half up. With Ex 5 and pitch 2 the result is floor(3.0) = 3
             // teeth. A zero pitch gives a bound of 0, which together with GreaterZero rejects
             // every tooth count. The count has no unit, so its label is not converted.
-            double num = threadPitch > 0.0 ? System.Math.Floor(profileDist / threadPitch + 0.5) : 0.0;
-            yield return new Constraint(EComparer.LessThanOrEqualTo, num, num.ToString(), parameter);
+            double maxTeeth = threadPitch > 0.0 ? System.Math.Floor(profileDist / threadPitch + 0.5) : 0.0;
+            yield return new Constraint(EComparer.LessThanOrEqualTo, maxTeeth, maxTeeth.ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(ThreadPitch parameter)
@@ -82,11 +82,11 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             double profileDistEy = this.Parameters.Get<ProfileDistanceEy>(0.0);
             // With TCEL 16 and Ey 2 this gives (8 - 2) * 0.68 = 4.08. The check is added only when
             // the value is positive; otherwise only the half-TCEL cap applies.
-            double val1 = (tcel / 2.0 - profileDistEy) * 0.68;
-            if (val1 > 0.0)
+            double limit = (tcel / 2.0 - profileDistEy) * 0.68;
+            if (limit > 0.0)
             {
                 EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
-                yield return new Constraint(EComparer.LessThanOrEqualTo, val1, UnitConverter.Convert(val1, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
             }
             yield return new Constraint(EComparer.LessThanOrEqualTo, tcel / 2.0, Resources.HalfOfTheoreticalCuttingEdgeLength, parameter);
             yield return ConstraintProviderBase.GreaterZero(parameter);
@@ -99,13 +99,13 @@ namespace ToolManager.Model.Validation.ThreadingInsert
             yield return ConstraintProviderBase.GreaterEqualZero(parameter);
             double inscribedCircleDiameter = this.Parameters.Get<InscribedCircleDiameter>(0.0);
             double threadLength = this.Parameters.Get<TheoreticalCuttingEdgeLength>(0.0);
-            double num1 = this.ComputationDictionary.Invoke("ThreadYLength");
+            double threadYLength = this.ComputationDictionary.Invoke("ThreadYLength");
             // This equals TCEL - 2 * ThreadYLength, for example 16 - 2*5 = 6. It is used only when
             // it lies in (0, IC]; otherwise IC itself is the cap.
-            double num2 = 2.0 * (threadLength / 2.0 - num1);
+            double limit = 2.0 * (threadLength / 2.0 - threadYLength);
             EUnit eunit = new ItemEditorContext(() => this.Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
-            if (num2 > 0.0 && num2 <= inscribedCircleDiameter)
-                yield return new Constraint(EComparer.LessThanOrEqualTo, num2, UnitConverter.Convert(num2, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
+            if (limit > 0.0 && limit <= inscribedCircleDiameter)
+                yield return new Constraint(EComparer.LessThanOrEqualTo, limit, UnitConverter.Convert(limit, UnitHelper.GetInternalUnit(parameter.Measurement), eunit).ToString(), parameter);
             else
                 yield return new Constraint(EComparer.LessThanOrEqualTo, inscribedCircleDiameter, Resources.InscribedCircleDiameter, parameter);
         }

@@ -37,12 +37,12 @@ namespace ToolManager.Model.Shapes
             // Distance from the corner to the arc along the bisector is r / sin(alpha/2) − r. For
             // r = 0.8 at 60° it is 0.8.
             var hypothenuse = Math.Sqrt(Math.Pow(distancePhi, 2) + Math.Pow(cornerRadiusAcute, 2)) - cornerRadiusAcute;
-            var xPlaceantenna = Math.Cos(beta / 2) * hypothenuse;
-            var yPlaceantenna = Math.Sin(beta / 2) * hypothenuse;
+            var xCornerToRadius = Math.Cos(beta / 2) * hypothenuse;
+            var yCornerToRadius = Math.Sin(beta / 2) * hypothenuse;
 
             computationValue("TangentIntersectLengthAcute", distancePhi);
-            computationValue("HorizontalDistanceCornerToRadiusAcute", xPlaceantenna);
-            computationValue("VerticalDistanceCornerToRadiusAcute", yPlaceantenna);
+            computationValue("HorizontalDistanceCornerToRadiusAcute", xCornerToRadius);
+            computationValue("VerticalDistanceCornerToRadiusAcute", yCornerToRadius);
 
             var radius = cornerRadiusAcute;
             // Obtuse corners reuse the acute radius, with angle beta = π − alpha.
@@ -51,11 +51,11 @@ namespace ToolManager.Model.Shapes
             var yDistancePhi2 = Math.Sin(Math.PI / 2 - alpha) * distancePhi2;
 
             var hypothenuse2 = Math.Sqrt(Math.Pow(distancePhi2, 2) + Math.Pow(radius, 2)) - radius;
-            var xPlaceantenna2 = Math.Cos(alpha / 2) * hypothenuse2;
-            var yPlaceantenna2 = Math.Sin(alpha / 2) * hypothenuse2;
+            var xCornerToRadius2 = Math.Cos(alpha / 2) * hypothenuse2;
+            var yCornerToRadius2 = Math.Sin(alpha / 2) * hypothenuse2;
 
-            computationValue("HorizontalDistanceCornerToRadiusObtuse", xPlaceantenna2);
-            computationValue("VerticalDistanceCornerToRadiusObtuse", yPlaceantenna2);
+            computationValue("HorizontalDistanceCornerToRadiusObtuse", xCornerToRadius2);
+            computationValue("VerticalDistanceCornerToRadiusObtuse", yCornerToRadius2);
 
             computationValue("TangentIntersectLengthObtuse", distancePhi2);
 
@@ -63,7 +63,7 @@ namespace ToolManager.Model.Shapes
             // corners at (0, sidelength) and (d, upperTriangleHeight). Straight edges stop at the
             // tangent points.
             strokes.Add(new Line(0, sidelength - distancePhi2));
-            strokes.Add(new Arc(new Point(xDistancePhi2, sidelength + yDistancePhi2), new Point(xPlaceantenna2, sidelength - yPlaceantenna2)));
+            strokes.Add(new Arc(new Point(xDistancePhi2, sidelength + yDistancePhi2), new Point(xCornerToRadius2, sidelength - yCornerToRadius2)));
             // The fixing hole is centred on the rhombus centre (d/2, (sidelength +
             // upperTriangleHeight)/2).
             strokes.Add(new Line((inscribedCircleDiameter - fixingHoleDiameter) / 2, (sidelength + upperTriangleHeight) / 2, 0, false, true));
@@ -73,13 +73,13 @@ namespace ToolManager.Model.Shapes
                 new Point(inscribedCircleDiameter / 2, (sidelength + upperTriangleHeight - fixingHoleDiameter) / 2), true, true, false, false));
             strokes.Add(new Line(xDistancePhi2, sidelength + yDistancePhi2, 0, false, true));
             strokes.Add(new Line(inscribedCircleDiameter - xDistancePhi, sidelength + upperTriangleHeight - yDistancePhi));
-            strokes.Add(new Arc(new Point(inscribedCircleDiameter, sidelength + upperTriangleHeight - distancePhi), new Point(inscribedCircleDiameter - xPlaceantenna,
-                sidelength + upperTriangleHeight - yPlaceantenna), true, false, true, false));
+            strokes.Add(new Arc(new Point(inscribedCircleDiameter, sidelength + upperTriangleHeight - distancePhi), new Point(inscribedCircleDiameter - xCornerToRadius,
+                sidelength + upperTriangleHeight - yCornerToRadius), true, false, true, false));
             strokes.Add(new Line(inscribedCircleDiameter, upperTriangleHeight + distancePhi2));
-            strokes.Add(new Arc(new Point(inscribedCircleDiameter - xDistancePhi2, upperTriangleHeight - yDistancePhi2), new Point(inscribedCircleDiameter - xPlaceantenna2,
-                upperTriangleHeight + yPlaceantenna2), true, false, true, false));
+            strokes.Add(new Arc(new Point(inscribedCircleDiameter - xDistancePhi2, upperTriangleHeight - yDistancePhi2), new Point(inscribedCircleDiameter - xCornerToRadius2,
+                upperTriangleHeight + yCornerToRadius2), true, false, true, false));
             strokes.Add(new Line(xDistancePhi, yDistancePhi));
-            strokes.Add(new Arc(new Point(0, distancePhi), new Point(xPlaceantenna, yPlaceantenna), true, false, false, false));
+            strokes.Add(new Arc(new Point(0, distancePhi), new Point(xCornerToRadius, yCornerToRadius), true, false, false, false));
             strokes.AddRange(GetUnstrokedLines(new[]
             {
                 (inscribedCircleDiameter, sidelength + upperTriangleHeight),

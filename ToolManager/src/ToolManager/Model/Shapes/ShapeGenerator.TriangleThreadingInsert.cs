@@ -52,20 +52,20 @@ namespace ToolManager.Model.Shapes
             #region Převod proměnných na dynamic, dosazení hodnot do formulářů
             // The depth of the corner thread profile, which also sets where each thread starts
             // along its side.
-            dynamic vonHexagrams = GetToothHeight(threadingStandard, limitPitch, isExternal, cornerRadius) + valY;
-            computationValue("ThreadYLength", vonHexagrams);
+            dynamic threadYLength = GetToothHeight(threadingStandard, limitPitch, isExternal, cornerRadius) + valY;
+            computationValue("ThreadYLength", threadYLength);
             double divide = Math.Cos(radAngle);
-            // Dividing by cos 60° doubles the depth, so bam = depth·√3; depth 2 gives boom 4 and
-            // bam ≈ 3.464.
-            dynamic boom = vonHexagrams / divide;
+            // Dividing by cos 60° doubles the depth, so threadXLength = depth·√3; depth 2 gives
+            // hypotenuse 4 and threadXLength ≈ 3.464.
+            dynamic hypotenuse = threadYLength / divide;
 
-            dynamic bam = Math.Sqrt(Math.Pow(boom, 2) - Math.Pow(vonHexagrams, 2));
-            computationValue("ThreadXLength", bam);
+            dynamic threadXLength = Math.Sqrt(Math.Pow(hypotenuse, 2) - Math.Pow(threadYLength, 2));
+            computationValue("ThreadXLength", threadXLength);
             Geometry.Point threadStartPoint = new Geometry.Point(0, 0);
             // The Y is relative to the start point; after the shift by the depth below, the tooth
             // lands at (overlay, valY).
-            Geometry.Point threadToothPoint = new Geometry.Point(overlay, -vonHexagrams + valY);
-            Geometry.Point threadEndPoint = new Geometry.Point(bam, 0);
+            Geometry.Point threadToothPoint = new Geometry.Point(overlay, -threadYLength + valY);
+            Geometry.Point threadEndPoint = new Geometry.Point(threadXLength, 0);
             computationValue("ThreadStartPointX", 0);
             computationValue("ThreadStartPointY", 0);
             computationValue("ThreadToothPointX", threadToothPoint.X);
@@ -73,9 +73,9 @@ namespace ToolManager.Model.Shapes
             #endregion
 
             #region Převod proměnných na dynamic pro práci s geometrií
-            dynamic thread1StartPoint = Transformer.TranslatePoint(threadStartPoint, 0, vonHexagrams);
-            dynamic threadToothDynamicPoint = Transformer.TranslatePoint(threadToothPoint, 0, vonHexagrams);
-            dynamic threadEndDynamicPoint = Transformer.TranslatePoint(threadEndPoint, 0, vonHexagrams);
+            dynamic thread1StartPoint = Transformer.TranslatePoint(threadStartPoint, 0, threadYLength);
+            dynamic threadToothDynamicPoint = Transformer.TranslatePoint(threadToothPoint, 0, threadYLength);
+            dynamic threadEndDynamicPoint = Transformer.TranslatePoint(threadEndPoint, 0, threadYLength);
 
             computationValue("Thread1StartX", thread1StartPoint.X);
             computationValue("Thread1StartY", thread1StartPoint.Y);
@@ -85,7 +85,7 @@ namespace ToolManager.Model.Shapes
 
             // b = a·sin 60° and c = a·cos 60° = a/2, with a = edgeLen − depth; edgeLen 10 and
             // depth 2 give (6.928, 4), where thread 2 starts.
-            dynamic edgeLenToLimPitch = edgeLen - vonHexagrams;
+            dynamic edgeLenToLimPitch = edgeLen - threadYLength;
             dynamic edgeLenToLimPitch2 = Math.Sin(radAngle) * edgeLenToLimPitch;
             dynamic edgeLenToLimPitch3 = Math.Sqrt(Math.Pow(edgeLenToLimPitch, 2) - Math.Pow(edgeLenToLimPitch2, 2));
 
@@ -107,8 +107,8 @@ namespace ToolManager.Model.Shapes
 
             // threadMove equals edgeLen − depth/2, because the root is depth·cos 60°; depth 2 and
             // edgeLen 10 give (1.732, 9) for thread 3.
-            dynamic threadMoveX = Math.Sin(radAngle) * vonHexagrams;
-            dynamic threadMove = edgeLen - Math.Sqrt(Math.Pow(vonHexagrams, 2) - Math.Pow(threadMoveX, 2));
+            dynamic threadMoveX = Math.Sin(radAngle) * threadYLength;
+            dynamic threadMove = edgeLen - Math.Sqrt(Math.Pow(threadYLength, 2) - Math.Pow(threadMoveX, 2));
 
             Geometry.Point thread3StartPoint = Transformer.RotatePoint(threadStartPoint, -120);
             thread3StartPoint = Transformer.TranslatePoint(thread3StartPoint, threadMoveX, threadMove);
@@ -144,7 +144,7 @@ namespace ToolManager.Model.Shapes
 
             #region Obvody tělesa
             List<IStroke> outline = new List<IStroke>();
-            outline.AddRange(GetUnstrokedLines((0, 0), (0, vonHexagrams)));
+            outline.AddRange(GetUnstrokedLines((0, 0), (0, threadYLength)));
             outline.AddRange(thread1);
             // A straight edge from the end of thread 1 to the start of thread 2.
             outline.Add(new Line(edgeLenToLimPitch2, edgeLenToLimPitch3));
@@ -163,12 +163,12 @@ namespace ToolManager.Model.Shapes
             outline.Add(new Arc(dynIn1, dynIn4, true, true, false, false)); // D22
             outline.Add(new Line(new Geometry.Point(0, Math.Min(threadEndDynamicPointC.Y, halfEl)), false, true)); // P2
             // Closes the path at (0, depth), the start of thread 1 and the shape's start point.
-            outline.Add(new Line(0, vonHexagrams));
+            outline.Add(new Line(0, threadYLength));
             #endregion
 
             //Shape
             ShapeInput shapeInput = new ShapeInput(typeof(TheoreticalCuttingEdgeLength), typeof(FixingHoleDiameter), typeof(InscribedCircleDiameter), typeof(NumberOfThreadTeeth), typeof(ProfileDistanceEx), typeof(ProfileDistanceEy), typeof(ThreadStandard), typeof(ThreadPitch), typeof(CornerRadius));
-            Shape newCutterShape = new Shape(new Geometry.Point(0, vonHexagrams), EShapeType.Cutter, outline, DefaultInsertExtrude(cutter.GetDepth()), shapeInput);
+            Shape newCutterShape = new Shape(new Geometry.Point(0, threadYLength), EShapeType.Cutter, outline, DefaultInsertExtrude(cutter.GetDepth()), shapeInput);
             // The transform runs last, so it does not affect any reported value.
             newCutterShape = transform(newCutterShape);
 

@@ -68,10 +68,10 @@ namespace ToolManager.Model.LibraryItems.Cutters.ThreadingInserts
             // value.
             dynamic us = Parameters.Get<ThreadStandard>(EUnitSystem.Metric);
             var r = Parameters.Get<CornerRadius>();
-            var sth = ShapeGenerator.GetToothHeight(us, p, true, r);
+            var toothHeight = ShapeGenerator.GetToothHeight(us, p, true, r);
             // Places the insert half an inscribed circle inward and lifts it by the profile offset
             // plus the tooth height.
-            var comp = new Point(-ic / 2, ex + sth);
+            var comp = new Point(-ic / 2, ex + toothHeight);
 
             // The rotation is 180° whatever the parent.
             return (comp, 180);
@@ -90,10 +90,10 @@ namespace ToolManager.Model.LibraryItems.Cutters.ThreadingInserts
 
             // Each extra tooth moves the tip back by one pitch. n = 1 leaves 1.5; n = 3 with p =
             // 1.75 gives 1.5 − 3.5 = −2.0.
-            var shitEx = ex - (n - 1) * p;
+            var shiftedEx = ex - (n - 1) * p;
 
             // Defaults: (−4.765 + 1.5, 1.2) = (−3.265, 1.2).
-            return new Point(-ic / 2 + shitEx, ey, 0);
+            return new Point(-ic / 2 + shiftedEx, ey, 0);
         }
 
         /// <summary>

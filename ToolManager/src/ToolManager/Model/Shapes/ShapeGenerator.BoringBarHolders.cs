@@ -243,14 +243,14 @@ namespace ToolManager.Model.Shapes
                     var headLength = param.Get<HeadLength>();
                     var shankDiameter = param.Get<ShankDiameter>();
                     var shankLength = param.Get<ShankLength>();
-                    var uppperHeadCuttingLength = param.Get<CuttingDepthRadialMaximum>();
+                    var upperHeadCuttingLength = param.Get<CuttingDepthRadialMaximum>();
                     var functionalWidth = param.Get<FunctionalWidth>();
                     var headWidth = param.Get<HeadWidth>();
                     var headTopAngle = param.Get<HeadTopAngle>();
                     var overallLength = headLength + shankLength;
                     // The head reaches past HeadWidth by CuttingDepthRadialMaximum. This outer
                     // edge also sets the oval arc width and the scaling bound.
-                    var finalHeadDiameter = headWidth + uppperHeadCuttingLength;
+                    var finalHeadDiameter = headWidth + upperHeadCuttingLength;
                     // A 3° slope across the whole FunctionalWidth. For FunctionalWidth 20 this is
                     // about 1.05.
                     var lowerBackTriangleHeight =
@@ -267,14 +267,14 @@ namespace ToolManager.Model.Shapes
                     // reported under the FrontTriangleHeight key. The edge meets the horizontal at
                     // 3° + HeadTopAngle.
                     var frontTriangleWidth =
-                        Math.Tan((3 + headTopAngle).ToRad()) * uppperHeadCuttingLength;
+                        Math.Tan((3 + headTopAngle).ToRad()) * upperHeadCuttingLength;
                     computationValue.Invoke("FrontTriangleHeight", frontTriangleWidth);
                     var shank = GenerateBoringShank(shankLength, shankDiameter, finalHeadDiameter);
                     var shape = new Shape(new Point(0, shankLength, 0), EShapeType.TurningHolderHead,
                         GetLines((0, overallLength - lowerBackTriangleHeight - topBackTriangleHeight),
                             (finalHeadDiameter - functionalWidth, overallLength - lowerBackTriangleHeight),
                             (finalHeadDiameter, overallLength), (headWidth, overallLength-frontTriangleWidth),
-                            (headWidth, shankLength), (0, shankLength)), DefaultBoringBarOvalArc(0, headWidth+uppperHeadCuttingLength, holder.GetDepth()),
+                            (headWidth, shankLength), (0, shankLength)), DefaultBoringBarOvalArc(0, headWidth+upperHeadCuttingLength, holder.GetDepth()),
                         typeof(HeadLength), typeof(FunctionalWidth), typeof(CuttingDepthRadialMaximum),
                         typeof(HeadWidth), typeof(HeadTopAngle));
                     ShapeComposite composite =

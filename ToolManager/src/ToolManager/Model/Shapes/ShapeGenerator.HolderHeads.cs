@@ -135,41 +135,41 @@ namespace ToolManager.Model.Shapes
             var totalLength = shankLength + headLength;
             // Angles are in degrees and chain off the cutting edge angle. Example, κ = 95: top 25,
             // back 5, topBack 95, topBottom 115.
-            var lefTriangleFrontTopAngle = 120 - toolCuttingEdgeAngle;
-            var lefTriangleFrontBackAngle = lefTriangleFrontTopAngle - 20;
+            var leftTriangleFrontTopAngle = 120 - toolCuttingEdgeAngle;
+            var leftTriangleFrontBackAngle = leftTriangleFrontTopAngle - 20;
             var insertLength = cuttingEdgeLength;
-            var lefTriangleFrontTopBackAngle = 100 - lefTriangleFrontBackAngle;
-            var lefTriangleFrontTopBottomAngle = lefTriangleFrontTopBackAngle + 20;
+            var leftTriangleFrontTopBackAngle = 100 - leftTriangleFrontBackAngle;
+            var leftTriangleFrontTopBottomAngle = leftTriangleFrontTopBackAngle + 20;
 
             //long side dx, dy
-            var rightTriangleBackDy = Math.Cos(lefTriangleFrontTopAngle.ToRad()) * insertLength;
-            var rightTriangleBackDx = Math.Sin(lefTriangleFrontTopAngle.ToRad()) * insertLength;
+            var rightTriangleBackDy = Math.Cos(leftTriangleFrontTopAngle.ToRad()) * insertLength;
+            var rightTriangleBackDx = Math.Sin(leftTriangleFrontTopAngle.ToRad()) * insertLength;
 
             //short side dx, dy
-            var rightTriangleBackTopDy = Math.Cos(lefTriangleFrontBackAngle.ToRad()) * insertLength;
-            var rightTriangleBackTopDx = Math.Sin(lefTriangleFrontBackAngle.ToRad()) * insertLength;
+            var rightTriangleBackTopDy = Math.Cos(leftTriangleFrontBackAngle.ToRad()) * insertLength;
+            var rightTriangleBackTopDx = Math.Sin(leftTriangleFrontBackAngle.ToRad()) * insertLength;
 
             //short side dx, dy
-            var lefTriangleFrontDy = toolCuttingEdgeAngle <= 70 ? Math.Cos(lefTriangleFrontTopBottomAngle.ToRad()) * insertLength : 0;
-            var lefTriangleFrontDx = toolCuttingEdgeAngle <= 70 ? Math.Sin(lefTriangleFrontTopBottomAngle.ToRad()) * insertLength : 0;
+            var leftTriangleFrontDy = toolCuttingEdgeAngle <= 70 ? Math.Cos(leftTriangleFrontTopBottomAngle.ToRad()) * insertLength : 0;
+            var leftTriangleFrontDx = toolCuttingEdgeAngle <= 70 ? Math.Sin(leftTriangleFrontTopBottomAngle.ToRad()) * insertLength : 0;
 
             //long side dx, dy
-            var lefTriangleFrontTopDy = Math.Cos(lefTriangleFrontTopBackAngle.ToRad()) * insertLength;
-            var lefTriangleFrontTopDx = Math.Sin(lefTriangleFrontTopBackAngle.ToRad()) * insertLength;
+            var leftTriangleFrontTopDy = Math.Cos(leftTriangleFrontTopBackAngle.ToRad()) * insertLength;
+            var leftTriangleFrontTopDx = Math.Sin(leftTriangleFrontTopBackAngle.ToRad()) * insertLength;
 
             // In the strokes the ...Dy values serve as x offsets and the ...Dx values as y
             // offsets. Example, κ = 95, L = 10: 9.063 + 9.962 + 0 - 0.872 ≈ 18.153.
-            var functionalLength = rightTriangleBackDy + rightTriangleBackTopDy + lefTriangleFrontDy + lefTriangleFrontTopDy;
+            var functionalLength = rightTriangleBackDy + rightTriangleBackTopDy + leftTriangleFrontDy + leftTriangleFrontTopDy;
 
             computationValue.Invoke("HeightOfRightHeadBackTriangle", rightTriangleBackDx);
             computationValue.Invoke("HeightOfRightHeadBackTopTriangle", rightTriangleBackTopDx);
-            computationValue.Invoke("HeightOfLeftHeadFrontTriangle", lefTriangleFrontDx);
-            computationValue.Invoke("HeightOfLeftHeadFrontTopTriangle", lefTriangleFrontTopDx);
+            computationValue.Invoke("HeightOfLeftHeadFrontTriangle", leftTriangleFrontDx);
+            computationValue.Invoke("HeightOfLeftHeadFrontTopTriangle", leftTriangleFrontTopDx);
 
             computationValue.Invoke("WidthOfRightHeadBackTriangle", rightTriangleBackDy);
             computationValue.Invoke("WidthOfRightHeadBackTopTriangle", rightTriangleBackTopDy);
-            computationValue.Invoke("WidthOfLeftHeadFrontTopTriangle", lefTriangleFrontTopDy);
-            computationValue.Invoke("WidthOfLeftHeadFrontTriangle", lefTriangleFrontDy);
+            computationValue.Invoke("WidthOfLeftHeadFrontTopTriangle", leftTriangleFrontTopDy);
+            computationValue.Invoke("WidthOfLeftHeadFrontTriangle", leftTriangleFrontDy);
             // The caller receives the sum of the x offsets under "FullWidth" and shank plus head
             // length under "FunctionalLength". Renaming these keys changes what the caller reads.
             computationValue.Invoke("FullWidth", functionalLength);
@@ -195,8 +195,8 @@ namespace ToolManager.Model.Shapes
                 (rightTriangleBackDy + rightTriangleBackTopDy, totalLength)
             )); 
             strokes.AddRange(GetLines( 
-                (functionalLength - lefTriangleFrontDy, totalLength - lefTriangleFrontTopDx),
-                (functionalLength, totalLength - lefTriangleFrontDx - lefTriangleFrontTopDx),
+                (functionalLength - leftTriangleFrontDy, totalLength - leftTriangleFrontTopDx),
+                (functionalLength, totalLength - leftTriangleFrontDx - leftTriangleFrontTopDx),
                 (functionalLength, shankLength),
                 (0, shankLength)
             )); 
@@ -299,7 +299,7 @@ namespace ToolManager.Model.Shapes
             var fronTriangleHeight = functionalWidth * Math.Tan(upperTriangleAngle.ToRad());
             // The front step sits below the tip only when the head overhangs the shank radius by
             // more than the radial cutting depth. Otherwise it drops to the shank end.
-            var fronHeight = functionalWidth - shankRadius > cuttingDepthRadialMaximum
+            var frontHeight = functionalWidth - shankRadius > cuttingDepthRadialMaximum
                 ? sweepLength - frontTriangleHeight
                 : shankLength;
             var middleHeight = Math.Min(
@@ -310,7 +310,7 @@ namespace ToolManager.Model.Shapes
             computationValue.Invoke("HeightOfUpperTriangle", upperTriangleHeight);
             computationValue.Invoke("HeightOfBackTriangle", backTriangleHeight);
             computationValue.Invoke("HeightOfFrontTriangle", frontTriangleHeight);
-            computationValue.Invoke("FrontHeight", fronHeight);
+            computationValue.Invoke("FrontHeight", frontHeight);
             computationValue.Invoke("MiddleHeight", middleHeight);
             computationValue.Invoke("FrontTriangleAngle", frontTriangleAngle);
             computationValue.Invoke("FullHeadWidth", fullWidth);
@@ -343,8 +343,8 @@ namespace ToolManager.Model.Shapes
             ));
             strokes.AddRange(GetLines(
                 (fullWidth - cuttingDepthRadialMaximum, sweepLength - frontTriangleHeight),  
-                (fullWidth - cuttingDepthRadialMaximum, fronHeight),
-                (shankDiameter, fronHeight),
+                (fullWidth - cuttingDepthRadialMaximum, frontHeight),
+                (shankDiameter, frontHeight),
                 (shankDiameter, shankLength),
                 (0, shankLength)
             )); 
@@ -370,9 +370,9 @@ namespace ToolManager.Model.Shapes
             // HeadLength. HeadLength only sets the front height below.
             var fullHeadLength = overallLength - shankLength;
             var fullWidth = shankDiameter / 2 + functionalWidth;
-            var fronHeight = fullHeadLength - headLength;
+            var frontHeight = fullHeadLength - headLength;
             var frontTriangleAngle = toolCuttingEdgeAngle >= 90 ? 100 - toolCuttingEdgeAngle + headTopAngle : headTopAngle - (90 - toolCuttingEdgeAngle);
-            var frontTriangleWidth = fronHeight / Math.Tan(frontTriangleAngle.ToRad());
+            var frontTriangleWidth = frontHeight / Math.Tan(frontTriangleAngle.ToRad());
             var backTriangleWidth = fullWidth - frontTriangleWidth - upperHeadWidth;
             // Height equals width, a 45° back chamfer.
             var backTriangleHeight = backTriangleWidth;
@@ -384,7 +384,7 @@ namespace ToolManager.Model.Shapes
             var arcHeight = shankDiameter / 2 + cuttingDepthRadialMaximum - functionalWidth;
             var arcWidth = arcHeight;
 
-            computationValue.Invoke("HeightOfFrontTriangle", fronHeight);
+            computationValue.Invoke("HeightOfFrontTriangle", frontHeight);
             computationValue.Invoke("HeightOfBackTriangle", backTriangleHeight);
             computationValue.Invoke("WidthOfBackTriangle", backTriangleWidth);
             computationValue.Invoke("CdrxTriangleHeight", cdrTriangleHeight);
@@ -404,8 +404,8 @@ namespace ToolManager.Model.Shapes
                 (0, overallLength - backTriangleHeight), 
                 (backTriangleWidth, overallLength),
                 (fullWidth - frontTriangleWidth, overallLength),
-                (shankDiameter / 2 + functionalWidth, overallLength - fronHeight),
-                (shankDiameter / 2 + functionalWidth - cuttingDepthRadialMaximum, overallLength - fronHeight + cdrTriangleHeight), 
+                (shankDiameter / 2 + functionalWidth, overallLength - frontHeight),
+                (shankDiameter / 2 + functionalWidth - cuttingDepthRadialMaximum, overallLength - frontHeight + cdrTriangleHeight), 
                 (shankDiameter - arcWidth, shankLength + arcHeight),
                 (shankDiameter, shankLength)
             ));   

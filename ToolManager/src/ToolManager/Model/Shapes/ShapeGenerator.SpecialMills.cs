@@ -219,7 +219,7 @@ namespace ToolManager.Model.Shapes
 			var cornerYAddition = cornerRadius - Math.Cos(beta / 2) * cornerRadius;
 			var cornerEndXAddition = Math.Sin(beta) * cornerRadius;
 			var cornerEndYAddition = cornerRadius - Math.Cos(beta) * cornerRadius;
-			var detlaProfileY = 2 * profileRadius * Math.Sin(alpha / 2);
+			var deltaProfileY = 2 * profileRadius * Math.Sin(alpha / 2);
 			// Chord of a circle of radius profileRadius at sagitta delta, 2·√(h(2R−h)). For
 			// profileRadius 10 and delta 1 it is 2·√19 ≈ 8.72, and half of it is the axial run
 			// from the widest point down to shoulderDiameter. It needs 0 ≤ delta ≤
@@ -231,9 +231,9 @@ namespace ToolManager.Model.Shapes
 
 			// The profile arc peaks at fluteDiameter halfway along its chord, then drops to
 			// shoulderDiameter after half of profileDelta.
-			var profileEndHeight = cornerEndYAddition + detlaProfileY / 2 + profileDelta / 2;
+			var profileEndHeight = cornerEndYAddition + deltaProfileY / 2 + profileDelta / 2;
 
-			var throughPoint = new Point(fluteDiameter, cornerEndYAddition + detlaProfileY / 2);
+			var throughPoint = new Point(fluteDiameter, cornerEndYAddition + deltaProfileY / 2);
 			var endProfilePoint = new Point(shoulderDiameter, profileEndHeight);
 			strokes.Add(new Arc(endProfilePoint, throughPoint));
 
@@ -245,7 +245,7 @@ namespace ToolManager.Model.Shapes
 
 			computationValue("CornerRadiusX", tipDiameter + cornerXAddition);
 			computationValue("CornerRadiusY", cornerYAddition);
-			computationValue("ProfileRadiusY", cornerEndYAddition + detlaProfileY / 2);
+			computationValue("ProfileRadiusY", cornerEndYAddition + deltaProfileY / 2);
 			computationValue("ProfileEndHeight", profileEndHeight);
 
 			var shapeInput = new ShapeInput(typeof(FluteDiameter), typeof(CornerRadius), typeof(TipDiameter), typeof(ProfileRadius));
@@ -276,15 +276,15 @@ namespace ToolManager.Model.Shapes
 			// This Asin argument must lie within -1..1. Otherwise alpha is NaN, and so are all the
 			// spindle points.
 			var alpha = 2 * Math.Asin((-fluteDiameter + cornerRadius) / (cornerRadius - profileRadius));
-			var detlaProfileY = 2 * profileRadius * Math.Sin(0.5 * alpha);
+			var deltaProfileY = 2 * profileRadius * Math.Sin(0.5 * alpha);
 			var tipDeltaX = 2 * tipDiameter;
 			// Sagitta of a chord of length 2·tipDiameter on the profile circle, R − √(R² −
 			// (c/2)²). It needs tipDiameter ≤ profileRadius.
 			var profileDelta = profileRadius - 0.5 * Math.Sqrt(4 * Math.Pow(profileRadius, 2) - Math.Pow(tipDeltaX, 2));
 
-			// Sagitta for the chord detlaProfileY. The difference between the two sagittas shifts
+			// Sagitta for the chord deltaProfileY. The difference between the two sagittas shifts
 			// the profile end in Y so that the arc starts at the tip.
-			var profileDelta2 = profileRadius - 0.5 * Math.Sqrt(4 * Math.Pow(profileRadius, 2) - Math.Pow(detlaProfileY, 2));
+			var profileDelta2 = profileRadius - 0.5 * Math.Sqrt(4 * Math.Pow(profileRadius, 2) - Math.Pow(deltaProfileY, 2));
 
 			point = startPoint.SetX(tipDiameter);
 			strokes.Add(new Line(point));
@@ -292,22 +292,22 @@ namespace ToolManager.Model.Shapes
 			var gamma = 0.4 * alpha;
 			var cornerXAddition = Math.Sin(gamma) * profileRadius;
 			var cornerYAddition = profileRadius - Math.Cos(gamma) * profileRadius;
-			var profileMiddleAddition = detlaProfileY / 2;
+			var profileMiddleAddition = deltaProfileY / 2;
 			var profileYDelta = profileDelta2 - profileDelta;
 			var middleProfilePoint = new Point(cornerXAddition, cornerYAddition - profileDelta);
 			var endProfilePoint = new Point(profileMiddleAddition, profileYDelta);
 
 			strokes.Add(new Arc(endProfilePoint, middleProfilePoint));
 
-			var cornerAddition = detlaProfileY / 2;
+			var cornerAddition = deltaProfileY / 2;
 			var cornerAddition2 = 0.0;
-			var basePoint = detlaProfileY / 2;
+			var basePoint = deltaProfileY / 2;
 			var baseMiddlePoint = 0.0;
-			// Without a corner radius, the profile goes straight up from x = detlaProfileY/2. The
+			// Without a corner radius, the profile goes straight up from x = deltaProfileY/2. The
 			// reported corner values then fall back to that point and to profileYDelta.
 			if (cornerRadius > 0)
 			{
-				cornerAddition = detlaProfileY / 2 - cornerRadius * Math.Sin(alpha / 2) + cornerRadius;
+				cornerAddition = deltaProfileY / 2 - cornerRadius * Math.Sin(alpha / 2) + cornerRadius;
 				cornerAddition2 = cornerRadius > 0 ? Math.Cos(alpha / 2) * cornerRadius : 0;
 
 				basePoint = cornerAddition - (cornerRadius - Math.Cos(beta / 2) * cornerRadius);
@@ -408,17 +408,17 @@ namespace ToolManager.Model.Shapes
 			var cornerYAddition = cornerRadius - Math.Cos(beta / 2) * cornerRadius;
 			var cornerEndXAddition = Math.Sin(beta) * cornerRadius;
 			var cornerEndYAddition = cornerRadius - Math.Cos(beta) * cornerRadius;
-			var detlaProfileY = 2 * profileRadius * Math.Sin(alpha / 2);
+			var deltaProfileY = 2 * profileRadius * Math.Sin(alpha / 2);
 			var startSecondArcPoint = new Point(cornerXAddition, cornerYAddition);
 			var endSecondArcPoint = new Point(cornerEndXAddition, cornerEndYAddition);
 			strokes.Add(new Arc(endSecondArcPoint, startSecondArcPoint));
 			// Through point at a quarter of alpha on the profile circle, so the arc ends on
 			// fluteDiameter at its widest point.
 			var middleThroughPointX = fluteDiameter - (profileRadius - Math.Cos(alpha / 4) * profileRadius);
-			var middleThroughPointY = endSecondArcPoint.Y + detlaProfileY / 2 - Math.Sin(alpha / 4) * profileRadius;
+			var middleThroughPointY = endSecondArcPoint.Y + deltaProfileY / 2 - Math.Sin(alpha / 4) * profileRadius;
 
 			var middleThroughPoint = new Point(middleThroughPointX, middleThroughPointY);
-			var throughPoint = new Point(fluteDiameter, endSecondArcPoint.Y + detlaProfileY / 2);
+			var throughPoint = new Point(fluteDiameter, endSecondArcPoint.Y + deltaProfileY / 2);
 			strokes.Add(new Arc(throughPoint, middleThroughPoint));
 
 			point = new Point(fluteDiameter, fluteLength);
@@ -427,7 +427,7 @@ namespace ToolManager.Model.Shapes
 			point = new Point(0, fluteLength);
 			strokes.Add(new Line(point));
 
-			computationValue("ProfileEndY", endSecondArcPoint.Y + detlaProfileY / 2);
+			computationValue("ProfileEndY", endSecondArcPoint.Y + deltaProfileY / 2);
 			computationValue("ProfileThroughX", middleThroughPointX);
 			computationValue("ProfileThroughY", middleThroughPointY);
 			computationValue("CornerThroughX", startSecondArcPoint.X);

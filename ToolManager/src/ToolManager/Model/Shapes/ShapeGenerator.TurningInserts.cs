@@ -113,9 +113,9 @@ namespace ToolManager.Model.Shapes
 					double radius = cutter.Parameters.Get<CornerRadius>();
 					double width = cutter.Parameters.Get<InsertWidth>();
 					//Calculating tanget intersect length to the radius
-					double tanGentIntersectLength = radius / Math.Tan(theta / 2);
+					double tangentIntersectLength = radius / Math.Tan(theta / 2);
 					double tangentLength = radius / Math.Sin(theta / 2);
-					double fullSideToSimpleSide = sideLength - tanGentIntersectLength;
+					double fullSideToSimpleSide = sideLength - tangentIntersectLength;
 					// This is the horizontal run of the sloped side over the full width. A width
 					// of 5 at 60° gives 2.89.
 					double setBackLength = width / Math.Tan(theta);
@@ -125,9 +125,9 @@ namespace ToolManager.Model.Shapes
 					double horizontalDistanceToCorner = tGDistanceToCorner * Math.Cos(theta / 2);
 					double verticalDistanceToCorner = tGDistanceToCorner * Math.Sin(theta / 2);
 					//Calculates the Vertical and Horizontal Distance from the TG to the TGP
-					double horizontalDistanceToTGP = Math.Cos(theta) * tanGentIntersectLength;
-					double verticalDistanceToTGP = Math.Sin(theta) * tanGentIntersectLength;
-					computationValue("TangentIntersectLengthAcute", tanGentIntersectLength);
+					double horizontalDistanceToTGP = Math.Cos(theta) * tangentIntersectLength;
+					double verticalDistanceToTGP = Math.Sin(theta) * tangentIntersectLength;
+					computationValue("TangentIntersectLengthAcute", tangentIntersectLength);
 					computationValue("SideLength", fullSideToSimpleSide);
 					computationValue("SlopeHorizontal", setBackLength);
 					computationValue("HorizontalDistanceToCorner", horizontalDistanceToCorner);
@@ -140,23 +140,23 @@ namespace ToolManager.Model.Shapes
 					(fullSideToSetBack - horizontalDistanceToTGP, -(width - verticalDistanceToTGP))
 					));
 					strokes.Add(new Arc(
-					new Point(fullSideToSetBack - tanGentIntersectLength, -width),
-					new Point(fullSideToSetBack - tanGentIntersectLength + horizontalDistanceToCorner,
+					new Point(fullSideToSetBack - tangentIntersectLength, -width),
+					new Point(fullSideToSetBack - tangentIntersectLength + horizontalDistanceToCorner,
 					-width + verticalDistanceToCorner),
 					true, false));
 					strokes.AddRange(GetUnstrokedLines(
 					(fullSideToSimpleSide + setBackLength, -width),
-					(fullSideToSetBack - tanGentIntersectLength, -width)));
+					(fullSideToSetBack - tangentIntersectLength, -width)));
 					strokes.AddRange(GetLines(
-					(setBackLength - tanGentIntersectLength, -width),
-					(-tanGentIntersectLength + horizontalDistanceToTGP, -verticalDistanceToTGP)
+					(setBackLength - tangentIntersectLength, -width),
+					(-tangentIntersectLength + horizontalDistanceToTGP, -verticalDistanceToTGP)
 					));
 					strokes.Add(new Arc(
 					new Point(0, 0),
 					new Point(-horizontalDistanceToCorner, -verticalDistanceToCorner),
 					true, false, true));
 					strokes.AddRange(GetUnstrokedLines(
-					(-tanGentIntersectLength, 0),
+					(-tangentIntersectLength, 0),
 					(0.0, 0.0)));
 					var piece1 = new Shape(new Point(0, 0, 0), EShapeType.Cutter, strokes, DefaultInsertExtrude(cutter.GetDepth()),
 						typeof(InsertWidth), typeof(TheoreticalCuttingEdgeLength), typeof(CornerRadius));

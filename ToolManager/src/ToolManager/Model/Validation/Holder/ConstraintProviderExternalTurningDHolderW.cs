@@ -22,14 +22,14 @@ namespace ToolManager.Model.Validation.Holder
     {
       yield return GreaterEqualZero(parameter);
 
-      double backHeightOfRighttHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
+      double backHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
       double topHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTopTriangle"];
       double leftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTriangle"];
       double topOfLeftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTopTriangle"];
 
       // Each bound sums a pair of triangle heights. For example, 8 + 12 = 20 means head length
       // must be at least 20.
-      double heightTop = (topHeightOfRightHolder + backHeightOfRighttHolder);
+      double heightTop = (topHeightOfRightHolder + backHeightOfRightHolder);
       double heightTopFrontTriangle = (topOfLeftFrontHeightOfHolder + leftFrontHeightOfHolder);
 
       yield return new Constraint(EComparer.GreaterThanOrEqualTo, heightTop, Resources.HeightOfTopTriangles, parameter);

@@ -17,14 +17,14 @@ namespace ToolManager.Model.Validation.Holder
       // This does not call base, and no huge-value bound is applied to head length here.
       yield return GreaterEqualZero(parameter);
 
-      double backHeightOfRighttHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
+      double backHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTriangle"];
       double topHeightOfRightHolder = ComputationDictionary["HeightOfRightHeadBackTopTriangle"];
       double leftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTriangle"];
       double topOfLeftFrontHeightOfHolder = ComputationDictionary["HeightOfLeftHeadFrontTopTriangle"];
 
       // Each bound is a sum of triangle heights. For example, right back 7 + top 5 = 12 means head
       // length must be at least 12.
-      double heightTop = (topHeightOfRightHolder + backHeightOfRighttHolder);
+      double heightTop = (topHeightOfRightHolder + backHeightOfRightHolder);
       double heightTopFrontTriangle = (topOfLeftFrontHeightOfHolder + leftFrontHeightOfHolder);
 
       yield return new Constraint(EComparer.GreaterThanOrEqualTo, heightTop, Resources.HeightOfTopTriangles, parameter);

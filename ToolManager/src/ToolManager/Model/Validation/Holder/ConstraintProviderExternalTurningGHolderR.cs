@@ -29,10 +29,10 @@ namespace ToolManager.Model.Validation.Holder
       double cuttingHeight = heightTopTriangle - heightOfTopTriangle + heightBackTriangle;
       // Front triangle height plus insert radius. For example, 8 + 5 = 13. Head length must reach
       // both this and the value above.
-      double correctCutttingHeight = heightZFrontTriangle + toolcuttingRadius;
+      double correctCuttingHeight = heightZFrontTriangle + toolcuttingRadius;
 
       yield return new Constraint(EComparer.GreaterThanOrEqualTo, cuttingHeight, Resources.HeightOfHeadTriangle, parameter);
-      yield return new Constraint(EComparer.GreaterThanOrEqualTo, correctCutttingHeight, Resources.HeightOfHeadTriangle, parameter);
+      yield return new Constraint(EComparer.GreaterThanOrEqualTo, correctCuttingHeight, Resources.HeightOfHeadTriangle, parameter);
     }
 
     /// <summary>

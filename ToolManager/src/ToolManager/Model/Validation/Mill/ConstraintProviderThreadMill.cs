@@ -84,12 +84,12 @@ namespace ToolManager.Model.Validation.Mill
         {
             yield return LessThanHugeValue(parameter);
             yield return GreaterZero(parameter);
-            var shouldLength = Parameters.Get<ShoulderLength>();
+            var shoulderLength = Parameters.Get<ShoulderLength>();
             var taperLength = Parameters.Get<TaperLength>();
 
             // Body length must hold the shoulder plus the taper. ShoulderLength checks the same
             // sum from its side below.
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shouldLength + taperLength,
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, shoulderLength + taperLength,
                 $"{Resources.ShoulderLength} + {Resources.TaperLength}",
                 parameter);
         }

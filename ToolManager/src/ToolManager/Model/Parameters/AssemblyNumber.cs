@@ -17,7 +17,7 @@ namespace ToolManager.Model.Parameters
         /// <summary>
         /// Saving and loading must use this same separator.
         /// </summary>
-        private char serializeSeperator = ',';
+        private char serializeSeparator = ',';
 
         public AssemblyNumber()
         {
@@ -38,12 +38,12 @@ namespace ToolManager.Model.Parameters
 
         public override void Serialize(XmlElement node, Serializer serializer)
         {
-            serializer.SerializeListOfStrings(node, Value, serializeSeperator);
+            serializer.SerializeListOfStrings(node, Value, serializeSeparator);
         }
 
         public override void Deserialize(XmlElement node, Deserializer deserializer)
         {
-            Value = deserializer.DeserializeListOfStrings(node, serializeSeperator);
+            Value = deserializer.DeserializeListOfStrings(node, serializeSeparator);
         }
 
         /// <summary>

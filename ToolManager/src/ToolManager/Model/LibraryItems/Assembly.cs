@@ -514,23 +514,23 @@ namespace ToolManager.Model.LibraryItems
                     if (prevType != type)
                     {
                         dynamic cutterPointIndex = this.Parameters.Get<CutterPointIndex>(ParameterEnums.EUnitSystem.Metric);
-                        if ((type == ParameterEnums.EAssemblyType.None || type == ParameterEnums.EAssemblyType.Milling || type == ParameterEnums.EAssemblyType.LatheDrilling) && CutterPointIndexHelper.IsTurningPointIndex((cutterPointIndex)))
+                        if ((type == ParameterEnums.EAssemblyType.None || type == ParameterEnums.EAssemblyType.Milling || type == ParameterEnums.EAssemblyType.LatheDrilling) && CutterPointIndexHelper.IsTurningPointIndex(cutterPointIndex))
                         {
                             this.Parameters.Set<CutterPointIndex>(ParameterEnums.ECutterPointIndex.MillingDown);
                         }
-                        else if (type == ParameterEnums.EAssemblyType.Turning && CutterPointIndexHelper.IsMillingPointIndex((cutterPointIndex)))
+                        else if (type == ParameterEnums.EAssemblyType.Turning && CutterPointIndexHelper.IsMillingPointIndex(cutterPointIndex))
                         {
                             this.Parameters.Set<CutterPointIndex>(ParameterEnums.ECutterPointIndex.TurningLowerRight);
                         }
-                        else if (type == ParameterEnums.EAssemblyType.Boring && CutterPointIndexHelper.IsMillingPointIndex((cutterPointIndex)))
+                        else if (type == ParameterEnums.EAssemblyType.Boring && CutterPointIndexHelper.IsMillingPointIndex(cutterPointIndex))
                         {
                             this.Parameters.Set<CutterPointIndex>(ParameterEnums.ECutterPointIndex.TurningLowerRight);
                         }
-                        else if (type == ParameterEnums.EAssemblyType.Grooving && CutterPointIndexHelper.IsMillingPointIndex((cutterPointIndex)))
+                        else if (type == ParameterEnums.EAssemblyType.Grooving && CutterPointIndexHelper.IsMillingPointIndex(cutterPointIndex))
                         {
                             this.Parameters.Set<CutterPointIndex>(ParameterEnums.ECutterPointIndex.TurningLowerLeft);
                         }
-                        else if (type == ParameterEnums.EAssemblyType.Parting && CutterPointIndexHelper.IsMillingPointIndex((cutterPointIndex)))
+                        else if (type == ParameterEnums.EAssemblyType.Parting && CutterPointIndexHelper.IsMillingPointIndex(cutterPointIndex))
                         {
                             this.Parameters.Set<CutterPointIndex>(ParameterEnums.ECutterPointIndex.TurningLowerRight);
                         }

@@ -437,8 +437,8 @@ namespace ToolManager.Model.Shapes
             var headBackTriangleHeight = Math.Tan(45d.ToRad()) * actionEdgeThickness;
 
             //long side dx, dy
-            var headTopTriangleDy = radius * Math.Cos((Math.PI / 2));
-            var headTopTriangleDx = Math.Sin((Math.PI / 2)) * radius;
+            var headTopTriangleDy = radius * Math.Cos(Math.PI / 2);
+            var headTopTriangleDx = Math.Sin(Math.PI / 2) * radius;
 
             //long side dx, dy
             var headTopTriangleLongSideDy = Math.Cos(headTopAngle.ToRad()) * radius;

@@ -341,7 +341,7 @@ namespace ToolManager.Model.Shapes
 					// This is 1.5 times the enlarged radius plus sin 50° of the edge length. A
 					// radius of 4.08 and an edge of 6 give 6.12 + 4.60 = 10.72.
 					double heightToMiddle = (
-						insideCircle + ((Math.Sin(30d.ToRad()) * (insideCircle))) +
+						insideCircle + ((Math.Sin(30d.ToRad()) * insideCircle)) +
 						(Math.Sin(50d.ToRad()) * cutterWidth));
 					computationValue("HeightToCorner", heightToMiddle);
 					// The fixing hole is centred the enlarged radius below the origin, not the
@@ -349,8 +349,8 @@ namespace ToolManager.Model.Shapes
 					var pattern = new Shape(new Point(0, 0, 0), EShapeType.Cutter,
 					new List<IStroke>()
 					{
-						new Line(-(fullSideLength) * Math.Cos(10d.ToRad()),//1
-						-(fullSideLength) * Math.Sin(10d.ToRad())),
+						new Line(-fullSideLength * Math.Cos(10d.ToRad()),//1
+						-fullSideLength * Math.Sin(10d.ToRad())),
 						new Arc(new Point(-sideLength * Math.Cos(10d.ToRad()) + Math.Cos(70d.ToRad()) * tangentIntersectLength,//2
 						-sideLength * Math.Sin(10d.ToRad()) - Math.Sin(70d.ToRad()) * tangentIntersectLength),
 						new Point(-sideLength * Math.Cos(10d.ToRad()) + distanceCornerToRadius * Math.Cos(30d.ToRad()),//2.5
@@ -368,7 +368,7 @@ namespace ToolManager.Model.Shapes
 						Math.Cos(70d.ToRad()) * tangentIntersectLength,//9
 						-sideLength * Math.Sin(10d.ToRad()) - Math.Sin(70d.ToRad()) * tangentIntersectLength),
 						new Arc(new Point(fullSideLength * Math.Cos(10d.ToRad()),//10
-						-(fullSideLength) * Math.Sin(10d.ToRad())),
+						-fullSideLength * Math.Sin(10d.ToRad())),
 						new Point(sideLength * Math.Cos(10d.ToRad()) - distanceCornerToRadius * Math.Cos(30d.ToRad()),//10.5
 						-sideLength * Math.Sin(10d.ToRad()) - distanceCornerToRadius * Math.Sin(30d.ToRad())), true, false, true),//11
 						new Line(0, 0),

@@ -81,7 +81,7 @@ namespace ToolManager.Model.LibraryItems.Cutters.PartingInserts
 
             double horizontalLeg = l / 2;
             //b = 90 - a - gamma
-            double beta = 90 - ((Math.Atan((s / 2 - w / 2) / (horizontalLeg))).ToDeg() + gamma);
+            double beta = 90 - ((Math.Atan((s / 2 - w / 2) / horizontalLeg)).ToDeg() + gamma);
             // Tangent length of the corner arc. Defaults give 0.2 / tan(44.05°) ≈ 0.207.
             double x = r / Math.Tan(beta.ToRad() / 2);
 

@@ -110,7 +110,7 @@ namespace ToolManager.Model.LibraryItems.Holders.ExternalTurningHolders
                 double secondaryFunctionalWidth = Parameters.Get<FunctionalWidthSecondary>();
                 // The angle is converted from degrees. tan 45° = 1, so the neck width equals the
                 // secondary functional width: 25 by default.
-                double neckWidth = secondaryFunctionalWidth * Math.Tan((insertAngle) / 180 * Math.PI);
+                double neckWidth = secondaryFunctionalWidth * Math.Tan(insertAngle / 180 * Math.PI);
                 
                 // The longer of the head and the neck decides. The defaults give max(35, 25 + 25)
                 // + shank = 50 + shank.

@@ -21,7 +21,7 @@ namespace ToolManager.Helpers {
         /// </summary>
         public static string GetSupportedItemAt(int index) {
             List<string> list = new List<string>(CppHelper.SupportedTypes);
-            list.AddRange((IEnumerable<string>)CppHelper.SupportedAssemblyTypes);
+            list.AddRange(CppHelper.SupportedAssemblyTypes);
             return list.ToArray()[index];
         }
 
@@ -44,7 +44,7 @@ namespace ToolManager.Helpers {
             foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes) {
                 Type type = assemblyType.GetType();
                 IEnumerable<Type>
-                    validParameters = ((IEnumerable<Type>)assemblyType.ValidParameters.Keys).Where<Type>((Func<Type, bool>)(t => !typeof(IMetaParameter).IsAssignableFrom(t)));
+                    validParameters = assemblyType.ValidParameters.Keys.Where(t => !typeof(IMetaParameter).IsAssignableFrom(t));
                 forgivingDictionary.Add(type.Name, validParameters);
             }
             ICollection<Type>
@@ -52,7 +52,7 @@ namespace ToolManager.Helpers {
             // Every assembly type string gets the same key collection, so the count and position
             // lookups give the same answer for each of them.
             foreach (string supportedAssemblyType in CppHelper.SupportedAssemblyTypes)
-                forgivingDictionary.Add(supportedAssemblyType, (IEnumerable<Type>)validParameters1);
+                forgivingDictionary.Add(supportedAssemblyType, validParameters1);
             return forgivingDictionary;
         }
 
@@ -63,11 +63,11 @@ namespace ToolManager.Helpers {
         }
 
         public static int GetItemValidParameterCount(string typeStr) {
-            return CppHelper.GetValidParameters(typeStr).Count<Type>();
+            return CppHelper.GetValidParameters(typeStr).Count();
         }
 
         public static string GetItemValidParameterAt(string typeStr, int index) {
-            return CppHelper.GetValidParameters(typeStr).ElementAt<Type>(index).Name;
+            return CppHelper.GetValidParameters(typeStr).ElementAt(index).Name;
         }
 
         /// <summary>
@@ -80,10 +80,10 @@ namespace ToolManager.Helpers {
             ForgivingDictionary<string, string> forgivingDictionary = new ForgivingDictionary<string, string>();
             foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes)
                 forgivingDictionary.Add(assemblyType.GetType().Name, assemblyType.Name);
-            foreach (string s in CppHelper.AllParameters.Select<Type, string>((Func<Type, string>)(p => p.Name))) {
+            foreach (string s in CppHelper.AllParameters.Select(p => p.Name)) {
                 // Parameters are created without an owning item, so their display name cannot
                 // depend on one.
-                Parameter parameter = CppHelper.GetParameter(s, (LibraryItem)null);
+                Parameter parameter = CppHelper.GetParameter(s, null);
                 forgivingDictionary.Add(s, parameter.Name);
             }
             foreach (Type enumType in CppHelper.GetEnumTypes()) {
@@ -151,13 +151,13 @@ namespace ToolManager.Helpers {
             Type libraryItemType = DataTypeHandler.GetLibraryItemType(typeStr);
             LibraryItem libraryItem =
                 LibraryItem.GenerateFromType(libraryItemType);
-            CppHelper.NullCheck<LibraryItem>(libraryItem,
+            CppHelper.NullCheck(libraryItem,
                 new CppHelper.ErrorCodeException(APIErrorCode.BadItemType, "Provided item type " + libraryItemType + " is bad."));
             if (!(libraryItem is Holder))
                 throw new CppHelper.ErrorCodeException(
                     APIErrorCode.BadItemType,
                     "Provided item type " + libraryItemType + " is not a holder.");
-            return Connection.GetCompatibleTypes(libraryItem).Count<KeyValuePair<Type, bool>>();
+            return Connection.GetCompatibleTypes(libraryItem).Count();
         }
 
         /// <summary>
@@ -168,13 +168,13 @@ namespace ToolManager.Helpers {
             Type libraryItemType = DataTypeHandler.GetLibraryItemType(typeStr);
             LibraryItem libraryItem =
                 LibraryItem.GenerateFromType(libraryItemType);
-            CppHelper.NullCheck<LibraryItem>(libraryItem,
+            CppHelper.NullCheck(libraryItem,
                 new CppHelper.ErrorCodeException(APIErrorCode.BadItemType, "Provided item type " + libraryItemType + " is bad."));
             if (!(libraryItem is Holder))
                 throw new CppHelper.ErrorCodeException(
                     APIErrorCode.BadItemType,
                     "Provided item type " + libraryItemType + " is not a holder.");
-            return Connection.GetCompatibleTypes(libraryItem).ElementAt<KeyValuePair<Type, bool>>(index).Key.Name;
+            return Connection.GetCompatibleTypes(libraryItem).ElementAt(index).Key.Name;
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace ToolManager.Helpers {
             if (!CppHelper.EnumValueKeywords.ContainsKey(paramStr))
                 throw new CppHelper.ErrorCodeException(APIErrorCode.BadParameterType,
                     "String: " + paramStr + " is not a parameter with an enum keyword.");
-            return CppHelper.GetElementAt<string>(CppHelper.EnumValueKeywords[paramStr], position);
+            return CppHelper.GetElementAt(CppHelper.EnumValueKeywords[paramStr], position);
         }
 
         /// <summary>
@@ -444,7 +444,7 @@ namespace ToolManager.Helpers {
             // the tip point.
             Assembly assemblyClone1 = assembly.Clone();
 
-            assemblyClone1.Parameters.Set<CutterPointIndex>((Enum)ECutterPointIndex.TurningCenter);
+            assemblyClone1.Parameters.Set<CutterPointIndex>(ECutterPointIndex.TurningCenter);
             Assembly p1 = assemblyClone1;
 
             Point p2 = AssemblyHelper.ComputeOrientedCutterPoint(p1);

@@ -445,15 +445,13 @@ namespace ToolManager.Helpers {
             Assembly assemblyClone1 = assembly.Clone();
 
             assemblyClone1.Parameters.Set<CutterPointIndex>(ECutterPointIndex.TurningCenter);
-            Assembly p1 = assemblyClone1;
 
-            Point p2 = AssemblyHelper.ComputeOrientedCutterPoint(p1);
+            Point p2 = AssemblyHelper.ComputeOrientedCutterPoint(assemblyClone1);
             Point point = AssemblyHelper.ComputeOrientedCutterPoint(assembly);
-            Point p3 = p2;
             // Center minus tip, then mapped. The mapping is linear, so this equals the difference
             // of the mapped points. For example, center (2, 0, 5) and tip (2, 0, 3) give (0, 0,
             // 2), which maps to (0, 2, 0).
-            return CppHelper.MapTurningToolPoint((p3)-(point));
+            return CppHelper.MapTurningToolPoint(p2 - point);
         }
 
         public static Point GetDefaultGenericMillingToolTipCenterPoint() {

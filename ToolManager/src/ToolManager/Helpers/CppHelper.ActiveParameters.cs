@@ -276,12 +276,12 @@ namespace ToolManager.Helpers
                     if (asmItem.IsMilling || asmItem.IsLatheDrilling)
                     {
                         // Lathe drilling uses the milling subset, just as milling does.
-                        names = MillingCutterPointIndicies.Select(val => Enum.GetName(typeof(ECutterPointIndex), val)!).ToList();
+                        names = MillingCutterPointIndices.Select(val => Enum.GetName(typeof(ECutterPointIndex), val)!).ToList();
                     }
                     // use turning cutter point index
                     else
                     {
-                        names = TurningCutterPointIndicies.Select(val => Enum.GetName(typeof(ECutterPointIndex), val)!).ToList();
+                        names = TurningCutterPointIndices.Select(val => Enum.GetName(typeof(ECutterPointIndex), val)!).ToList();
                     }
                 }
             }

@@ -262,20 +262,20 @@ namespace ToolManager.Helpers
 
         public static void SetHolderSegmentLowerAt(int state, string holderGuid, int position, double lower)
         {
-            var temp = GetHolderSegmentAt(state, holderGuid, position);
-            temp.LowerDiameter = lower;
+            var segment = GetHolderSegmentAt(state, holderGuid, position);
+            segment.LowerDiameter = lower;
         }
 
         public static void SetHolderSegmentUpperAt(int state, string holderGuid, int position, double upper)
         {
-            var temp = GetHolderSegmentAt(state, holderGuid, position);
-            temp.UpperDiameter = upper;
+            var segment = GetHolderSegmentAt(state, holderGuid, position);
+            segment.UpperDiameter = upper;
         }
 
         public static void SetHolderSegmentLengthAt(int state, string holderGuid, int position, double length)
         {
-            var temp = GetHolderSegmentAt(state, holderGuid, position);
-            temp.Length = length;
+            var segment = GetHolderSegmentAt(state, holderGuid, position);
+            segment.Length = length;
         }
 
         public static int GetStateXMLLength(int libraryPtr)
@@ -292,12 +292,12 @@ namespace ToolManager.Helpers
 
         public static int XMLToLibrary(string xml)
         {
-            Deserializer deserialzer = new Deserializer();
+            Deserializer deserializer = new Deserializer();
             try
             {
                 // Any failure, whether in parsing or in allocation, surfaces as InvalidXMLState
                 // and the inner exception is discarded.
-                return Alloc(deserialzer.DeserializeLibrary(xml, ""));
+                return Alloc(deserializer.DeserializeLibrary(xml, ""));
             }
             catch (Exception)
             {

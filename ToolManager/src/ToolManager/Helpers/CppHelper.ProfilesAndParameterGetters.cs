@@ -22,16 +22,16 @@ namespace ToolManager.Helpers {
     public static partial class CppHelper {
         /// <returns>Handle to generic profile. </returns>
         public static int GetDefaultGenericLatheDrillingToolProfile() {
-            var info = new Assembly(Enums.EAssemblyType.LatheDrilling);
-            var profile = GetProfile(info);
+            var assembly = new Assembly(Enums.EAssemblyType.LatheDrilling);
+            var profile = GetProfile(assembly);
             var handle = Alloc(profile);
             return handle;
         }
 
         /// <returns>Handle to generic profile. </returns>
         public static int GetDefaultGenericPartingToolProfile() {
-            var info = new Assembly(Enums.EAssemblyType.Parting);
-            var profile = GetProfile(info);
+            var assembly = new Assembly(Enums.EAssemblyType.Parting);
+            var profile = GetProfile(assembly);
             var handle = Alloc(profile);
             return handle;
         }
@@ -381,17 +381,17 @@ namespace ToolManager.Helpers {
                     foreach (Assembly assembly in library.OfType<Assembly>().Where(candidate => !candidate.IsMilling)) {
                         int originalOrientation = assembly.Parameters.Get<AssemblyOrientation>(0);
                         dynamic cutterPointIndexValue = assembly.Parameters.Get<CutterPointIndex>(Enums.EUnitSystem.Metric);
-                        dynamic test1 = CutterPointIndexHelper.RotateCutterPointIndex(cutterPointIndexValue, (360 - originalOrientation) % 360);
-                        dynamic test2 = rotateAndMirrorCutterPointIndex ? CutterPointIndexHelper.MirrorCutterPointIndex(test1) : test1;
-                        dynamic test3 = CutterPointIndexHelper.RotateCutterPointIndex(test2, (360 + originalOrientation) % 360);
+                        dynamic rotatedBackIndex = CutterPointIndexHelper.RotateCutterPointIndex(cutterPointIndexValue, (360 - originalOrientation) % 360);
+                        dynamic mirroredIndex = rotateAndMirrorCutterPointIndex ? CutterPointIndexHelper.MirrorCutterPointIndex(rotatedBackIndex) : rotatedBackIndex;
+                        dynamic newIndex = CutterPointIndexHelper.RotateCutterPointIndex(mirroredIndex, (360 + originalOrientation) % 360);
                         // For an assembly named exactly "Grooving Assembly", a real orientation
                         // change leaves the stored index as it was. Re-setting the same
                         // orientation assigns the rotated-back value.
                         if (assembly.Name.Equals("Grooving Assembly")) {
-                            test3 = rotateAndMirrorCutterPointIndex ? cutterPointIndexValue : test3;
+                            newIndex = rotateAndMirrorCutterPointIndex ? cutterPointIndexValue : newIndex;
                         }
 
-                        assembly.Parameters.Set<CutterPointIndex>(test3);
+                        assembly.Parameters.Set<CutterPointIndex>(newIndex);
                     }
                 }
 

@@ -53,10 +53,10 @@ namespace ToolManager.Helpers
             .ToArray();
 
         /// <summary>The cutter point indices an assembly of each kind offers.</summary>
-        private static readonly ECutterPointIndex[] MillingCutterPointIndicies =
+        private static readonly ECutterPointIndex[] MillingCutterPointIndices =
             { ECutterPointIndex.MillingDown, ECutterPointIndex.MillingCenter };
-        private static readonly ECutterPointIndex[] TurningCutterPointIndicies =
-            Enum.GetValues(typeof(ECutterPointIndex)).Cast<ECutterPointIndex>().Except(MillingCutterPointIndicies).ToArray();
+        private static readonly ECutterPointIndex[] TurningCutterPointIndices =
+            Enum.GetValues(typeof(ECutterPointIndex)).Cast<ECutterPointIndex>().Except(MillingCutterPointIndices).ToArray();
 
         private static readonly Lazy<ForgivingDictionary<string, IEnumerable<Type>>> allValidParameters = new(ComputeValidParameterCache);
         private static readonly Lazy<ForgivingDictionary<string, string>> allDisplayableResources = new(ComputeDisplayableResources);

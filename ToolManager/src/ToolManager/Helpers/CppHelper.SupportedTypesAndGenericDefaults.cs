@@ -41,18 +41,18 @@ namespace ToolManager.Helpers {
         /// </summary>
         private static ForgivingDictionary<string, IEnumerable<Type>> ComputeValidParameterCache() {
             ForgivingDictionary<string, IEnumerable<Type>> forgivingDictionary = new ForgivingDictionary<string, IEnumerable<Type>>();
-            foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes) {
-                Type type = assemblyType.GetType();
+            foreach (LibraryItem supportedItem in DataTypeHandler.SupportedAssemblyTypes) {
+                Type type = supportedItem.GetType();
                 IEnumerable<Type>
-                    validParameters = assemblyType.ValidParameters.Keys.Where(t => !typeof(IMetaParameter).IsAssignableFrom(t));
+                    validParameters = supportedItem.ValidParameters.Keys.Where(t => !typeof(IMetaParameter).IsAssignableFrom(t));
                 forgivingDictionary.Add(type.Name, validParameters);
             }
             ICollection<Type>
-                validParameters1 = CppHelper.GetAsAssembly(LibraryItem.GenerateFromType(DataTypeHandler.GetLibraryItemType("Assembly"))).ValidParameters.Keys;
+                assemblyValidParameters = CppHelper.GetAsAssembly(LibraryItem.GenerateFromType(DataTypeHandler.GetLibraryItemType("Assembly"))).ValidParameters.Keys;
             // Every assembly type string gets the same key collection, so the count and position
             // lookups give the same answer for each of them.
             foreach (string supportedAssemblyType in CppHelper.SupportedAssemblyTypes)
-                forgivingDictionary.Add(supportedAssemblyType, validParameters1);
+                forgivingDictionary.Add(supportedAssemblyType, assemblyValidParameters);
             return forgivingDictionary;
         }
 
@@ -78,8 +78,8 @@ namespace ToolManager.Helpers {
         /// </summary>
         private static ForgivingDictionary<string, string> ComputeDisplayableResources() {
             ForgivingDictionary<string, string> forgivingDictionary = new ForgivingDictionary<string, string>();
-            foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes)
-                forgivingDictionary.Add(assemblyType.GetType().Name, assemblyType.Name);
+            foreach (LibraryItem supportedItem in DataTypeHandler.SupportedAssemblyTypes)
+                forgivingDictionary.Add(supportedItem.GetType().Name, supportedItem.Name);
             foreach (string s in CppHelper.AllParameters.Select(p => p.Name)) {
                 // Parameters are created without an owning item, so their display name cannot
                 // depend on one.
@@ -258,8 +258,8 @@ namespace ToolManager.Helpers {
         /// </summary>
         private static ForgivingDictionary<string, string> ComputeItemKeywords() {
             ForgivingDictionary<string, string> forgivingDictionary = new ForgivingDictionary<string, string>();
-            foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes)
-                forgivingDictionary.Add(assemblyType.GetType().Name, CppHelper.GetAsComponent(assemblyType).Keyword);
+            foreach (LibraryItem supportedItem in DataTypeHandler.SupportedAssemblyTypes)
+                forgivingDictionary.Add(supportedItem.GetType().Name, CppHelper.GetAsComponent(supportedItem).Keyword);
             return forgivingDictionary;
         }
 
@@ -282,8 +282,8 @@ namespace ToolManager.Helpers {
         {
             ForgivingDictionary<string, string> forgivingDictionary =
                 new ForgivingDictionary<string, string>();
-            foreach (LibraryItem assemblyType in DataTypeHandler.SupportedAssemblyTypes)
-                forgivingDictionary.Add(assemblyType.GetType().Name, assemblyType.ShapeCode);
+            foreach (LibraryItem supportedItem in DataTypeHandler.SupportedAssemblyTypes)
+                forgivingDictionary.Add(supportedItem.GetType().Name, supportedItem.ShapeCode);
             return forgivingDictionary;
         }
 
@@ -292,9 +292,9 @@ namespace ToolManager.Helpers {
         /// </summary>
         private static ForgivingDictionary<string, string> ComputeParameterKeywords() {
             ForgivingDictionary<string, string> forgivingDictionary = new ForgivingDictionary<string, string>();
-            foreach (Type allParameter in CppHelper.AllParameters) {
-                Parameter instance = Activator.CreateInstance(allParameter) as Parameter;
-                forgivingDictionary.Add(allParameter.Name, instance.Keyword);
+            foreach (Type parameterType in CppHelper.AllParameters) {
+                Parameter instance = Activator.CreateInstance(parameterType) as Parameter;
+                forgivingDictionary.Add(parameterType.Name, instance.Keyword);
             }
             return forgivingDictionary;
         }
@@ -442,16 +442,16 @@ namespace ToolManager.Helpers {
             Assembly assembly = new Assembly(type);
             // The clone is changed so the original assembly keeps its own cutter point index for
             // the tip point.
-            Assembly assemblyClone1 = assembly.Clone();
+            Assembly assemblyClone = assembly.Clone();
 
-            assemblyClone1.Parameters.Set<CutterPointIndex>(ECutterPointIndex.TurningCenter);
+            assemblyClone.Parameters.Set<CutterPointIndex>(ECutterPointIndex.TurningCenter);
 
-            Point p2 = AssemblyHelper.ComputeOrientedCutterPoint(assemblyClone1);
-            Point point = AssemblyHelper.ComputeOrientedCutterPoint(assembly);
+            Point centerPoint = AssemblyHelper.ComputeOrientedCutterPoint(assemblyClone);
+            Point tipPoint = AssemblyHelper.ComputeOrientedCutterPoint(assembly);
             // Center minus tip, then mapped. The mapping is linear, so this equals the difference
             // of the mapped points. For example, center (2, 0, 5) and tip (2, 0, 3) give (0, 0,
             // 2), which maps to (0, 2, 0).
-            return CppHelper.MapTurningToolPoint(p2 - point);
+            return CppHelper.MapTurningToolPoint(centerPoint - tipPoint);
         }
 
         public static Point GetDefaultGenericMillingToolTipCenterPoint() {

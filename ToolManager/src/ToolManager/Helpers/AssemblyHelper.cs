@@ -110,7 +110,7 @@ namespace ToolManager.Helpers
             var coord = holderComponent.Connections["Cutter"].GetTransform(cutterComponent).Item1;
 
             // Right-hand holders keep X as is. Any other orientation mirrors X.
-            var orientaion = holderComponent.Parameters.Get<Orientation>(EUnitSystem.Metric) == EOrientation.Right ? 1 : -1;
+            var orientationSign = holderComponent.Parameters.Get<Orientation>(EUnitSystem.Metric) == EOrientation.Right ? 1 : -1;
 
             // The tip offset is removed before the tooth height or profile distance is added.
             coord -= cutterComponent.TipPointOffset(holderComponent);
@@ -120,12 +120,12 @@ namespace ToolManager.Helpers
                 // A missing CornerRadius counts as 0 in the tooth height.
                 var cornerRadius = (cutterComponent.Parameters.Has<CornerRadius>()) ? cutterComponent.Parameters.Get<CornerRadius>() : 0;
                 var toothHeight = ShapeGenerator.GetToothHeight(cutterComponent.Parameters.Get<ThreadStandard>(EUnitSystem.Metric),  cutterComponent.Parameters.Get<ThreadPitch>(),  false, cornerRadius);
-                x = orientaion * (coord.X + toothHeight);
+                x = orientationSign * (coord.X + toothHeight);
                 y = coord.Y;
             }
             else if (cutterComponent is ExternalTriangleThreadingInsert)
             {
-                x = orientaion * (coord.X + cutterComponent.Parameters.Get<ProfileDistanceEx>());
+                x = orientationSign * (coord.X + cutterComponent.Parameters.Get<ProfileDistanceEx>());
                 y = coord.Y;
             }
 
@@ -145,7 +145,7 @@ namespace ToolManager.Helpers
 
             var circleCenter = holderComponent.Connections["Cutter"].GetTransform(cutterComponent).Item1;
 
-            var orientaion = assembly.Parameters.Get<AssemblyOrientation>();
+            var orientation = assembly.Parameters.Get<AssemblyOrientation>();
 
             var orientationSign = holderComponent.Parameters.Get<Orientation>(EUnitSystem.Metric) == EOrientation.Right ? 1 : -1;           
 
@@ -159,7 +159,7 @@ namespace ToolManager.Helpers
 
             // sign is +1 for orientations in [0, 90) or [180, 270), otherwise -1. For example, 45
             // gives +1, 100 gives -1, and 270 gives -1. Values outside 0–360 always give -1.
-            var sign = ((0 <= orientaion) && (orientaion < 90) || (180 <= orientaion) && (orientaion < 270)) ? 1 : -1;
+            var sign = ((0 <= orientation) && (orientation < 90) || (180 <= orientation) && (orientation < 270)) ? 1 : -1;
             if (holderComponent is ExternalGroovingHolder)
             {
                 // For example, center X 20, corner radius 0.2 and width 3 give 20 + 0.2 - 1.5 =
@@ -334,8 +334,8 @@ namespace ToolManager.Helpers
                 if (assembly.Parameters.Get<AssemblyType>(EUnitSystem.Metric) == EAssemblyType.Threading)
                 {
                     // The pivot is the threading point recomputed and turned by +orientation.
-                    var tmp = ComputeThreadingCutterPoint(assembly);
-                    var cntr = new RotateTransform(+orientation).Transform(new System.Windows.Point(tmp.X, tmp.Y));
+                    var threadingPoint = ComputeThreadingCutterPoint(assembly);
+                    var cntr = new RotateTransform(+orientation).Transform(new System.Windows.Point(threadingPoint.X, threadingPoint.Y));
                     var rt = new RotateTransform(-orientation, cntr.X, cntr.Y);
 
                     wp = rt.Transform(pnt.ToWPoint());

@@ -338,9 +338,9 @@ namespace ToolManager.Helpers
             TransformGroup transformer = new TransformGroup();
 
             // No centre is given, so scaling is about the origin; scaling.Z is ignored.
-            ScaleTransform translator = new ScaleTransform(scaling.X, scaling.Y);
+            ScaleTransform scaler = new ScaleTransform(scaling.X, scaling.Y);
 
-            transformer.Children.Add(translator);
+            transformer.Children.Add(scaler);
 
             return TransformRuler(ruler, transformer);
         }

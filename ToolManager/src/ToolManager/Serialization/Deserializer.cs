@@ -199,19 +199,19 @@ namespace ToolManager.Serialization
       public Parameter DeserializeParameter(XmlElement node)
       {
          var classTable = GetParameterClassTable();
-         var parameter = node.GetAttribute("Type");
-         if (!classTable.ContainsKey(parameter))
+         var typeName = node.GetAttribute("Type");
+         if (!classTable.ContainsKey(typeName))
          {
             return null;
          }
 
          // Only the runtime type of the cached instance is used, so each read gets a fresh object
          // and the cached instances are never changed.
-         Type T = classTable[parameter].GetType();
+         Type parameterType = classTable[typeName].GetType();
 
          try
          {
-            var paramObj = (Parameter)Activator.CreateInstance(T);
+            var paramObj = (Parameter)Activator.CreateInstance(parameterType);
             paramObj.Deserialize(node, this);
             if (paramObj.ObjectValue == null) // parameters that don't have a valid value will be ignored
             {
@@ -303,11 +303,11 @@ namespace ToolManager.Serialization
 
          foreach (var assembly in allLoadedAssemblies)
          {
-            foreach (var parameter in assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(Parameter))))
+            foreach (var parameterType in assembly.GetTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(Parameter))))
             {
                try
                {
-                  var par = (Parameter)Activator.CreateInstance(parameter);
+                  var par = (Parameter)Activator.CreateInstance(parameterType);
                   var name = par.SerializeName;
                   // Add throws on a duplicate SerializeName and the catch skips it, so the first
                   // type found keeps the name. Types without a parameterless constructor are also
@@ -367,7 +367,7 @@ namespace ToolManager.Serialization
       {
          // To allow a partial deserialization, we want to split the originated document into groups of elements based on their type.
          // This will prevent all items from falling if a part holder breaks early on, which will block all assemblies.
-         var grouppedByType = documentNode.ChildNodes.OfType<XmlElement>()
+         var groupedByType = documentNode.ChildNodes.OfType<XmlElement>()
                                                 .GroupBy(node => node.HasAttribute("Type")
                                                                     ? node.GetAttribute("Type")
                                                                     : "Assembly");
@@ -380,7 +380,7 @@ namespace ToolManager.Serialization
 
          // first comes all items w/o assemblies, then the assemblies
          IEnumerable<XmlElement> associatedAssemblies = null;
-         foreach (var subgroup in grouppedByType)
+         foreach (var subgroup in groupedByType)
          {
             if (subgroup.Key == "Assembly")
             {

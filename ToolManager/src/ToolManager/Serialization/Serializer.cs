@@ -94,19 +94,19 @@ namespace ToolManager.Serialization
             node.AppendChild(XmlDoc.CreateTextNode(Value));
         }
 
-        public void SerializeListOfStrings(XmlElement node, List<string> stringList, char seperator)
+        public void SerializeListOfStrings(XmlElement node, List<string> stringList, char separator)
         {
             // A value containing the separator could not be split back into the same list, so the
             // whole list is rejected before anything is written.
-            if (stringList.Any(v => v.Contains(seperator)))
+            if (stringList.Any(v => v.Contains(separator)))
             {
-                throw new ArgumentException($"List values are not allowed to contain {seperator.ToString()}");
+                throw new ArgumentException($"List values are not allowed to contain {separator.ToString()}");
             }
 
             // An empty list adds no text node, which leaves the element empty.
             if (stringList.Count > 0)
             {
-                string combinedStrings = string.Join(seperator.ToString(), stringList);
+                string combinedStrings = string.Join(separator.ToString(), stringList);
                 SerializeString(node, combinedStrings);
             }
         }
@@ -172,34 +172,34 @@ namespace ToolManager.Serialization
         {
             node.SetAttribute("Type", parameter.SerializeName);
 
-            var currentUnit = UnitHelper.GetInternalUnit(parameter.Measurement);
+            var internalUnit = UnitHelper.GetInternalUnit(parameter.Measurement);
             // Values are converted from the unit given by GetInternalUnit to the interface unit of
             // unit system us for this measurement.
-            var internalUnit = new ItemEditorContext(() => us).GetInterfaceUnit(parameter.Measurement);
+            var currentUnit = new ItemEditorContext(() => us).GetInterfaceUnit(parameter.Measurement);
 
             // Segment lists are matched before the plain double case, so each segment is converted
             // as a whole.
             if (parameter is HolderSegments hs)
             {
                 parameter.ObjectValue = hs.Value
-                    .Select(h => UnitConverter.Convert(h, currentUnit, internalUnit))
+                    .Select(h => UnitConverter.Convert(h, internalUnit, currentUnit))
                     .ToList();
             }
             else if (parameter is CuttingSegments cs)
             {
-                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(cs.Value, currentUnit, internalUnit);
+                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(cs.Value, internalUnit, currentUnit);
             }
             else if (parameter is ShoulderSegments ss)
             {
-                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(ss.Value, currentUnit, internalUnit);
+                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(ss.Value, internalUnit, currentUnit);
             }
             else if (parameter is ShaftSegments shs)
             {
-                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(shs.Value, currentUnit, internalUnit);
+                parameter.ObjectValue = UnitConverter.ConvertCutterSegments(shs.Value, internalUnit, currentUnit);
             }
             else if (parameter.ObjectValue is double d)
             {
-                parameter.ObjectValue = UnitConverter.Convert(d, currentUnit, internalUnit);
+                parameter.ObjectValue = UnitConverter.Convert(d, internalUnit, currentUnit);
             }
 
             parameter.Serialize(node, this);
@@ -284,9 +284,9 @@ namespace ToolManager.Serialization
                 {
                     return Helpers.Void.Type;
                 },
-                (xx) => // Component
+                (nodeAndItem) => // Component
                 {
-                    var (componentElement, componentItem) = xx;
+                    var (componentElement, componentItem) = nodeAndItem;
                     SerializeComponentTree(componentElement, componentItem);
                     return Helpers.Void.Type;
                 },

@@ -337,8 +337,8 @@ namespace ToolManager.Serialization
 						bool shoulderDiameterPossible = dummyCutter.ValidParameters.Contains<ShoulderDiameter>();
 						bool tipLengthPossible = dummyCutter.ValidParameters.Contains<TipLength>();
 
-						bool isMillMill = dummyCutter is Mill;
-						bool isDrillMill = dummyCutter is Drill;
+						bool isMill = dummyCutter is Mill;
+						bool isDrill = dummyCutter is Drill;
 
 						// variables
 						bool shoulderDiameterIsGiven = false;
@@ -496,7 +496,7 @@ namespace ToolManager.Serialization
 								DefineParamWithValue("ShoulderLength", deserializer.DeserializeDouble(fluteLengthParameter));
 							}
 
-							if (GetParamFromXml("BodyLength") == null && (isDrillMill || isMillMill)) // add body length
+							if (GetParamFromXml("BodyLength") == null && (isDrill || isMill)) // add body length
 								DefineParamWithValue("BodyLength", deserializer.DeserializeDouble(fluteLengthParameter) * 3);// body length is multiplied by 3
 
 							if (dummyCutter is ChamferMill)
@@ -532,8 +532,8 @@ namespace ToolManager.Serialization
 								{
 									// Flute length at default: derived from teeth × pitch, rounded
 									// up. Example: 5 teeth × pitch 1.5 = 7.5, giving 8.
-									double numberOfThreadTeeth = Math.Ceiling(deserializer.DeserializeDouble(GetParamFromXml("NumberOfThreadTeeth")) * threadPitch);
-									DefineParamWithValue("FluteLength",numberOfThreadTeeth);
+									double fluteLength = Math.Ceiling(deserializer.DeserializeDouble(GetParamFromXml("NumberOfThreadTeeth")) * threadPitch);
+									DefineParamWithValue("FluteLength",fluteLength);
 								}
 								else if (numberOfThreadTeethIsGiven)
 								{

@@ -289,22 +289,7 @@ namespace ToolManager.Serialization
                     var (componentElement, componentItem) = nodeAndItem;
                     SerializeComponentTree(componentElement, componentItem);
                     return Helpers.Void.Type;
-                },
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null,
-                null);
+                });
         }
 
         private void SerializeComponentTree(XmlElement node, LibraryItem item)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ToolManager.Extensions;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
@@ -65,8 +66,8 @@ namespace ToolManager.ViewModel.Ruler
         public override IList<Ruler> GenerateEndMillRulers()
         {
             var rulers = base.GenerateEndMillRulers();
-            // Only corner type 1 has a rounded corner to mark.
-            if (GetValue("EndMillCornerType") == 1)
+            // Only the Bull corner type has a rounded corner to mark.
+            if (GetValue("EndMillCornerType") == (int)EEndMillCornerType.Bull)
             {
                 var radius = GetValue<CornerRadius>();
                 var cornerRadiusRelativ = radius - Math.Sin(45d.ToRad()) * radius;

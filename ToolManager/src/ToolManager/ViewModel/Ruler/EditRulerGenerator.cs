@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using ToolManager.Extensions;
 using ToolManager.Helpers;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
@@ -131,9 +132,9 @@ namespace ToolManager.ViewModel.Ruler
         public override IList<Ruler> GenerateEndMillRulers()
         {
             var rulers = base.GenerateEndMillRulers();
-            // The corner-radius ruler is added only when the lookup returns exactly 1. Any other
+            // The corner-radius ruler is added only when the lookup returns exactly Bull. Any other
             // value leaves the base rulers unchanged.
-            if (GetValue("EndMillCornerType") == 1)
+            if (GetValue("EndMillCornerType") == (int)EEndMillCornerType.Bull)
             {
                 double cornerRadius = GetValue<Model.Parameters.CornerRadius>();
                 var prop = cornerRadius - (Math.Sin(Math.PI / 4) * cornerRadius);

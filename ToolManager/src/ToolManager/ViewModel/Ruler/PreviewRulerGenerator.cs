@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using ToolManager.Extensions;
 using ToolManager.Helpers;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
 using ToolManager.Model.Shapes;
@@ -106,8 +107,8 @@ namespace ToolManager.ViewModel.Ruler
         {
             var vmRulers = base.GenerateEndMillRulers();
 
-            // The corner callout is added only when the lookup returns exactly 1.
-            if (GetValue("EndMillCornerType") == 1d)
+            // The corner callout is added only when the lookup returns exactly Bull.
+            if (GetValue("EndMillCornerType") == (int)EEndMillCornerType.Bull)
             {
                 var cornerRadius = GetValue<CornerRadius>();
                 var x = cornerRadius - Math.Sin(Math.PI / 4) * cornerRadius;

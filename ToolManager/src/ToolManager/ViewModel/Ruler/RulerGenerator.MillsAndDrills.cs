@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Windows;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Shapes.Enums;
 using ToolManager.Render;
 using ToolManager.Extensions;
@@ -343,10 +344,10 @@ namespace ToolManager.ViewModel.Ruler
 
             var fluteAngle = 90 - GetValue<TaperAngle>();
             double length;
-            // Type 0 steps from the flute diameter to the shaft diameter. Any other value steps to
+            // Plain steps from the flute diameter to the shaft diameter. Any other value steps to
             // the bell diameter. The resulting length places the taper angle ruler and the bell
             // diameter ruler TipLength + length behind the tip.
-            if (GetValue<CenterDrillType>() == 0)
+            if (GetValue<CenterDrillType>() == (int)ECenterDrillType.Plain)
             {
                 var tanRad = GetValue<ShaftDiameter>() / 2 - GetValue<FluteDiameter>() / 2;
                 var tanAngle = fluteAngle.ToRad();

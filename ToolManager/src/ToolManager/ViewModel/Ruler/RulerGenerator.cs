@@ -4,6 +4,7 @@ using ToolManager.Extensions;
 using ToolManager.Helpers;
 using ToolManager.Model.Geometry;
 using ToolManager.Model.Parameters;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.Shapes.Enums;
 using System;
 using System.Collections.Generic;
@@ -272,14 +273,14 @@ namespace ToolManager.ViewModel.Ruler {
             var sharpOrRadialDistance = 0d; //distance between axis of tool and start of flute
             var customRulers = new List<ToolManager.ViewModel.Ruler.Ruler>();
 
-            // Corner types 0, 1 and 2 take the distance from the flute radius, the corner radius
-            // or the chamfer distance. Any other value leaves the distance at 0 and adds no
-            // chamfer ruler.
-            if (cornerType == 0) {
+            // Corner types Ball, Bull and Chamfer take the distance from the flute radius, the
+            // corner radius or the chamfer distance. Any other value leaves the distance at 0 and
+            // adds no chamfer ruler.
+            if (cornerType == (int)EEndMillCornerType.Ball) {
                 sharpOrRadialDistance = GetValue<FluteDiameter>() / 2;
-            } else if (cornerType == 1) {
+            } else if (cornerType == (int)EEndMillCornerType.Bull) {
                 sharpOrRadialDistance = GetValue<CornerRadius>();
-            } else if (cornerType == 2) {
+            } else if (cornerType == (int)EEndMillCornerType.Chamfer) {
                 sharpOrRadialDistance = GetValue<ChamferDistance>();
                 customRulers.Add(DefaultChamferDistanceRuler(0));
             }

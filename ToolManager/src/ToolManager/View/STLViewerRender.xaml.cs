@@ -33,9 +33,9 @@ namespace ToolManager.View
 
             // 初始化STLViewer
             libraryItemEdit.STLViewerWindow = new STLViewerMainControl();
-            // The viewer object is cast to a Windows Forms control, because WindowsFormsHost can
-            // only hold a Forms child.
-            STLViewerHost.Child = (System.Windows.Forms.Control)libraryItemEdit.STLViewerWindow;
+            // The viewer is a Windows Forms control, the only kind of child WindowsFormsHost can
+            // hold.
+            STLViewerHost.Child = libraryItemEdit.STLViewerWindow;
 
             // 通知属性更改，确保ShowSTLViewer绑定生效
             libraryItemEdit.OnPropertyChanged(nameof(libraryItemEdit.STLViewerWindowLoaded));
@@ -65,7 +65,7 @@ namespace ToolManager.View
                 libraryItemEdit.STLViewerWindow != null &&
                 (object)STLViewerHost.Child != (object)libraryItemEdit.STLViewerWindow)
             {
-                STLViewerHost.Child = (System.Windows.Forms.Control)libraryItemEdit.STLViewerWindow;
+                STLViewerHost.Child = libraryItemEdit.STLViewerWindow;
             }
         }
 

@@ -188,7 +188,7 @@ namespace ToolManager.ViewModel.Modal
                             // from one, and only those that are Components.
                             foreach (Component component in Connection.GetParentCompatibleTypes(cutter)
                                 .Keys
-                                .SelectMany(k => library.Where(Vm => k.IsAssignableFrom(Vm.GetType())))
+                                .SelectMany(k => library.Where(item => k.IsAssignableFrom(item.GetType())))
                                 .OfType<Component>())
                             {
                                 // A component without a "Cutter" connection cannot take the

@@ -95,12 +95,12 @@ namespace ToolManager.STLViewer.STL_Viewer.STL_Tools
         public static bool PointInsideSTL(Vector3 point, float[] vertices)
         {
             // Integer division drops any values left over after the last full group of 9.
-            int numVertices = vertices.Length / 9; // Each triangle has 9 values (3 vertices per triangle, 3 components per vertex)
+            int numTriangles = vertices.Length / 9; // Each triangle has 9 values (3 vertices per triangle, 3 components per vertex)
             int numIntersections = 0;
             Vector3 rayDirection = new Vector3(1, 0, 0); // 1, 0, 0 means x, y, and z axis in this order
 
             // Iterate over each triangle and check for intersection with the ray
-            for (int i = 0; i < numVertices; i++)
+            for (int i = 0; i < numTriangles; i++)
             {
                 Vector3 vert0 = new Vector3(vertices[i * 9], vertices[i * 9 + 1], vertices[i * 9 + 2]);
                 Vector3 vert1 = new Vector3(vertices[i * 9 + 3], vertices[i * 9 + 4], vertices[i * 9 + 5]);

@@ -203,23 +203,23 @@ namespace ToolManager.ViewModel.Edit
         /// <summary>
         /// Converts a render-item index, which counts only established segments, into a position in
         /// HolderSegments that skips new segments. Example: for [New, Est, New, Est], index 1 stops
-        /// at i = 3 with count = 2 and count2 = 2, so it returns 3. The index must be below the
-        /// number of established segments, or the loop reads past the end.
+        /// at i = 3 with establishedCount = 2 and newCount = 2, so it returns 3. The index must be
+        /// below the number of established segments, or the loop reads past the end.
         /// </summary>
         private int MapIndex(int index)
         {
-            var count = 0;
-            var count2 = 0;
+            var establishedCount = 0;
+            var newCount = 0;
             var i = 0;
             do
             {
                 if (HolderSegments[i] is NewSegment)
-                    count2++;
+                    newCount++;
                 else
-                    count++;
+                    establishedCount++;
                 i++;
-            } while (count <= index);
-            return count + count2 - 1;
+            } while (establishedCount <= index);
+            return establishedCount + newCount - 1;
         }
 
         protected override void OnRenderItemSelected(object sender, IRenderItem ir)

@@ -58,8 +58,8 @@ namespace ToolManager.ViewModel.Ruler
             // centre lies r inside both the flute edge and the body end, so the point sits r·(1 −
             // sin 45°) in from each. Example: D = 10, L = 50, r = 2 gives an offset of 0.586 and a
             // point at (4.414, 49.414).
-            var cornerRadiusRelativ = radius - Math.Sin(45d.ToRad()) * radius;
-            rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue<FluteDiameter>() / 2 - cornerRadiusRelativ, GetValue<BodyLength>() - cornerRadiusRelativ) }, new[] { -45d }, new Point(GetValue<FluteDiameter>() / 2 + RulerDistance, GetValue<BodyLength>() + RulerDistance)));
+            var cornerRadiusRelative = radius - Math.Sin(45d.ToRad()) * radius;
+            rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue<FluteDiameter>() / 2 - cornerRadiusRelative, GetValue<BodyLength>() - cornerRadiusRelative) }, new[] { -45d }, new Point(GetValue<FluteDiameter>() / 2 + RulerDistance, GetValue<BodyLength>() + RulerDistance)));
             return rulers;
         }
 
@@ -70,8 +70,8 @@ namespace ToolManager.ViewModel.Ruler
             if (GetValue("EndMillCornerType") == (int)EEndMillCornerType.Bull)
             {
                 var radius = GetValue<CornerRadius>();
-                var cornerRadiusRelativ = radius - Math.Sin(45d.ToRad()) * radius;
-                rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue<FluteDiameter>() / 2 - cornerRadiusRelativ, GetValue<BodyLength>() - cornerRadiusRelativ) }, new[] { -45d }, new Point(GetValue<FluteDiameter>() / 2 + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
+                var cornerRadiusRelative = radius - Math.Sin(45d.ToRad()) * radius;
+                rulers.Add(CreateCornerRadiusRuler(new[] { new Point(GetValue<FluteDiameter>() / 2 - cornerRadiusRelative, GetValue<BodyLength>() - cornerRadiusRelative) }, new[] { -45d }, new Point(GetValue<FluteDiameter>() / 2 + RulerDistance, GetValue<BodyLength>() + RulerDistance), ETextPosition.Bottom));
             }
             return rulers;
         }
@@ -81,9 +81,9 @@ namespace ToolManager.ViewModel.Ruler
             // This is the axial length of the taper between flute and tip diameter. Example: D =
             // 10, tip 4 and a taper of 45° give 3, so the diameter ruler is drawn 3 below
             // BodyLength.
-            var mantelLenght = (GetValue<FluteDiameter>() - GetValue<TipDiameter>()) / 2 / Math.Tan(GetValue<TaperAngle>().ToRad());
+            var mantelLength = (GetValue<FluteDiameter>() - GetValue<TipDiameter>()) / 2 / Math.Tan(GetValue<TaperAngle>().ToRad());
             var rulers = base.GenerateChamferMillRulers();
-            rulers.Add(HorizontalCustomRuler<FluteDiameter>(new Model.Geometry.Point(-GetValue<FluteDiameter>() / 2d, GetValue<BodyLength>() - mantelLenght, 0d), new Model.Geometry.Point(GetValue<FluteDiameter>() / 2d, GetValue<BodyLength>() - mantelLenght, 0d), RulerDistance * 2 + GetValue<BodyLength>()));
+            rulers.Add(HorizontalCustomRuler<FluteDiameter>(new Model.Geometry.Point(-GetValue<FluteDiameter>() / 2d, GetValue<BodyLength>() - mantelLength, 0d), new Model.Geometry.Point(GetValue<FluteDiameter>() / 2d, GetValue<BodyLength>() - mantelLength, 0d), RulerDistance * 2 + GetValue<BodyLength>()));
             return rulers;
         }
 

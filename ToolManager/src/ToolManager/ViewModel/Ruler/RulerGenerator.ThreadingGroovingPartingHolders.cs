@@ -167,7 +167,7 @@ namespace ToolManager.ViewModel.Ruler
         {
             // This holds the tip's y coordinate, ShankLength + HeadLength, not the head length
             // alone. For example, 100 + 25 = 125.
-            double HeadLenght = GetValue<ShankLength>() + GetValue<HeadLength>();
+            double shankAndHeadLength = GetValue<ShankLength>() + GetValue<HeadLength>();
             // The insert width runs along y below the tip. CuttingDepthMaximum is measured
             // leftwards from x = FunctionalWidth at the insert's lower edge. UpperHeadWidth and
             // UsableLength lie left of x = 0, and UsableLength's line sits at −UpperHeadWidth −
@@ -175,14 +175,14 @@ namespace ToolManager.ViewModel.Ruler
             return new List<Ruler>
             {
                 this.VerticalCustomRuler<ShankLength>(new Point(GetValue<ShankDiameter>() / 2, GetValue<ShankLength>(), 0.0), new Point(GetValue<ShankDiameter>() / 2, 0.0, 0.0), GetValue<ShankDiameter>() / 2 + RulerDistance, IsHolderFlipped()),
-                this.HorizontalCustomRuler<FunctionalWidth>(new Point(0.0, HeadLenght, 0), new Point(GetValue<FunctionalWidth>(), HeadLenght, 0.0), HeadLenght + RulerDistance, IsHolderFlipped()),
-                this.VerticalCustomRuler<ExpectedInsertWidth>(new Point(GetValue<FunctionalWidth>(), HeadLenght, 0), new Point(GetValue<FunctionalWidth>(), HeadLenght - GetValue<ExpectedInsertWidth>(), 0.0), GetValue<FunctionalWidth>() + RulerDistance, IsHolderFlipped()),
+                this.HorizontalCustomRuler<FunctionalWidth>(new Point(0.0, shankAndHeadLength, 0), new Point(GetValue<FunctionalWidth>(), shankAndHeadLength, 0.0), shankAndHeadLength + RulerDistance, IsHolderFlipped()),
+                this.VerticalCustomRuler<ExpectedInsertWidth>(new Point(GetValue<FunctionalWidth>(), shankAndHeadLength, 0), new Point(GetValue<FunctionalWidth>(), shankAndHeadLength - GetValue<ExpectedInsertWidth>(), 0.0), GetValue<FunctionalWidth>() + RulerDistance, IsHolderFlipped()),
                 this.HorizontalCustomRuler<ShankDiameter>(new Point(-GetValue<ShankDiameter>() / 2, 0, 0), new Point(GetValue<ShankDiameter>() / 2, 0.0, 0), -RulerDistance, IsHolderFlipped()),
                 this.VerticalCustomRuler<HeadLength>(new Point(GetValue<ShankDiameter>() / 2, GetValue<ShankLength>(), 0), new Point(GetValue<FunctionalWidth>(), GetValue<ShankLength>() + GetValue<HeadLength>(), 0.0), GetValue<FunctionalWidth>() + RulerDistance, IsHolderFlipped()),
-                this.HorizontalCustomRuler<CuttingDepthMaximum>(new Point(GetValue<FunctionalWidth>(), HeadLenght - GetValue<ExpectedInsertWidth>(), 0), new Point(GetValue<FunctionalWidth>() - GetValue<CuttingDepthMaximum>(), HeadLenght - GetValue<ExpectedInsertWidth>(), 0), HeadLenght - GetValue<ExpectedInsertWidth>() - RulerDistance, IsHolderFlipped()),
-                this.VerticalCustomRuler<TotalLength>(new Point(GetValue<FunctionalWidth>(), HeadLenght, 0), new Point(GetValue<ShankDiameter>() / 2, 0.0, 0.0), GetValue<FunctionalWidth>() + RulerDistance, IsHolderFlipped()),
-                this.HorizontalCustomRuler<UpperHeadWidth>(new Point(-GetValue<UpperHeadWidth>(), GetValue<ShankLength>() + GetValue<HeadLength>() - GetValue("HeightOfUpperBackTriangle"), 0), new Point(0, HeadLenght, 0), HeadLenght + RulerDistance, IsHolderFlipped()),
-                this.VerticalCustomRuler<UsableLength>(new Point(0, HeadLenght, 0), new Point(-GetValue<UpperHeadWidth>(), GetValue<ShankLength>() + GetValue<HeadLength>() - GetValue<UsableLength>(), 0), -GetValue<UpperHeadWidth>() - RulerDistance, IsHolderFlipped())
+                this.HorizontalCustomRuler<CuttingDepthMaximum>(new Point(GetValue<FunctionalWidth>(), shankAndHeadLength - GetValue<ExpectedInsertWidth>(), 0), new Point(GetValue<FunctionalWidth>() - GetValue<CuttingDepthMaximum>(), shankAndHeadLength - GetValue<ExpectedInsertWidth>(), 0), shankAndHeadLength - GetValue<ExpectedInsertWidth>() - RulerDistance, IsHolderFlipped()),
+                this.VerticalCustomRuler<TotalLength>(new Point(GetValue<FunctionalWidth>(), shankAndHeadLength, 0), new Point(GetValue<ShankDiameter>() / 2, 0.0, 0.0), GetValue<FunctionalWidth>() + RulerDistance, IsHolderFlipped()),
+                this.HorizontalCustomRuler<UpperHeadWidth>(new Point(-GetValue<UpperHeadWidth>(), GetValue<ShankLength>() + GetValue<HeadLength>() - GetValue("HeightOfUpperBackTriangle"), 0), new Point(0, shankAndHeadLength, 0), shankAndHeadLength + RulerDistance, IsHolderFlipped()),
+                this.VerticalCustomRuler<UsableLength>(new Point(0, shankAndHeadLength, 0), new Point(-GetValue<UpperHeadWidth>(), GetValue<ShankLength>() + GetValue<HeadLength>() - GetValue<UsableLength>(), 0), -GetValue<UpperHeadWidth>() - RulerDistance, IsHolderFlipped())
             };
         }
     }

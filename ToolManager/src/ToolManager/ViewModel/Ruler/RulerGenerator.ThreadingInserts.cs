@@ -64,29 +64,29 @@ namespace ToolManager.ViewModel.Ruler
 
             // Three identical copies, one per cutting edge, are placed by the transforms that
             // follow.
-            var toothHeightUpLenghtInternalGroup = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
+            var toothHeightUpLengthInternalGroup = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
                                                                                     new Model.Geometry.Point(GetValue("ThreadToothPointX"), GetValue("ThreadToothPointY")),
                                                                                     GetValue("ThreadToothPointY") - RulerDistance,
                                                                                     false);
-            var toothHeightUpLenghtInternalGroupLeft = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
+            var toothHeightUpLengthInternalGroupLeft = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
                                                                                     new Model.Geometry.Point(GetValue("ThreadToothPointX"), GetValue("ThreadToothPointY")),
                                                                                     GetValue("ThreadToothPointY") - RulerDistance,
                                                                                     false);
-            var toothHeightUpLenghtInternalGroupRight = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
+            var toothHeightUpLengthInternalGroupRight = HorizontalCustomRuler<ProfileDistanceEx>(new Model.Geometry.Point(GetValue("ThreadStartPointX"), GetValue("ThreadStartPointY")),
                                                                                     new Model.Geometry.Point(GetValue("ThreadToothPointX"), GetValue("ThreadToothPointY")),
                                                                                     GetValue("ThreadToothPointY") - RulerDistance,
                                                                                     false);
             // All three copies are moved to Thread1Start before the left and right ones are
             // rotated by ±120° about the inscribed-circle centre. Rotating first would leave the
             // offset pointing the same way for every edge.
-            toothHeightUpLenghtInternalGroup = toothHeightUpLenghtInternalGroup.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
-            toothHeightUpLenghtInternalGroupLeft = toothHeightUpLenghtInternalGroupLeft.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
-            toothHeightUpLenghtInternalGroupRight = toothHeightUpLenghtInternalGroupRight.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
-            toothHeightUpLenghtInternalGroupLeft = toothHeightUpLenghtInternalGroupLeft.RotateRuler(120, internalCenter);
-            toothHeightUpLenghtInternalGroupRight = toothHeightUpLenghtInternalGroupRight.RotateRuler(-120, internalCenter);
+            toothHeightUpLengthInternalGroup = toothHeightUpLengthInternalGroup.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
+            toothHeightUpLengthInternalGroupLeft = toothHeightUpLengthInternalGroupLeft.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
+            toothHeightUpLengthInternalGroupRight = toothHeightUpLengthInternalGroupRight.TranslateRuler(GetValue("Thread1StartX"), GetValue("Thread1StartY"));
+            toothHeightUpLengthInternalGroupLeft = toothHeightUpLengthInternalGroupLeft.RotateRuler(120, internalCenter);
+            toothHeightUpLengthInternalGroupRight = toothHeightUpLengthInternalGroupRight.RotateRuler(-120, internalCenter);
 
-            var toothHeightUp = new Ruler(toothHeightUpLenghtInternalGroup.RulerParameter,
-                toothHeightUpLenghtInternalGroup.RulerRenderElements.Union(toothHeightUpLenghtInternalGroupLeft.RulerRenderElements).Union(toothHeightUpLenghtInternalGroupRight.RulerRenderElements).ToList());
+            var toothHeightUp = new Ruler(toothHeightUpLengthInternalGroup.RulerParameter,
+                toothHeightUpLengthInternalGroup.RulerRenderElements.Union(toothHeightUpLengthInternalGroupLeft.RulerRenderElements).Union(toothHeightUpLengthInternalGroupRight.RulerRenderElements).ToList());
 
 
             // The end points lie half a pitch either side of the tooth tip, so the ruler spans
@@ -324,7 +324,7 @@ namespace ToolManager.ViewModel.Ruler
                                                    new Model.Geometry.Point(GetValue<FixingHoleDiameter>() / 2 - GetValue("TriangleWidth"), GetValue("CenterY")),
                                                    RulerDistance,
                                                    false);
-            var lenghtTriangle = HorizontalCustomRuler<InsertLength>(new Model.Geometry.Point(GetValue<InsertLength>() / 2 - GetValue("TriangleWidth"), -GetValue("TriangleHeight")),
+            var lengthTriangle = HorizontalCustomRuler<InsertLength>(new Model.Geometry.Point(GetValue<InsertLength>() / 2 - GetValue("TriangleWidth"), -GetValue("TriangleHeight")),
                                                        new Model.Geometry.Point(-GetValue<InsertLength>() / 2 - GetValue("TriangleWidth"), -GetValue("TriangleHeight")),
                                                        RulerDistance,
                                                        false);
@@ -356,7 +356,7 @@ namespace ToolManager.ViewModel.Ruler
                 // FixingHoleDiameter
                 fixingHole,
                 // 	InsertLength
-                lenghtTriangle,
+                lengthTriangle,
                 // 	InsertWidth
                 toothWidthTriangleLength,
                 // ThreadPitch

@@ -201,6 +201,7 @@ namespace ToolManager.ViewModel.Edit
                 null,
                 null,
                 null,
+                null,
                 x => x switch
                 {
                     ExternalTurningKHolder or ExternalTurningBHolder or ExternalTurningRHolder => 100,
@@ -222,7 +223,6 @@ namespace ToolManager.ViewModel.Edit
                     _ => 35
                 },
                 _ => 80,
-                null,
                 null,
                 null,
                 null,

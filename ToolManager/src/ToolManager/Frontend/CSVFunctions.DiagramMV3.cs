@@ -301,7 +301,7 @@ namespace toolmanager.Frontend
                         series.XValues = raTime;
                         // Excel reads the RGB integer as 0xBBGGRR, so 0xFF0000 is drawn blue and
                         // 0x0000FF red.
-                        series.Format.Line.ForeColor.RGB = (int)(0xFF0000);
+                        series.Format.Line.ForeColor.RGB = 0xFF0000;
                         valueAxis_Y = (excel.Axis)jobChart.Axes(excel.XlAxisType.xlValue, excel.XlAxisGroup.xlPrimary);
                         valueAxis_Y.HasTitle = true;
                         valueAxis_Y.AxisTitle.Text = "Spannung " + (string)App.mainWindow.FindResource("Voltage_Unit");
@@ -312,7 +312,7 @@ namespace toolmanager.Frontend
                     {
                         series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
                         series.XValues = raTime;
-                        series.Format.Line.ForeColor.RGB = (int)(0x0000FF);
+                        series.Format.Line.ForeColor.RGB = 0x0000FF;
                         // Current goes on the secondary axis so its scale is independent of
                         // voltage, temperature and step. Those three share the primary axis and
                         // their titles are appended with commas.
@@ -331,7 +331,7 @@ namespace toolmanager.Frontend
                     {
                         series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
                         series.XValues = raTime;
-                        series.Format.Line.ForeColor.RGB = (int)(0x008000);
+                        series.Format.Line.ForeColor.RGB = 0x008000;
                         // If no voltage is present, the primary axis still has no title from line
                         // 244, so temperature sets the title instead of appending to it.
                         if (valueAxis_Y.HasTitle == false)
@@ -347,7 +347,7 @@ namespace toolmanager.Frontend
                     {
                         series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
                         series.XValues = raTime;
-                        series.Format.Line.ForeColor.RGB = (int)(0x008080);
+                        series.Format.Line.ForeColor.RGB = 0x008080;
                         if (valueAxis_Y.HasTitle == false)
                         {
                             valueAxis_Y.HasTitle = true;

@@ -467,20 +467,20 @@ namespace toolmanager.Frontend
                     // rows are packed with no gaps for disabled slots.
                     for (int i = 0; i < 4; i++)
                     {
-                        if (dataStruct.getGuiParameter("WINDOW_BIT_" + ((int)i).ToString()).numberValue == 1)
+                        if (dataStruct.getGuiParameter("WINDOW_BIT_" + i.ToString()).numberValue == 1)
                         {
                             excelDaten.Cells[zeile, tempspalte] = (String)App.mainWindow.FindResource("Excel_Label_PRIV_150") + " " + (i + 1);
-                            excelDaten.Cells[zeile, tempspalte + 1] = (double)dataStruct.getGuiParameter("WIN_MIN_TICS_" + ((int)i).ToString()).realValue;
-                            excelDaten.Cells[zeile, tempspalte + 2] = (double)dataStruct.getGuiParameter("WIN_MAX_TICS_" + ((int)i).ToString()).realValue;
+                            excelDaten.Cells[zeile, tempspalte + 1] = dataStruct.getGuiParameter("WIN_MIN_TICS_" + i.ToString()).realValue;
+                            excelDaten.Cells[zeile, tempspalte + 2] = dataStruct.getGuiParameter("WIN_MAX_TICS_" + i.ToString()).realValue;
                             if (dms == 0)
                             {
-                                excelDaten.Cells[zeile, tempspalte + 3] = (double)dataStruct.getGuiParameter("WIN_MIN_VALUE_" + ((int)i).ToString()).realValue;
-                                excelDaten.Cells[zeile, tempspalte + 4] = (double)dataStruct.getGuiParameter("WIN_MAX_VALUE_" + ((int)i).ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 3] = dataStruct.getGuiParameter("WIN_MIN_VALUE_" + i.ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 4] = dataStruct.getGuiParameter("WIN_MAX_VALUE_" + i.ToString()).realValue;
                             }
                             else
                             {
-                                excelDaten.Cells[zeile, tempspalte + 3] = (double)dataStruct.getGuiParameter("WIN_MIN_VALUE_" + ((int)i).ToString()).realValue;
-                                excelDaten.Cells[zeile, tempspalte + 4] = (double)dataStruct.getGuiParameter("WIN_MAX_VALUE_" + ((int)i).ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 3] = dataStruct.getGuiParameter("WIN_MIN_VALUE_" + i.ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 4] = dataStruct.getGuiParameter("WIN_MAX_VALUE_" + i.ToString()).realValue;
                             }
                             // A window becomes two horizontal lines from x min to x max: the lower
                             // line at y min (columns +8,+9) and the upper line at y max (columns
@@ -508,27 +508,27 @@ namespace toolmanager.Frontend
                             zeile = zeile + 1;
                         }
 
-                        if (dataStruct.getGuiParameter("CURVE_BIT_" + ((int)i).ToString()).numberValue == 1)
+                        if (dataStruct.getGuiParameter("CURVE_BIT_" + i.ToString()).numberValue == 1)
                         {
                             excelDaten.Cells[zeile, tempspalte] = (String)App.mainWindow.FindResource("Excel_Label_PRIV_151") + " " + (i + 1);
-                            excelDaten.Cells[zeile, tempspalte + 1] = (double)dataStruct.getGuiParameter("CURV_X1_" + ((int)i).ToString()).realValue;
-                            excelDaten.Cells[zeile, tempspalte + 2] = (double)dataStruct.getGuiParameter("CURV_X2_" + ((int)i).ToString()).realValue;
+                            excelDaten.Cells[zeile, tempspalte + 1] = dataStruct.getGuiParameter("CURV_X1_" + i.ToString()).realValue;
+                            excelDaten.Cells[zeile, tempspalte + 2] = dataStruct.getGuiParameter("CURV_X2_" + i.ToString()).realValue;
                             if (dms == 0)
                             {
-                                excelDaten.Cells[zeile, tempspalte + 4] = (double)dataStruct.getGuiParameter("CURV_Y2_" + ((int)i).ToString()).realValue;
-                                excelDaten.Cells[zeile, tempspalte + 3] = (double)dataStruct.getGuiParameter("CURV_Y1_" + ((int)i).ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 4] = dataStruct.getGuiParameter("CURV_Y2_" + i.ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 3] = dataStruct.getGuiParameter("CURV_Y1_" + i.ToString()).realValue;
                             }
                             else
                             {
-                                excelDaten.Cells[zeile, tempspalte + 4] = (double)dataStruct.getGuiParameter("CURV_Y2_" + ((int)i).ToString()).realValue;
-                                excelDaten.Cells[zeile, tempspalte + 3] = (double)dataStruct.getGuiParameter("CURV_Y1_" + ((int)i).ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 4] = dataStruct.getGuiParameter("CURV_Y2_" + i.ToString()).realValue;
+                                excelDaten.Cells[zeile, tempspalte + 3] = dataStruct.getGuiParameter("CURV_Y1_" + i.ToString()).realValue;
                             }
                             // Tolerance is a percentage in column +5.
-                            excelDaten.Cells[zeile, tempspalte + 5] = dataStruct.getGuiParameter("CURV_TOLERANCE_MIN_" + ((int)i).ToString()).realValue;
+                            excelDaten.Cells[zeile, tempspalte + 5] = dataStruct.getGuiParameter("CURV_TOLERANCE_MIN_" + i.ToString()).realValue;
                             // Orientation 0 shifts the segment along x by x1 * tol / 100 on both
                             // ends, keeping y. Example: x1 10, x2 20, tol 5 give a lower segment
                             // 9.5..19.5 and an upper segment 10.5..20.5. Both are drawn at y1..y2.
-                            if (dataStruct.getGuiParameter("CURVE_ORIENTATION_BIT_" + ((int)i).ToString()).numberValue == 0)
+                            if (dataStruct.getGuiParameter("CURVE_ORIENTATION_BIT_" + i.ToString()).numberValue == 0)
                             {
                                 excelDaten.Cells[zeile, tempspalte + 6].Formula = "=" + excelDaten.Cells[zeile, tempspalte + 1].Address + "-" + excelDaten.Cells[zeile, tempspalte + 1].Address + "*" + excelDaten.Cells[zeile, tempspalte + 5].Address + "/100";
                                 excelDaten.Cells[zeile, tempspalte + 7].Formula = "=" + excelDaten.Cells[zeile, tempspalte + 2].Address + "-" + excelDaten.Cells[zeile, tempspalte + 1].Address + "*" + excelDaten.Cells[zeile, tempspalte + 5].Address + "/100";

@@ -264,7 +264,7 @@ namespace toolmanager.Frontend
                                     // one second is 10 000 000 ticks. With 131077 seconds this
                                     // gives 1 310 770 000 000 ticks, which is one day, 12 hours,
                                     // 24 minutes and 37 seconds.
-                                    long p1 = (ticks * (long)10000000); //Sekunden * 10 000 000 fügt 7Nullen dazu
+                                    long p1 = (ticks * 10000000); //Sekunden * 10 000 000 fügt 7Nullen dazu
                                     // The seconds count is relative to this fixed start instant,
                                     // so its ticks are added to the converted count below to get
                                     // an absolute DateTime.

@@ -384,7 +384,7 @@ namespace toolmanager.Frontend
                     // exception, which the outer catch swallows.
                     if (this.chartMode == 0)
                     {
-                        switch ((TOOL_TYPE)tool.toolType)
+                        switch (tool.toolType)
                         {
                             case TOOL_TYPE.ACCUTOOL:
                             case TOOL_TYPE.PROG3:
@@ -493,7 +493,7 @@ namespace toolmanager.Frontend
                         }
                         else
                         {
-                            switch ((TOOL_TYPE)tool.toolType)
+                            switch (tool.toolType)
                             {
                                 case TOOL_TYPE.ACCUTOOL:
                                 case TOOL_TYPE.PROG3:
@@ -522,7 +522,7 @@ namespace toolmanager.Frontend
                             // commas, and only on the first cycle.
                             if (ChartControl.mainChart.ChartAreas[0].AxisY.Title != "")
                                 ChartControl.mainChart.ChartAreas[0].AxisY.Title += ", ";
-                            switch ((TOOL_TYPE)tool.toolType)
+                            switch (tool.toolType)
                             {
                                 case TOOL_TYPE.ACCUTOOL:
                                 case TOOL_TYPE.PROG3:
@@ -632,7 +632,7 @@ namespace toolmanager.Frontend
                         AngleSeries.YAxisType = AxisType.Secondary;
 
                         //Tooltipdarstellung
-                        switch ((TOOL_TYPE)tool.toolType)
+                        switch (tool.toolType)
                         {
                             case TOOL_TYPE.ACCUTOOL:
                             case TOOL_TYPE.PROG3:
@@ -657,7 +657,7 @@ namespace toolmanager.Frontend
                         {
                             if (ChartControl.mainChart.ChartAreas[0].AxisY2.Title != "")
                                 ChartControl.mainChart.ChartAreas[0].AxisY2.Title += ", ";
-                            switch ((TOOL_TYPE)tool.toolType)
+                            switch (tool.toolType)
                             {
                                 case TOOL_TYPE.ACCUTOOL:
                                 case TOOL_TYPE.PROG3:
@@ -724,7 +724,7 @@ namespace toolmanager.Frontend
                         SpeedSeries.YAxisType = AxisType.Secondary;
 
                         //Tooltipdarstellung
-                        switch ((TOOL_TYPE)tool.toolType)
+                        switch (tool.toolType)
                         {
                             case TOOL_TYPE.ACCUTOOL:
                             case TOOL_TYPE.PROG3:
@@ -750,7 +750,7 @@ namespace toolmanager.Frontend
                             if (ChartControl.mainChart.ChartAreas[0].AxisY2.Title != "")
                                 ChartControl.mainChart.ChartAreas[0].AxisY2.Title += ", ";
                             //Auswahl der richtigen Einheiten nach Tooltyp
-                            switch ((TOOL_TYPE)tool.toolType)
+                            switch (tool.toolType)
                             {
                                 case TOOL_TYPE.ACCUTOOL:
                                 case TOOL_TYPE.PROG3:
@@ -841,7 +841,7 @@ namespace toolmanager.Frontend
                         CurrentSeries.IsXValueIndexed = false;
 
                         //Tooltipdarstellung
-                        switch ((TOOL_TYPE)tool.toolType)
+                        switch (tool.toolType)
                         {
                             case TOOL_TYPE.ACCUTOOL:
                             case TOOL_TYPE.PROG3:
@@ -947,7 +947,7 @@ namespace toolmanager.Frontend
                         VoltageSeries.IsXValueIndexed = false;
 
                         //Tooltipdarstellung
-                        switch ((TOOL_TYPE)tool.toolType)
+                        switch (tool.toolType)
                         {
                             case TOOL_TYPE.ACCUTOOL:
                             case TOOL_TYPE.PROG3:
@@ -1058,7 +1058,7 @@ namespace toolmanager.Frontend
 
                             if (superPosNumber == 0)
                             {
-                                switch ((TOOL_TYPE)tool.toolType)
+                                switch (tool.toolType)
                                 {
                                     case TOOL_TYPE.ACCUTOOL:
                                     case TOOL_TYPE.PROG3:
@@ -1211,7 +1211,7 @@ namespace toolmanager.Frontend
 
                             if (superPosNumber == 0)
                             {
-                                switch ((TOOL_TYPE)tool.toolType)
+                                switch (tool.toolType)
                                 {
                                     case TOOL_TYPE.ACCUTOOL:
                                     case TOOL_TYPE.PROG3:

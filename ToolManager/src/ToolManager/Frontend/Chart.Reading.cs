@@ -381,7 +381,7 @@ namespace toolmanager.Frontend
                                 case TOOL_TYPE.TORQUEFOX2:
                                 case TOOL_TYPE.OPTIBLIND:
                                 case TOOL_TYPE.PANASONIC:
-                                    proParam.chartsList[i].Program = (int)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
+                                    proParam.chartsList[i].Program = ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
                                     if (new_Chart(tool))
                                     {
                                         proParam.chartsList[i].VINText = ds.getGuiParameter("VIN").textValue;
@@ -395,8 +395,8 @@ namespace toolmanager.Frontend
                                         try
                                         {
 
-                                            time = new DateTime((int)ds.getGuiParameter("YEAR").numberValue, (int)ds.getGuiParameter("MONTH").numberValue, (int)ds.getGuiParameter("DAY").numberValue,
-                                           (int)ds.getGuiParameter("HOUR").numberValue, (int)ds.getGuiParameter("MINUTE").numberValue, (int)ds.getGuiParameter("SECOND").numberValue);
+                                            time = new DateTime(ds.getGuiParameter("YEAR").numberValue, ds.getGuiParameter("MONTH").numberValue, ds.getGuiParameter("DAY").numberValue,
+                                           ds.getGuiParameter("HOUR").numberValue, ds.getGuiParameter("MINUTE").numberValue, ds.getGuiParameter("SECOND").numberValue);
                                         }
                                         catch
                                         {
@@ -412,7 +412,7 @@ namespace toolmanager.Frontend
                         {
                             // From here on j is the program number of the cycle. It is used to
                             // find the step struct and is overwritten at the end of the pass.
-                            j = (int)ds.getGuiParameter("OPT_PROG_NUMBER").numberValue;
+                            j = ds.getGuiParameter("OPT_PROG_NUMBER").numberValue;
                             DataStruct dsf = null;
                             switch (tool.toolType)
                             {
@@ -433,7 +433,7 @@ namespace toolmanager.Frontend
                                     else
                                         dsf = (DataStruct)tool.dataStructsHash["CHARTSTEP:" + j.ToString() + ":" + ds.getGuiParameter("STEPS_COUNT").numberValue.ToString()];
 
-                                    stat.stepValueStructs[i].Program = (int)ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
+                                    stat.stepValueStructs[i].Program = ds.getGuiParameter("PROGRAM_NUMBER").numberValue;
                                     // dsf is used here without a null check, while further down a
                                     // null check is made.
                                     Trace.WriteLine(dsf.getGuiParameter("REAL_FAIL").numberValue);
@@ -484,8 +484,8 @@ namespace toolmanager.Frontend
                                         try
                                         {
 
-                                            time = new DateTime((int)ds.getGuiParameter("YEAR").numberValue, (int)ds.getGuiParameter("MONTH").numberValue, (int)ds.getGuiParameter("DAY").numberValue,
-                                           (int)ds.getGuiParameter("HOUR").numberValue, (int)ds.getGuiParameter("MINUTE").numberValue, (int)ds.getGuiParameter("SECOND").numberValue);
+                                            time = new DateTime(ds.getGuiParameter("YEAR").numberValue, ds.getGuiParameter("MONTH").numberValue, ds.getGuiParameter("DAY").numberValue,
+                                           ds.getGuiParameter("HOUR").numberValue, ds.getGuiParameter("MINUTE").numberValue, ds.getGuiParameter("SECOND").numberValue);
                                         }
                                         catch
                                         {
@@ -539,7 +539,7 @@ namespace toolmanager.Frontend
                             }
                             else
                             { 
-                                stat.stepValueStructs[i].dataStruct.getGuiParameter("OPT_PROG_NUMBER").numberValue = (int)j;
+                                stat.stepValueStructs[i].dataStruct.getGuiParameter("OPT_PROG_NUMBER").numberValue = j;
                             }
                         }
                     }
@@ -652,8 +652,8 @@ namespace toolmanager.Frontend
                         
                         // Both ends are included. Example: screws 5 to 9 give count 5 and
                         // startScrew 5.
-                        count = (int)dcd.EndScrewNumber.numberValue - (int)dcd.StartScrewNumber.numberValue + 1;
-                        startScrew = (int)dcd.StartScrewNumber.numberValue;
+                        count = dcd.EndScrewNumber.numberValue - dcd.StartScrewNumber.numberValue + 1;
+                        startScrew = dcd.StartScrewNumber.numberValue;
                     }
                 }
             }

@@ -97,7 +97,7 @@ namespace toolmanager.Frontend
             DependencyProperty.Register("ScrewNumber",
                                         typeof(Int32),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((Int32)0));
+                                        new UIPropertyMetadata(0));
 
         public static readonly DependencyProperty ScrewNumberProgProperty =
             DependencyProperty.Register("ScrewNumberProg",
@@ -148,14 +148,14 @@ namespace toolmanager.Frontend
             DependencyProperty.Register("StepValue",
                                         typeof(Int32),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((Int32)0));
+                                        new UIPropertyMetadata(0));
        
 
         public static readonly DependencyProperty ProgramValueProperty =
             DependencyProperty.Register("ProgramValue",
                                         typeof(Int32),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((Int32)0));
+                                        new UIPropertyMetadata(0));
 
         public static readonly DependencyProperty RPMValueProperty =
             DependencyProperty.Register("RPMValue",
@@ -171,123 +171,123 @@ namespace toolmanager.Frontend
             DependencyProperty.Register("GyroAngleValue",
                                         typeof(int),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((int)0));
+                                        new UIPropertyMetadata(0));
 
         public static readonly DependencyProperty MisValueProperty =
             DependencyProperty.Register("MisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty MmaxValueProperty =
             DependencyProperty.Register("MmaxValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty MfricValueProperty =
             DependencyProperty.Register("MfricValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty MsValueProperty =
             DependencyProperty.Register("MsValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty MSpValueProperty =
             DependencyProperty.Register("MSpValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty WisValueProperty =
             DependencyProperty.Register("WisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty WtotalValueProperty =
             DependencyProperty.Register("WtotalValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
      
         public static readonly DependencyProperty WSpValueProperty =
             DependencyProperty.Register("WSpValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty WAbsMaxValueProperty =
              DependencyProperty.Register("WAbsMaxValue",
                                          typeof(double),
                                          typeof(ChartStepValuesWrapper),
-                                         new UIPropertyMetadata((double)0.0));
+                                         new UIPropertyMetadata(0.0));
        
         public static readonly DependencyProperty IisValueProperty =
             DependencyProperty.Register("IisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty TisValueProperty =
             DependencyProperty.Register("TisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty TAbsMaxValueProperty =
             DependencyProperty.Register("TAbsMaxValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
        
         public static readonly DependencyProperty UisValueProperty =
             DependencyProperty.Register("UisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));    
+                                        new UIPropertyMetadata(0.0));    
 
         public static readonly DependencyProperty TtotalValueProperty =
             DependencyProperty.Register("TtotalValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty TstartValueProperty =
             DependencyProperty.Register("TstartValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty GisValueProperty =
             DependencyProperty.Register("GisValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty GmaxValueProperty =
             DependencyProperty.Register("GmaxValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
 
         public static readonly DependencyProperty TempMotIsValueProperty =
             DependencyProperty.Register("TempMotIsValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
 
         public static readonly DependencyProperty TempFetIsValueProperty =
             DependencyProperty.Register("TempFetIsValue",
                                         typeof(double),
                                         typeof(ChartStepValuesWrapper),
-                                        new UIPropertyMetadata((double)0.0));
+                                        new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty ScrewNumberProgramTextValueProperty =
            DependencyProperty.Register("ScrewNumberProgramTextValue",

@@ -58,10 +58,10 @@ namespace toolmanager.Frontend
 
 				// The program number of the first run, or "first-last" for several runs, is used
 				// both as the default file name and as the name of the comparison chart sheet.
-				date = (string)dataStructsList[0].getGuiParameter("OPT_PROG_NUMBER").textValue;
+				date = dataStructsList[0].getGuiParameter("OPT_PROG_NUMBER").textValue;
 				if (dataStructsList.Count > 1)
 				{
-					date = date + "-" + (string)dataStructsList[dataStructsList.Count - 1].getGuiParameter("OPT_PROG_NUMBER").textValue;
+					date = date + "-" + dataStructsList[dataStructsList.Count - 1].getGuiParameter("OPT_PROG_NUMBER").textValue;
 					Excel.Worksheet xlWorkSheetx = xlWorkBook.Sheets[1];
 					// The comparison chart is created on sheet 1 before any run sheet exists, so
 					// every run can add a series to it inside the loop.

@@ -799,7 +799,7 @@ namespace toolmanager.Frontend
                                     }
                                     App.ccurrentTool.dataStructsHash.Add("PROGFLOW:" + selectedProg.ToString(), progflow);
                                     progflow.version = progflowVersion;
-                                    if (selectedProg == (int)App.ccurrentTool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue &&
+                                    if (selectedProg == App.ccurrentTool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue &&
                                         progflow.getGuiParameter("UNSREW_PROGRAM").numberValue == -1)
                                     {
                                         // standard program not in unscrew mode
@@ -836,7 +836,7 @@ namespace toolmanager.Frontend
                             // to 1, a slot RESTORE keeps flagged. This check runs before the chain
                             // flags are cleared and re-imported below, so for a chain it sees the
                             // flags the connected tool had beforehand.
-                            int std = (int)App.ccurrentTool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue;
+                            int std = App.ccurrentTool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").numberValue;
                             if (std < 100)
                             {
                                 if (App.ccurrentTool.program_record[std].numberValue == 0)
@@ -1194,7 +1194,7 @@ namespace toolmanager.Frontend
                         {
                             // This runs after the program loop, so it checks PROG_EXE against the
                             // restored program flags.
-                            int prg = (int)App.ccurrentTool.getParameter("JOB_PRIV", "PROG_EXE").numberValue;
+                            int prg = App.ccurrentTool.getParameter("JOB_PRIV", "PROG_EXE").numberValue;
                             if (App.ccurrentTool.program_record[prg].numberValue == 0)
                             {
                                 App.ccurrentTool.getParameter("JOB_PRIV", "PROG_EXE").numberValue = 1;

@@ -2488,8 +2488,7 @@ namespace toolmanager.Frontend
                                                 angle_mzrIO.IsXValueIndexed = false;
                                                 angle_mzrIO.YAxisType = AxisType.Primary;
                                                 angle_mzrIO.IsVisibleInLegend = false;
-                                                double mdzangleValue = endTorqueTimeDouble;
-                                                double fettstart = mdzangleValue;
+                                                double fettstart = endTorqueTimeDouble;
 
                                                 if (currentProgramStep.getGuiParameter("M_MAX").numberValue == 1 && currentProgramStep.getGuiParameter("M_MIN").numberValue == 1)
                                                 {
@@ -2542,11 +2541,10 @@ namespace toolmanager.Frontend
                                                     angle_upper.BackGradientStyle = GradientStyle.LeftRight;
                                                     angle_upper.IsXValueIndexed = false;
                                                     angle_upper.IsVisibleInLegend = false;
-                                                    double mdzangleOutValue = endTorqueTimeDouble;
                                                     if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                     {
                                                         double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO").realValue;
-                                                        double fettstart = mdzangleOutValue;
+                                                        double fettstart = endTorqueTimeDouble;
                                                         if (valueZerow + fettstart >= positionArray[0])
                                                         {
                                                             angle_upper.Points.AddXY(valueZerow + fettstart, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
@@ -2561,7 +2559,7 @@ namespace toolmanager.Frontend
                                                     else
                                                     {
                                                         double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO_IXLELIN").realValue;
-                                                        double fettstart = mdzangleOutValue;
+                                                        double fettstart = endTorqueTimeDouble;
                                                         // This IXLELIN branch tests the edge using VALUE_WO,
                                                         // while the point it places uses VALUE_WO_IXLELIN.
                                                         if (currentProgramStep.getGuiParameter("VALUE_WO").realValue + fettstart >= positionArray[0])
@@ -2592,8 +2590,7 @@ namespace toolmanager.Frontend
                                                     angle_target.ToolTip = currentProgramStep.getGuiParameter("VALUE_WA").realValue + " " + (string)App.mainWindow.FindResource("Angle_Unit");
                                                 else
                                                     angle_target.ToolTip = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue + " " + (string)App.mainWindow.FindResource("Length_Unit");
-                                                double mdzangleOutValue = endTorqueTimeDouble;
-                                                double fettstart = mdzangleOutValue;
+                                                double fettstart = endTorqueTimeDouble;
                                                 // The target angle is a vertical line from 0 up to
                                                 // MI_MAX. It is skipped if it lies left of the
                                                 // recorded range. This test always uses VALUE_WA,

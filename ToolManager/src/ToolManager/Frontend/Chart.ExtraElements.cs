@@ -49,7 +49,6 @@ namespace toolmanager.Frontend
                         maxCount = series.Points.Count;
                     }
                 }
-                int maxData = maxCount;
 
                 // The alpha of 175 makes the blue strip partly transparent so curves behind it
                 // stay visible.
@@ -62,8 +61,8 @@ namespace toolmanager.Frontend
                 renriLorMarker.Interval = 0;
                 // The offset is minus half the width, so the strip is centred on X = 0. For
                 // example, 10000 points give a width of 0.005 and an offset of -0.0025.
-                renriLorMarker.IntervalOffset = (-0.00000025 * maxData);
-                renriLorMarker.StripWidth = 0.0000005 * maxData;
+                renriLorMarker.IntervalOffset = (-0.00000025 * maxCount);
+                renriLorMarker.StripWidth = 0.0000005 * maxCount;
                 renriLorMarker.Text = (string)App.mainWindow.FindResource("Chart_Area_Label_RENRILOR_1");
                 renriLorMarker.ToolTip = (string)App.mainWindow.FindResource("Chart_Area_Tooltip_RENRILOR_0");
                 this.ChartControl.mainChart.ChartAreas[0].AxisX.StripLines.Add(renriLorMarker);

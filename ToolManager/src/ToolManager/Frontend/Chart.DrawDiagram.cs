@@ -1385,7 +1385,7 @@ namespace toolmanager.Frontend
                                 // start. Newer data stores Tis relative to the step start, while
                                 // older data stores it as an absolute value. The strip width below
                                 // differs for the same reason.
-                                if (((isNewChart) ? stepsList[i].getGuiParameter("START_POINTER").realValue + stepsList[i].getGuiParameter("Tis").realValue : stepsList[i].getGuiParameter("Tis").realValue) >= start_pointer_for_area_new)
+                                if ((isNewChart ? stepsList[i].getGuiParameter("START_POINTER").realValue + stepsList[i].getGuiParameter("Tis").realValue : stepsList[i].getGuiParameter("Tis").realValue) >= start_pointer_for_area_new)
                                 {
                                     StripLine area = new StripLine();
                                     // Alternating colours keep neighbouring steps apart.
@@ -1424,7 +1424,7 @@ namespace toolmanager.Frontend
                                     // the sample count, so it stays visible at any zoom. For
                                     // example, with c = 4000 samples the strip is 0.002 wide and
                                     // starts 0.001 before MSp.
-                                    area.IntervalOffset = stepsList[i].getGuiParameter("MSp").realValue - (0.00000025 * (c)) - graphData.timeOffset;
+                                    area.IntervalOffset = stepsList[i].getGuiParameter("MSp").realValue - (0.00000025 * c) - graphData.timeOffset;
                                     area.StripWidth = 0.0000005 * c;
 
                                     if(tool.toolType != TOOL_TYPE.IXLELIN)
@@ -2037,7 +2037,7 @@ namespace toolmanager.Frontend
                                     // Wis). Both are angles, despite the names.
                                     endTorqueTimeDouble = stepsList[i].getGuiParameter("WSp").realValue - graphData.angleOffset;
                                     startTorqueTimeDouble = stepsList[i].getGuiParameter("Wis").realValue + endTorqueTimeDouble;
-                                    if (((isNewChart) ? stepsList[i].getGuiParameter("Ttotal").realValue : stepsList[i].getGuiParameter("Tis").realValue) >= start_pointer_for_area_new)
+                                    if ((isNewChart ? stepsList[i].getGuiParameter("Ttotal").realValue : stepsList[i].getGuiParameter("Tis").realValue) >= start_pointer_for_area_new)
                                     {
                                         StripLine area = new StripLine();
 
@@ -2069,7 +2069,7 @@ namespace toolmanager.Frontend
                                         area.Interval = 0;
                                         // The same sample-count-scaled marker as in the time view,
                                         // centred on the angle base.
-                                        area.IntervalOffset = endTorqueTimeDouble - (0.00000025 * (c));
+                                        area.IntervalOffset = endTorqueTimeDouble - (0.00000025 * c);
                                         area.StripWidth = 0.0000005 * c;
                                         if (tool.toolType != TOOL_TYPE.IXLELIN)
                                         {

@@ -139,7 +139,7 @@ namespace toolmanager.Frontend
                         range = (Microsoft.Office.Interop.Excel.Range)workSheet.Columns[offset + unit, System.Type.Missing];//H Spalte fuer Weg
                         // The travel format depends on the global display unit: three decimals for
                         // inch, otherwise two.
-                        if ((Parameter.Display.wayUnits) == Parameter.WAY.INCH)
+                        if (Parameter.Display.wayUnits == Parameter.WAY.INCH)
                         {
                             range.Cells.EntireColumn.NumberFormat = "0.000";
                         }
@@ -167,7 +167,7 @@ namespace toolmanager.Frontend
                         range = (Microsoft.Office.Interop.Excel.Range)workSheet.Columns[offset + unit, System.Type.Missing];//I Spalte fuer kForce
                         // The kForce format depends on the global display unit: two decimals for
                         // kilonewton, otherwise whole numbers.
-                        if ((Parameter.Display.kforceUnits) == Parameter.KFORCE.KILONEWTON)
+                        if (Parameter.Display.kforceUnits == Parameter.KFORCE.KILONEWTON)
                         {
                             range.Cells.EntireColumn.NumberFormat = "0.00";
                         }
@@ -279,8 +279,8 @@ namespace toolmanager.Frontend
                     // B71. Only its Left value is used, so the width equals the left edge of
                     // column B. The height is that width divided by 1.5, for example 48 points
                     // wide gives 32 points high.
-                    chart1.ChartArea.Width = (double)(workSheet.Range[wegXSec + (offset).ToString() + "1", wegXSec + (offset).ToString() + "1"]).Left;
-                    chart1.ChartArea.Height = (double)((workSheet.Range[wegXSec + (offset).ToString() + "1", wegXSec + (offset).ToString() + "1"]).Left) / 1.5;
+                    chart1.ChartArea.Width = (double)(workSheet.Range[wegXSec + offset.ToString() + "1", wegXSec + offset.ToString() + "1"]).Left;
+                    chart1.ChartArea.Height = (double)((workSheet.Range[wegXSec + offset.ToString() + "1", wegXSec + offset.ToString() + "1"]).Left) / 1.5;
                     Microsoft.Office.Interop.Excel.Axis chartAxis = (Microsoft.Office.Interop.Excel.Axis)chart1.Axes(Microsoft.Office.Interop.Excel.XlAxisType.xlCategory, Microsoft.Office.Interop.Excel.XlAxisGroup.xlPrimary);
                     Microsoft.Office.Interop.Excel.Axis myAxis = null;
                     chartAxis.HasTitle = true;

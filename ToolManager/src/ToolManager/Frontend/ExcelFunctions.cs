@@ -163,7 +163,7 @@ namespace toolmanager.Frontend
 								// one higher. This also bounds the per-step result loop further
 								// down.
 								int numberOfSteps = dataStruct.getGuiParameter("STEPS_COUNT").numberValue + 1;
-								xlWorkSheet.Cells[yStart++, 2] = (numberOfSteps).ToString();
+								xlWorkSheet.Cells[yStart++, 2] = numberOfSteps.ToString();
 
 								xlWorkSheet.Cells[yStart, 1] = (string)App.mainWindow.FindResource("Excel_Label_7") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
 								xlWorkSheet.Cells[yStart++, 2] = dataStruct.getGuiParameter("START_POINTER").textValue;
@@ -682,7 +682,7 @@ namespace toolmanager.Frontend
 
 								// COLUMN_VIEW 12 puts both force kinds in one main column and
 								// labels it with both units.
-								if (columnView == (12))
+								if (columnView == 12)
 								{
 									xlWorkSheet.Cells[yStart, xStart + 1] = (string)App.mainWindow.FindResource("Excel_Label_89") + " " + (string)App.mainWindow.FindResource("Force_Unit")
 																			+ " & " + (string)App.mainWindow.FindResource("Excel_Label_IXLELIN_89")
@@ -913,7 +913,7 @@ namespace toolmanager.Frontend
 							chartArea = chartOverTime.ChartArea;
 							// The height keeps a 3:2 aspect ratio to the width. For example, a
 							// width of 300 pt gives 200 pt.
-							chartArea.Height = height = (Double)(xlWorkSheet.Range[timeColumn + numberOfColumns + 1, timeColumn + numberOfColumns + 1].Left / (1.5));
+							chartArea.Height = height = (Double)(xlWorkSheet.Range[timeColumn + numberOfColumns + 1, timeColumn + numberOfColumns + 1].Left / 1.5);
 
 							Excel.Axis chartScaleXAxis = (Excel.Axis)chartOverTime.Axes(Excel.XlAxisType.xlCategory, Excel.XlAxisGroup.xlPrimary);
 							Excel.Axis chartScaleYAxisMain = null;
@@ -941,7 +941,7 @@ namespace toolmanager.Frontend
 											chartScaleYAxisMain.HasTitle = true;
 											// For view 12 the combined force title is set here,
 											// and the break skips the current/force choice below.
-											if (columnView == (12))
+											if (columnView == 12)
 											{
 												chartScaleYAxisMain.AxisTitle.Text = (string)App.mainWindow.FindResource("Excel_Label_89") + " "
 													+ (string)App.mainWindow.FindResource("Force_Unit") + " & "
@@ -1059,7 +1059,7 @@ namespace toolmanager.Frontend
 											seriesData.Format.Line.ForeColor.RGB = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
 											chartAngleYAxisMain = (Excel.Axis)chartOverAngle.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlPrimary);
 											chartAngleYAxisMain.HasTitle = true;
-											if (columnView == (12))
+											if (columnView == 12)
 											{
 												chartAngleYAxisMain.AxisTitle.Text = (string)App.mainWindow.FindResource("Excel_Label_89") + " "
 													+ (string)App.mainWindow.FindResource("Force_Unit") + " & "

@@ -74,7 +74,7 @@ namespace toolmanager.Frontend
                     y_achse.HasTitle = true;
                     // The overview y axis title follows the first program's DMS flag only. A value
                     // of 1 selects force, anything else current.
-                    if (dataStructsList[0].getGuiParameter("DMS").numberValue == 1)
+                    if (dataStructsList[0].getGuiParameter("DMS").numberValue == (int)Parameter.DMS.ON)
                     {
                         y_achse.AxisTitle.Text = (String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit");
                     }

@@ -107,7 +107,7 @@ namespace toolmanager.Frontend
                             // value except 1 counts as current. The flag is evaluated per record
                             // but only depends on the tool, so it is the same for every file of
                             // one export.
-                            ForceOrCurrent = ((tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2));
+                            ForceOrCurrent = ((tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH));
                         }
                         else
                         {

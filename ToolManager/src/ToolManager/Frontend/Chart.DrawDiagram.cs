@@ -62,7 +62,7 @@ namespace toolmanager.Frontend
                 {
                     mode = dataStruct.getGuiParameter("GRAPH_MODE").numberValue;
 
-                    if (dataStruct.getGuiParameter("DMS").numberValue == 1)
+                    if (dataStruct.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                     {
                         switch (mode)
                         {
@@ -135,7 +135,7 @@ namespace toolmanager.Frontend
                     {
                         // TORQUE_SOURCE 2 means the main curve is current instead of force. IXLELIN
                         // uses its own encoding, where everything except 1 means current.
-                        current_Used = tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2 ? true : false;
+                        current_Used = tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH ? true : false;
                     }
 
                     // Six columns with view mode 1 select the alternative layout that shows the

@@ -485,10 +485,10 @@ namespace toolmanager.Frontend
             StatisticFilter statisticFilter = new StatisticFilter(tool, this.chartsList);
             statisticFilter.Show();
 
-            // Result 0 means the filter was applied. Overlay is allowed only when every visible
+            // Result OK means the filter was applied. Overlay is allowed only when every visible
             // entry after filtering belongs to the same program. An empty view counts as
             // overlayable.
-            if ((int)statisticFilter.result == 0)
+            if (statisticFilter.result == DIALOGRESULT.OK)
             {
                 ICollectionView collectionView = CollectionViewSource.GetDefaultView(chartsList);
                 bool unsuperposeable = true;

@@ -231,7 +231,7 @@ namespace toolmanager.Frontend
                 // With DMS set, the break limit is a force read from realValue. Otherwise it is a
                 // current stored as hundredths in numberValue, so 1234 is plotted as 12.34 while
                 // the label shows textValue.
-                if (dataStruct.getGuiParameter("DMS").numberValue == 1)
+                if (dataStruct.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                 {
                     breakLimit.Points.AddXY(dataStruct.getGuiParameter("BREAK_WAY").realValue, dataStruct.getGuiParameter("BREAK_CURRENT").realValue);
                     addCalloutAnnotation(this, breakLimit.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_PRIV_2a") + " " + dataStruct.getGuiParameter("BREAK_CURRENT").realValue + " " + (string)App.mainWindow.FindResource("kForce_Unit"), ContentAlignment.BottomLeft);

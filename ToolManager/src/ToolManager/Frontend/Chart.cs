@@ -47,7 +47,7 @@ namespace toolmanager.Frontend
 
                     // In this group only TORQUE_SOURCE 2 selects the TorqBee method; every other
                     // value keeps the default format and labels.
-                    isTorqBeeMethod = (tool.getParameter("TOOLCONFIG","TORQUE_SOURCE").numberValue == 2) ? true : false;
+                    isTorqBeeMethod = (tool.getParameter("TOOLCONFIG","TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) ? true : false;
 
                     /// Info
                     if (new_Chart(tool))

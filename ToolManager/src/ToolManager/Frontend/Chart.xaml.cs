@@ -254,7 +254,7 @@ namespace toolmanager.Frontend {
                         // A torque source of 2 means torque comes from motor current. The current
                         // grid and columns replace the torque ones, and the torque curve is hidden
                         // and switched off.
-                        if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                        if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                             // Current Column Visibility
                             TorqBeeCurrent1Column.Visibility = Visibility.Visible;
                             TorqBeeCurrent2Column.Visibility = Visibility.Visible;
@@ -401,7 +401,7 @@ namespace toolmanager.Frontend {
 
                         // A DMS value of 1 shows the force columns; every other value shows the
                         // current columns.
-                        if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1) {
+                        if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON) {
                             // Column Visibility
                             ForceValueColumn.Visibility = Visibility.Visible;
                             CurrentValueColumn.Visibility = Visibility.Collapsed;

@@ -645,7 +645,7 @@ namespace toolmanager.Frontend
                         || App.ccurrentTool.toolType == TOOL_TYPE.TORQUEFOX2
                         || App.ccurrentTool.toolType == TOOL_TYPE.OPTIBLIND
                         || App.ccurrentTool.toolType == TOOL_TYPE.PANASONIC) ,
-                        (App.ccurrentTool.getParameter("TOOLCONFIG","TORQUE_SOURCE").numberValue == 2)};
+                        (App.ccurrentTool.getParameter("TOOLCONFIG","TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH)};
 
                     SetBinding(RealFailTextValueProperty, realFailValueBinding);
                    
@@ -662,7 +662,7 @@ namespace toolmanager.Frontend
                                                                                 || App.ccurrentTool.toolType == TOOL_TYPE.TORQUEFOX2 
                                                                                 || App.ccurrentTool.toolType == TOOL_TYPE.OPTIBLIND
                                                                                 || App.ccurrentTool.toolType == TOOL_TYPE.PANASONIC)
-                                                     , (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN) ? (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue != 1) : (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) };
+                                                     , (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN) ? (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue != 1) : (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) };
                     
                     SetBinding(StepFailTextValueProperty, stepFailValueBinding);
 

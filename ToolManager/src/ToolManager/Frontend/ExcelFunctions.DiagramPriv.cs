@@ -62,7 +62,7 @@ namespace toolmanager.Frontend
                     myAxisSec = (Microsoft.Office.Interop.Excel.Axis)chartWeg2.Axes(Microsoft.Office.Interop.Excel.XlAxisType.xlValue, Microsoft.Office.Interop.Excel.XlAxisGroup.xlPrimary);
                     myAxisSec.HasTitle = true;
 
-                    if (dataStructsList[0].getGuiParameter("DMS").numberValue == 1)
+                    if (dataStructsList[0].getGuiParameter("DMS").numberValue == (int)Parameter.DMS.ON)
                     {
                         myAxisSec.AxisTitle.Text = (string)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (string)App.mainWindow.FindResource("kForce_Unit");
                     }
@@ -83,7 +83,7 @@ namespace toolmanager.Frontend
                     }
                     //Daten eintragen
 
-                    bool isDMS = dataStruct.getGuiParameter("DMS").numberValue == 1;//true =DMS und false = WP
+                    bool isDMS = dataStruct.getGuiParameter("DMS").numberValue == (int)Parameter.DMS.ON;//true =DMS und false = WP
 
                     // The newest sheet is always last, so Sheets.Count addresses the sheet for
                     // this program.

@@ -84,7 +84,7 @@ namespace toolmanager.Frontend
 					// non-IXLELIN tools that holds only when TORQUE_SOURCE is 2. For IXLELIN tools
 					// it holds whenever TORQUE_SOURCE is anything other than 1. Every label below
 					// picks current or force units from this flag.
-					isCurrent = (tool.toolType != TOOL_TYPE.IXLELIN) ? (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) :
+					isCurrent = (tool.toolType != TOOL_TYPE.IXLELIN) ? (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) :
 										(tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 1) == false;
 					if (dataStructsList.Count > 1)
 					{

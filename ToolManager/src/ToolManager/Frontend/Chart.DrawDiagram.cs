@@ -1925,26 +1925,26 @@ namespace toolmanager.Frontend
                                                     double stepStartPointer = stepsList[i].getGuiParameter("START_POINTER").realValue;
                                                     if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO").realValue;
+                                                        double angleUpperLimit = currentProgramStep.getGuiParameter("VALUE_WO").realValue;
                                                         // The band reaches 5 % above the absolute angle
                                                         // before angleOffset is removed. For example,
                                                         // VALUE_WO 90 plus WSp 10 gives a band from 100 to
                                                         // 105, minus angleOffset.
                                                         if (stepStartPointer >= start_pointer_for_area_new)
-                                                            angle_upper.Points.AddXY(stepStartPointer - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                            angle_upper.Points.AddXY(stepStartPointer - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
                                                         else
-                                                            angle_upper.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
-                                                        angle_upper.Points.AddXY(currentTorqueTime - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                            angle_upper.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                        angle_upper.Points.AddXY(currentTorqueTime - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
                                                         this.addRectangleAnnotation(this, angle_upper.Points[1], (string)App.mainWindow.FindResource("Chart_Area_Label_11"), System.Drawing.Color.DarkRed, System.Drawing.ContentAlignment.BottomRight, 1);
                                                     }
                                                     else
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO_IXLELIN").realValue;
+                                                        double angleUpperLimit = currentProgramStep.getGuiParameter("VALUE_WO_IXLELIN").realValue;
                                                         if (stepStartPointer >= start_pointer_for_area_new)
-                                                            angle_upper.Points.AddXY(stepStartPointer - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                            angle_upper.Points.AddXY(stepStartPointer - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
                                                         else
-                                                            angle_upper.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
-                                                        angle_upper.Points.AddXY(currentTorqueTime - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset, ((valueZerow + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                            angle_upper.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
+                                                        angle_upper.Points.AddXY(currentTorqueTime - graphData.timeOffset, angleUpperLimit + mdzangleOutValue - graphData.angleOffset, ((angleUpperLimit + mdzangleOutValue)) * 1.05 - graphData.angleOffset);
                                                         this.addRectangleAnnotation(this, angle_upper.Points[1], (string)App.mainWindow.FindResource("Chart_Area_Label_IXLELIN_11"), System.Drawing.Color.DarkRed, System.Drawing.ContentAlignment.BottomRight, 1);
                                                     }
                                                 }
@@ -1969,22 +1969,22 @@ namespace toolmanager.Frontend
                                                 double stepTotalTime = stepsList[i].getGuiParameter("Ttotal").realValue;
                                                 if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                 {
-                                                    double valueZerow = currentProgramStep.getGuiParameter("VALUE_WA").realValue;
+                                                    double angleTarget = currentProgramStep.getGuiParameter("VALUE_WA").realValue;
                                                     if (stepStartPointer >= start_pointer_for_area_new)
-                                                        angle_target.Points.AddXY(stepStartPointer - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
+                                                        angle_target.Points.AddXY(stepStartPointer - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
                                                     else
-                                                        angle_target.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
-                                                    angle_target.Points.AddXY(stepTotalTime - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
+                                                        angle_target.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
+                                                    angle_target.Points.AddXY(stepTotalTime - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
                                                     this.addRectangleAnnotation(this, angle_target.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_12"), angle_target.Color, System.Drawing.ContentAlignment.BottomLeft, 1);
                                                 }
                                                 else
                                                 {
-                                                    double valueZerow = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue;
+                                                    double angleTarget = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue;
                                                     if (stepStartPointer >= start_pointer_for_area_new)
-                                                        angle_target.Points.AddXY(stepStartPointer - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
+                                                        angle_target.Points.AddXY(stepStartPointer - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
                                                     else
-                                                        angle_target.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
-                                                    angle_target.Points.AddXY(stepTotalTime - graphData.timeOffset, valueZerow + mdzangleOutValue - graphData.angleOffset);
+                                                        angle_target.Points.AddXY(start_pointer_for_area_new - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
+                                                    angle_target.Points.AddXY(stepTotalTime - graphData.timeOffset, angleTarget + mdzangleOutValue - graphData.angleOffset);
                                                     this.addRectangleAnnotation(this, angle_target.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_IXLELIN_12"), angle_target.Color, System.Drawing.ContentAlignment.BottomLeft, 1);
                                                 }
                                             }
@@ -2198,33 +2198,33 @@ namespace toolmanager.Frontend
                                         }
                                         // In order, these hold the angle minimum, angle maximum,
                                         // torque minimum and torque maximum for this tool family.
-                                        double valueee;
-                                        double valueeee;
-                                        double valueeeeee;
-                                        double valueeeeeee;
+                                        double windowAngleMin;
+                                        double windowAngleMax;
+                                        double windowTorqueMin;
+                                        double windowTorqueMax;
 
                                         if (tool.toolType != TOOL_TYPE.IXLELIN)
                                         {
-                                            valueee = currentProgramStep.getGuiParameter("VALUE_W_MIN").realValue;
-                                            valueeee = currentProgramStep.getGuiParameter("VALUE_W_MAX").realValue;
-                                            valueeeeee = currentProgramStep.getGuiParameter("VALUE_M_MIN").realValue;
-                                            valueeeeeee = currentProgramStep.getGuiParameter("VALUE_M_MAX").realValue;
+                                            windowAngleMin = currentProgramStep.getGuiParameter("VALUE_W_MIN").realValue;
+                                            windowAngleMax = currentProgramStep.getGuiParameter("VALUE_W_MAX").realValue;
+                                            windowTorqueMin = currentProgramStep.getGuiParameter("VALUE_M_MIN").realValue;
+                                            windowTorqueMax = currentProgramStep.getGuiParameter("VALUE_M_MAX").realValue;
                                         }
                                         else
                                         {
-                                            valueee = currentProgramStep.getGuiParameter("VALUE_W_MIN_IXLELIN").realValue;
-                                            valueeee = currentProgramStep.getGuiParameter("VALUE_W_MAX_IXLELIN").realValue;
-                                            valueeeeee = currentProgramStep.getGuiParameter("VALUE_M_MIN_IXLELIN").realValue;
-                                            valueeeeeee = currentProgramStep.getGuiParameter("VALUE_M_MAX_IXLELIN").realValue;
+                                            windowAngleMin = currentProgramStep.getGuiParameter("VALUE_W_MIN_IXLELIN").realValue;
+                                            windowAngleMax = currentProgramStep.getGuiParameter("VALUE_W_MAX_IXLELIN").realValue;
+                                            windowTorqueMin = currentProgramStep.getGuiParameter("VALUE_M_MIN_IXLELIN").realValue;
+                                            windowTorqueMax = currentProgramStep.getGuiParameter("VALUE_M_MAX_IXLELIN").realValue;
                                         }
                                         // Caps the angle maximum at 1.2 × the largest recorded
                                         // angle, so the window does not stretch the axis. The
                                         // result never drops below 0 or below the angle minimum.
-                                        if ((valueeee + endTorqueTimeDouble) > (((GraphCalculatedData)dataStruct.optionalDataGraph).angleMax * 1.2))
+                                        if ((windowAngleMax + endTorqueTimeDouble) > (((GraphCalculatedData)dataStruct.optionalDataGraph).angleMax * 1.2))
                                         {
-                                            valueeee = ((GraphCalculatedData)dataStruct.optionalDataGraph).angleMax * 1.2 - endTorqueTimeDouble;
-                                            if (valueeee < 0) valueeee = 0;
-                                            if (valueeee < valueee) valueeee = valueee;
+                                            windowAngleMax = ((GraphCalculatedData)dataStruct.optionalDataGraph).angleMax * 1.2 - endTorqueTimeDouble;
+                                            if (windowAngleMax < 0) windowAngleMax = 0;
+                                            if (windowAngleMax < windowAngleMin) windowAngleMax = windowAngleMin;
                                         }
 
                                         if (currentProgramStep != null)
@@ -2251,12 +2251,12 @@ namespace toolmanager.Frontend
                                                         // with both Y values at the torque maximum, so that
                                                         // the fourth callout has its own anchor. A window
                                                         // with zero width (min equal to max) is skipped.
-                                                        if (valueee != valueeee)
+                                                        if (windowAngleMin != windowAngleMax)
                                                         {
-                                                            double fettstart = endTorqueTimeDouble;
-                                                            torque_mzrIO.Points.AddXY(valueee + fettstart, valueeeeee, valueeeeeee);
-                                                            torque_mzrIO.Points.AddXY(valueeee + fettstart, valueeeeee, valueeeeeee);
-                                                            torque_mzrIO.Points.AddXY(valueeee + fettstart, valueeeeeee, valueeeeeee);
+                                                            double angleBase = endTorqueTimeDouble;
+                                                            torque_mzrIO.Points.AddXY(windowAngleMin + angleBase, windowTorqueMin, windowTorqueMax);
+                                                            torque_mzrIO.Points.AddXY(windowAngleMax + angleBase, windowTorqueMin, windowTorqueMax);
+                                                            torque_mzrIO.Points.AddXY(windowAngleMax + angleBase, windowTorqueMax, windowTorqueMax);
                                                             string angleMinText;
                                                             string angleMaxText;
                                                             string torqueMinText;
@@ -2480,7 +2480,7 @@ namespace toolmanager.Frontend
                                                 }
                                             }
                                             //winkel um die Drehmomentkurve herum
-                                            if (IxleLinTorqBeeSetupCheckBox.IsChecked != true && currentProgramStep.getGuiParameter("W_MAX").numberValue == 1 && currentProgramStep.getGuiParameter("W_MIN").numberValue == 1 && currentTorqueTime >= startPointerNew && valueee != valueeee)
+                                            if (IxleLinTorqBeeSetupCheckBox.IsChecked != true && currentProgramStep.getGuiParameter("W_MAX").numberValue == 1 && currentProgramStep.getGuiParameter("W_MIN").numberValue == 1 && currentTorqueTime >= startPointerNew && windowAngleMin != windowAngleMax)
                                             {
                                                 Series angle_mzrIO = ChartControl.mainChart.Series["AngleIO" + i];
                                                 angle_mzrIO.ChartType = SeriesChartType.Range;
@@ -2488,34 +2488,34 @@ namespace toolmanager.Frontend
                                                 angle_mzrIO.IsXValueIndexed = false;
                                                 angle_mzrIO.YAxisType = AxisType.Primary;
                                                 angle_mzrIO.IsVisibleInLegend = false;
-                                                double fettstart = endTorqueTimeDouble;
+                                                double angleBase = endTorqueTimeDouble;
 
                                                 if (currentProgramStep.getGuiParameter("M_MAX").numberValue == 1 && currentProgramStep.getGuiParameter("M_MIN").numberValue == 1)
                                                 {
                                                     // Window edges to the left of the first recorded
                                                     // angle are moved onto it. When torque limits are
                                                     // off, the band spans from 0 to the measured MI_MAX.
-                                                    if (valueee + fettstart >= positionArray[0])
+                                                    if (windowAngleMin + angleBase >= positionArray[0])
                                                     {
-                                                        angle_mzrIO.Points.AddXY(valueee + fettstart, valueeeeee, valueeeeeee);
+                                                        angle_mzrIO.Points.AddXY(windowAngleMin + angleBase, windowTorqueMin, windowTorqueMax);
                                                     }
                                                     else
                                                     {
-                                                        angle_mzrIO.Points.AddXY(positionArray[0], valueeeeee, valueeeeeee);
+                                                        angle_mzrIO.Points.AddXY(positionArray[0], windowTorqueMin, windowTorqueMax);
                                                     }
-                                                    angle_mzrIO.Points.AddXY(valueeee + fettstart, valueeeeee, valueeeeeee);
+                                                    angle_mzrIO.Points.AddXY(windowAngleMax + angleBase, windowTorqueMin, windowTorqueMax);
                                                 }
                                                 else
                                                 {
-                                                    if (valueee + fettstart >= positionArray[0])
+                                                    if (windowAngleMin + angleBase >= positionArray[0])
                                                     {
-                                                        angle_mzrIO.Points.AddXY(valueee + fettstart, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                        angle_mzrIO.Points.AddXY(windowAngleMin + angleBase, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                     }
                                                     else
                                                     {
                                                         angle_mzrIO.Points.AddXY(positionArray[0], 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                     }
-                                                    angle_mzrIO.Points.AddXY(valueeee + fettstart, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                    angle_mzrIO.Points.AddXY(windowAngleMax + angleBase, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                 }
                                                 if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                     this.addRectangleAnnotation(this, angle_mzrIO.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_10"), System.Drawing.Color.DarkGreen, System.Drawing.ContentAlignment.BottomLeft, 0);
@@ -2543,34 +2543,34 @@ namespace toolmanager.Frontend
                                                     angle_upper.IsVisibleInLegend = false;
                                                     if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO").realValue;
-                                                        double fettstart = endTorqueTimeDouble;
-                                                        if (valueZerow + fettstart >= positionArray[0])
+                                                        double angleUpperLimit = currentProgramStep.getGuiParameter("VALUE_WO").realValue;
+                                                        double angleBase = endTorqueTimeDouble;
+                                                        if (angleUpperLimit + angleBase >= positionArray[0])
                                                         {
-                                                            angle_upper.Points.AddXY(valueZerow + fettstart, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                            angle_upper.Points.AddXY(angleUpperLimit + angleBase, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         }
                                                         else
                                                         {
                                                             angle_upper.Points.AddXY(positionArray[0], new object[] { 0, stepsList[i].getGuiParameter("MI_MAX").realValue });
                                                         }
-                                                        angle_upper.Points.AddXY((valueZerow + fettstart) * 1.05, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                        angle_upper.Points.AddXY((angleUpperLimit + angleBase) * 1.05, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         this.addRectangleAnnotation(this, angle_upper.Points[1], (string)App.mainWindow.FindResource("Chart_Area_Label_11"), System.Drawing.Color.DarkRed, System.Drawing.ContentAlignment.BottomRight, 1);
                                                     }
                                                     else
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WO_IXLELIN").realValue;
-                                                        double fettstart = endTorqueTimeDouble;
+                                                        double angleUpperLimit = currentProgramStep.getGuiParameter("VALUE_WO_IXLELIN").realValue;
+                                                        double angleBase = endTorqueTimeDouble;
                                                         // This IXLELIN branch tests the edge using VALUE_WO,
                                                         // while the point it places uses VALUE_WO_IXLELIN.
-                                                        if (currentProgramStep.getGuiParameter("VALUE_WO").realValue + fettstart >= positionArray[0])
+                                                        if (currentProgramStep.getGuiParameter("VALUE_WO").realValue + angleBase >= positionArray[0])
                                                         {
-                                                            angle_upper.Points.AddXY(valueZerow + fettstart, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                            angle_upper.Points.AddXY(angleUpperLimit + angleBase, 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         }
                                                         else
                                                         {
                                                             angle_upper.Points.AddXY(positionArray[0], new object[] { 0, stepsList[i].getGuiParameter("MI_MAX").realValue });
                                                         }
-                                                        angle_upper.Points.AddXY((valueZerow + fettstart) * 1.05  , 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                        angle_upper.Points.AddXY((angleUpperLimit + angleBase) * 1.05  , 0, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         this.addRectangleAnnotation(this, angle_upper.Points[1], (string)App.mainWindow.FindResource("Chart_Area_Label_IXLELIN_11"), System.Drawing.Color.DarkRed, System.Drawing.ContentAlignment.BottomRight, 1);
                                                     }
                                                 }
@@ -2590,25 +2590,25 @@ namespace toolmanager.Frontend
                                                     angle_target.ToolTip = currentProgramStep.getGuiParameter("VALUE_WA").realValue + " " + (string)App.mainWindow.FindResource("Angle_Unit");
                                                 else
                                                     angle_target.ToolTip = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue + " " + (string)App.mainWindow.FindResource("Length_Unit");
-                                                double fettstart = endTorqueTimeDouble;
+                                                double angleBase = endTorqueTimeDouble;
                                                 // The target angle is a vertical line from 0 up to
                                                 // MI_MAX. It is skipped if it lies left of the
                                                 // recorded range. This test always uses VALUE_WA,
                                                 // even for IXLELIN.
-                                                if (currentProgramStep.getGuiParameter("VALUE_WA").realValue + fettstart >= positionArray[0])
+                                                if (currentProgramStep.getGuiParameter("VALUE_WA").realValue + angleBase >= positionArray[0])
                                                 {
                                                     if (tool.toolType != TOOL_TYPE.IXLELIN)
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WA").realValue;
-                                                        angle_target.Points.AddXY(valueZerow + fettstart, 0);
-                                                        angle_target.Points.AddXY(valueZerow + fettstart, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                        double angleTarget = currentProgramStep.getGuiParameter("VALUE_WA").realValue;
+                                                        angle_target.Points.AddXY(angleTarget + angleBase, 0);
+                                                        angle_target.Points.AddXY(angleTarget + angleBase, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         this.addRectangleAnnotation(this, angle_target.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_12"), angle_target.Color, System.Drawing.ContentAlignment.BottomLeft, 1);
                                                     }
                                                     else
                                                     {
-                                                        double valueZerow = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue;
-                                                        angle_target.Points.AddXY(valueZerow + fettstart, 0);
-                                                        angle_target.Points.AddXY(valueZerow + fettstart, stepsList[i].getGuiParameter("MI_MAX").realValue);
+                                                        double angleTarget = currentProgramStep.getGuiParameter("VALUE_WA_IXLELIN").realValue;
+                                                        angle_target.Points.AddXY(angleTarget + angleBase, 0);
+                                                        angle_target.Points.AddXY(angleTarget + angleBase, stepsList[i].getGuiParameter("MI_MAX").realValue);
                                                         this.addRectangleAnnotation(this, angle_target.Points[0], (string)App.mainWindow.FindResource("Chart_Area_Label_IXLELIN_12"), angle_target.Color, System.Drawing.ContentAlignment.BottomLeft, 1);
                                                     }
                                                 }

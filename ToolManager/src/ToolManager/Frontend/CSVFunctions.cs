@@ -259,17 +259,17 @@ namespace toolmanager.Frontend
                                     // 131077 seconds. The low part is added, not OR-ed, so a low
                                     // value of 65536 or more would carry into the high part rather
                                     // than being masked.
-                                    long ticks = ((long)dataStruct.getGuiParameter("TIMESTAMP_1").numberValue << 16) + dataStruct.getGuiParameter("TIMESTAMP_0").numberValue;
+                                    long seconds = ((long)dataStruct.getGuiParameter("TIMESTAMP_1").numberValue << 16) + dataStruct.getGuiParameter("TIMESTAMP_0").numberValue;
                                     // Converts seconds to .NET ticks, which are 100 ns each, so
                                     // one second is 10 000 000 ticks. With 131077 seconds this
                                     // gives 1 310 770 000 000 ticks, which is one day, 12 hours,
                                     // 24 minutes and 37 seconds.
-                                    long p1 = (ticks * 10000000); //Sekunden * 10 000 000 fügt 7Nullen dazu
+                                    long ticks = (seconds * 10000000); //Sekunden * 10 000 000 fügt 7Nullen dazu
                                     // The seconds count is relative to this fixed start instant,
                                     // so its ticks are added to the converted count below to get
                                     // an absolute DateTime.
                                     DateTime startTime = new DateTime(2013, 1, 1, 0, 0, 0);
-                                    date = new DateTime(p1 + startTime.Ticks);
+                                    date = new DateTime(ticks + startTime.Ticks);
 
                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_14");
                                     sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
@@ -425,69 +425,69 @@ namespace toolmanager.Frontend
                                             // for every step flagged present, or the cast and
                                             // lookup throw and the remaining steps of this file
                                             // are lost.
-                                            DataStruct ds7 = (DataStruct)tool.dataStructsHash["GRAPH_PROGSTEP:" + programOPT + ":" + i.ToString()];
+                                            DataStruct dataStructStep = (DataStruct)tool.dataStructsHash["GRAPH_PROGSTEP:" + programOPT + ":" + i.ToString()];
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_28");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("STEP_NAME").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("STEP_NAME").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_29");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("STEP_ID").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("STEP_ID").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_30");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("STEP_CONFIG_0").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("STEP_CONFIG_0").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_31");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("STEP_CONFIG_1").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("STEP_CONFIG_1").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_32") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("START_RAMP").realValue.ToString(currentCulture);
+                                            writeLine = dataStructStep.getGuiParameter("START_RAMP").realValue.ToString(currentCulture);
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_33") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("STOP_RAMP").realValue.ToString(currentCulture);
+                                            writeLine = dataStructStep.getGuiParameter("STOP_RAMP").realValue.ToString(currentCulture);
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_34") + " " + (tool.toolType != TOOL_TYPE.IXLELIN ? (string)App.mainWindow.FindResource("RPM_Unit") : (string)App.mainWindow.FindResource("Percent_Unit")) + ":";
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("END_SPEED").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("END_SPEED").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_35") + " " + (tool.toolType != TOOL_TYPE.IXLELIN ? (string)App.mainWindow.FindResource("RPM_Unit") : (string)App.mainWindow.FindResource("Percent_Unit")) + ":";
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("END_SPEED_MIN").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("END_SPEED_MIN").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_36");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("SHIFT_CONFIG").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("SHIFT_CONFIG").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_37");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            writeLine = ds7.getGuiParameter("RATE_CONFIG").textValue;
+                                            writeLine = dataStructStep.getGuiParameter("RATE_CONFIG").textValue;
                                             sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                             if ((tool.toolType != TOOL_TYPE.IXLELIN))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_38");
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("ANGLE_CORR_FACTOR").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("ANGLE_CORR_FACTOR").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_39");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            int nsio = ds7.getGuiParameter("NEXT_STEP_IO").numberValue;
+                                            int nsio = dataStructStep.getGuiParameter("NEXT_STEP_IO").numberValue;
                                             // Next-step values of -1 and -2 both mean there is no
                                             // following step and are written as a label. Any other
                                             // value is stored zero-based and is written as the
@@ -497,7 +497,7 @@ namespace toolmanager.Frontend
 
                                             writeLine = (string)App.mainWindow.FindResource("Excel_Label_40");
                                             sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                            int nsnio = ds7.getGuiParameter("NEXT_STEP_NIO").numberValue;
+                                            int nsnio = dataStructStep.getGuiParameter("NEXT_STEP_NIO").numberValue;
                                             // Same rule as for the OK branch: -1 or -2 write the
                                             // label, otherwise the stored value plus one.
                                             writeLine = ((nsnio == -2) || (nsnio == -1)) ? (string)App.mainWindow.FindResource("Excel_Label_41") : (nsnio + 1).ToString();
@@ -508,7 +508,7 @@ namespace toolmanager.Frontend
                                             // current flag and tool type, and IXLELIN tools read
                                             // the value from the parameter with the _IXLELIN
                                             // suffix.
-                                            if ((ds7.getGuiParameter("MA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MA").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -519,11 +519,11 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_42") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? ds7.getGuiParameter("VALUE_MA").textValue : ds7.getGuiParameter("VALUE_MA_IXLELIN").textValue);
+                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? dataStructStep.getGuiParameter("VALUE_MA").textValue : dataStructStep.getGuiParameter("VALUE_MA_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("MS").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MS").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -534,11 +534,11 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_43") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_MS").textValue : ds7.getGuiParameter("VALUE_MS_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_MS").textValue : dataStructStep.getGuiParameter("VALUE_MS_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("MO").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MO").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -549,11 +549,11 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_44") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_MO").textValue : ds7.getGuiParameter("VALUE_MO_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_MO").textValue : dataStructStep.getGuiParameter("VALUE_MO_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("MU").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MU").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -564,99 +564,99 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_45") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_MU").textValue : ds7.getGuiParameter("VALUE_MU_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_MU").textValue : dataStructStep.getGuiParameter("VALUE_MU_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("GA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("GA").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("IA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("IA").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("TA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("TA").numberValue == 1))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_46") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("VALUE_TA").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("VALUE_TA").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("TO").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("TO").numberValue == 1))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_47") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("VALUE_TA").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("VALUE_TA").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
                                             // Angle limits are written as angle for screwing tools
                                             // and as length for IXLELIN tools, with the value from
                                             // the matching parameter.
-                                            if ((ds7.getGuiParameter("WA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WA").numberValue == 1))
                                             {
                                                 writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? (string)App.mainWindow.FindResource("Excel_Label_48") + " " + (string)App.mainWindow.FindResource("Angle_Unit") : (string)App.mainWindow.FindResource("Excel_Label_IXLELIN_48") + " " + (string)App.mainWindow.FindResource("Length_Unit")) + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? ds7.getGuiParameter("VALUE_WA").textValue : ds7.getGuiParameter("VALUE_WA_IXLELIN").textValue);
+                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? dataStructStep.getGuiParameter("VALUE_WA").textValue : dataStructStep.getGuiParameter("VALUE_WA_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("WO").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WO").numberValue == 1))
                                             {
                                                 writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? (string)App.mainWindow.FindResource("Excel_Label_49") + " " + (string)App.mainWindow.FindResource("Angle_Unit") : (string)App.mainWindow.FindResource("Excel_Label_IXLELIN_49") + " " + (string)App.mainWindow.FindResource("Length_Unit")) + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? ds7.getGuiParameter("VALUE_WO").textValue : ds7.getGuiParameter("VALUE_WO_IXLELIN").textValue);
+                                                writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? dataStructStep.getGuiParameter("VALUE_WO").textValue : dataStructStep.getGuiParameter("VALUE_WO_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("MTA").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MTA").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("MSG").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MSG").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("WG").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WG").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("MA_DIF").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MA_DIF").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("MTP").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MTP").numberValue == 1))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_50") + " " + (string)App.mainWindow.FindResource("Force_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("VALUE_MDP").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("VALUE_MDP").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
 
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_51") + " " + (string)App.mainWindow.FindResource("Force_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = "±" + ds7.getGuiParameter("VALUE_MTP").textValue;
+                                                writeLine = "±" + dataStructStep.getGuiParameter("VALUE_MTP").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
                                             // The friction method is exported only for screwing
                                             // tools, never for IXLELIN.
-                                            if ((ds7.getGuiParameter("MEAS_FRICTION").numberValue == 1 && tool.toolType != TOOL_TYPE.IXLELIN))
+                                            if ((dataStructStep.getGuiParameter("MEAS_FRICTION").numberValue == 1 && tool.toolType != TOOL_TYPE.IXLELIN))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_52");
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("MEAS_FRICTION_METHOD").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("MEAS_FRICTION_METHOD").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("M_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("M_MAX").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -667,11 +667,11 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_53") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN) ? ds7.getGuiParameter("VALUE_M_MAX").textValue : ds7.getGuiParameter("VALUE_M_MAX_IXLELIN").textValue;
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN) ? dataStructStep.getGuiParameter("VALUE_M_MAX").textValue : dataStructStep.getGuiParameter("VALUE_M_MAX_IXLELIN").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("M_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("M_MIN").numberValue == 1))
                                             {
                                                 if ((!ForceOrCurrent))
                                                 {
@@ -682,88 +682,88 @@ namespace toolmanager.Frontend
                                                     writeLine = (string)App.mainWindow.FindResource("Excel_Label_Current_54") + " " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
                                                 }
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_M_MIN").textValue : ds7.getGuiParameter("VALUE_M_MIN_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_M_MIN").textValue : dataStructStep.getGuiParameter("VALUE_M_MIN_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("G_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("G_MAX").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("G_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("G_MIN").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("I_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("I_MAX").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("I_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("I_MIN").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("T_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("T_MAX").numberValue == 1))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_55") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("VALUE_T_MAX").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("VALUE_T_MAX").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("T_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("T_MIN").numberValue == 1))
                                             {
                                                 writeLine = (string)App.mainWindow.FindResource("Excel_Label_56") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = ds7.getGuiParameter("VALUE_T_MIN").textValue;
+                                                writeLine = dataStructStep.getGuiParameter("VALUE_T_MIN").textValue;
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("W_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("W_MAX").numberValue == 1))
                                             {
                                                 writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? (string)App.mainWindow.FindResource("Excel_Label_57") + " " + (string)App.mainWindow.FindResource("Angle_Unit") : (string)App.mainWindow.FindResource("Excel_Label_IXLELIN_57") + " " + (string)App.mainWindow.FindResource("Length_Unit")) + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_W_MAX").textValue : ds7.getGuiParameter("VALUE_W_MAX_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_W_MAX").textValue : dataStructStep.getGuiParameter("VALUE_W_MAX_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("W_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("W_MIN").numberValue == 1))
                                             {
                                                 writeLine = ((tool.toolType != TOOL_TYPE.IXLELIN) ? (string)App.mainWindow.FindResource("Excel_Label_58") + " " + (string)App.mainWindow.FindResource("Angle_Unit") : (string)App.mainWindow.FindResource("Excel_Label_IXLELIN_58") + " " + (string)App.mainWindow.FindResource("Length_Unit")) + ":";
                                                 sw.Write(@"""" + writeLine + @"""" + CSVSeperator);
-                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? ds7.getGuiParameter("VALUE_W_MIN").textValue : ds7.getGuiParameter("VALUE_W_MIN_IXLELIN").textValue);
+                                                writeLine = (tool.toolType != TOOL_TYPE.IXLELIN ? dataStructStep.getGuiParameter("VALUE_W_MIN").textValue : dataStructStep.getGuiParameter("VALUE_W_MIN_IXLELIN").textValue);
                                                 sw.Write(@"""" + writeLine + @"""" + "\r\n");
                                             }
 
-                                            if ((ds7.getGuiParameter("WGS_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WGS_MAX").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("WGS_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WGS_MIN").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("MXS").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MXS").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("MDP").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("MDP").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("WG_MIN").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WG_MIN").numberValue == 1))
                                             {
 
                                             }
 
-                                            if ((ds7.getGuiParameter("WG_MAX").numberValue == 1))
+                                            if ((dataStructStep.getGuiParameter("WG_MAX").numberValue == 1))
                                             {
 
                                             }

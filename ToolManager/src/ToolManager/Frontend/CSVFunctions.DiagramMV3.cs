@@ -25,8 +25,8 @@ namespace toolmanager.Frontend
             excel.Range raTime;
             excel.Range ra1;
             object misValue = System.Reflection.Missing.Value;
-            int iCol = 1;
             int iRow = 1;
+            int iCol = 1;
             int colOffset = 0;
             excel.Chart xlChart = null;
             excel.Series series;
@@ -85,18 +85,18 @@ namespace toolmanager.Frontend
                     xlWorkSheet = xlWorkBook.Sheets[xlWorkBook.Sheets.Count];
                     // name of the sheet should be name of the DataStruct for the according job
                     xlWorkSheet.Name = rec.getGuiParameter("OPT_PROG_NUMBER").textValue;
-                    iCol = 1;
-                    iRow = 7;
+                    iRow = 1;
+                    iCol = 7;
                     colOffset = 0;
-                    // Cells takes (row, column), so iCol is row 1, the header row, and iRow +
+                    // Cells takes (row, column), so iRow is row 1, the header row, and iCol +
                     // colOffset is the column, starting at column 7 (G). colOffset only advances
                     // for non-empty channels, so columns stay packed with no gaps.
                     if (((List<List<int>>)rec.optionalData)[0].Count > 0)
                     {
                         // time in ms
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = (string)App.mainWindow.FindResource("Excel_Label_88") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = (string)App.mainWindow.FindResource("Excel_Label_88") + " " + (string)App.mainWindow.FindResource("Time_Unit") + ":";
                         // The whole column is formatted so the time shows three decimals.
-                        xlWorkSheet.Columns[iRow + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.000";
+                        xlWorkSheet.Columns[iCol + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.000";
                         int length = ((List<List<int>>)rec.optionalData)[0].Count;
                         object[,] ot = new object[length, 1];
                         for (int i = 0; i < length; i++)
@@ -106,18 +106,18 @@ namespace toolmanager.Frontend
                         }
                         // Address returns an absolute reference such as "$G$1"; splitting on '$'
                         // gives "", "G", "1", so range[1] is the column letter.
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
                         // Values go below the header, from row 2 to row length + 1; with 500
                         // samples that is G2:G501.
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
                         colOffset++;
                     }
                     if (((List<List<int>>)rec.optionalData)[1].Count > 0)
                     {
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Spannung: " + (string)App.mainWindow.FindResource("Voltage_Unit") + ":";
-                        xlWorkSheet.Columns[iRow + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.00";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Spannung: " + (string)App.mainWindow.FindResource("Voltage_Unit") + ":";
+                        xlWorkSheet.Columns[iCol + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.00";
                         // Werte schreiben
                         int length = ((List<List<int>>)rec.optionalData)[1].Count;
                         object[,] ot = new object[length, 1];
@@ -127,8 +127,8 @@ namespace toolmanager.Frontend
                             ot[i, 0] = ((List<List<int>>)rec.optionalData)[1][i] / 100.0;
                         }
                         // two decimal for this value
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
                         colOffset++;
@@ -136,8 +136,8 @@ namespace toolmanager.Frontend
                     if (((List<List<int>>)rec.optionalData)[2].Count > 0)
                     {
                         // current
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Strom " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
-                        xlWorkSheet.Columns[iRow + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.00";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Strom " + (string)App.mainWindow.FindResource("Current_Unit") + ":";
+                        xlWorkSheet.Columns[iCol + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.00";
                         // write values
                         int length = ((List<List<int>>)rec.optionalData)[2].Count;
                         object[,] ot = new object[length, 1];
@@ -147,8 +147,8 @@ namespace toolmanager.Frontend
                             ot[i, 0] = ((List<List<int>>)rec.optionalData)[2][i] / 100.0;
                         }
                         // two decimal for this value
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
 
@@ -158,8 +158,8 @@ namespace toolmanager.Frontend
                     if (((List<List<int>>)rec.optionalData)[3].Count > 0)
                     {
                         // Temperature
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Temperatur " + (string)App.mainWindow.FindResource("Temperature_Unit") + ":";
-                        xlWorkSheet.Columns[iRow + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.0";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Temperatur " + (string)App.mainWindow.FindResource("Temperature_Unit") + ":";
+                        xlWorkSheet.Columns[iCol + colOffset, Type.Missing].Cells.EntireColumn.NumberFormat = "0.0";
                         // write temperature
                         int length = ((List<List<int>>)rec.optionalData)[3].Count;
                         object[,] ot = new object[length, 1];
@@ -168,8 +168,8 @@ namespace toolmanager.Frontend
                             // Temperature is stored in tenths, so 253 becomes 25.3.
                             ot[i, 0] = ((List<List<int>>)rec.optionalData)[3][i] / 10.0;
                         }
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
 
@@ -178,7 +178,7 @@ namespace toolmanager.Frontend
                     if (((List<List<int>>)rec.optionalData)[4].Count > 0)
                     {
                         // Step
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Step [...]";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Step [...]";
                         // write step
                         int length = ((List<List<int>>)rec.optionalData)[4].Count;
                         object[,] ot = new object[length, 1];
@@ -188,8 +188,8 @@ namespace toolmanager.Frontend
                             ot[i, 0] = (double)((List<List<int>>)rec.optionalData)[4][i];
                         }
 
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
 
@@ -198,7 +198,7 @@ namespace toolmanager.Frontend
                     if (((List<List<int>>)rec.optionalData)[5].Count > 0)
                     {
                         // Reserve
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Reserve [...]";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Reserve [...]";
                         // write .. Reserve
                         int length = ((List<List<int>>)rec.optionalData)[5].Count;
                         object[,] ot = new object[length, 1];
@@ -207,8 +207,8 @@ namespace toolmanager.Frontend
                             ot[i, 0] = (double)((List<List<int>>)rec.optionalData)[5][i];
                         }
 
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
 
@@ -217,7 +217,7 @@ namespace toolmanager.Frontend
                     if (((List<List<int>>)rec.optionalData)[6].Count > 0)
                     {
                         // Reserve
-                        xlWorkSheet.Cells[iCol, iRow + colOffset] = "Reserve1 [...]";
+                        xlWorkSheet.Cells[iRow, iCol + colOffset] = "Reserve1 [...]";
                         // write .. Reserve
                         int length = ((List<List<int>>)rec.optionalData)[6].Count;
                         object[,] ot = new object[length, 1];
@@ -226,8 +226,8 @@ namespace toolmanager.Frontend
                             ot[i, 0] = (double)((List<List<int>>)rec.optionalData)[6][i];
                         }
 
-                        string[] range = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset].Address).Split('$');
-                        raTime = xlWorkSheet.Range[range[1] + (iCol + 1).ToString(), range[1] + (iCol + 1 + length - 1).ToString()];
+                        string[] range = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset].Address).Split('$');
+                        raTime = xlWorkSheet.Range[range[1] + (iRow + 1).ToString(), range[1] + (iRow + 1 + length - 1).ToString()];
                         raTime.Value = ot;
                         raTime.Columns.EntireColumn.AutoFit();
 
@@ -241,17 +241,17 @@ namespace toolmanager.Frontend
                         if (((List<List<int>>)rec.optionalData)[i].Count > maxCount)
                             maxCount = ((List<List<int>>)rec.optionalData)[i].Count;
 
-                    string fromRow = ((string)xlWorkSheet.Cells[iCol, iRow].Address).Split('$')[1];
-                    string toRow = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset - 1].Address).Split('$')[1];
+                    string fromRow = ((string)xlWorkSheet.Cells[iRow, iCol].Address).Split('$')[1];
+                    string toRow = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset - 1].Address).Split('$')[1];
                     // The header row and the data block are bordered separately.
                     BorderAround(xlWorkSheet.Range[fromRow + "1", toRow + "1"]);
                     BorderAround(xlWorkSheet.Range[fromRow + "2", toRow + (maxCount + 1).ToString()]);
-                    string time = ((string)xlWorkSheet.Cells[iCol, iRow].Address).Split('$')[1];
+                    string time = ((string)xlWorkSheet.Cells[iRow, iCol].Address).Split('$')[1];
                     // fromColumn is the column after time, so ra1 holds only the measured channels
                     // with their headers. The time column is attached to each series separately as
                     // XValues.
-                    string fromColumn = ((string)xlWorkSheet.Cells[iCol, iRow + 1].Address).Split('$')[1];
-                    string toColumn = ((string)xlWorkSheet.Cells[iCol, iRow + colOffset - 1].Address).Split('$')[1];
+                    string fromColumn = ((string)xlWorkSheet.Cells[iRow, iCol + 1].Address).Split('$')[1];
+                    string toColumn = ((string)xlWorkSheet.Cells[iRow, iCol + colOffset - 1].Address).Split('$')[1];
                     raTime = xlWorkSheet.Range[time + "2", time + (maxCount + 1).ToString()];
                     ra1 = xlWorkSheet.Range[fromColumn + "1", toColumn + (maxCount + 1).ToString()];
                     // Every measured channel of this job is also added to the shared comparison chart.
@@ -287,17 +287,17 @@ namespace toolmanager.Frontend
                     // SeriesCollection is 1-based, and ra1 excludes the first present column
                     // (time, else voltage), the x column. Counting it here makes the next channel
                     // address series 1. Voltage has a series only when time exists.
-                    int seriesCreized = 0;
+                    int seriesCreated = 0;
                     valueAxis_Y = (excel.Axis)jobChart.Axes(excel.XlAxisType.xlValue, excel.XlAxisGroup.xlPrimary);
                     valueAxis_Y.HasTitle = false;
                     if (((List<List<int>>)rec.optionalData)[0].Count > 0 || ((List<List<int>>)rec.optionalData)[1].Count > 0)
-                        seriesCreized++;
+                        seriesCreated++;
                     if (((List<List<int>>)rec.optionalData)[0].Count > 0 && ((List<List<int>>)rec.optionalData)[1].Count > 0)
                     {
                         // Series are styled in the same order their columns were written. An empty
                         // channel neither writes a column nor advances the counter, so both stay
                         // aligned.
-                        series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
+                        series = (excel.Series)jobChart.SeriesCollection(seriesCreated);
                         series.XValues = raTime;
                         // Excel reads the RGB integer as 0xBBGGRR, so 0xFF0000 is drawn blue and
                         // 0x0000FF red.
@@ -306,11 +306,11 @@ namespace toolmanager.Frontend
                         valueAxis_Y.HasTitle = true;
                         valueAxis_Y.AxisTitle.Text = "Spannung " + (string)App.mainWindow.FindResource("Voltage_Unit");
 
-                        seriesCreized++;
+                        seriesCreated++;
                     }
                     if (((List<List<int>>)rec.optionalData)[2].Count > 0)
                     {
-                        series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
+                        series = (excel.Series)jobChart.SeriesCollection(seriesCreated);
                         series.XValues = raTime;
                         series.Format.Line.ForeColor.RGB = 0x0000FF;
                         // Current goes on the secondary axis so its scale is independent of
@@ -325,11 +325,11 @@ namespace toolmanager.Frontend
                         }
                         else
                             secondaryValueAxis_Y.AxisTitle.Text += ", Strom " + (string)App.mainWindow.FindResource("Current_Unit");
-                        seriesCreized++;
+                        seriesCreated++;
                     }
                     if (((List<List<int>>)rec.optionalData)[3].Count > 0)
                     {
-                        series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
+                        series = (excel.Series)jobChart.SeriesCollection(seriesCreated);
                         series.XValues = raTime;
                         series.Format.Line.ForeColor.RGB = 0x008000;
                         // If no voltage is present, the primary axis still has no title from line
@@ -341,11 +341,11 @@ namespace toolmanager.Frontend
                         }
                         else
                             valueAxis_Y.AxisTitle.Text += ", Temperatur " + (string)App.mainWindow.FindResource("Temperature_Unit");
-                        seriesCreized++;
+                        seriesCreated++;
                     }
                     if (((List<List<int>>)rec.optionalData)[4].Count > 0)
                     {
-                        series = (excel.Series)jobChart.SeriesCollection(seriesCreized);
+                        series = (excel.Series)jobChart.SeriesCollection(seriesCreated);
                         series.XValues = raTime;
                         series.Format.Line.ForeColor.RGB = 0x008080;
                         if (valueAxis_Y.HasTitle == false)
@@ -355,7 +355,7 @@ namespace toolmanager.Frontend
                         }
                         else
                             valueAxis_Y.AxisTitle.Text += ", Step [...]";
-                        seriesCreized++;
+                        seriesCreated++;
                     }
                 }
 

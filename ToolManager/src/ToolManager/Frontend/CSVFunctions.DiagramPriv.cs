@@ -99,17 +99,17 @@ namespace toolmanager.Frontend
                     excelDaten.Name = dataStruct.getGuiParameter("OPT_PROG_NUMBER").textValue;
 
                     // Data columns start at column 7 (G) in row 1, with headers in row 1 and
-                    // values from row 2. spalteHerz0 counts the columns written so far, so each
+                    // values from row 2. spaltenOffset counts the columns written so far, so each
                     // present channel takes the next free column.
                     int zeile = 1;
                     int spalte = 7;
-                    int spalteHerz0 = 0;
+                    int spaltenOffset = 0;
 
                     //textbezeichnung
                     if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0)
                     {
-                        excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_88") + " " + (String)App.mainWindow.FindResource("Time_Unit") + ":");
-                        Range columnH = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
+                        excelDaten.Cells[zeile, spalte + spaltenOffset] = ((String)App.mainWindow.FindResource("Excel_Label_88") + " " + (String)App.mainWindow.FindResource("Time_Unit") + ":");
+                        Range columnH = excelDaten.Columns[(object)(spalte + spaltenOffset), Type.Missing];
                         columnH.Cells.EntireColumn.NumberFormat = "0.000";
                         int rowsNum = ((List<List<int>>)dataStruct.optionalData)[4].Count;
                         object[,] textbezeichnungWerte = new object[rowsNum, 1];
@@ -117,20 +117,20 @@ namespace toolmanager.Frontend
                             textbezeichnungWerte[k, 0] = ((List<List<int>>)dataStruct.optionalData)[4][k] / 1000.0;
                         // An absolute address such as "$G$1" splits on '$' into "", "G", "1".
                         // Element 1 is the column letter used to build the value range.
-                        string[] textbezeichnungSplit = excelDaten.Cells[zeile, spalte + spalteHerz0].Address.ToString().Split('$');
+                        string[] textbezeichnungSplit = excelDaten.Cells[zeile, spalte + spaltenOffset].Address.ToString().Split('$');
                         // Values are written as one 2-D array block per column instead of cell by
                         // cell. The range spans rows 2 to rowsNum+1, e.g. 300 values fill rows
                         // 2..301.
                         Range columnHDrawn = excelDaten.Range[textbezeichnungSplit[1] + (zeile + 1).ToString(), textbezeichnungSplit[1] + (zeile + 1 + rowsNum - 1).ToString()];
                         columnHDrawn.Value = textbezeichnungWerte;
                         columnHDrawn.Columns.EntireColumn.AutoFit();
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
                     //weg
                     if (((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
                     {
-                        excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_100") + " " + (String)App.mainWindow.FindResource("Length_Unit") + ":");
-                        Range column1 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
+                        excelDaten.Cells[zeile, spalte + spaltenOffset] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_100") + " " + (String)App.mainWindow.FindResource("Length_Unit") + ":");
+                        Range column1 = excelDaten.Columns[(object)(spalte + spaltenOffset), Type.Missing];
                         if (Parameter.Display.wayUnits == Parameter.WAY.MM)
                             column1.Cells.EntireColumn.NumberFormat = "0.00";
                         else
@@ -139,17 +139,17 @@ namespace toolmanager.Frontend
                         object[,] wegWerte = new object[rowsNum, 1];
                         for (int k = 0; k < rowsNum; k++)
                             wegWerte[k, 0] = Parameter.Display.calculateDisplayWay(((List<List<int>>)dataStruct.optionalData)[1][k] / 100.0);
-                        string[] wegSplit = excelDaten.Cells[zeile, spalte + spalteHerz0].Address.ToString().Split('$');
+                        string[] wegSplit = excelDaten.Cells[zeile, spalte + spaltenOffset].Address.ToString().Split('$');
                         Range column1Drawn = excelDaten.Range[wegSplit[1] + (zeile + 1).ToString(), wegSplit[1] + (zeile + 1 + rowsNum - 1).ToString()];
                         column1Drawn.Value = wegWerte;
                         column1Drawn.Columns.EntireColumn.AutoFit();
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
                     //Kraft
                     if (((List<List<int>>)dataStruct.optionalData)[0].Count > 0)
                     {
-                        excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit") + ":");
-                        Range column2 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
+                        excelDaten.Cells[zeile, spalte + spaltenOffset] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit") + ":");
+                        Range column2 = excelDaten.Columns[(object)(spalte + spaltenOffset), Type.Missing];
                         if (Parameter.Display.kforceUnits == Parameter.KFORCE.KILONEWTON)
                             column2.Cells.EntireColumn.NumberFormat = "0.00";
                         else
@@ -158,43 +158,43 @@ namespace toolmanager.Frontend
                         object[,] kraftWerte = new object[rowsNum, 1];
                         for (int k = 0; k < rowsNum; k++)
                             kraftWerte[k, 0] = Parameter.Display.calculateDisplaykForce(((List<List<int>>)dataStruct.optionalData)[0][k] / 100.0);
-                        string[] kraftSplit = excelDaten.Cells[zeile, spalte + spalteHerz0].Address.ToString().Split('$');
+                        string[] kraftSplit = excelDaten.Cells[zeile, spalte + spaltenOffset].Address.ToString().Split('$');
                         Range column2Drawn = excelDaten.Range[kraftSplit[1] + (zeile + 1).ToString(), kraftSplit[1] + (zeile + 1 + rowsNum - 1).ToString()];
                         column2Drawn.Value = kraftWerte;
                         column2Drawn.Columns.EntireColumn.AutoFit();
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
                     //Strom
                     if (((List<List<int>>)dataStruct.optionalData)[2].Count > 0)
                     {
-                        excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_91") + " " + (String)App.mainWindow.FindResource("Current_Unit") + ":");
-                        Range column3 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
+                        excelDaten.Cells[zeile, spalte + spaltenOffset] = ((String)App.mainWindow.FindResource("Excel_Label_91") + " " + (String)App.mainWindow.FindResource("Current_Unit") + ":");
+                        Range column3 = excelDaten.Columns[(object)(spalte + spaltenOffset), Type.Missing];
                         column3.Cells.EntireColumn.NumberFormat = "0.00";
                         int rowsNum = ((List<List<int>>)dataStruct.optionalData)[2].Count;
                         object[,] stromWerte = new object[rowsNum, 1];
                         for (int k = 0; k < rowsNum; k++)
                             stromWerte[k, 0] = ((List<List<int>>)dataStruct.optionalData)[2][k] / 100.0;
-                        string[] stromSplit = excelDaten.Cells[zeile, spalte + spalteHerz0].Address.ToString().Split('$');
+                        string[] stromSplit = excelDaten.Cells[zeile, spalte + spaltenOffset].Address.ToString().Split('$');
                         Range column3Drawn = excelDaten.Range[stromSplit[1] + (zeile + 1).ToString(), stromSplit[1] + (zeile + 1 + rowsNum - 1).ToString()];
                         column3Drawn.Value = stromWerte;
                         column3Drawn.Columns.EntireColumn.AutoFit();
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
                     //Spannung
                     if (((List<List<int>>)dataStruct.optionalData)[3].Count > 0)
                     {
-                        excelDaten.Cells[zeile, spalte + spalteHerz0] = ((String)App.mainWindow.FindResource("Excel_Label_92") + " " + (String)App.mainWindow.FindResource("Voltage_Unit") + ":");
-                        Range column4 = excelDaten.Columns[(object)(spalte + spalteHerz0), Type.Missing];
+                        excelDaten.Cells[zeile, spalte + spaltenOffset] = ((String)App.mainWindow.FindResource("Excel_Label_92") + " " + (String)App.mainWindow.FindResource("Voltage_Unit") + ":");
+                        Range column4 = excelDaten.Columns[(object)(spalte + spaltenOffset), Type.Missing];
                         column4.Cells.EntireColumn.NumberFormat = "0.00";
                         int rowsNum = ((List<List<int>>)dataStruct.optionalData)[3].Count;
                         object[,] spannungWerte = new object[rowsNum, 1];
                         for (int k = 0; k < rowsNum; k++)
                             spannungWerte[k, 0] = ((List<List<int>>)dataStruct.optionalData)[3][k] / 100.0;
-                        string[] spannungSplit = excelDaten.Cells[zeile, spalte + spalteHerz0].Address.ToString().Split('$');
+                        string[] spannungSplit = excelDaten.Cells[zeile, spalte + spaltenOffset].Address.ToString().Split('$');
                         Range column4Drawn = excelDaten.Range[spannungSplit[1] + (zeile + 1).ToString(), spannungSplit[1] + (zeile + 1 + rowsNum - 1).ToString()];
                         column4Drawn.Value = spannungWerte;
                         column4Drawn.Columns.EntireColumn.AutoFit();
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     //maximale Spaltenlaenge der enthaltenen Daten fuer die Bestimmung des Achsenendes ermitteln
@@ -204,9 +204,9 @@ namespace toolmanager.Frontend
                             maxRowsNum = ((List<List<int>>)dataStruct.optionalData)[k].Count;
 
                     string ersteSpalte = ((string)excelDaten.Cells[zeile, spalte].Address).Split('$')[1];
-                    // spalteHerz0 is at least 1 here only if some channel was present. With all
+                    // spaltenOffset is at least 1 here only if some channel was present. With all
                     // channels empty, the column index falls left of G.
-                    string letzteSpalte = ((string)excelDaten.Cells[zeile, spalte + spalteHerz0 - 1].Address).Split('$')[1];
+                    string letzteSpalte = ((string)excelDaten.Cells[zeile, spalte + spaltenOffset - 1].Address).Split('$')[1];
                     BorderAround(excelDaten.Range[ersteSpalte + "1", letzteSpalte + "1"]);
                     BorderAround(excelDaten.Range[ersteSpalte + "2", letzteSpalte + (maxRowsNum + 1).ToString()]);
 
@@ -218,7 +218,7 @@ namespace toolmanager.Frontend
 
                     string punkt1Y = ((string)excelDaten.Cells[zeile, spalte + 1].Address).Split('$')[1];
 
-                    string punkt1YEnde = ((string)excelDaten.Cells[zeile, spalte + spalteHerz0 - 1].Address).Split('$')[1];
+                    string punkt1YEnde = ((string)excelDaten.Cells[zeile, spalte + spaltenOffset - 1].Address).Split('$')[1];
 
                     Range xWertePunkt1 = excelDaten.Range[punkt1X + "2", punkt1X + (maxRowsNum + 1).ToString()];
 
@@ -243,8 +243,8 @@ namespace toolmanager.Frontend
                     // cell in column punkt1X, and height is width / 1.5.
                     punkt1KartenBereich.Left = (float)excelDaten.Range["D3", "D3"].Left;
                     punkt1KartenBereich.Top = (float)excelDaten.Range["D3", "D3"].Top;
-                    punkt1KartenBereich.Width = (float)excelDaten.Range[punkt1X + spalteHerz0.ToString() + "1", punkt1X + spalteHerz0.ToString() + "1"].Left;
-                    punkt1KartenBereich.Height = (float)(excelDaten.Range[punkt1X + spalteHerz0.ToString() + "1", punkt1X + spalteHerz0.ToString() + "1"].Left / 1.5);
+                    punkt1KartenBereich.Width = (float)excelDaten.Range[punkt1X + spaltenOffset.ToString() + "1", punkt1X + spaltenOffset.ToString() + "1"].Left;
+                    punkt1KartenBereich.Height = (float)(excelDaten.Range[punkt1X + spaltenOffset.ToString() + "1", punkt1X + spaltenOffset.ToString() + "1"].Left / 1.5);
                     Axis punkt1x_achse = (Axis)punkt1Diagramm.Axes(XlAxisType.xlCategory, XlAxisGroup.xlPrimary);
                     Axis punkt1y_achse = null;
                     punkt1x_achse.HasTitle = true;
@@ -253,15 +253,15 @@ namespace toolmanager.Frontend
                     // Series indices restart here. Excel numbers series from 1 in source column
                     // order. The first present column (time, else way) is the x column, not a
                     // series, so counting starts at 1. Way is series 1 only when time exists.
-                    spalteHerz0 = 0;
+                    spaltenOffset = 0;
                     punkt1y_achse = (Axis)punkt1Diagramm.Axes(XlAxisType.xlValue, XlAxisGroup.xlPrimary);
                     punkt1y_achse.HasTitle = false;
                     if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 || ((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
-                        spalteHerz0++;
+                        spaltenOffset++;
 
                     if (((List<List<int>>)dataStruct.optionalData)[4].Count > 0 && ((List<List<int>>)dataStruct.optionalData)[1].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series weg = (Series)punkt1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series weg = (Series)punkt1Diagramm.SeriesCollection(spaltenOffset);
                         weg.XValues = xWertePunkt1;
                         // Excel RGB values are in BGR byte order, so this literal sets the low
                         // byte last.
@@ -274,12 +274,12 @@ namespace toolmanager.Frontend
                         Microsoft.Office.Interop.Excel.Axis pos_achse = (Axis)punkt1Diagramm.Axes(XlAxisType.xlValue, XlAxisGroup.xlSecondary);
                         pos_achse.HasTitle = true;
                         pos_achse.AxisTitle.Text = (String)App.mainWindow.FindResource("Excel_Label_PRIV_100") + " " + (String)App.mainWindow.FindResource("Length_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     if (((List<List<int>>)dataStruct.optionalData)[0].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series kraft = (Series)punkt1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series kraft = (Series)punkt1Diagramm.SeriesCollection(spaltenOffset);
                         kraft.XValues = xWertePunkt1;
                         kraft.Format.Line.ForeColor.RGB = 0x0000ff; //bgr
                         if (punkt1y_achse.HasTitle == false)
@@ -289,12 +289,12 @@ namespace toolmanager.Frontend
                         }
                         else
                             punkt1y_achse.AxisTitle.Text += ", " + (String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     if (((List<List<int>>)dataStruct.optionalData)[2].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series strom = (Series)punkt1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series strom = (Series)punkt1Diagramm.SeriesCollection(spaltenOffset);
                         strom.XValues = xWertePunkt1;
                         strom.Format.Line.ForeColor.RGB = 0x008000; //bgr
                         if (punkt1y_achse.HasTitle == false)
@@ -304,12 +304,12 @@ namespace toolmanager.Frontend
                         }
                         else
                             punkt1y_achse.AxisTitle.Text += ", " + (String)App.mainWindow.FindResource("Excel_Label_91") + " " + (String)App.mainWindow.FindResource("Current_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     if (((List<List<int>>)dataStruct.optionalData)[3].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series spannung = (Series)punkt1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series spannung = (Series)punkt1Diagramm.SeriesCollection(spaltenOffset);
                         spannung.XValues = xWertePunkt1;
                         spannung.Format.Line.ForeColor.RGB = 0x008080; //bgr
                         if (punkt1y_achse.HasTitle == false)
@@ -319,7 +319,7 @@ namespace toolmanager.Frontend
                         }
                         else
                             punkt1y_achse.AxisTitle.Text += ", " + (String)App.mainWindow.FindResource("Excel_Label_92") + " " + (String)App.mainWindow.FindResource("Voltage_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     //cursor1
@@ -327,7 +327,7 @@ namespace toolmanager.Frontend
 
                     string cursor1Y = ((string)excelDaten.Cells[zeile, spalte + 2].Address).Split('$')[1];
 
-                    string cursor1YEnde = ((string)excelDaten.Cells[zeile, spalte + spalteHerz0 - 1].Address).Split('$')[1];
+                    string cursor1YEnde = ((string)excelDaten.Cells[zeile, spalte + spaltenOffset - 1].Address).Split('$')[1];
 
                     Range setwertenChartPtCursor1 = excelDaten.Range[cursor1X + "2", cursor1X + (maxRowsNum + 1).ToString()];
 
@@ -353,8 +353,8 @@ namespace toolmanager.Frontend
                     // as the first chart.
                     cursor1KartenBereich.Left = (float)excelDaten.Range["F3", "F3"].Left;
                     cursor1KartenBereich.Top = (float)excelDaten.Range["F3", "F3"].Top;
-                    cursor1KartenBereich.Width = (float)excelDaten.Range[cursor1X + spalteHerz0.ToString() + "1", cursor1X + spalteHerz0.ToString() + "1"].Left;
-                    cursor1KartenBereich.Height = (float)(excelDaten.Range[cursor1X + spalteHerz0.ToString() + "1", cursor1X + spalteHerz0.ToString() + "1"].Left / 1.5);
+                    cursor1KartenBereich.Width = (float)excelDaten.Range[cursor1X + spaltenOffset.ToString() + "1", cursor1X + spaltenOffset.ToString() + "1"].Left;
+                    cursor1KartenBereich.Height = (float)(excelDaten.Range[cursor1X + spaltenOffset.ToString() + "1", cursor1X + spaltenOffset.ToString() + "1"].Left / 1.5);
 
                     Axis cursor1x_achse = (Axis)cursor1Diagramm.Axes(XlAxisType.xlCategory, XlAxisGroup.xlPrimary);
                     Axis cursor1y_achse = null;
@@ -363,7 +363,7 @@ namespace toolmanager.Frontend
 
                     // The second chart's source begins one column after its x column, so force is
                     // series 1 here.
-                    spalteHerz0 = 1;
+                    spaltenOffset = 1;
                     cursor1y_achse = (Axis)cursor1Diagramm.Axes(XlAxisType.xlValue, XlAxisGroup.xlPrimary);
                     cursor1y_achse.HasTitle = false;
 
@@ -380,7 +380,7 @@ namespace toolmanager.Frontend
 
                     if (((List<List<int>>)dataStruct.optionalData)[0].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series kraft1 = (Series)cursor1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series kraft1 = (Series)cursor1Diagramm.SeriesCollection(spaltenOffset);
                         kraft1.XValues = setwertenChartPtCursor1;
                         kraft1.Format.Line.ForeColor.RGB = 0x0000ff;//bgr
                         if (cursor1y_achse.HasTitle == false)
@@ -390,12 +390,12 @@ namespace toolmanager.Frontend
                         }
                         else
                             cursor1y_achse.AxisTitle.Text += ", " + (String)App.mainWindow.FindResource("Excel_Label_PRIV_101") + " " + (String)App.mainWindow.FindResource("kForce_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     if (((List<List<int>>)dataStruct.optionalData)[2].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series strom1 = (Series)cursor1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series strom1 = (Series)cursor1Diagramm.SeriesCollection(spaltenOffset);
                         strom1.XValues = setwertenChartPtCursor1;
                         strom1.Format.Line.ForeColor.RGB = 0x008000;//bgr
                         if (cursor1y_achse.HasTitle == false)
@@ -405,12 +405,12 @@ namespace toolmanager.Frontend
                         }
                         else
                             cursor1y_achse.AxisTitle.Text += ", " + (String)App.mainWindow.FindResource("Excel_Label_91") + " " + (String)App.mainWindow.FindResource("Current_Unit");
-                        spalteHerz0++;
+                        spaltenOffset++;
                     }
 
                     if (((List<List<int>>)dataStruct.optionalData)[3].Count > 0)
                     {
-                        Microsoft.Office.Interop.Excel.Series spannung1 = (Series)cursor1Diagramm.SeriesCollection(spalteHerz0);
+                        Microsoft.Office.Interop.Excel.Series spannung1 = (Series)cursor1Diagramm.SeriesCollection(spaltenOffset);
                         spannung1.XValues = setwertenChartPtCursor1;
                         spannung1.Format.Line.ForeColor.RGB = 0x008080;//bgr
                         // Voltage gets a secondary axis fixed to start at 0, so its scale stays
@@ -421,14 +421,14 @@ namespace toolmanager.Frontend
                         spannung_achse.MinimumScale = 0;
                         spannung_achse.HasTitle = true;
                         spannung_achse.AxisTitle.Text = (String)App.mainWindow.FindResource("Excel_Label_92") + " " + (String)App.mainWindow.FindResource("Voltage_Unit");
-                        spalteHerz0++;
-                        spalteHerz0++;
+                        spaltenOffset++;
+                        spaltenOffset++;
                     }
 
                     // The tolerance table starts two columns right of the last counted position.
                     // Columns +1..+5 hold the entered values. Columns +6..+11 hold formula-derived
                     // chart points.
-                    int tempspalte = spalteHerz0 + spalte + 2;
+                    int tempspalte = spaltenOffset + spalte + 2;
                     zeile = 1;
                     excelDaten.Cells[zeile, tempspalte] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_140") + ":");
                     excelDaten.Cells[zeile, tempspalte + 1] = ((String)App.mainWindow.FindResource("Excel_Label_PRIV_142") + " " + (String)App.mainWindow.FindResource("Length_Unit") + ":");

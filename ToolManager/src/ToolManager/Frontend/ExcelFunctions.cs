@@ -29,7 +29,7 @@ namespace toolmanager.Frontend
 		/// </summary>
 		public static void generateExcelFromDiagram(Tool tool, List<DataStruct> dataStructsList)
 		{
-			String date = "";
+			String fileName = "";
 			// This flag chooses between the GRAPH_ and CHART_ data blocks below and whether the
 			// parameter and result tables are written at all.
 			Boolean isOnLine = Chart.new_Chart(tool);
@@ -58,10 +58,10 @@ namespace toolmanager.Frontend
 
 				// The program number of the first run, or "first-last" for several runs, is used
 				// both as the default file name and as the name of the comparison chart sheet.
-				date = dataStructsList[0].getGuiParameter("OPT_PROG_NUMBER").textValue;
+				fileName = dataStructsList[0].getGuiParameter("OPT_PROG_NUMBER").textValue;
 				if (dataStructsList.Count > 1)
 				{
-					date = date + "-" + dataStructsList[dataStructsList.Count - 1].getGuiParameter("OPT_PROG_NUMBER").textValue;
+					fileName = fileName + "-" + dataStructsList[dataStructsList.Count - 1].getGuiParameter("OPT_PROG_NUMBER").textValue;
 					Excel.Worksheet xlWorkSheetx = xlWorkBook.Sheets[1];
 					// The comparison chart is created on sheet 1 before any run sheet exists, so
 					// every run can add a series to it inside the loop.
@@ -281,30 +281,30 @@ namespace toolmanager.Frontend
 								// get a block.
 								for (int i = 0; i < 6; i++)
 								{
-									Boolean prasent = false;
+									Boolean present = false;
 									switch (i)
 									{
 										case 0:
-											if (dataStruct.getGuiParameter("STEP0_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP0_PRESENT").numberValue == 1) present = true;
 											break;
 										case 1:
-											if (dataStruct.getGuiParameter("STEP1_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP1_PRESENT").numberValue == 1) present = true;
 											break;
 										case 2:
-											if (dataStruct.getGuiParameter("STEP2_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP2_PRESENT").numberValue == 1) present = true;
 											break;
 										case 3:
-											if (dataStruct.getGuiParameter("STEP3_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP3_PRESENT").numberValue == 1) present = true;
 											break;
 										case 4:
-											if (dataStruct.getGuiParameter("STEP4_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP4_PRESENT").numberValue == 1) present = true;
 											break;
 										case 5:
-											if (dataStruct.getGuiParameter("STEP5_PRESENT").numberValue == 1) prasent = true;
+											if (dataStruct.getGuiParameter("STEP5_PRESENT").numberValue == 1) present = true;
 											break;
 									}
 
-									if (prasent == true)
+									if (present == true)
 									{
 										yStart = yStart + 2;
 										yStartST = yStart;
@@ -1167,8 +1167,8 @@ namespace toolmanager.Frontend
 				if (chartsToCreate != null && dataStructsList.Count > 1)
 				{
 					// The comparison chart moves from sheet 1 to its own chart sheet, named after
-					// the program number range in date.
-					chartsToCreate.Location(Excel.XlChartLocation.xlLocationAsNewSheet, date);
+					// the program number range in fileName.
+					chartsToCreate.Location(Excel.XlChartLocation.xlLocationAsNewSheet, fileName);
 					// Suppresses Excel's delete confirmation for the sheet below. Alerts are
 					// switched back on right after so later prompts still appear.
 					xlApp.DisplayAlerts = false;
@@ -1177,7 +1177,7 @@ namespace toolmanager.Frontend
 				}
 
 				Microsoft.Win32.SaveFileDialog saveFileDialog1 = new Microsoft.Win32.SaveFileDialog();
-				saveFileDialog1.FileName = date;
+				saveFileDialog1.FileName = fileName;
 				// Offers both file extensions. The workbook is saved under the path the user
 				// picks.
 				saveFileDialog1.Filter = "*.xls|*.xls|*.xlsx|*.xlsx";

@@ -322,7 +322,7 @@ namespace toolmanager.Frontend
 
                             // Invoke blocks this thread until the UI thread returns the selected
                             // row.
-                            int tSIL = (int)App.mainFrame.Dispatcher.Invoke(DispatcherPriority.DataBind,
+                            int selectedIndex = (int)App.mainFrame.Dispatcher.Invoke(DispatcherPriority.DataBind,
                                                                               new Func<int>(() =>
                                                                               {
                                                                                   return proParam.ScrewsListBox.SelectedIndex;
@@ -330,7 +330,7 @@ namespace toolmanager.Frontend
                             
                             // For the selected row, the selection handler is run on the UI thread
                             // to redraw it; other rows only get their calculation queued.
-                            if (i == tSIL)
+                            if (i == selectedIndex)
                             {
                                 proParam.Dispatcher.Invoke(DispatcherPriority.DataBind, new Action(() => {proParam.ScrewsListBox_SelectionChanged(proParam.ScrewsListBox, null);}));
                             }

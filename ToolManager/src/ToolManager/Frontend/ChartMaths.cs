@@ -175,11 +175,11 @@ namespace toolmanager.Frontend
 
                 int stepOffset = winkelNullpunkt;
 
-                for (int iiii = 0; iiii < delList_kij.Count; iiii++)
+                for (int index = 0; index < delList_kij.Count; index++)
                 {
                     if (delList_kij != null)
                     {
-                        stepOffset = delList_kij[iiii];
+                        stepOffset = delList_kij[index];
                     }
                     // The x axis is in thousandths of the raw time units.
                     dataList_X.Add(stepOffset / 1000d);

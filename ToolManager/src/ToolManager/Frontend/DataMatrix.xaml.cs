@@ -55,17 +55,17 @@ namespace toolmanager.Frontend
                 // 209,209,209 is the border colour #FFD1D1D1, so the code blends into the dialog
                 // instead of showing a differently coloured box.
                 options.BackColor = System.Drawing.Color.FromArgb(255, 209,209,209 ); ;
-                var temp = encoder.EncodeImage(barcodeString, options);
-                IntPtr hBitmap = temp.GetHbitmap();
-                var temp2 = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                var bitmap = encoder.EncodeImage(barcodeString, options);
+                IntPtr hBitmap = bitmap.GetHbitmap();
+                var barcodeImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                         hBitmap,
                         IntPtr.Zero,
                         Int32Rect.Empty,
                         BitmapSizeOptions.FromEmptyOptions());
                 DeleteObject(hBitmap);
-                temp.Dispose();
+                bitmap.Dispose();
 
-                BarcodeImage.Source = temp2;
+                BarcodeImage.Source = barcodeImage;
             }
             catch (Exception exc)
             { 

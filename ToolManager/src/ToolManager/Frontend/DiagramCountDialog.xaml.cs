@@ -160,11 +160,11 @@ namespace toolmanager.Frontend
         {
             frame = new DispatcherFrame();
             App.mainWindow.MainGrid.Children.Add(this);
-            bool ttmp = App.mainFrame.backGroundView;
+            bool oldBackGroundView = App.mainFrame.backGroundView;
             App.mainFrame.backGroundView = true;
             Dispatcher.PushFrame(frame);
             this.Visibility = Visibility.Collapsed;
-            App.mainFrame.backGroundView = ttmp;
+            App.mainFrame.backGroundView = oldBackGroundView;
             App.mainWindow.MainGrid.Children.Remove(this);
         }
 

@@ -76,7 +76,7 @@ namespace toolmanager.Frontend
             App.mainWindow.MainGrid.Children.Add(this);
 
             // Hintergrundansicht soll nicht gerendert werden
-            bool tempBackGoundView = App.mainFrame.backGroundView;
+            bool tempBackGroundView = App.mainFrame.backGroundView;
             App.mainFrame.backGroundView = true;
 
             Dispatcher.PushFrame(frame);
@@ -84,7 +84,7 @@ namespace toolmanager.Frontend
             this.Visibility = Visibility.Collapsed;
 
             // Hintergrundansicht darf wieder gerendert werden 
-            App.mainFrame.backGroundView = tempBackGoundView;
+            App.mainFrame.backGroundView = tempBackGroundView;
             App.mainWindow.MainGrid.Children.Remove(this);
         }
 

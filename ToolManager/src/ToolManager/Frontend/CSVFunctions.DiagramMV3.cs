@@ -332,8 +332,8 @@ namespace toolmanager.Frontend
                         series = (excel.Series)jobChart.SeriesCollection(seriesCreated);
                         series.XValues = raTime;
                         series.Format.Line.ForeColor.RGB = 0x008000;
-                        // If no voltage is present, the primary axis still has no title from line
-                        // 244, so temperature sets the title instead of appending to it.
+                        // If no voltage is present, the primary axis still has no title, as set
+                        // above, so temperature sets the title instead of appending to it.
                         if (valueAxis_Y.HasTitle == false)
                         {
                             valueAxis_Y.HasTitle = true;

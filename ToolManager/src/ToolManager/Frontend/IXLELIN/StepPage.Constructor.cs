@@ -80,7 +80,7 @@ namespace toolmanager.Frontend.IXLELIN
             // MSwitchTriggerState starts at 0, so the MSwitch power button below is always
             // switched off when the page opens.
             MSwitchPanel.Visibility = Visibility.Hidden;
-            MSwitchTriggerState = 0;
+            MSwitchTriggerState = Disable;
             // In current mode the current triggers IO and IA are forced off in the step itself.
             // This happens before their bindings are set up, so the buttons open as off.
             if (currentInsteadOfTorque)
@@ -464,7 +464,7 @@ namespace toolmanager.Frontend.IXLELIN
             percentCurrentActiveBinding.Source = PercentCurrentButton;
             this.SetBinding(percentCurrentActiveProperty, percentCurrentActiveBinding);
 
-            MSwitchPowerButton.PowerIsOn = (MSwitchTriggerState == 1) ? true : false;
+            MSwitchPowerButton.PowerIsOn = (MSwitchTriggerState == Triggered) ? true : false;
 
 
 

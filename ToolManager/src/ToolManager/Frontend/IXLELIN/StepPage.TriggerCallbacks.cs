@@ -24,7 +24,7 @@ namespace toolmanager.Frontend.IXLELIN
             {
                 // State 1 means a torque-only start. In that case no stop trigger may stay set, so
                 // all five are cleared, MA included.
-                if (stepPage.MSwitchTriggerState == 1)  // when torque only start is selected
+                if (stepPage.MSwitchTriggerState == Triggered)  // when torque only start is selected
                 {
                     stepPage.step.getGuiParameter("MA").numberValue = 0;
                     stepPage.step.getGuiParameter("WA").numberValue = 0;
@@ -85,7 +85,7 @@ namespace toolmanager.Frontend.IXLELIN
             if ((int)e.NewValue == 1)
             {
                 // When torque only start is selected -> MA deselect
-                if ((stepPage.MSwitchTriggerState == 1) && (!stepPage.multipleTriggers))
+                if ((stepPage.MSwitchTriggerState == Triggered) && (!stepPage.multipleTriggers))
                 {
                     // A torque-only start rejects MA by writing it back to 0. That write re-enters
                     // this handler with a value of 0 while the counter is still raised. The early
@@ -148,7 +148,7 @@ namespace toolmanager.Frontend.IXLELIN
 
                 // MO is re-selected only when the switch state is 0. This keeps a torque stop
                 // condition present after MA is removed.
-                if ((stepPage.step.getGuiParameter("MO").numberValue == 0)   && (stepPage.MSwitchTriggerState == 0))
+                if ((stepPage.step.getGuiParameter("MO").numberValue == 0)   && (stepPage.MSwitchTriggerState == Disable))
                 {
                     stepPage.step.getGuiParameter("MO").numberValue = 1;
                 }
@@ -175,7 +175,7 @@ namespace toolmanager.Frontend.IXLELIN
             if ((int)e.NewValue == 1)
             {
                 // when torque only start is selected -> WA deselect
-                if ((stepPage.MSwitchTriggerState == 1) && (!stepPage.multipleTriggers))
+                if ((stepPage.MSwitchTriggerState == Triggered) && (!stepPage.multipleTriggers))
                 {
                     // The early-return path decrements the counter itself, for the same re-entry
                     // reason as in the MA handler.
@@ -231,7 +231,7 @@ namespace toolmanager.Frontend.IXLELIN
                     stepPage.PercentAngleButton.PowerIsOn = false;
                 }
 
-                if ((stepPage.step.getGuiParameter("WO").numberValue == 0) && (stepPage.MSwitchTriggerState == 0))
+                if ((stepPage.step.getGuiParameter("WO").numberValue == 0) && (stepPage.MSwitchTriggerState == Disable))
                 {
                     stepPage.step.getGuiParameter("WO").numberValue = 1;
                 }
@@ -255,7 +255,7 @@ namespace toolmanager.Frontend.IXLELIN
             if ((int)e.NewValue == 1)
             {
                 // wenn MSwitchTrigger selected -> IA deselect
-                if ((stepPage.MSwitchTriggerState == 1) && (!stepPage.multipleTriggers))
+                if ((stepPage.MSwitchTriggerState == Triggered) && (!stepPage.multipleTriggers))
                 {
                     // The early-return path decrements the counter itself, for the same re-entry
                     // reason as in the MA handler.
@@ -303,7 +303,7 @@ namespace toolmanager.Frontend.IXLELIN
                     stepPage.PercentCurrentButton.PowerIsOn = false;
                 }
 
-                if ((stepPage.step.getGuiParameter("IO").numberValue == 0) && (stepPage.MSwitchTriggerState == 0))
+                if ((stepPage.step.getGuiParameter("IO").numberValue == 0) && (stepPage.MSwitchTriggerState == Disable))
                 {
                     stepPage.step.getGuiParameter("IO").numberValue = 1;
                 }
@@ -343,7 +343,7 @@ namespace toolmanager.Frontend.IXLELIN
             if ((int)e.NewValue == 1)
             {
                 // wenn MSwitchTrigger selected -> GA deselect
-                if ((stepPage.MSwitchTriggerState == 1) && (!stepPage.multipleTriggers))
+                if ((stepPage.MSwitchTriggerState == Triggered) && (!stepPage.multipleTriggers))
                 {
                     // The early-return path decrements the counter itself, for the same re-entry
                     // reason as in the MA handler.
@@ -402,7 +402,7 @@ namespace toolmanager.Frontend.IXLELIN
             if ((int)e.NewValue == 1)
             {
                 // when MSwitchTrigger is selected -> TA deselekt
-                if ((stepPage.MSwitchTriggerState == 1) && (!stepPage.multipleTriggers))
+                if ((stepPage.MSwitchTriggerState == Triggered) && (!stepPage.multipleTriggers))
                 {
                     // The early-return path decrements the counter itself, for the same re-entry
                     // reason as in the MA handler.
@@ -453,7 +453,7 @@ namespace toolmanager.Frontend.IXLELIN
             {
                 // When TA is cleared, TO is restored, but only when the switch state is 0. This
                 // matches the MA/MO, WA/WO and IA/IO pairs.
-                if ((stepPage.step.getGuiParameter("TO").numberValue == 0) && (stepPage.MSwitchTriggerState == 0))
+                if ((stepPage.step.getGuiParameter("TO").numberValue == 0) && (stepPage.MSwitchTriggerState == Disable))
                 {
                     stepPage.step.getGuiParameter("TO").numberValue = 1;
                 }
@@ -513,7 +513,7 @@ namespace toolmanager.Frontend.IXLELIN
             {
                 // MS is cleared only when none of WA, WO, the W rate, MU or MA is still active.
                 // Any one of them keeps MS set.
-                if (stepPage.WATriggerState == 0 && stepPage.WOTriggerState == 0 && stepPage.WisRateState == 0 && stepPage.MUTriggerState == 0 && stepPage.MATriggerState == 0)
+                if (stepPage.WATriggerState == Disable && stepPage.WOTriggerState == Disable && stepPage.WisRateState == Disable && stepPage.MUTriggerState == Disable && stepPage.MATriggerState == Disable)
                 {
                     stepPage.step.getGuiParameter("MS").numberValue = 0;
                 }
@@ -767,13 +767,13 @@ namespace toolmanager.Frontend.IXLELIN
 
         private static void UpdateRateElements(StepPage stepPage)
         {
-            if (stepPage.TisRateState == 1)
+            if (stepPage.TisRateState == Triggered)
             {
-                if (stepPage.MisRateState == 1 || stepPage.IisRateState == 1)
+                if (stepPage.MisRateState == Triggered || stepPage.IisRateState == Triggered)
                 {
                     // M (or I) together with W shows MWT whether or not T is set, so T does not
                     // change this case.
-                    if (stepPage.WisRateState == 1)
+                    if (stepPage.WisRateState == Triggered)
                     {
                         stepPage.T_overlap.Visibility = Visibility.Collapsed;
                         stepPage.M_overlap.Visibility = Visibility.Collapsed;
@@ -792,7 +792,7 @@ namespace toolmanager.Frontend.IXLELIN
                         stepPage.MWT_overlap.Visibility = Visibility.Collapsed;
                     }
                 }
-                else if (stepPage.WisRateState == 1)
+                else if (stepPage.WisRateState == Triggered)
                 {
                     stepPage.T_overlap.Visibility = Visibility.Collapsed;
                     stepPage.M_overlap.Visibility = Visibility.Collapsed;
@@ -813,9 +813,9 @@ namespace toolmanager.Frontend.IXLELIN
             }
             else
             {
-                if (stepPage.MisRateState == 1 || stepPage.IisRateState == 1)
+                if (stepPage.MisRateState == Triggered || stepPage.IisRateState == Triggered)
                 {
-                    if (stepPage.WisRateState == 1)
+                    if (stepPage.WisRateState == Triggered)
                     {
                         stepPage.T_overlap.Visibility = Visibility.Collapsed;
                         stepPage.M_overlap.Visibility = Visibility.Collapsed;
@@ -834,7 +834,7 @@ namespace toolmanager.Frontend.IXLELIN
                         stepPage.MWT_overlap.Visibility = Visibility.Collapsed;
                     }
                 }
-                else if (stepPage.WisRateState == 1)
+                else if (stepPage.WisRateState == Triggered)
                 {
                     stepPage.T_overlap.Visibility = Visibility.Collapsed;
                     stepPage.M_overlap.Visibility = Visibility.Collapsed;
@@ -859,7 +859,7 @@ namespace toolmanager.Frontend.IXLELIN
         {
             StepPage stepPage = (StepPage)obj;
 
-            if (stepPage.MisRateState == 1)
+            if (stepPage.MisRateState == Triggered)
             {
                 stepPage.step.getGuiParameter("VALUE_MO_IXLELIN").numberValue = (int)e.NewValue;
             }
@@ -869,7 +869,7 @@ namespace toolmanager.Frontend.IXLELIN
         {
             StepPage stepPage = (StepPage)obj;
 
-            if (stepPage.WisRateState == 1)
+            if (stepPage.WisRateState == Triggered)
             {
                 stepPage.step.getGuiParameter("VALUE_WO_IXLELIN").numberValue = (int)e.NewValue;
             }
@@ -879,7 +879,7 @@ namespace toolmanager.Frontend.IXLELIN
         {
             StepPage stepPage = (StepPage)obj;
 
-            if (stepPage.TisRateState == 1)
+            if (stepPage.TisRateState == Triggered)
             {
                 stepPage.step.getGuiParameter("VALUE_TO").numberValue = (int)e.NewValue;
             }
@@ -889,7 +889,7 @@ namespace toolmanager.Frontend.IXLELIN
         {
             StepPage stepPage = (StepPage)obj;
 
-            if (stepPage.IisRateState == 1)
+            if (stepPage.IisRateState == Triggered)
             {
                 stepPage.step.getGuiParameter("VALUE_IO").numberValue = (int)e.NewValue;
             }

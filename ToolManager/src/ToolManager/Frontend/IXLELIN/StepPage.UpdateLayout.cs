@@ -364,7 +364,7 @@ namespace toolmanager.Frontend.IXLELIN
       {
           stepPage.IpPanel.OpacityMask = new SolidColorBrush(Color.FromArgb(95, 0, 0, 0));
           stepPage.IpValuePanel.IsEnabled = false;
-          if (stepPage.MATriggerState == 1)
+          if (stepPage.MATriggerState == Triggered)
           {
               stepPage.MsetCanvas.Visibility = Visibility.Visible;
           }
@@ -414,7 +414,7 @@ namespace toolmanager.Frontend.IXLELIN
           stepPage.IzValuePanel.IsEnabled = false;
           // The same M limit condition as the MAx block. It keeps the shared marker visible if the
           // M limit still needs it.
-          if(stepPage.MOTriggerState == 1 && ((stepPage.MATriggerState == Disable && stepPage.MisRateState == Disable)
+          if(stepPage.MOTriggerState == Triggered && ((stepPage.MATriggerState == Disable && stepPage.MisRateState == Disable)
           || (stepPage.MATriggerState == Triggered && stepPage.UnscrewModeState)))
           {
               stepPage.MGr_Base.Visibility = Visibility.Visible;

@@ -151,7 +151,7 @@ namespace toolmanager.Parameter
                         case "kForce":
                             // dmsDistribution 0 means the DMS flag is taken from the current tool
                             // rather than from this struct.
-                            if ((byte)(dataStruct.dmsDistribution) == 0)
+                            if (dataStruct.dmsDistribution == DMS.GLOBAL)
                             {
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
                                     if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
@@ -271,7 +271,7 @@ namespace toolmanager.Parameter
                     case "kForce":
                         // This needs App.ccurrentTool to be non-null here, unlike
                         // updateTextBoxString, which checks for it.
-                        if ((byte)(dataStruct.dmsDistribution) == 0)
+                        if (dataStruct.dmsDistribution == DMS.GLOBAL)
                         {
                             if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
                                 if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
@@ -363,7 +363,7 @@ namespace toolmanager.Parameter
                         }
                         break;
                     case "kForce":
-                        if ((byte)(dataStruct.dmsDistribution) == 0)
+                        if (dataStruct.dmsDistribution == DMS.GLOBAL)
                         {
                             if (App.ccurrentTool != null
                                 && ((App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2) 

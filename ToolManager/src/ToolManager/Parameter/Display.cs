@@ -79,7 +79,7 @@ namespace toolmanager.Parameter
                     return ((temperature - 7.5)*40 / 21);
                 case TEMPERATURE.DELISLE:
                     // Inverse of the Delisle formula: 150 gives 100 - 100 = 0 °C.
-                    return (100-(temperature)/(1.5));
+                    return (100-temperature/1.5);
                 case TEMPERATURE.NEWTON:
                     return (temperature / 0.33);
                 default:

@@ -290,7 +290,7 @@ namespace toolmanager.Parameter
                     case "Way":
                         return Display.calculateDisplayWay(displayValue);
                 }
-                return (displayValue);
+                return displayValue;
             }
             set
             {

@@ -1170,7 +1170,7 @@ namespace toolmanager.Threads
                     // amount, so the next read starts its progress from this base.
                     tempTool.environment.estimateStructs -= tempTool.environment.completeStructs;       // korrigierung damit der Wert trotz geschätzten Strukturen stimmt
                     tempTool.environment.completeStructs -= tempTool.environment.completeStructs;
-                    threadHelper.addLog("Strukturen im Hash: " + (tempTool.dataStructsHash.Count));
+                    threadHelper.addLog("Strukturen im Hash: " + tempTool.dataStructsHash.Count);
                 }
                 #endregion
 

@@ -309,8 +309,8 @@ namespace toolmanager.Frontend.RENRILOR
             // These lookups also run when an index is still -1 or 6. Those results are never used,
             // because the matching button is disabled below. Here the program number is taken from
             // numberValue.
-            previousStep = (DataStruct)tool.dataStructsHash["PROGRAM_STEP_PRIV" + ":" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + (prevStepIndex).ToString()];
-            nextStep = (DataStruct)tool.dataStructsHash["PROGRAM_STEP_PRIV" + ":" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + (nextStepIndex).ToString()];
+            previousStep = (DataStruct)tool.dataStructsHash["PROGRAM_STEP_PRIV" + ":" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + prevStepIndex.ToString()];
+            nextStep = (DataStruct)tool.dataStructsHash["PROGRAM_STEP_PRIV" + ":" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + nextStepIndex.ToString()];
 
             if(prevStepIndex != -1)
             {

@@ -620,9 +620,9 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             else
             {
                 // if the string is longer than startpos, return substring from startpos to last char
-                if (l > (startpos) && l < (startpos + len))
+                if (l > startpos && l < (startpos + len))
                 {
-                    res = ((String)value).Substring(startpos, l - (startpos));
+                    res = ((String)value).Substring(startpos, l - startpos);
                 }
             }
             return new object[] { res, ((string)value).Length, startpos, len };

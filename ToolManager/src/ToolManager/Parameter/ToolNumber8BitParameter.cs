@@ -36,7 +36,7 @@ namespace toolmanager.Parameter
                     invaliValue -= 256;
                 if (invaliValue <= max && invaliValue >= min)
                 {
-                    data = (int)invaliValue;
+                    data = invaliValue;
                     updateTextBoxString();
                 }
                 else

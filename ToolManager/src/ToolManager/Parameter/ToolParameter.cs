@@ -110,7 +110,7 @@ namespace toolmanager.Parameter
         {
             ToolParameter copy = (ToolParameter)this.MemberwiseClone();
             copy.PropertyChanged = null;
-            return (object)copy;
+            return copy;
         }
 
         public Binding getBindigTextValue()

@@ -1158,7 +1158,7 @@ namespace toolmanager.Threads
                                 {
                                     ToolParameter value = (ToolParameter)param.Value;
 
-                                    if (element.GuiParameterHash[(Object)value.name] != null)
+                                    if (element.GuiParameterHash[value.name] != null)
                                     {
                                         if (value.GetType() != typeof(ToolBitParameter))
                                         {
@@ -1810,7 +1810,7 @@ namespace toolmanager.Threads
                                 {
                                     ToolParameter value = (ToolParameter)param.Value;
 
-                                    if (element.GuiParameterHash[(Object)value.name] != null)
+                                    if (element.GuiParameterHash[value.name] != null)
                                     {
                                         if (value.GetType() != typeof(ToolBitParameter))
                                         {
@@ -1997,7 +1997,7 @@ namespace toolmanager.Threads
                                 {
                                     ToolParameter value = (ToolParameter)param.Value;
 
-                                    if (element.GuiParameterHash[(Object)value.name] != null)
+                                    if (element.GuiParameterHash[value.name] != null)
                                     {
                                         if (value.GetType() != typeof(ToolBitParameter) && value.name != "OPT_PROG_NUMBER")
                                         {
@@ -2284,7 +2284,7 @@ namespace toolmanager.Threads
                                 foreach (DictionaryEntry paramLoop in addElement.GuiParameterHash)
                                 {
                                     ToolParameter value = (ToolParameter)paramLoop.Value;
-                                    if (element.GuiParameterHash[(Object)value.name] != null)
+                                    if (element.GuiParameterHash[value.name] != null)
                                     {
                                         if (value.GetType() != typeof(ToolBitParameter) && value.name != "OPT_PROG_NUMBER")
                                         {
@@ -2384,7 +2384,7 @@ namespace toolmanager.Threads
                                         }
                                         foreach (ToolParameter addE in addElement.TGparameter)
                                         {
-                                            if (element.GuiParameterHash[(Object)addE.name] != null)
+                                            if (element.GuiParameterHash[addE.name] != null)
                                             {
                                                 element.getGuiParameter(addE.name).telegramValue = addE.telegramValue;
                                             }
@@ -2588,7 +2588,7 @@ namespace toolmanager.Threads
                                     //Datenstruktur kopieren
                                     foreach (ToolParameter addE in addElement.TGparameter)
                                     {
-                                        if (element.GuiParameterHash[(Object)addE.name] != null)
+                                        if (element.GuiParameterHash[addE.name] != null)
                                         {
                                             switch (tool.toolType)
                                             {

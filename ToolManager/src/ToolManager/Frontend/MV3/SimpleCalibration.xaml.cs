@@ -952,7 +952,7 @@ namespace toolmanager.Frontend.MV3
             int timeoutCounter = 50;
             try
             {
-                DataStruct dataStruct_Finish = (DataStruct)dataStruct;
+                DataStruct dataStruct_Finish = dataStruct;
                 DataStruct dataStruct_Work   = (DataStruct)dataStruct_Finish.Clone();
 
                 // The original is marked as synchronized so the regular write path does not send

@@ -1648,7 +1648,7 @@ namespace toolmanager.Parameter
 
                 }));
 
-                bool veonTv = false;
+                bool toolNetworkConnected = false;
 
                 // foundedTools is replaced at the start, so readers see an empty list during the
                 // search.
@@ -1738,7 +1738,7 @@ namespace toolmanager.Parameter
 
                                         if (con.name == App.configurationEtc.toolNetworkIPAddress + ":8000")
                                         {
-                                            veonTv = true;
+                                            toolNetworkConnected = true;
                                         }
                                     }
                                 }
@@ -1754,7 +1754,7 @@ namespace toolmanager.Parameter
 
                     try
                     {
-                        if (!veonTv)
+                        if (!toolNetworkConnected)
                         {
                             Ping ping = new Ping();
                             IPAddress ipAdress = App.configurationEtc.toolNetworkIPAddress;

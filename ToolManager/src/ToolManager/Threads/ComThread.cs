@@ -1709,7 +1709,7 @@ namespace toolmanager.Threads
 
                                 int columCount = addElement.getGuiParameter("COLUMN_COUNT").numberValue;
                                 int columView = addElement.getGuiParameter("COLUMN_VIEW").numberValue;
-                                bool daveoyFactor = columCount == 6 && columView == 6;
+                                bool sixthColumnIsAngle = columCount == 6 && columView == 6;
 
                                 if (columCount > 6)
                                     throw new Exception("Anzahl der Spalten in der Grafik > 6");
@@ -1721,7 +1721,7 @@ namespace toolmanager.Threads
                                     ushort ub = chartBuffer[getByte + 1];
                                     ushort ua = chartBuffer[getByte];
                                     int chartValue = 0;
-                                    if (countTemp % columCount == 1 || (daveoyFactor && countTemp % columCount == 5))
+                                    if (countTemp % columCount == 1 || (sixthColumnIsAngle && countTemp % columCount == 5))
                                     {
                                         chartValue = (ushort)(ub << 8 | ua);
                                     }
@@ -1776,7 +1776,7 @@ namespace toolmanager.Threads
                                 winList2 = new List<Int32>();
                                 winMult = 0;
 
-                                if (ueberwachungsList.Count != 0 && daveoyFactor)
+                                if (ueberwachungsList.Count != 0 && sixthColumnIsAngle)
                                 {
                                     winList2.Add(ueberwachungsList[0] + winMult);
                                     for (int w = 1; w < ueberwachungsList.Count; w++)
@@ -2276,8 +2276,8 @@ namespace toolmanager.Threads
 
                                 for (int i = 0; i < mv7[0].Count; i++)
                                 {
-                                    string hjk = "Wert Nr.: " + (i+1).ToString("00000") + "    \t" + mv7[0][i].ToString("0").PadLeft(10) + mv7[1][i].ToString("0").PadLeft(10) + mv7[2][i].ToString("0").PadLeft(10) + mv7[3][i].ToString("0").PadLeft(10) + mv7[4][i].ToString("0").PadLeft(10) + mv7[5][i].ToString("0").PadLeft(10) + mv7[6][i].ToString("0").PadLeft(10);
-                                    Trace.WriteLine(hjk);
+                                    string line = "Wert Nr.: " + (i+1).ToString("00000") + "    \t" + mv7[0][i].ToString("0").PadLeft(10) + mv7[1][i].ToString("0").PadLeft(10) + mv7[2][i].ToString("0").PadLeft(10) + mv7[3][i].ToString("0").PadLeft(10) + mv7[4][i].ToString("0").PadLeft(10) + mv7[5][i].ToString("0").PadLeft(10) + mv7[6][i].ToString("0").PadLeft(10);
+                                    Trace.WriteLine(line);
                                 }
                                 element.optionalData = mv7;
 

@@ -925,22 +925,22 @@ namespace toolmanager.Threads
                             }
                             // program_record always has 100 entries on this path, because it was
                             // filled just above under the same tool type.
-                            for (int Iida = 0; Iida < 100; Iida++)
+                            for (int programNumber = 0; programNumber < 100; programNumber++)
                             {
-                                if (tempTool.program_record[Iida].numberValue == 1)
+                                if (tempTool.program_record[programNumber].numberValue == 1)
                                 {
-                                    tempTool.addNewStruct("PROGRAM_SELECT_PRIV:" + Iida, tempDataprogram);
-                                    tempTool.addNewStruct("MEASURE_DATA_PRIV:" + Iida, tempDataprogram);
-                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + Iida + ":0", tempDataprogram);
-                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + Iida + ":1", tempDataprogram);
-                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + Iida + ":2", tempDataprogram);
-                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + Iida + ":3", tempDataprogram);
-                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + Iida + ":4", tempDataprogram);
-                                    tempTool.addNewStruct("WINDOWA_PRIV:" + Iida + ":0", tempDataprogram);
-                                    tempTool.addNewStruct("WINDOWA_PRIV:" + Iida + ":1", tempDataprogram);
-                                    tempTool.addNewStruct("WINDOWA_PRIV:" + Iida + ":2", tempDataprogram);
-                                    tempTool.addNewStruct("WINDOWA_PRIV:" + Iida + ":3", tempDataprogram);
-                                    tempTool.addNewStruct("WINDOWB_PRIV:" + Iida, tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_SELECT_PRIV:" + programNumber, tempDataprogram);
+                                    tempTool.addNewStruct("MEASURE_DATA_PRIV:" + programNumber, tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + programNumber + ":0", tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + programNumber + ":1", tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + programNumber + ":2", tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + programNumber + ":3", tempDataprogram);
+                                    tempTool.addNewStruct("PROGRAM_STEP_PRIV:" + programNumber + ":4", tempDataprogram);
+                                    tempTool.addNewStruct("WINDOWA_PRIV:" + programNumber + ":0", tempDataprogram);
+                                    tempTool.addNewStruct("WINDOWA_PRIV:" + programNumber + ":1", tempDataprogram);
+                                    tempTool.addNewStruct("WINDOWA_PRIV:" + programNumber + ":2", tempDataprogram);
+                                    tempTool.addNewStruct("WINDOWA_PRIV:" + programNumber + ":3", tempDataprogram);
+                                    tempTool.addNewStruct("WINDOWB_PRIV:" + programNumber, tempDataprogram);
                                 }
                                 else
                                 {

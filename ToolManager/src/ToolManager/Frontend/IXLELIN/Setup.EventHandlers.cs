@@ -64,11 +64,11 @@ namespace toolmanager.Frontend.IXLELIN
             string writeRequestString="";
             string readRequestString="";
 
-            int mor_counter = 0;
+            int fieldIndex = 0;
             foreach (ToolParameter tg in wlanSettings.TGparameter)
             {
-                if (mor_counter < 9)
-                    if (mor_counter == 4)
+                if (fieldIndex < 9)
+                    if (fieldIndex == 4)
                     {
                         writeRequestString += "WLANX;";
                     }
@@ -77,7 +77,7 @@ namespace toolmanager.Frontend.IXLELIN
                 else
                     readRequestString += tg.telegramValue + ";";
 
-                mor_counter++;
+                fieldIndex++;
             }
 
             if (readRequestString.Length > 0)
@@ -158,10 +158,10 @@ namespace toolmanager.Frontend.IXLELIN
                     {
                         foreach (DictionaryEntry myDE in ((DataStruct)structDesc.Value).GuiParameterHash)
                         {
-                            ToolParameter mor_gui_parameter = (ToolParameter)myDE.Value;
-                            if (mor_gui_parameter.GetType() == typeof(ToolNumberParameter))
+                            ToolParameter parameter = (ToolParameter)myDE.Value;
+                            if (parameter.GetType() == typeof(ToolNumberParameter))
                             {
-                                ToolNumberParameter tmpPPM = ((ToolNumberParameter)mor_gui_parameter);
+                                ToolNumberParameter tmpPPM = ((ToolNumberParameter)parameter);
                                 if (tmpPPM.type == "Torque")
                                 {
                                     tmpPPM.updateTextBoxString();
@@ -317,21 +317,21 @@ namespace toolmanager.Frontend.IXLELIN
 
             mor_setup.TGBlockPRCheckbox.Visibility = Visibility.Hidden;
 
-            string mor_jidentifikaionstring = "";
+            string typeCode = "";
             try
             {
-                mor_jidentifikaionstring = ToolInfo.calcType((string)e.NewValue);
+                typeCode = ToolInfo.calcType((string)e.NewValue);
             }
             catch
             {
             }
 
-            if (mor_jidentifikaionstring == "L"
-                || mor_jidentifikaionstring == "P"
-                || mor_jidentifikaionstring == "PF"
-                || mor_jidentifikaionstring == "PS"
-                || mor_jidentifikaionstring == "LF"
-                || mor_jidentifikaionstring == "LS")
+            if (typeCode == "L"
+                || typeCode == "P"
+                || typeCode == "PF"
+                || typeCode == "PS"
+                || typeCode == "LF"
+                || typeCode == "LS")
             {
                 try
                 {
@@ -346,9 +346,9 @@ namespace toolmanager.Frontend.IXLELIN
 
                             mor_setup.CommunicationTabItem.Visibility = Visibility.Collapsed;
 
-                            if (mor_jidentifikaionstring == "L"
-                                || mor_jidentifikaionstring == "LF"
-                                || mor_jidentifikaionstring == "LS")
+                            if (typeCode == "L"
+                                || typeCode == "LF"
+                                || typeCode == "LS")
                             {
                                 mor_setup.PowerSaveOnCheckBox.Margin = new Thickness(0, 40, 0, 0);
                                 mor_setup.AdvancedToolStackPanel.Visibility = Visibility.Collapsed;
@@ -368,7 +368,7 @@ namespace toolmanager.Frontend.IXLELIN
                                 mor_setup.BasisTabItem.Visibility = Visibility.Collapsed;
                             }
 
-                            if (mor_jidentifikaionstring == "L")
+                            if (typeCode == "L")
                             {
                                 mor_setup.FunctionsTabItem.Visibility = Visibility.Collapsed;
                                 mor_setup.DelayEmptyMessageCheckBox.Visibility = Visibility.Collapsed;
@@ -404,9 +404,9 @@ namespace toolmanager.Frontend.IXLELIN
                             mor_setup.RoamingTabItem.Visibility = Visibility.Collapsed;
                             mor_setup.RadiusTabItem.Visibility = Visibility.Collapsed;
 
-                            if (mor_jidentifikaionstring == "L"
-                                || mor_jidentifikaionstring == "LF"
-                                || mor_jidentifikaionstring == "LS")
+                            if (typeCode == "L"
+                                || typeCode == "LF"
+                                || typeCode == "LS")
                             {
                                 mor_setup.PowerSaveOnCheckBox.Margin = new Thickness(0, 40, 0, 0);
                                 mor_setup.AdvancedToolStackPanel.Visibility = Visibility.Collapsed;
@@ -425,7 +425,7 @@ namespace toolmanager.Frontend.IXLELIN
                                 mor_setup.BasisTabItem.Visibility = Visibility.Collapsed;
                             }
 
-                            if (mor_jidentifikaionstring == "L")
+                            if (typeCode == "L")
                             {
                                 mor_setup.FunctionsTabItem.Visibility = Visibility.Collapsed;
                                 mor_setup.DelayEmptyMessageCheckBox.Visibility = Visibility.Collapsed;
@@ -439,9 +439,9 @@ namespace toolmanager.Frontend.IXLELIN
                                 mor_setup.VibroTabItem.Visibility = Visibility.Collapsed;
                             }
 
-                            if (mor_jidentifikaionstring == "P" 
-                                || mor_jidentifikaionstring == "PF" 
-                                || mor_jidentifikaionstring == "PS")
+                            if (typeCode == "P" 
+                                || typeCode == "PF" 
+                                || typeCode == "PS")
                             {
 
                                 mor_setup.DiagramTabItem.Visibility = Visibility.Visible;
@@ -456,9 +456,9 @@ namespace toolmanager.Frontend.IXLELIN
 
                         case RUNLEVEL.NET_ADMINISTRATOR:
 
-                            if (mor_jidentifikaionstring == "P" 
-                                || mor_jidentifikaionstring == "PF" 
-                                || mor_jidentifikaionstring == "PS")
+                            if (typeCode == "P" 
+                                || typeCode == "PF" 
+                                || typeCode == "PS")
                             {
                                 mor_setup.CommonTabItem.Visibility = Visibility.Visible;
                                 mor_setup.EnergieTabItem.Visibility = Visibility.Collapsed;
@@ -504,7 +504,7 @@ namespace toolmanager.Frontend.IXLELIN
 
                         case RUNLEVEL.GAUGING: // Measurment
 
-                            if (mor_jidentifikaionstring == "LF" || mor_jidentifikaionstring == "PF")
+                            if (typeCode == "LF" || typeCode == "PF")
                             {
                                 mor_setup.AdjustmentTabItem.IsSelected = true;
                                 mor_setup.AdjustmentTabItem.Visibility = Visibility.Visible;
@@ -519,12 +519,12 @@ namespace toolmanager.Frontend.IXLELIN
                             break;
 
                         case RUNLEVEL.SERVICE:
-                            if (mor_jidentifikaionstring == "L" 
-                                || mor_jidentifikaionstring == "P" 
-                                || mor_jidentifikaionstring == "PF" 
-                                || mor_jidentifikaionstring == "PS" 
-                                || mor_jidentifikaionstring == "LF" 
-                                || mor_jidentifikaionstring == "LS")
+                            if (typeCode == "L" 
+                                || typeCode == "P" 
+                                || typeCode == "PF" 
+                                || typeCode == "PS" 
+                                || typeCode == "LF" 
+                                || typeCode == "LS")
                             {
                                 mor_setup.ServiceTabItem.IsSelected = true;
                                 mor_setup.ServiceTabItem.Visibility = Visibility.Visible;

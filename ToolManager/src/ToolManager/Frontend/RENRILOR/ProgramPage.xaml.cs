@@ -200,7 +200,7 @@ namespace toolmanager.Frontend.RENRILOR
             this.measure = measure;
             this.windowB = windowB;
             this.tool = tool;
-            int programNeBurger = this.program.getGuiParameter("OPT_PROG_NUMBER").numberValue;
+            int programNumber = this.program.getGuiParameter("OPT_PROG_NUMBER").numberValue;
            
 
             // The raw parameter tables start hidden; the grids are still bound further down.
@@ -282,14 +282,14 @@ namespace toolmanager.Frontend.RENRILOR
             measeActiveToVisibilityBinding.Converter = new VisibilityToNumber();
             this.IO_NIO_StackPanel.SetBinding(UIElement.VisibilityProperty, measeActiveToVisibilityBinding);
 
-            this.Window0TabItem.Content = new WindowPage1(this.tool, programNeBurger);
+            this.Window0TabItem.Content = new WindowPage1(this.tool, programNumber);
             
             Binding quickstarterBinding = this.tool.getParameter("JOB_PRIV", "PROG_EXE").getBindingNumberValue();
             quickstarterBinding.Converter = new StandardChainNumberToBoolean();
             // The standard-program flag lives in the tool-wide PROG_EXE value, and the converter
             // is given the program number plus 2, so program 0 uses parameter 2 and program 5 uses
             // 7.
-            quickstarterBinding.ConverterParameter = programNeBurger + 2;
+            quickstarterBinding.ConverterParameter = programNumber + 2;
             // Exceptions thrown while converting this value are not reported as validation errors.
             quickstarterBinding.ValidatesOnExceptions = false;
             this.StandardProgramCheckBox.SetBinding(ToggleButton.IsCheckedProperty, quickstarterBinding);
@@ -301,8 +301,8 @@ namespace toolmanager.Frontend.RENRILOR
             // share the RESERVE field of window 3 of this program.
             this.DiagramStartCurrentTextBox.SetBinding(TextBox.TextProperty, this.windowB.getGuiParameter("GRAPH_START_FORCE").getBindigTextValue());
 
-            this.DiagramStartToleranceForceTextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("WINDOWA_PRIV:" + programNeBurger.ToString() + ":3", "RESERVE").getBindigTextValue());
-            this.DiagramStartCurrentToleranceTextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("WINDOWA_PRIV:" + programNeBurger.ToString() + ":3", "RESERVE").getBindigTextValue());
+            this.DiagramStartToleranceForceTextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("WINDOWA_PRIV:" + programNumber.ToString() + ":3", "RESERVE").getBindigTextValue());
+            this.DiagramStartCurrentToleranceTextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("WINDOWA_PRIV:" + programNumber.ToString() + ":3", "RESERVE").getBindigTextValue());
 
             // The after-process time is stored in the program's RESERVE_00 field.
             this.AfterProccessTimeTextBox.SetBinding(TextBox.TextProperty, program.getGuiParameter("RESERVE_00").getBindigTextValue());
@@ -400,21 +400,21 @@ namespace toolmanager.Frontend.RENRILOR
                 Binding eventsDataGridWindow0ListBinding;
                 eventsDataGridWindow0ListBinding = new Binding("parameterDemo")
                 {
-                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":0"] as DataStruct,
+                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":0"] as DataStruct,
                 };
                 dataGridWindow0.SetBinding(DataGrid.ItemsSourceProperty, eventsDataGridWindow0ListBinding);
 
                 Binding eventsDataGridWindow1ListBinding;
                 eventsDataGridWindow1ListBinding = new Binding("parameterDemo")
                 {
-                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":1"] as DataStruct,
+                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":1"] as DataStruct,
                 };
                 dataGridWindow1.SetBinding(DataGrid.ItemsSourceProperty, eventsDataGridWindow1ListBinding);
 
                 Binding eventsDataGridWindow2ListBinding;
                 eventsDataGridWindow2ListBinding = new Binding("parameterDemo")
                 {
-                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":2"] as DataStruct,
+                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":2"] as DataStruct,
                 };
                 dataGridWindow2.SetBinding(DataGrid.ItemsSourceProperty, eventsDataGridWindow2ListBinding);
 
@@ -422,7 +422,7 @@ namespace toolmanager.Frontend.RENRILOR
                 Binding eventsDataGridWindow3ListBinding;
                 eventsDataGridWindow3ListBinding = new Binding("parameterDemo")
                 {
-                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":3"] as DataStruct,
+                    Source = this.tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":3"] as DataStruct,
                 };
                 dataGridWindow3.SetBinding(DataGrid.ItemsSourceProperty, eventsDataGridWindow3ListBinding);
 
@@ -430,10 +430,10 @@ namespace toolmanager.Frontend.RENRILOR
 
                 //this runs hard corded and single time because its a sensationelless overall match for the x values on screen
 
-                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":0"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
-                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":1"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
-                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":2"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
-                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNeBurger.ToString() + ":3"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
+                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":0"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
+                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":1"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
+                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":2"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
+                ((tool.dataStructsHash["WINDOWA_PRIV:" + programNumber.ToString() + ":3"] as DataStruct).getGuiParameter("METHOD_BIT")).numberValue = 2;
             }
             catch { }
             #endregion

@@ -373,15 +373,15 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
             // cleared. A fresh tile for it lets the operator add a program there again.
             if (anzahl == 9)
             {
-                byte testtt = 0;
-                for (testtt = 0; testtt < 10; testtt++)
+                byte freeSlot = 0;
+                for (freeSlot = 0; freeSlot < 10; freeSlot++)
                 {
-                    if (tool.program_record[testtt].numberValue == 0)
+                    if (tool.program_record[freeSlot].numberValue == 0)
                         break;
                 }
                 if (anzahl == 9)
                 {
-                    UIProgram program = new UIProgram(tool, wrapPanel, testtt);
+                    UIProgram program = new UIProgram(tool, wrapPanel, freeSlot);
                     wrapPanel.Children.Add(program);
                 }
             }

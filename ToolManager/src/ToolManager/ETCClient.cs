@@ -83,7 +83,7 @@ namespace toolmanager
 		/// <summary>
 		/// Liefert ob Daten empfangen wurden und im Stream zur verfügung stehen
 		/// </summary>
-		public bool DataIsAvaible {
+		public bool DataIsAvailable {
 
 			get {
 				if (streamReader == null) {

@@ -51,7 +51,7 @@ namespace toolmanager
 
         public override bool DataAvailable
         {
-            get { return etcClient.DataIsAvaible; }
+            get { return etcClient.DataIsAvailable; }
             set { }
         }
 

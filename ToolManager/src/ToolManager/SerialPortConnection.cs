@@ -76,12 +76,12 @@ namespace toolmanager
             set { }
         }
 
-        public int getBoudRate()
+        public int getBaudRate()
         {
             return serialPort.BaudRate;
         }
 
-        public void setBoudRate(int baudRate)
+        public void setBaudRate(int baudRate)
         {
             serialPort.BaudRate = baudRate;
         }

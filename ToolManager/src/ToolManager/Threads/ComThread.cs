@@ -377,10 +377,10 @@ namespace toolmanager.Threads
                                             if (element.dataStructName == "VERSION")
                                             {
                                                 if (tool.connection.GetType() == typeof(SerialPortConnection) &&
-                                                    ((SerialPortConnection)tool.connection).getBoudRate() == 115200)
+                                                    ((SerialPortConnection)tool.connection).getBaudRate() == 115200)
                                                 {
                                                     ((SerialPortConnection)tool.connection).close();
-                                                    ((SerialPortConnection)tool.connection).setBoudRate(38400);
+                                                    ((SerialPortConnection)tool.connection).setBaudRate(38400);
                                                     ((SerialPortConnection)tool.connection).open();
                                                     if (tool.connection.isOpen)
                                                     {

@@ -23,8 +23,8 @@ namespace toolmanager.Parameter
             }
             set
             {
-                int invaliValue;
-                if (!int.TryParse(value, out invaliValue))
+                int newValue;
+                if (!int.TryParse(value, out newValue))
                 {
                     Threads.ThreadingHelper th = new Threads.ThreadingHelper("ToolNumber8BitParameter:telegramValue", null, null);
                     th.addLog("ArgumentOutOfRangeException absichtlich ausgelöst. Parametername: " + name + " Wert: " + value.ToString());
@@ -32,11 +32,11 @@ namespace toolmanager.Parameter
                 }
                 // In signed mode, raw 128..255 are read as -128..-1. Larger raw values are left as
                 // they are and then go through the range check.
-                if (min < 0 && invaliValue >= 0x80)
-                    invaliValue -= 256;
-                if (invaliValue <= max && invaliValue >= min)
+                if (min < 0 && newValue >= 0x80)
+                    newValue -= 256;
+                if (newValue <= max && newValue >= min)
                 {
-                    data = invaliValue;
+                    data = newValue;
                     updateTextBoxString();
                 }
                 else

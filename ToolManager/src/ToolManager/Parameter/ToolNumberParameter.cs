@@ -87,20 +87,20 @@ namespace toolmanager.Parameter
             }
             set
             {
-                double invaliValue;
-                if(double.TryParse(value, NumberStyles.Float,CultureInfo.InvariantCulture, out invaliValue))
+                double newValue;
+                if(double.TryParse(value, NumberStyles.Float,CultureInfo.InvariantCulture, out newValue))
                 {
                     // Converts to the scaled int before the range check, e.g. "12.345" with
                     // decPointPosition 2 becomes 1234.5, which rounds to 1234 (Math.Round rounds
                     // halves to even).
-                    invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
-                    if (invaliValue <= max && invaliValue >= min)
+                    newValue = Math.Round(newValue * Math.Pow(10, decPointPosition));
+                    if (newValue <= max && newValue >= min)
                     {
                         // Unlike the other setters, this one leaves dataStruct.state alone, so
                         // loading invariant text does not mark the struct changed.
-                        if (_data != (int)invaliValue)
+                        if (_data != (int)newValue)
                         {
-                            data = (int)invaliValue;
+                            data = (int)newValue;
                             updateTextBoxString();
                         }
                     }
@@ -137,8 +137,8 @@ namespace toolmanager.Parameter
             {
                 stringforTextBox = value;
                 OnPropertyChanged(new PropertyChangedEventArgs("textValue"));
-                double invaliValue;
-                if (double.TryParse(value, out invaliValue))
+                double newValue;
+                if (double.TryParse(value, out newValue))
                 {
                     // Converts from the chosen display unit back to the device unit before
                     // scaling. These branches must mirror the ones in realValue and
@@ -146,7 +146,7 @@ namespace toolmanager.Parameter
                     switch (type)
                     {
                         case "Torque":
-                            invaliValue = Display.calculateBackUpTorque(invaliValue);
+                            newValue = Display.calculateBackUpTorque(newValue);
                             break;
                         case "kForce":
                             // dmsDistribution 0 means the DMS flag is taken from the current tool
@@ -155,40 +155,40 @@ namespace toolmanager.Parameter
                             {
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
                                     if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
-                                        invaliValue = Display.calculateBackUpkForce(invaliValue);
+                                        newValue = Display.calculateBackUpkForce(newValue);
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN && App.ccurrentTool.dataStructsHash["TOOLCONFIG"] != null
                                     && App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 1)
-                                    invaliValue = Display.calculateBackUpkForce(invaliValue);
+                                    newValue = Display.calculateBackUpkForce(newValue);
                             }
                             else if (dataStruct.getGuiParameter("DMS").numberValue == 1)
-                                invaliValue = Display.calculateBackUpkForce(invaliValue);
+                                newValue = Display.calculateBackUpkForce(newValue);
                             break;
                         case "akForce":
-                            invaliValue = Display.calculateBackUpkForce(invaliValue);
+                            newValue = Display.calculateBackUpkForce(newValue);
                             break;
                         case "Tempr":
-                            invaliValue = Display.calculateBackUpTemperature(invaliValue);
+                            newValue = Display.calculateBackUpTemperature(newValue);
                             break;
                         case "Way":
-                            invaliValue = Display.calculateBackUpWay(invaliValue);
+                            newValue = Display.calculateBackUpWay(newValue);
                             break;
                     }
                     // Scaling must use the same decimals that updateTextBoxString used to format
                     // the text.
                     if (tempdecPointPosition != 0)
                     {
-                        invaliValue = Math.Round(invaliValue * Math.Pow(10, tempdecPointPosition));
+                        newValue = Math.Round(newValue * Math.Pow(10, tempdecPointPosition));
                     }
                     else
-                        invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
+                        newValue = Math.Round(newValue * Math.Pow(10, decPointPosition));
                     // Must run before the range check so that min and max reflect the linked
                     // parameter's current value.
                     checkLinkedParameter();
-                    if (invaliValue <= max && invaliValue >= min)
+                    if (newValue <= max && newValue >= min)
                     {
-                        if (_data != (int)invaliValue)
+                        if (_data != (int)newValue)
                         {
-                            data = (int)invaliValue;
+                            data = (int)newValue;
                             if (dataStruct != null)
                                 dataStruct.state = STATE.CHANGED;
                         }
@@ -224,16 +224,16 @@ namespace toolmanager.Parameter
             {
                 stringforTextBox = value;
                 OnPropertyChanged(new PropertyChangedEventArgs("textValue"));
-                double invaliValue;
-                if (double.TryParse(value, out invaliValue))
+                double newValue;
+                if (double.TryParse(value, out newValue))
                 {
-                    invaliValue = Math.Round(invaliValue * Math.Pow(10, decPointPosition));
+                    newValue = Math.Round(newValue * Math.Pow(10, decPointPosition));
                     checkLinkedParameter();
-                    if (invaliValue <= max && invaliValue >= min)
+                    if (newValue <= max && newValue >= min)
                     {
-                        if (_data != (int)invaliValue)
+                        if (_data != (int)newValue)
                         {
-                            data = (int)invaliValue;
+                            data = (int)newValue;
                             if (dataStruct != null)
                                 dataStruct.state = STATE.CHANGED;
                         }
@@ -532,8 +532,8 @@ namespace toolmanager.Parameter
             }
             set
             {
-                long invaliValue;
-                if (!long.TryParse(value, out invaliValue))
+                long newValue;
+                if (!long.TryParse(value, out newValue))
                 {
                     Threads.ThreadingHelper th = new Threads.ThreadingHelper("ToolNumberParameter:telegramValue", null, null);
                     th.addLog("ArgumentOutOfRangeException absichtlich ausgelöst. Parametername: " + name + " Wert: " + value.ToString());
@@ -541,19 +541,19 @@ namespace toolmanager.Parameter
                 }
                 // When min is below the 16-bit range, the value is treated as a 32-bit two's
                 // complement number, e.g. 4294967295 becomes -1.
-                if (min < 0 && min < -32768 && invaliValue >= 0x80000000)
+                if (min < 0 && min < -32768 && newValue >= 0x80000000)
                 {
-                    invaliValue = invaliValue - 4294967295 - 1;
+                    newValue = newValue - 4294967295 - 1;
                 }
                 // When min fits in 16 bits, values from 32768 upward are 16-bit two's complement,
                 // e.g. 65535 becomes -1.
-                if (min < 0 && min >= -32768 && invaliValue >= 32768)
-                    invaliValue -= 65536;
+                if (min < 0 && min >= -32768 && newValue >= 32768)
+                    newValue -= 65536;
                 // Does not call checkLinkedParameter or mark the struct changed, so values
                 // received from the device use the last known limits.
-                if (invaliValue <= max && invaliValue >= min)
+                if (newValue <= max && newValue >= min)
                 {
-                    data = (int)invaliValue;
+                    data = (int)newValue;
                     updateTextBoxString();
                 }
                 else

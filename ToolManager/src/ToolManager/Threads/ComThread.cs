@@ -1503,13 +1503,13 @@ namespace toolmanager.Threads
                                     int factorWin = 100; // default
                                     switch (addElement.getGuiParameter("ANGLE_RESOLUTION").numberValue)
                                     {
-                                        case 1:
+                                        case (int)ANGLE_RESOLUTION.QUATER:
                                             factorWin = 25;
                                             break;
-                                        case 2:
+                                        case (int)ANGLE_RESOLUTION.TENTH:
                                             factorWin = 10;
                                             break;
-                                        case 3:
+                                        case (int)ANGLE_RESOLUTION.HUNDREDTH:
                                             factorWin = 1;
                                             break;
                                         default:
@@ -1937,13 +1937,13 @@ namespace toolmanager.Threads
                                 {
                                     switch (graphMode)
                                     {
-                                        case 1:
+                                        case (int)GRAPH_MODE.TORQUE:
                                             targetList.Add(winList);
                                             targetList.Add(zeitList);
                                             targetList.Add(digitalList);
                                             targetList.Add(analogList);
                                             break;
-                                        case 2:
+                                        case (int)GRAPH_MODE.FORCE:
                                             targetList.Add(winList);
                                             targetList.Add(powList);
                                             targetList.Add(zeitList);
@@ -1961,13 +1961,13 @@ namespace toolmanager.Threads
                                 {
                                     switch (graphMode)
                                     {
-                                        case 1:
+                                        case (int)GRAPH_MODE.TORQUE:
                                             targetList.Add(winList);
                                             targetList.Add(powList);
                                             targetList.Add(digitalList);
                                             targetList.Add(analogList);
                                             break;
-                                        case 2:
+                                        case (int)GRAPH_MODE.FORCE:
                                             targetList.Add(winList);
                                             targetList.Add(zeitList);
                                             targetList.Add(powList);

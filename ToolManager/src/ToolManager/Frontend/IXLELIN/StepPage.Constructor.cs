@@ -30,7 +30,7 @@ namespace toolmanager.Frontend.IXLELIN
             percentCallBackInvolved = false;
             // The page runs in current mode only when TORQUE_SOURCE is exactly 2. Every other
             // value, including 0, keeps the force (torque) layout.
-            currentInsteadOfTorque = (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2);
+            currentInsteadOfTorque = (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH);
 
             // These percent parameters belong to no data struct, since the first argument is null.
             // They only exist for this page to hold values derived from the absolute limits. The

@@ -1982,13 +1982,12 @@ namespace toolmanager.Threads
                                     }
                                 }
 
-                                int guiChartTargetCounter = colCount;
                                 for (int y = 0; y < chartBuffer.Length / 2; y++)
                                 {
                                     ushort ub = chartBuffer[y * 2 + 1];
                                     byte temp = chartBuffer[y * 2];
                                     int chartValue = (short)(temp << 8 | ub);
-                                    targetList[y % guiChartTargetCounter].Add(chartValue);
+                                    targetList[y % colCount].Add(chartValue);
                                 }
                                 
                                 element.optionalData = guiChartList;

@@ -61,8 +61,8 @@ namespace toolmanager.Frontend.IXLELIN
             DataStruct wlanSettings = (DataStruct)tool.dataStructsHash["WLANSETUP"];
 
             wlanSettings.getOrderedParameterFromXML("WRITE_REQUEST");
-            string writeRequestString="";
-            string readRequestString="";
+            string plainPart="";
+            string encryptedPart="";
 
             int fieldIndex = 0;
             foreach (ToolParameter tg in wlanSettings.TGparameter)
@@ -70,18 +70,18 @@ namespace toolmanager.Frontend.IXLELIN
                 if (fieldIndex < 9)
                     if (fieldIndex == 4)
                     {
-                        writeRequestString += "WLANX;";
+                        plainPart += "WLANX;";
                     }
                     else
-                        writeRequestString += tg.telegramValue + ";";
+                        plainPart += tg.telegramValue + ";";
                 else
-                    readRequestString += tg.telegramValue + ";";
+                    encryptedPart += tg.telegramValue + ";";
 
                 fieldIndex++;
             }
 
-            if (readRequestString.Length > 0)
-                readRequestString = readRequestString.Substring(0, readRequestString.Length - 1);
+            if (encryptedPart.Length > 0)
+                encryptedPart = encryptedPart.Substring(0, encryptedPart.Length - 1);
 
             byte[] randBytes = {0x02, 0xe3, 0x6a, 0x2a, 0x18, 0xe0, 0x67, 0xf2, 0x26, 0xc3, 0xe9, 0xe4, 0x80, 0xb5, 0xba, 0x26 } ;
             byte[] keyBytes = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }; ;
@@ -105,7 +105,7 @@ namespace toolmanager.Frontend.IXLELIN
                 {
                     using (var strw = new StreamWriter(crstr, Encoding.GetEncoding(1252)))
                     {
-                         strw.Write(readRequestString.ToCharArray());
+                         strw.Write(encryptedPart.ToCharArray());
                     }
                     encryptedBytes = memstr.ToArray();
                     string s = "";
@@ -113,13 +113,13 @@ namespace toolmanager.Frontend.IXLELIN
                     {
                         s += string.Format("{0:X2}", encryptedBytes[i]);
                     }
-                    readRequestString = s;
+                    encryptedPart = s;
                 }
             }
 
 
             
-            string commandString = writeRequestString + readRequestString + ";";
+            string commandString = plainPart + encryptedPart + ";";
             toolmanager.Threads.ComThread.pack(ref commandString);
 
             DataMatrix dtamtrxwin = new DataMatrix(commandString);

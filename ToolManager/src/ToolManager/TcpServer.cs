@@ -89,7 +89,7 @@ namespace toolmanager
 					{
 						try
 						{
-							if(((NetworkStream)(nc.streamReader.BaseStream)).DataAvailable)
+							if(((NetworkStream)nc.streamReader.BaseStream).DataAvailable)
 							{
 								Char[] buffer=new Char[1024];
 								Int32 iRead=nc.streamReader.Read(buffer,0,buffer.Length);

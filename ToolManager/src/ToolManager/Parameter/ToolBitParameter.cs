@@ -290,8 +290,8 @@ namespace toolmanager.Parameter {
                 // lowest bits. With widths 4 and 4 and values 3 and 5, the result is (5 << 4) | 3
                 // = 83.
                 for (int i = this.bits.Count - 1; i >= 0; i--) { //vom höchsten bit angefangen den wert ihrer resp. sub-parameter aktualisieren
-                    temp = temp << (this.bits[i]).width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
-                    temp = temp | (uint)(this.bits[i]).numberValue; //das subbitfeld eintragen
+                    temp = temp << this.bits[i].width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
+                    temp = temp | (uint)this.bits[i].numberValue; //das subbitfeld eintragen
                 }
                 return temp.ToString();
             }
@@ -337,8 +337,8 @@ namespace toolmanager.Parameter {
                 UInt32 temp = 0; //hilfsregister für die bit-Ausgabe
 
                 for (int i = this.bits.Count - 1; i >= 0; i--) { //vom höchsten bit angefangen den wert ihrer resp. sub-parameter aktualisieren
-                    temp = temp << (this.bits[i]).width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
-                    temp = temp | (uint)(this.bits[i]).numberValue; //das subbitfeld eintragen
+                    temp = temp << this.bits[i].width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
+                    temp = temp | (uint)this.bits[i].numberValue; //das subbitfeld eintragen
                 }
                 return (int)temp;
             }
@@ -367,8 +367,8 @@ namespace toolmanager.Parameter {
                 UInt32 temp = 0; //hilfsregister für die bit-Ausgabe
 
                 for (int i = this.bits.Count - 1; i >= 0; i--) { //vom höchsten bit angefangen den wert ihrer resp. sub-parameter aktualisieren
-                    temp = temp << (this.bits[i]).width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
-                    temp = temp | (uint)(this.bits[i]).numberValue; //das subbitfeld eintragen
+                    temp = temp << this.bits[i].width; //bitfeld um die Stellenanzahl des subbitfelds verschieben
+                    temp = temp | (uint)this.bits[i].numberValue; //das subbitfeld eintragen
                 }
                 return temp.ToString();
             }

@@ -15,13 +15,13 @@ namespace toolmanager.Frontend.RENRILOR
         public object Convert(object[] value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             element = (FrameworkElement)value[1];
-            string name = ((CheckBox)(element)).Content.ToString();
+            string name = ((CheckBox)element).Content.ToString();
             return true;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
-            string name = ((CheckBox)(element)).Content.ToString();
+            string name = ((CheckBox)element).Content.ToString();
             return new object[] { 0, 0 };
         }
     }

@@ -323,7 +323,7 @@ namespace toolmanager.Frontend.RENRILOR.CustomControls
                 if (parameter != null)
                 {
                     List<ToolParameter> param = (List<ToolParameter>)parameter;
-                    return ((param[0]).numberValue + (int)value) * 9.6;
+                    return (param[0].numberValue + (int)value) * 9.6;
                 }
                 else
                 {

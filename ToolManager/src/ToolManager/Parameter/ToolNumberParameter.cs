@@ -154,13 +154,13 @@ namespace toolmanager.Parameter
                             if (dataStruct.dmsDistribution == DMS.GLOBAL)
                             {
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
-                                    if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+                                    if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
                                         newValue = Display.calculateBackUpkForce(newValue);
                                 if (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN && App.ccurrentTool.dataStructsHash["TOOLCONFIG"] != null
                                     && App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 1)
                                     newValue = Display.calculateBackUpkForce(newValue);
                             }
-                            else if (dataStruct.getGuiParameter("DMS").numberValue == 1)
+                            else if (dataStruct.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                                 newValue = Display.calculateBackUpkForce(newValue);
                             break;
                         case "akForce":
@@ -274,14 +274,14 @@ namespace toolmanager.Parameter
                         if (dataStruct.dmsDistribution == DMS.GLOBAL)
                         {
                             if (App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2)
-                                if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+                                if (App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
                                     return Display.calculateDisplaykForce(displayValue);
                             if (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN)
                                 return Display.calculateDisplaykForce(displayValue);
                             else
                                 return displayValue;
                         }
-                        if (dataStruct.getGuiParameter("DMS").numberValue == 1)
+                        if (dataStruct.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                             return Display.calculateDisplaykForce(displayValue);
                         else
                             return displayValue;
@@ -368,7 +368,7 @@ namespace toolmanager.Parameter
                             if (App.ccurrentTool != null
                                 && ((App.ccurrentTool.toolType == TOOL_TYPE.RENRILOR || App.ccurrentTool.toolType == TOOL_TYPE.NIET2) 
                                     && App.ccurrentTool.dataStructsHash["TOOLDATAB_PRIV"] != null 
-                                    && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1 
+                                    && App.ccurrentTool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON 
                                     || (App.ccurrentTool.toolType == TOOL_TYPE.IXLELIN && App.ccurrentTool.dataStructsHash["TOOLCONFIG"] != null
                                     && App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 1)))
                             {
@@ -386,7 +386,7 @@ namespace toolmanager.Parameter
                             else
                                 tempdecimalpoints = 2;
                         }
-                        else if (dataStruct.getGuiParameter("DMS").numberValue == 1)
+                        else if (dataStruct.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                         {
 
                             displayValue = Display.calculateDisplaykForce(displayValue);

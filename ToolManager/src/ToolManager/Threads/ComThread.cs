@@ -1933,7 +1933,7 @@ namespace toolmanager.Threads
 
                                 int graphMode = addElement.getGuiParameter("GRAPH_MODE").numberValue;
                                 // Die Zuordnung der Spalten zu den Listen wird hier festgelegt
-                                if (addElement.getGuiParameter("DMS").numberValue == 1)
+                                if (addElement.getGuiParameter("DMS").numberValue == (int)DMS.ON)
                                 {
                                     switch (graphMode)
                                     {

@@ -239,7 +239,7 @@ namespace toolmanager.Frontend.RENRILOR
             //programm chain elements
             this.wrapPanel.Children.Add(new toolmanager.Frontend.RENRILOR.CustomControls.Chain(this.tool, this.programChainWrapPanel));
             //programm current switch elements
-            if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+            if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
             {
                 this.CurrentSwitchValue.Visibility = Visibility.Hidden;
                 this.ForceSwitchValue.Visibility = Visibility.Visible;

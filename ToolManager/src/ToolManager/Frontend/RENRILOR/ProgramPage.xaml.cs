@@ -230,7 +230,7 @@ namespace toolmanager.Frontend.RENRILOR
             #region VISIBILITY AND ENABLE FROM ANYTHING
             // A DMS value of 1 shows the force panels and the force 10 % option; any other value
             // shows the current panels and the current 10 % option instead.
-            if (tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+            if (tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
             {
                 CurrentMinMaxStackPanel.Visibility = Visibility.Collapsed;
                 ForceMinMaxStackPanel.Visibility = Visibility.Visible;

@@ -337,7 +337,7 @@ namespace toolmanager.Frontend.RENRILOR
 
             // With DMS equal to 1 the tool measures force, so the force panel is shown. Otherwise
             // the current panel is shown in its place.
-            if(this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+            if(this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
             {
                 ForceGreaterThenPanel.Visibility = Visibility.Visible;
                 CurrentGreaterThenPanel.Visibility = Visibility.Collapsed;

@@ -38,7 +38,7 @@ namespace toolmanager.Frontend.RENRILOR
 
                 // DMS equal to 1 selects the force columns; any other value shows the current
                 // columns. Hidden columns still take up their width.
-                if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == 1)
+                if (this.tool.getParameter("TOOLDATAB_PRIV", "DMS").numberValue == (int)DMS.ON)
                 {
                     Force1Column.Visibility = Visibility.Visible;
                     Force2Column.Visibility = Visibility.Visible;

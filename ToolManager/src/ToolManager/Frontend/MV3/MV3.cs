@@ -13,12 +13,12 @@ namespace toolmanager.Frontend.MV3
         /// <summary>
         /// Access to the connect button
         /// </summary>
-        public System.Windows.Controls.Button connnectButton { get; set; }
+        public System.Windows.Controls.Button connectButton { get; set; }
 
         /// <summary>
         /// Access to the disconnect button
         /// </summary>
-        public System.Windows.Controls.Button disconnnectButton { get; set; }
+        public System.Windows.Controls.Button disconnectButton { get; set; }
 
         public SerialPort serialPort { get; set; }
         /// <summary>
@@ -69,8 +69,8 @@ namespace toolmanager.Frontend.MV3
     /// </summary>
     public class LoadTool
     {
-        public System.Windows.Controls.Button connnectButton { get; set; }
-        public System.Windows.Controls.Button disconnnectButton { get; set; }
+        public System.Windows.Controls.Button connectButton { get; set; }
+        public System.Windows.Controls.Button disconnectButton { get; set; }
         public System.Windows.Controls.Button setButton { get; set; }
         /// <summary>
         /// The port, reader, writer and controls have no initial value and stay null until
@@ -136,8 +136,8 @@ namespace toolmanager.Frontend.MV3
     /// </summary>
     public class RelaisCardTool
     {
-        public System.Windows.Controls.Button connnectButton { get; set; }
-        public System.Windows.Controls.Button disconnnectButton { get; set; }
+        public System.Windows.Controls.Button connectButton { get; set; }
+        public System.Windows.Controls.Button disconnectButton { get; set; }
         public System.Windows.Controls.Button setButton { get; set; }
         /// <summary>
         /// The port, reader, writer and controls stay null until assigned; isValue and setValue

@@ -29,16 +29,16 @@ namespace toolmanager.Frontend.MV3
             if (App.relaisCardTool == null)
                 App.relaisCardTool = new RelaisCardTool();
 
-            App.voltmeter.connnectButton = VoltmeterConnectButton;
-            App.voltmeter.disconnnectButton = VoltmeterDisconnectButton;
+            App.voltmeter.connectButton = VoltmeterConnectButton;
+            App.voltmeter.disconnectButton = VoltmeterDisconnectButton;
             App.voltmeter.parameter = VoltmeterValueTextBox;
-            App.ampermeter.connnectButton = AmpermeterConnectButton;
-            App.ampermeter.disconnnectButton = AmpermeterDisconnectButton;
+            App.ampermeter.connectButton = AmpermeterConnectButton;
+            App.ampermeter.disconnectButton = AmpermeterDisconnectButton;
             App.ampermeter.parameter = AmpermeterValueTextBox;
 
             RelaisCardTool card = App.relaisCardTool;
-            card.connnectButton = RelaisConnectButton;
-            card.disconnnectButton = RelaisDisconnectButton;
+            card.connectButton = RelaisConnectButton;
+            card.disconnectButton = RelaisDisconnectButton;
             card.setButton = RelaisSetButton;
             card.checkBox0 = Relais0CheckBox;
             card.checkBox1 = Relais1CheckBox;
@@ -139,7 +139,7 @@ namespace toolmanager.Frontend.MV3
             {
                 addOutput("can't open COM-port (E), already in use by another application?");
             }
-            showConnected(meter.connnectButton, meter.disconnnectButton, meter.threadRun);
+            showConnected(meter.connectButton, meter.disconnectButton, meter.threadRun);
         }
 
         private void disconnectMeter(MeauseTool meter)
@@ -151,7 +151,7 @@ namespace toolmanager.Frontend.MV3
                 addOutput(meter.serialPort.PortName + ": port closed");
             }
             catch { }
-            showConnected(meter.connnectButton, meter.disconnnectButton, false);
+            showConnected(meter.connectButton, meter.disconnectButton, false);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace toolmanager.Frontend.MV3
                 meter.serialPort.Close();
             }
             catch { }
-            showConnected(meter.connnectButton, meter.disconnnectButton, false);
+            showConnected(meter.connectButton, meter.disconnectButton, false);
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace toolmanager.Frontend.MV3
                 catch { }
                 addOutput("relay card: no answer on this COM-port");
             }
-            showConnected(card.connnectButton, card.disconnnectButton, card.threadRun);
+            showConnected(card.connectButton, card.disconnectButton, card.threadRun);
             RelaisSetButton.IsEnabled = card.threadRun;
         }
 
@@ -280,7 +280,7 @@ namespace toolmanager.Frontend.MV3
                 addOutput(card.serialPort.PortName + ": relay card disconnected");
             }
             catch { }
-            showConnected(card.connnectButton, card.disconnnectButton, false);
+            showConnected(card.connectButton, card.disconnectButton, false);
             RelaisSetButton.IsEnabled = false;
         }
 
@@ -345,7 +345,7 @@ namespace toolmanager.Frontend.MV3
                 card.serialPort.Close();
             }
             catch { }
-            showConnected(card.connnectButton, card.disconnnectButton, false);
+            showConnected(card.connectButton, card.disconnectButton, false);
         }
 
         private static void showRelais(RelaisCardTool card, int value)

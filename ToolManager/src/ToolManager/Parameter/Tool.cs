@@ -53,7 +53,7 @@ namespace toolmanager.Parameter
         public static readonly int[] wlanExperemental = new int[] { 2, 2, 5, 5 };
         public readonly int[] radio868Version = new int[] { 2, 0, 1, 5 };
         public readonly int[] openLoopVersion = new int[] { 2, 0, 1, 9 };
-        public readonly int[] dignose1Version = new int[] { 2, 3, 0, 0 };
+        public readonly int[] diagnose1Version = new int[] { 2, 3, 0, 0 };
         public readonly int[] syncVersion = new int[] { 2, 1, 9, 0 };
         public readonly int[] barcodeVersion = new int[] { 2, 4, 2, 0 };
         public static readonly int[] V2_2_5_18 = new int[] { 2, 2, 5, 18 };

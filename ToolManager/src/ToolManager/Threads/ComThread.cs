@@ -248,7 +248,7 @@ namespace toolmanager.Threads
                                         tool.serialThreadProgress = calculateProgress(++tool.environment.completeStructs, tool.environment.estimateStructs);
                                         break;
                                     }
-                                    if (element.dataStructName == "DIAGNOSE_1_PRIV" && tool.compareFWVersion(tool.dignose1Version) < 0)
+                                    if (element.dataStructName == "DIAGNOSE_1_PRIV" && tool.compareFWVersion(tool.diagnose1Version) < 0)
                                     {
                                         element.state = STATE.SYNCRONIZED;
                                         tool.serialThreadProgress = calculateProgress(++tool.environment.completeStructs, tool.environment.estimateStructs);

@@ -74,14 +74,14 @@ namespace toolmanager.Frontend
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Any stored value above 1 selects index 1, and 0 or 1 selects index 0.
-            return (int)value > 1 ? (int)1 : (int)0; //NEVER automatically receive hayes message from My-Tool
+            return (int)value > 1 ? 1 : 0; //NEVER automatically receive hayes message from My-Tool
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Index 1 is written back as 255 and anything else as 0, so only these two values are
             // ever stored from this box.
-            return ((int)value == 1) ? (int)255 : (int)0; 
+            return ((int)value == 1) ? 255 : 0; 
         }
      }
 }

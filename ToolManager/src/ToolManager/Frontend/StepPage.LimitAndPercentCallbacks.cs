@@ -217,12 +217,12 @@ namespace toolmanager.Frontend
                         // before it is applied. For example, g 360 with XValue 25 gives 9.0, so
                         // the min is 351. With g 300 and XValue 5, the offset is 1.5, which rounds
                         // to 2, so the min is 298.
-                        page.step.getGuiParameter("VALUE_W_MIN").numberValue = g - (int)Math.Round((double)((double)g * (double)(XValue)) / 1000, MidpointRounding.ToEven);
+                        page.step.getGuiParameter("VALUE_W_MIN").numberValue = g - (int)Math.Round(((double)g * (double)(XValue)) / 1000, MidpointRounding.ToEven);
                     }
 
                     if (paraName == "angleLimitMaxPercent")
                     {
-                        page.step.getGuiParameter("VALUE_W_MAX").numberValue = g + (int)Math.Round((double)((double)g * (double)(XValue)) / 1000, MidpointRounding.ToEven);
+                        page.step.getGuiParameter("VALUE_W_MAX").numberValue = g + (int)Math.Round(((double)g * (double)(XValue)) / 1000, MidpointRounding.ToEven);
                     }
 
                     if (paraName == "angleLimitMinAbsolute")

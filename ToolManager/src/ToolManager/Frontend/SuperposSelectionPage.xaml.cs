@@ -55,11 +55,11 @@ namespace toolmanager.Frontend
             {
                 if (!new_Chart)
                 {
-                    stepCount = (int)item.dataStruct.getGuiParameter("STEPS_COUNT").numberValue;
+                    stepCount = item.dataStruct.getGuiParameter("STEPS_COUNT").numberValue;
                 }
                 else
                 {
-                    stepCount = (int)item.dataStruct.getGuiParameter("STEPS_COUNT").numberValue + 1;
+                    stepCount = item.dataStruct.getGuiParameter("STEPS_COUNT").numberValue + 1;
                 }
                 if (stepCount > oldStepCount)
                     oldStepCount = stepCount;

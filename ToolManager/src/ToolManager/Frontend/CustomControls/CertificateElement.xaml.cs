@@ -258,7 +258,7 @@ namespace toolmanager.Frontend.CustomControls
         {
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
             byte[] pemData = System.Convert.FromBase64String(pemString).ToArray<byte>();
-            using (MemoryStream ms = new MemoryStream((byte[])pemData, false))
+            using (MemoryStream ms = new MemoryStream(pemData, false))
             {
                 BinaryReader reader = new BinaryReader(ms);
                 reader.Read();

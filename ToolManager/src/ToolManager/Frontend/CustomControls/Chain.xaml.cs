@@ -17,7 +17,7 @@ namespace toolmanager.Frontend.CustomControls
 
         // Using a DependencyProperty as the backing store for standardProgram.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty standardProgramProperty = DependencyProperty.Register("standardProgram", typeof(int),
-            typeof(Chain), new PropertyMetadata((int)0, new PropertyChangedCallback(PropertyChangedCallback)));
+            typeof(Chain), new PropertyMetadata(0, new PropertyChangedCallback(PropertyChangedCallback)));
 
         public static readonly DependencyProperty timeStampProperty;
 

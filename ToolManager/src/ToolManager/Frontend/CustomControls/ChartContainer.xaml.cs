@@ -1020,8 +1020,8 @@ namespace toolmanager.Frontend.CustomControls
 
             public void draw()
             {
-                System.Drawing.PointF point0 = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, (float)parameterX0.realValue + (float)offset), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, (float)parameterY0.realValue)));
-                System.Drawing.PointF point1 = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, (float)parameterX1.realValue + (float)offset), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, (float)parameterY1.realValue)));
+                System.Drawing.PointF point0 = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, (float)parameterX0.realValue + offset), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, (float)parameterY0.realValue)));
+                System.Drawing.PointF point1 = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, (float)parameterX1.realValue + offset), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, (float)parameterY1.realValue)));
                 System.Drawing.PointF pfBegin = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, begin), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, 0)));
                 System.Drawing.PointF pfMax = chartGraphics.GetAbsolutePoint(new System.Drawing.PointF((float)chartGraphics.GetPositionFromAxis("Default", AxisName.X, Amax), (float)chartGraphics.GetPositionFromAxis("Default", AxisName.Y, Fmax)));
                 try

@@ -178,7 +178,7 @@ namespace toolmanager.Frontend.CustomControls
             {
                 // Takes the part after the first '-' of the tool type text. A missing '-' or null
                 // text throws, and the empty catch then leaves the context menu visible.
-                string cfg = (string)this.tool.getParameter("TOOLCONFIG", "TOOL_TYPE").textValue.Split('-')[1].ToUpper();
+                string cfg = this.tool.getParameter("TOOLCONFIG", "TOOL_TYPE").textValue.Split('-')[1].ToUpper();
                 // && binds tighter than ||, so the "L" check applies to each tool type separately.
                 if (this.tool.toolType == TOOL_TYPE.TORQBEE && cfg == "L" || this.tool.toolType == TOOL_TYPE.PANASONIC && cfg == "L")
                    {
@@ -418,7 +418,7 @@ namespace toolmanager.Frontend.CustomControls
             //Prüfe ob L Tool, kein Duplizieren möglich
             try
             {
-                string cfg = (string)this.tool.getParameter("TOOLCONFIG", "TOOL_TYPE").textValue.Split('-')[1].ToUpper();
+                string cfg = this.tool.getParameter("TOOLCONFIG", "TOOL_TYPE").textValue.Split('-')[1].ToUpper();
                 if (this.tool.toolType == TOOL_TYPE.TORQBEE && cfg == "L" || this.tool.toolType == TOOL_TYPE.PANASONIC && cfg == "L")
                 {
                     return;

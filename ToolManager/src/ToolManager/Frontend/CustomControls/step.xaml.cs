@@ -109,7 +109,7 @@ namespace toolmanager.Frontend.CustomControls {
 			}
 			// The PROGSTEP entry is looked up under the lock and created if missing, so a step
 			// marked present always has a data struct in dataStructsHash.
-			if ((int)stepIsPresent.numberValue == 1) {
+			if (stepIsPresent.numberValue == 1) {
 				lock (tool.dataStructsHash.SyncRoot) {
 					step = (DataStruct)tool.dataStructsHash["PROGSTEP:" + program.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + this.number.ToString()];
 					if (step == null) {
@@ -288,7 +288,7 @@ namespace toolmanager.Frontend.CustomControls {
 
 			// Keep this in step with the matching decrement in closeButton_Click, or STEPS_COUNT
 			// drifts from the number of present steps.
-			if ((int)program.getGuiParameter("OPT_PROG_NUMBER").numberValue == 0 && tool.compareFWVersion(tool.releaseProgramsVersion) < 0) {
+			if (program.getGuiParameter("OPT_PROG_NUMBER").numberValue == 0 && tool.compareFWVersion(tool.releaseProgramsVersion) < 0) {
 				program.getGuiParameter("STEPS_COUNT1").numberValue += 1;
 			} 
 			else {
@@ -396,7 +396,7 @@ namespace toolmanager.Frontend.CustomControls {
 				tool.dataStructsHash.Remove("PROGSTEP:" + step.getGuiParameter("OPT_PROG_NUMBER").numberValue.ToString() + ":" + step.getGuiParameter("OPT_STEP_NUMBER").numberValue.ToString());
 				step = null;
 
-				if ((int)program.getGuiParameter("OPT_PROG_NUMBER").numberValue == 0 && tool.compareFWVersion(tool.releaseProgramsVersion) < 0) {
+				if (program.getGuiParameter("OPT_PROG_NUMBER").numberValue == 0 && tool.compareFWVersion(tool.releaseProgramsVersion) < 0) {
 					program.getGuiParameter("STEPS_COUNT1").numberValue -= 1;
 				} 
 				else {

@@ -204,14 +204,14 @@ namespace toolmanager.Frontend
                     // An alpha of 95 out of 255 dims the frame; 255 makes it fully opaque again.
                     this.OpacityMask = new SolidColorBrush(Color.FromArgb(95, 0, 0, 0));
                     IsEnabled = false;
-                    _backGroundView = (value);
+                    _backGroundView = value;
                 }
                 else
                 {
                     searchForChart(App.mainWindow.MainGrid, Visibility.Visible);
                     IsEnabled = true;
                     this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 0, 0, 0));
-                    _backGroundView = (value);
+                    _backGroundView = value;
                 }
             }
         }

@@ -747,7 +747,7 @@ namespace toolmanager.Frontend
 
 			Binding brMTPIsActive = this.step.getGuiParameter("MTP").getBindingNumberValue();
 			brMTPIsActive.Converter = new toolmanager.Frontend.CustomControls.valueToVisibility();
-			this.MTPParameterStackPanel.SetBinding(UIElement.VisibilityProperty, (brMTPIsActive));
+			this.MTPParameterStackPanel.SetBinding(UIElement.VisibilityProperty, brMTPIsActive);
 
 
 			this.StartRamp.SetBinding(TextBox.TextProperty, this.step.getGuiParameter("START_RAMP").getBindigTextValue());

@@ -765,7 +765,7 @@ namespace toolmanager.Frontend.CustomControls
                     for (int i = 0; i < s1; i++)
                         BarcodeTextBox.Text += "*";
                 }
-                TextBoxWildcardLength.Text = (s1).ToString();
+                TextBoxWildcardLength.Text = s1.ToString();
 
             }
             else

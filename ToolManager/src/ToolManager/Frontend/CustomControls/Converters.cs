@@ -245,7 +245,7 @@ namespace toolmanager.Frontend.CustomControls
             int x =(int)value[0];
             // Only the first bound value drives the pixel offset; the other values only trigger
             // re-evaluation.
-            return (x) * 9.6;
+            return x * 9.6;
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -819,16 +819,16 @@ namespace toolmanager.Frontend
         /// </summary>
         public void setBindingToProgressBar(Tool tool)
         {
-            Binding serialTreadProgressToProgessBarValue = new Binding("serialThreadProgress");
-            serialTreadProgressToProgessBarValue.Source = tool;
-            SerialThreadProgressBar.SetBinding(RangeBase.ValueProperty, serialTreadProgressToProgessBarValue);
-            DoneEstimatedTextBlock.SetBinding(TextBlock.TextProperty, serialTreadProgressToProgessBarValue);
+            Binding serialThreadProgressToProgressBarValue = new Binding("serialThreadProgress");
+            serialThreadProgressToProgressBarValue.Source = tool;
+            SerialThreadProgressBar.SetBinding(RangeBase.ValueProperty, serialThreadProgressToProgressBarValue);
+            DoneEstimatedTextBlock.SetBinding(TextBlock.TextProperty, serialThreadProgressToProgressBarValue);
 
 
-            Binding serialTreadProgressToProgessBarVisibility = new Binding("serialThreadProgress");
-            serialTreadProgressToProgessBarVisibility.Source = tool;
-            serialTreadProgressToProgessBarVisibility.Converter = new ProgressBarValueToVisibility();
-            SerialThreadProgressBar.SetBinding(ProgressBar.VisibilityProperty, serialTreadProgressToProgessBarVisibility);
+            Binding serialThreadProgressToProgressBarVisibility = new Binding("serialThreadProgress");
+            serialThreadProgressToProgressBarVisibility.Source = tool;
+            serialThreadProgressToProgressBarVisibility.Converter = new ProgressBarValueToVisibility();
+            SerialThreadProgressBar.SetBinding(ProgressBar.VisibilityProperty, serialThreadProgressToProgressBarVisibility);
 
             Trace.WriteLine("Das Werkzeug an ProgressBar:" + (tool.connection != null ? tool.connection.name : "null"));
 

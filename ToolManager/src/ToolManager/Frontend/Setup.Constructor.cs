@@ -351,12 +351,12 @@ namespace toolmanager.Frontend
             rateBinding.Converter = new SampleRateToSelectedIndex();
             SampleRateComboBox.SetBinding(ComboBox.SelectedIndexProperty, rateBinding);
 
-            Binding colomnBinding = tool.getParameter("TOOLSETUP", "GRAPHIC_COLUMN").getBindingNumberValue();
-            colomnBinding.Converter = new GrafikParameterToIndex();
-            ColumnsComboBox.SetBinding(ComboBox.SelectedIndexProperty, colomnBinding);
-            ColumnsComboBoxSO.SetBinding(ComboBox.SelectedIndexProperty, colomnBinding);
+            Binding columnBinding = tool.getParameter("TOOLSETUP", "GRAPHIC_COLUMN").getBindingNumberValue();
+            columnBinding.Converter = new GrafikParameterToIndex();
+            ColumnsComboBox.SetBinding(ComboBox.SelectedIndexProperty, columnBinding);
+            ColumnsComboBoxSO.SetBinding(ComboBox.SelectedIndexProperty, columnBinding);
 
-            // Both column combos share colomnBinding, so both must hide and disable the same items
+            // Both column combos share columnBinding, so both must hide and disable the same items
             // 4 to 9 for any run level other than MANUFACTURER.
             if (App.mainFrame.runlevel != RUNLEVEL.MANUFACTURER)
             {
@@ -402,12 +402,12 @@ namespace toolmanager.Frontend
             {
                 SdExtCheckBox.Visibility = Visibility.Visible;
                 PiezoCheckBox.Visibility = Visibility.Hidden;
-                Binding sdExtToUseEnhanchedCheckBox = tool.getParameter("TOOLCONFIG", "SD_CARD_EXT_PART").getBindingNumberValue();
+                Binding sdExtToUseEnhancedCheckBox = tool.getParameter("TOOLCONFIG", "SD_CARD_EXT_PART").getBindingNumberValue();
                 // In older firmware, the old diagram panel follows SD_CARD_EXT_PART, with the
                 // converter parameter set to true.
-                sdExtToUseEnhanchedCheckBox.Converter = new NumberToVisibilityHidden();
-                sdExtToUseEnhanchedCheckBox.ConverterParameter = true;
-                oldDiagrammPanel.SetBinding(Canvas.VisibilityProperty, sdExtToUseEnhanchedCheckBox);
+                sdExtToUseEnhancedCheckBox.Converter = new NumberToVisibilityHidden();
+                sdExtToUseEnhancedCheckBox.ConverterParameter = true;
+                oldDiagrammPanel.SetBinding(Canvas.VisibilityProperty, sdExtToUseEnhancedCheckBox);
             }
 
             AutoFreeTimeTextBox.SetBinding(TextBox.TextProperty, tool.getParameter("TOOLSETUP", "AUTOFREE_TIME").getBindigTextValue());
@@ -770,9 +770,9 @@ namespace toolmanager.Frontend
             SensorCalibrDatumDatePicker.SetBinding(DatePicker.SelectedDateProperty, datumBinding);
             ScannerPresentCheckBox.SetBinding(ToggleButton.IsCheckedProperty, tool.getParameter("TOOLCONFIG", "SCANNER").getBindingNumberValue());
             SdExtCheckBox.SetBinding(ToggleButton.IsCheckedProperty, tool.getParameter("TOOLCONFIG", "SD_CARD_EXT_PART").getBindingNumberValue());
-            Binding usePizeoBinding = tool.getParameter("TOOLCONFIG", "SD_CARD_EXT_PART").getBindingNumberValue();
-            usePizeoBinding.Converter = new inverseBoolean();
-            PiezoCheckBox.SetBinding(ToggleButton.IsCheckedProperty, usePizeoBinding);
+            Binding usePiezoBinding = tool.getParameter("TOOLCONFIG", "SD_CARD_EXT_PART").getBindingNumberValue();
+            usePiezoBinding.Converter = new inverseBoolean();
+            PiezoCheckBox.SetBinding(ToggleButton.IsCheckedProperty, usePiezoBinding);
             SmallTgSensorCheckBox.SetBinding(ToggleButton.IsCheckedProperty, tool.getParameter("TOOLCONFIG", "SMALL_TG_SENSOR").getBindingNumberValue());
             DeadManTrigger.SetBinding(ToggleButton.IsCheckedProperty, tool.getParameter("TOOLCONFIG", "BIT15_RESERVE").getBindingNumberValue());
             AngleFromSensorCheckBox.SetBinding(ToggleButton.IsCheckedProperty, tool.getParameter("TOOLCONFIG", "TOOL_USE_SENSOR_ANGLE").getBindingNumberValue());
@@ -836,11 +836,11 @@ namespace toolmanager.Frontend
             // it hidden.
             if ((App.mainFrame.runlevel == RUNLEVEL.ADMINISTRATOR || App.mainFrame.runlevel == RUNLEVEL.MANUFACTURER || App.mainFrame.runlevel == RUNLEVEL.NET_ADMINISTRATOR))
             {
-                MultiBinding comModulCommmunicationVisibilityBinding = new MultiBinding();
-                comModulCommmunicationVisibilityBinding.Bindings.Add(tool.getParameter("TOOLCONFIG", "COM_MODUL").getBindingNumberValue());
-                comModulCommmunicationVisibilityBinding.Bindings.Add(tool.getParameter("TOOLSETUP", "MANUAL_MODE_ON").getBindingNumberValue());
-                comModulCommmunicationVisibilityBinding.Converter = new ComModulToVisibility();
-                CommunicationTabItem.SetBinding(TabItem.VisibilityProperty, comModulCommmunicationVisibilityBinding);
+                MultiBinding comModulCommunicationVisibilityBinding = new MultiBinding();
+                comModulCommunicationVisibilityBinding.Bindings.Add(tool.getParameter("TOOLCONFIG", "COM_MODUL").getBindingNumberValue());
+                comModulCommunicationVisibilityBinding.Bindings.Add(tool.getParameter("TOOLSETUP", "MANUAL_MODE_ON").getBindingNumberValue());
+                comModulCommunicationVisibilityBinding.Converter = new ComModulToVisibility();
+                CommunicationTabItem.SetBinding(TabItem.VisibilityProperty, comModulCommunicationVisibilityBinding);
             }
             else
             {

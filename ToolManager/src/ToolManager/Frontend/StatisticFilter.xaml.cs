@@ -142,7 +142,7 @@ namespace toolmanager.Frontend
         {
             // The count the user wants to keep, read through the ReducedCount parameter bound to
             // ReducedStrikeTextBox.
-            int allreadyHunters = reducedCount.numberValue;
+            int countToKeep = reducedCount.numberValue;
             // reduce the stepValueStructs
             ICollectionView view = ((CollectionView)CollectionViewSource.GetDefaultView(stepValueStructs));
             int filteredCount = 0;
@@ -155,16 +155,16 @@ namespace toolmanager.Frontend
             // Number of matching entries to hide so that only the requested count stays visible,
             // e.g. 50 matches and 20 requested gives 30 hidden. The loop below checks only for
             // zero or above, so a negative result hides nothing.
-            int toManyElementsInFiltered = (filteredCount - allreadyHunters);
+            int tooManyElementsInFiltered = (filteredCount - countToKeep);
 
             // sort by screw number and set additionFilter to false for the surplus first stepValues
             view.SortDescriptions.Add(new SortDescription("ScrewNumber", ListSortDirection.Ascending));
             foreach (ChartStepValuesWrapper stepValue in view)
             {
-                if(toManyElementsInFiltered>0)
+                if(tooManyElementsInFiltered>0)
                 {
                     stepValue.additionFilter = false;
-                    toManyElementsInFiltered--;
+                    tooManyElementsInFiltered--;
                 }
                 else
                 {

@@ -173,7 +173,7 @@ namespace toolmanager.Frontend
         public ProgramPage(Tool tool, DataStruct program)
             : this()
         {
-            Binding SelctedProgramStepBinding;
+            Binding SelectedProgramStepBinding;
 
 
             this.program = program;
@@ -237,10 +237,10 @@ namespace toolmanager.Frontend
 
                 StandardProgramCheckBox.SetBinding(CheckBox.VisibilityProperty, tempBinding);
 
-                Binding maxFailrBinding = program.getGuiParameter("MAX_FAIL_SCREW").getBindingNumberValue();
-                maxFailrBinding.Converter = new ScrewMaxFailToIndex();
+                Binding maxFailBinding = program.getGuiParameter("MAX_FAIL_SCREW").getBindingNumberValue();
+                maxFailBinding.Converter = new ScrewMaxFailToIndex();
 
-                ScrewMaxFailsComboBox.SetBinding(ComboBox.SelectedIndexProperty, maxFailrBinding);
+                ScrewMaxFailsComboBox.SetBinding(ComboBox.SelectedIndexProperty, maxFailBinding);
 
                 TimeAllCountModeComboBox.SetBinding(ComboBox.SelectedIndexProperty, program.getGuiParameter("T_ALL_ENABLE_TRIG").getBindingNumberValue());
 
@@ -309,11 +309,11 @@ namespace toolmanager.Frontend
             // The number box writes through the programNumber setter, so typing a number triggers
             // the whole move or swap. ValidatesOnExceptions turns an exception during the update
             // into a validation error on the box.
-            Binding Progragrambinding = new Binding();
-            Progragrambinding.Source = this;
-            Progragrambinding.Path = new PropertyPath("programNumber");
-            Progragrambinding.ValidatesOnExceptions = true;
-            ProgramNumber.SetBinding(TextBox.TextProperty, Progragrambinding);
+            Binding programNumberBinding = new Binding();
+            programNumberBinding.Source = this;
+            programNumberBinding.Path = new PropertyPath("programNumber");
+            programNumberBinding.ValidatesOnExceptions = true;
+            ProgramNumber.SetBinding(TextBox.TextProperty, programNumberBinding);
             
 
             try
@@ -328,12 +328,12 @@ namespace toolmanager.Frontend
 
             // The default checkbox is checked when STANDARD_PROGRAM equals this program's
             // OPT_PROG_NUMBER. The renumbering setter relies on this when it reads the checkbox.
-            SelctedProgramStepBinding = this.tool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").getBindingNumberValue();
+            SelectedProgramStepBinding = this.tool.getParameter("TOOLSETUP", "STANDARD_PROGRAM").getBindingNumberValue();
 
-            SelctedProgramStepBinding.Converter = new StandardProgramNumberToBoolean(this.program.getGuiParameter("OPT_PROG_NUMBER"));
-            SelctedProgramStepBinding.ValidatesOnExceptions = false;
+            SelectedProgramStepBinding.Converter = new StandardProgramNumberToBoolean(this.program.getGuiParameter("OPT_PROG_NUMBER"));
+            SelectedProgramStepBinding.ValidatesOnExceptions = false;
 
-            this.StandardProgramCheckBox.SetBinding(CheckBox.IsCheckedProperty, SelctedProgramStepBinding);
+            this.StandardProgramCheckBox.SetBinding(CheckBox.IsCheckedProperty, SelectedProgramStepBinding);
 
             // Firmware older than releaseProgramsVersion disables these features but still shows
             // them.

@@ -152,9 +152,9 @@ namespace toolmanager.Frontend.BUMBLE
             //  Werte
             try
             {
-                Binding myBiding = new Binding("parameterDemo");
-                myBiding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_0"];
-                dataGridValues0.SetBinding(ItemsControl.ItemsSourceProperty, myBiding);
+                Binding myBinding = new Binding("parameterDemo");
+                myBinding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_0"];
+                dataGridValues0.SetBinding(ItemsControl.ItemsSourceProperty, myBinding);
             }
             catch
             {
@@ -162,9 +162,9 @@ namespace toolmanager.Frontend.BUMBLE
 
             try
             {
-                Binding myBiding = new Binding("parameterDemo");
-                myBiding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_1"];
-                dataGridValues1.SetBinding(ItemsControl.ItemsSourceProperty, myBiding);
+                Binding myBinding = new Binding("parameterDemo");
+                myBinding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_1"];
+                dataGridValues1.SetBinding(ItemsControl.ItemsSourceProperty, myBinding);
             }
             catch
             {
@@ -172,9 +172,9 @@ namespace toolmanager.Frontend.BUMBLE
 
             try
             {
-                Binding myBiding = new Binding("parameterDemo");
-                myBiding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_2"];
-                dataGridValues2.SetBinding(ItemsControl.ItemsSourceProperty, myBiding);
+                Binding myBinding = new Binding("parameterDemo");
+                myBinding.Source = (DataStruct)tool.dataStructsHash["BUMBLE_VALUE_2"];
+                dataGridValues2.SetBinding(ItemsControl.ItemsSourceProperty, myBinding);
             }
             catch
             {

@@ -161,10 +161,10 @@ namespace toolmanager.Frontend.CustomControls
             GroupComboBox.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedIndexProperty, groupeBinding);
             GroupNumberComboBox.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedIndexProperty, barcode.getGuiParameter("GROUPE_SEQ").getBindingNumberValue());
             
-            Binding groupeVisibilyBinding = barcode.getGuiParameter("GROUPE").getBindingNumberValue();
-            groupeVisibilyBinding.Converter = new valueToVisibility();
-            groupeVisibilyBinding.Mode = BindingMode.OneWay;
-            GroupNumberStackPanel.SetBinding(UIElement.VisibilityProperty, groupeVisibilyBinding);
+            Binding groupeVisibilityBinding = barcode.getGuiParameter("GROUPE").getBindingNumberValue();
+            groupeVisibilityBinding.Converter = new valueToVisibility();
+            groupeVisibilityBinding.Mode = BindingMode.OneWay;
+            GroupNumberStackPanel.SetBinding(UIElement.VisibilityProperty, groupeVisibilityBinding);
 
             Binding programBinding = barcode.getGuiParameter("PROGRAMM").getBindingNumberValue();
             programBinding.ConverterParameter = true;

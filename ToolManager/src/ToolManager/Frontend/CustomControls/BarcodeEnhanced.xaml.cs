@@ -256,12 +256,12 @@ namespace toolmanager.Frontend.CustomControls
             GruppenBinding.Mode = BindingMode.OneWay;
             this.CheckBoxBarcodeWildcard.SetBinding(ToggleButton.IsCheckedProperty, GruppenBinding);
 
-            Binding LenthBinding = barcode.getGuiParameter("CODE_LEN_ALL").getBindingNumberValue();
-            LenthBinding.Converter = new LengthToTextConverter();
-            LenthBinding.ConverterParameter = barcode.getGuiParameter("CODE_LEN_ALL");
-            LenthBinding.Mode = BindingMode.OneWay;
+            Binding LengthBinding = barcode.getGuiParameter("CODE_LEN_ALL").getBindingNumberValue();
+            LengthBinding.Converter = new LengthToTextConverter();
+            LengthBinding.ConverterParameter = barcode.getGuiParameter("CODE_LEN_ALL");
+            LengthBinding.Mode = BindingMode.OneWay;
 
-            TextBoxWildcardLength.SetBinding(TextBox.TextProperty, LenthBinding);
+            TextBoxWildcardLength.SetBinding(TextBox.TextProperty, LengthBinding);
 
             Binding VisibilityBinding = barcode.getGuiParameter("GROUPE").getBindingNumberValue();
             VisibilityBinding.Converter = new checkedToVisibilityConverterInv();
@@ -272,12 +272,12 @@ namespace toolmanager.Frontend.CustomControls
             BarcodeTextBoxEnabledBinding.Converter = new ValueToEnabledConverter();
             this.BarcodeTextBox.SetBinding(TextBox.IsEnabledProperty, BarcodeTextBoxEnabledBinding);
 
-            Binding ButtonWildcardLengthOKVisibiltyBinding = barcode.getGuiParameter("GROUPE").getBindingNumberValue();
-            ButtonWildcardLengthOKVisibiltyBinding.Converter = new checkedToVisibilityConverter();
+            Binding ButtonWildcardLengthOKVisibilityBinding = barcode.getGuiParameter("GROUPE").getBindingNumberValue();
+            ButtonWildcardLengthOKVisibilityBinding.Converter = new checkedToVisibilityConverter();
 
-            this.ButtonWildcardLengthOK.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibiltyBinding);
-            this.TextBoxWildcardLength.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibiltyBinding);
-            this.TextBlockWildcardLength.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibiltyBinding);
+            this.ButtonWildcardLengthOK.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibilityBinding);
+            this.TextBoxWildcardLength.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibilityBinding);
+            this.TextBlockWildcardLength.SetBinding(TextBox.VisibilityProperty, ButtonWildcardLengthOKVisibilityBinding);
 
 
             MultiBinding BinBarcode = new MultiBinding();

@@ -28,7 +28,7 @@ namespace toolmanager.Frontend.CustomControls
         public List<CurveLines> curveElements;
         public List<BackAngleLines> backAngleElements;
         public List<WindowAngleForce> windowAngleForceElements;
-        private bool isDruged;
+        private bool isDragged;
         #endregion
         #region Listenklassen
         /// <summary>
@@ -39,7 +39,7 @@ namespace toolmanager.Frontend.CustomControls
         public class pullElement
         {
             public System.Drawing.PointF centerPoint { get; set; }
-            public bool druged { get; set; }
+            public bool dragged { get; set; }
             public ELEMENT_TYPE type { get; set; }
             private Chart chart;
             private toolmanager.Parameter.ToolParameter activeParam;
@@ -82,7 +82,7 @@ namespace toolmanager.Frontend.CustomControls
                 this.tolerance = tolerance;
                 this.orientation = orientation;
                 this.type = type;
-                this.druged = false;
+                this.dragged = false;
                 this.offset = 0;
                 this.Fmax = 0;
                 this.Amax = 0;
@@ -113,7 +113,7 @@ namespace toolmanager.Frontend.CustomControls
                 this.tolerance = tolerance;
                 this.orientation = orientation;
                 this.type = type;
-                this.druged = false;
+                this.dragged = false;
                 this.offset = offset;
                 this.Fmax = 0;
                 this.Amax = 0;
@@ -147,7 +147,7 @@ namespace toolmanager.Frontend.CustomControls
                 this.orientation = orientation;
                 this.offsetVariant = offsetVariant;
                 this.type = type;
-                this.druged = false;
+                this.dragged = false;
                 this.offset = offset;
                 this.offsetP1 = offsetP1;
                 this.Fmax = 0;
@@ -183,7 +183,7 @@ namespace toolmanager.Frontend.CustomControls
                 this.tolerance = tolerance;
                 this.orientation = orientation;
                 this.type = type;
-                this.druged = false;
+                this.dragged = false;
                 this.offset = offset;
                 this.Fmax = Fmax;
                 this.Amax = Amax;
@@ -221,7 +221,7 @@ namespace toolmanager.Frontend.CustomControls
                 this.tolerance = tolerance;
                 this.orientation = orientation;
                 this.type = type;
-                this.druged = false;
+                this.dragged = false;
                 this.offset = offset;
                 this.Fmax = Fmax;
                 this.Amax = Amax;
@@ -524,7 +524,7 @@ namespace toolmanager.Frontend.CustomControls
                 int inc = 0;
                 // Only the handle grabbed in MouseDown reacts. MouseMove calls this on every
                 // handle.
-                if (!druged) { return; }
+                if (!dragged) { return; }
                 const int boundFaktor = 3;
                 try
                 {
@@ -1403,9 +1403,9 @@ namespace toolmanager.Frontend.CustomControls
                     // handles overlap.
                     if (pe.containsPosition(xy))
                     {
-                        pe.druged = true;
+                        pe.dragged = true;
                         Trace.WriteLine("Im Rechteck " + pe.type.ToString());
-                        isDruged = true;
+                        isDragged = true;
 
                         // The chart's own cursor and range selection are turned off during a drag,
                         // so dragging a handle does not also start a selection. MouseUp turns them
@@ -1425,7 +1425,7 @@ namespace toolmanager.Frontend.CustomControls
         public void mainChart_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             this.mousePos = new System.Drawing.PointF((float)(e.X), (float)(e.Y));
-            if (this.isDruged)
+            if (this.isDragged)
             {
                 foreach (pullElement pe in pullElements)
                 {
@@ -1462,10 +1462,10 @@ namespace toolmanager.Frontend.CustomControls
         public void mainChart_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
                 // Releasing the mouse ends every drag at once, not only the one that started it.
-                this.isDruged = false;
+                this.isDragged = false;
                 foreach (pullElement pe in pullElements)
                 {
-                    pe.druged = false;
+                    pe.dragged = false;
                 }
                 mainChart.ChartAreas[0].CursorX.IsUserEnabled = true; //turn on cursor handles
                 mainChart.ChartAreas[0].CursorX.IsUserSelectionEnabled = true;

@@ -453,32 +453,32 @@ namespace toolmanager.Frontend.CustomControls
                 // in a normal add. Sender and event args are unused there, so null is passed.
                 newProgram.addButton_Click(null, null);
                 //kopiere die werte des orginalprgramms
-                int orginalPrgr = program.getGuiParameter("OPT_PROG_NUMBER").numberValue;
+                int originalPrgr = program.getGuiParameter("OPT_PROG_NUMBER").numberValue;
 
                 newProgram.program.version = program.version;
 
                 foreach (DictionaryEntry curParameter in program.GuiParameterHash)
                 {
-                    ToolParameter orginalParameter = (ToolParameter)curParameter.Value;
+                    ToolParameter originalParameter = (ToolParameter)curParameter.Value;
                     // Values are copied as invariant-culture text. PROGRAM_NAME is copied here too
                     // and then overwritten below.
-                    if (orginalParameter.name != "OPT_PROG_NUMBER")
+                    if (originalParameter.name != "OPT_PROG_NUMBER")
                     {
-                        newProgram.program.getGuiParameter(orginalParameter.name).InvariantCultureTextValue = orginalParameter.InvariantCultureTextValue;
+                        newProgram.program.getGuiParameter(originalParameter.name).InvariantCultureTextValue = originalParameter.InvariantCultureTextValue;
                     }
-                    if (orginalParameter.name == "PROGRAM_NAME")
+                    if (originalParameter.name == "PROGRAM_NAME")
                     {
                         // Prefix plus the source number, cut to 20 characters. Substring throws
                         // when the text is shorter than 20, and the catch keeps the short name. A
                         // 26-character result becomes its first 20.
-                        string programName = (string)App.mainWindow.FindResource("Program_Element_Duplicate") + orginalPrgr.ToString();
+                        string programName = (string)App.mainWindow.FindResource("Program_Element_Duplicate") + originalPrgr.ToString();
                         //Name auf 20 Zeichen kürzen
                         try
                         {                          
                             programName = programName.Substring(0, 20);
                         }
                         catch { };
-                        newProgram.program.getGuiParameter(orginalParameter.name).InvariantCultureTextValue = programName; 
+                        newProgram.program.getGuiParameter(originalParameter.name).InvariantCultureTextValue = programName; 
                     }
                 }
 
@@ -487,7 +487,7 @@ namespace toolmanager.Frontend.CustomControls
                 // renumbered to the new program and marked CHANGED so it is treated as unsent.
                 for (int j = 0; j < 6; j++)
                 {
-                    DataStruct curStep = (DataStruct)tool.dataStructsHash["PROGSTEP:" + orginalPrgr.ToString() + ":" + j.ToString()];
+                    DataStruct curStep = (DataStruct)tool.dataStructsHash["PROGSTEP:" + originalPrgr.ToString() + ":" + j.ToString()];
                     if (curStep != null)
                     {
                         DataStruct tempStep = (DataStruct)curStep.Clone();
@@ -499,7 +499,7 @@ namespace toolmanager.Frontend.CustomControls
                 }
                 // Program 0 keeps its step configuration in STEPS_CONFIG1, matching the
                 // STEPS_COUNT1 binding used for program 0 on older firmware.
-                if (orginalPrgr == 0)
+                if (originalPrgr == 0)
                 {
                     newProgram.program.getGuiParameter("STEPS_CONFIG").numberValue = newProgram.program.getGuiParameter("STEPS_CONFIG1").numberValue ; 
                 }

@@ -32,7 +32,7 @@ namespace toolmanager.Frontend {
                 // (see line 105), so these six force-limit parameters switch to decimal input.
                 // Setting the type alone does not refresh the text. The updateTextBoxString calls
                 // after it redraw each value in the new format.
-                if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                     ((ToolNumberParameter)dataStruct.getGuiParameter("VALUE_WEBO_1")).type = "Float";
                     ((ToolNumberParameter)dataStruct.getGuiParameter("VALUE_ME_MIN_1")).type = "Float";
                     ((ToolNumberParameter)dataStruct.getGuiParameter("VALUE_WEBO_2")).type = "Float";
@@ -99,7 +99,7 @@ namespace toolmanager.Frontend {
                 // This reads TORQUE_SOURCE again and must match the check at line 50. Otherwise
                 // the visible columns and the decimal input would disagree about which quantity is
                 // being edited.
-                if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                if (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                     Force1Column.Visibility = Visibility.Collapsed;
                     Force2Column.Visibility = Visibility.Collapsed;
                     Current1Column.Visibility = Visibility.Visible;

@@ -40,7 +40,7 @@ namespace toolmanager.Frontend
             this.tool = tool;     
             // A TORQUE_SOURCE value of 2 switches the torque column to a plain float and relabels
             // the current column.
-            bool isForce = this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2;
+            bool isForce = this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)Parameter.TORQUE_SOURCE.CURRENT_WRENCH;
 
             offsetForPowerSwitch = 0;
 

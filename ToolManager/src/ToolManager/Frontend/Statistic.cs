@@ -94,7 +94,7 @@ namespace toolmanager.Frontend
                     // TORQUE_SOURCE 2 switches to the current-based grid. Every other value shows
                     // the standard grid. The same test picks the grid for the copy commands and
                     // for the read.
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         dataGridConfig.Visibility = Visibility.Collapsed;
                         dataGridConfigCurrent.Visibility = Visibility.Visible;
                     }
@@ -235,7 +235,7 @@ namespace toolmanager.Frontend
 
                             dataGridConfig.ItemsSource = CollectionViewSource.GetDefaultView(stepValueStructs);
                             dataGridConfigCurrent.ItemsSource = CollectionViewSource.GetDefaultView(stepValueStructs);
-                            if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                            if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                                 dataGridConfig.Visibility = Visibility.Collapsed;
                                 dataGridConfigCurrent.Visibility = Visibility.Visible;
                             }
@@ -459,7 +459,7 @@ namespace toolmanager.Frontend
                 case TOOL_TYPE.TORQUEFOX2:
                 case TOOL_TYPE.OPTIBLIND:
                 case TOOL_TYPE.PANASONIC:
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         grid = dataGridConfigCurrent;
                     }
                     else {
@@ -504,7 +504,7 @@ namespace toolmanager.Frontend
                 case TOOL_TYPE.TORQUEFOX2:
                 case TOOL_TYPE.OPTIBLIND:
                 case TOOL_TYPE.PANASONIC:
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         grid = dataGridConfigCurrent;
                     }
                     else {
@@ -553,7 +553,7 @@ namespace toolmanager.Frontend
                 case TOOL_TYPE.TORQUEFOX2:
                 case TOOL_TYPE.OPTIBLIND:
                 case TOOL_TYPE.PANASONIC:
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         grid = dataGridConfigCurrent;
                     }
                     else {
@@ -600,7 +600,7 @@ namespace toolmanager.Frontend
                 case TOOL_TYPE.TORQUEFOX2:
                 case TOOL_TYPE.OPTIBLIND:
                 case TOOL_TYPE.PANASONIC:
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         grid = dataGridConfigCurrent;
                     }
                     else {
@@ -647,7 +647,7 @@ namespace toolmanager.Frontend
                 case TOOL_TYPE.TORQUEFOX2:
                 case TOOL_TYPE.OPTIBLIND:
                 case TOOL_TYPE.PANASONIC:
-                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2) {
+                    if (tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH) {
                         grid = dataGridConfigCurrent;
                     }
                     else {

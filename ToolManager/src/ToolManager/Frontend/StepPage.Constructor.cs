@@ -26,7 +26,7 @@ namespace toolmanager.Frontend
 
 			// With TORQUE_SOURCE 2 the tool measures current instead of torque. Torque fields are
 			// then relabelled or hidden, and their values are shown as floats further down.
-			currentInsteadOfTorque = (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2);
+			currentInsteadOfTorque = (this.tool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)TORQUE_SOURCE.CURRENT_WRENCH);
 			noTorqSource = currentInsteadOfTorque;
 
 			// Starts hidden. The multi-binding below takes over visibility, but if the lookup

@@ -37,7 +37,7 @@ namespace toolmanager.Frontend
             try
             {
                 // Any failure while choosing labels leaves the default method texts in place.
-                if (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == 2)
+                if (App.ccurrentTool.getParameter("TOOLCONFIG", "TORQUE_SOURCE").numberValue == (int)Parameter.TORQUE_SOURCE.CURRENT_WRENCH)
                 {
                     SuperPosMethodComboBoxItem1.SetResourceReference(ContentControl.ContentProperty, "SuperPos_Label_Current_0a");
                     SuperPosMethodComboBoxItem2.SetResourceReference(ContentControl.ContentProperty, "SuperPos_Label_Current_0b");

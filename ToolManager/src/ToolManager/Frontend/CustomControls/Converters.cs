@@ -157,8 +157,7 @@ namespace toolmanager.Frontend.CustomControls
         {
             string code = (string)value[0];
             int length = (int)value[1];
-            string converted = code;
-            return converted;
+            return code;
         }
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -2442,7 +2442,7 @@ namespace toolmanager.Frontend
                             cp.CurrentSwitchDataGrid.ItemsSource = null;
                             var observableCurrentSwitchDataSource = new ObservableCollection<Frontend.RENRILOR.ProgramList.CurrentSwitchWrapper>();
                             ///////// fill observableCurrentSwitchDataSource with 1-4 Switch Values for the Power switch View////
-                            ToolParameter TimeMach0 = tool.getParameter("TOOLDATAC_PRIV", "RADIO_NET");
+                            ToolParameter readonlyTorque = tool.getParameter("TOOLDATAC_PRIV", "RADIO_NET");
                             //////////////////////////////////////max 25 tabels Power Switch Current tables/////////
                             for (int j = 0; j < 25; j++)
                             {
@@ -2460,28 +2460,28 @@ namespace toolmanager.Frontend
                                         dataStruct.getGuiParameter("SPEED_00"),
                                         dataStruct.getGuiParameter("TICKS_VALUE_00"),
                                         dataStruct.getGuiParameter("CURRENT_VALUE_00"),
-                                        dataStruct.getGuiParameter("END_SPEED_00"), TimeMach0));
+                                        dataStruct.getGuiParameter("END_SPEED_00"), readonlyTorque));
 
                                 observableCurrentSwitchDataSource.Add(new Frontend.RENRILOR.ProgramList.CurrentSwitchWrapper(j * 4 + 2,
                                         dataStruct.getGuiParameter("START_UP_TIME_01"),
                                         dataStruct.getGuiParameter("SPEED_01"),
                                         dataStruct.getGuiParameter("TICKS_VALUE_01"),
                                         dataStruct.getGuiParameter("CURRENT_VALUE_01"),
-                                        dataStruct.getGuiParameter("END_SPEED_01"), TimeMach0));
+                                        dataStruct.getGuiParameter("END_SPEED_01"), readonlyTorque));
 
                                 observableCurrentSwitchDataSource.Add(new Frontend.RENRILOR.ProgramList.CurrentSwitchWrapper(j * 4 + 3,
                                         dataStruct.getGuiParameter("START_UP_TIME_02"),
                                         dataStruct.getGuiParameter("SPEED_02"),
                                         dataStruct.getGuiParameter("TICKS_VALUE_02"),
                                         dataStruct.getGuiParameter("CURRENT_VALUE_02"),
-                                        dataStruct.getGuiParameter("END_SPEED_02"), TimeMach0));
+                                        dataStruct.getGuiParameter("END_SPEED_02"), readonlyTorque));
 
                                 observableCurrentSwitchDataSource.Add(new Frontend.RENRILOR.ProgramList.CurrentSwitchWrapper(j * 4 + 4,
                                         dataStruct.getGuiParameter("START_UP_TIME_03"),
                                         dataStruct.getGuiParameter("SPEED_03"),
                                         dataStruct.getGuiParameter("TICKS_VALUE_03"),
                                         dataStruct.getGuiParameter("CURRENT_VALUE_03"),
-                                        dataStruct.getGuiParameter("END_SPEED_03"), TimeMach0));
+                                        dataStruct.getGuiParameter("END_SPEED_03"), readonlyTorque));
                             }
 
                             // As in printThread: page i shows rows from 10 * i + 1, and the list

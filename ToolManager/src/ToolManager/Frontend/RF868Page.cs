@@ -46,9 +46,9 @@ namespace toolmanager.Frontend
             SubBandComboBox.SetBinding(ComboBox.SelectedIndexProperty, tool.getParameter("RF868SETUP", "S206").getBindingNumberValue());
             RadioWhiteCharTextBox.SetBinding(TextBox.TextProperty, tool.getParameter("RF868SETUP", "S209").getBindigTextValue());
             /*Binding 21*/
-            Binding Value21 = tool.getParameter("RF868SETUP", "S228").getBindingNumberValue();
-            Value21.Converter = new HayesValueToIndex();
-            HayesOverTheAirComboBox.SetBinding(ComboBox.SelectedIndexProperty, Value21);
+            Binding hayesOverTheAirBinding = tool.getParameter("RF868SETUP", "S228").getBindingNumberValue();
+            hayesOverTheAirBinding.Converter = new HayesValueToIndex();
+            HayesOverTheAirComboBox.SetBinding(ComboBox.SelectedIndexProperty, hayesOverTheAirBinding);
             OperationComboBox.SetBinding(ComboBox.SelectedIndexProperty, tool.getParameter("RF868SETUP", "S220").getBindingNumberValue()); /*RF868_OPERATION*/
             RetriesTextBox.SetBinding(TextBox.TextProperty, tool.getParameter("RF868SETUP", "S223").getBindigTextValue());//S_REG_223
             LBTComboBox.SetBinding(ComboBox.SelectedIndexProperty, tool.getParameter("RF868SETUP", "S226").getBindingNumberValue());

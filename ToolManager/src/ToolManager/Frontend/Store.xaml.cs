@@ -228,15 +228,15 @@ namespace toolmanager.Frontend
             public Object Convert(Object[] value, Type targetType, Object parameter, CultureInfo culture)
             {
                 Int32 AllScrews = (Int32)value[0];
-                Int32 Parmeter1 = (Int32)value[1];
-                Int32 Parmeter2 = (Int32)value[2];
+                Int32 low = (Int32)value[1];
+                Int32 high = (Int32)value[2];
                 // The service target is a 32-bit screw count split into two 16-bit parameters,
                 // high half in value[2]; for example, high 1 and low 3000 give 68536.
-                Int32 Parmeter = (Parmeter2 << 16) + Parmeter1;
-                Int32 result = Parmeter - AllScrews;
+                Int32 serviceTarget = (high << 16) + low;
+                Int32 result = serviceTarget - AllScrews;
                 // Both halves zero means no service is scheduled; this check runs before the
                 // subtraction result is used.
-                if (Parmeter1 == 0 && Parmeter2 == 0)
+                if (low == 0 && high == 0)
                     return "N/A";
                 else if (result < 0)
                     return "0";

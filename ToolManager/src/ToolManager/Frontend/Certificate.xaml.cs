@@ -28,9 +28,9 @@ namespace toolmanager.Frontend
         }
         public Tool tool { get; set; }
 
-        X509Certificate2 cetificateCA { get; set; }
-        X509Certificate2 cetificateCAIntermediate { get; set; }
-        X509Certificate2 cetificateClient { get; set; }
+        X509Certificate2 certificateCA { get; set; }
+        X509Certificate2 certificateCAIntermediate { get; set; }
+        X509Certificate2 certificateClient { get; set; }
 
         public Certificate()
         {
@@ -207,7 +207,7 @@ namespace toolmanager.Frontend
                     DataStruct dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:5:" + i];
                     // This blocks the UI thread until the struct arrives or the connection timeout
                     // passes, so a full read can take up to 16 timeouts.
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         // The first four characters of sector 0 are the zero-padded decimal length
@@ -318,7 +318,7 @@ namespace toolmanager.Frontend
                         tool.environment.estimateStructs++;
                     }
                     dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:0:" + i];
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         plength = int.Parse(dataStruct.getGuiParameter("DATA").textValue.Substring(0, 4));
@@ -344,7 +344,7 @@ namespace toolmanager.Frontend
                         tool.environment.estimateStructs++;
                     }
                     dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:1:" + i];
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         length = int.Parse(dataStruct.getGuiParameter("DATA").textValue.Substring(0, 4));
@@ -461,7 +461,7 @@ namespace toolmanager.Frontend
                         tool.environment.estimateStructs++;
                     }
                     DataStruct dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:4:" + i];
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         length = int.Parse(dataStruct.getGuiParameter("DATA").textValue.Substring(0,4));
@@ -536,7 +536,7 @@ namespace toolmanager.Frontend
                         tool.environment.estimateStructs++;
                     }
                     DataStruct dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:3:" + i];
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         length = int.Parse(dataStruct.getGuiParameter("DATA").textValue.Substring(0,4));
@@ -611,7 +611,7 @@ namespace toolmanager.Frontend
                         tool.environment.estimateStructs++;
                     }
                     DataStruct dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:2:" + i];
-                    Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                    Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
                     if (i == 0)
                     {
                         length = int.Parse(dataStruct.getGuiParameter("DATA").textValue.Substring(0,4));
@@ -715,7 +715,7 @@ namespace toolmanager.Frontend
                     tool.environment.estimateStructs++;
                 }
                 DataStruct dataStruct = (DataStruct)tool.dataStructsHash["RW_SECTOR:0:" + 15];
-                Threads.ToolReadThreadProg3.waitForStucture(ref caller, ref dataStruct, tool.connection.timeoutSek);
+                Threads.ToolReadThreadProg3.waitForStructure(ref caller, ref dataStruct, tool.connection.timeoutSek);
 
                 string value = dataStruct.getGuiParameter("DATA").textValue;
 

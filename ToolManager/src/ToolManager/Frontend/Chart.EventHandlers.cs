@@ -302,7 +302,7 @@ namespace toolmanager.Frontend
                             int absNumber = selectedData.getGuiParameter("SCREW_ABS_NUMBER").numberValue;
                             for (int i = 0; i < steps; i++)
                             {
-                                ((DataStruct)this.tool.dataStructsHash["CHARTSTEP:" + absNumber.ToString() + ":" + i.ToString()]).modifyParamDefinititons(tool);
+                                ((DataStruct)this.tool.dataStructsHash["CHARTSTEP:" + absNumber.ToString() + ":" + i.ToString()]).modifyParamDefinitions(tool);
                             }
                         }
 

@@ -471,7 +471,7 @@ namespace toolmanager.Frontend
                                         
                                         try
                                         {
-                                            stepInfo.dataStruct.modifyParamDefinititons(tool);
+                                            stepInfo.dataStruct.modifyParamDefinitions(tool);
                                         }
                                         catch
                                         {
@@ -612,7 +612,7 @@ namespace toolmanager.Frontend
 
         /// <summary>
         /// True when the tool writes the newer graph format: firmware at or above
-        /// noExtendetPartBit, or at or above newChartTGFWVersion with SD_CARD_EXT_PART set to 1.
+        /// noExtendedPartBit, or at or above newChartTGFWVersion with SD_CARD_EXT_PART set to 1.
         /// Rivet tools, and any error while checking, give false.
         /// </summary>
         public static bool new_Chart(Tool tool)
@@ -623,7 +623,7 @@ namespace toolmanager.Frontend
             {
                 try
                 {
-                    if (tool.compareFWVersion(Tool.noExtendetPartBit) >= 0)
+                    if (tool.compareFWVersion(Tool.noExtendedPartBit) >= 0)
                         return true;
                     if (tool.compareFWVersion(tool.newChartTGFWVersion) >= 0)
                     {

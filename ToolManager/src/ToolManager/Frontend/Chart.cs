@@ -106,7 +106,7 @@ namespace toolmanager.Frontend
                                     steps.Add(new ChartStepValuesWrapper(i, step));
                                     // The wrapper keeps the same DataStruct, so changing its
                                     // parameter definitions after Add still affects the row shown.
-                                    step.modifyParamDefinititons(tool);
+                                    step.modifyParamDefinitions(tool);
                                 }
                             }
                         }
@@ -478,7 +478,7 @@ namespace toolmanager.Frontend
                                 DataStruct step = (DataStruct)tool.dataStructsHash["CHARTSTEP:" + stepItemNumber + ":" + i];
                                 if (step != null)
                                 {
-                                    step.modifyParamDefinititons(tool);
+                                    step.modifyParamDefinitions(tool);
                                     steps.Add(new ChartStepValuesWrapper(i, step));
                                 }
                             }

@@ -110,7 +110,7 @@ namespace toolmanager.Frontend
                 // held in the structure is then used.
                 try
                 {
-                    ToolReadThreadProg3.waitForStucture(ref tool, 
+                    ToolReadThreadProg3.waitForStructure(ref tool, 
                         ref dataStruct, 
                         tool.connection.timeoutSek);
                 }

@@ -25,9 +25,9 @@ namespace toolmanager.Frontend
             set { SetValue(pageLabelProperty, value); }
         }
 
-        private X509Certificate2 cetificateCA { get; set; }
-        private X509Certificate2 cetificateCAIntermediate { get; set; }
-        private X509Certificate2 cetificateClient { get; set; }
+        private X509Certificate2 certificateCA { get; set; }
+        private X509Certificate2 certificateCAIntermediate { get; set; }
+        private X509Certificate2 certificateClient { get; set; }
 
         public DmsSetup()
         {

@@ -325,7 +325,7 @@ namespace toolmanager.Frontend
         public bool cmdMode { get; set; }
         public CMD.Args cmdArgs { get; set; }
         public UserControl activeDialog { get; set; }
-        public List<Tool> foundedTools { get; set; }
+        public List<Tool> foundTools { get; set; }
         public delChangeText changeText { get; set; }
         public delAddLogEntry addLogEntry { get; set; }
         public List<DispatcherFrame> openDialogsFrames { get; set; }
@@ -859,7 +859,7 @@ namespace toolmanager.Frontend
 
 
         /// <summary>
-        /// Picks the current tool from foundedTools. With more than one, the user chooses and every
+        /// Picks the current tool from foundTools. With more than one, the user chooses and every
         /// other tool's com thread is suspended; with none, the current tool becomes null. Any
         /// exception, including a null list, is swallowed.
         /// </summary>
@@ -867,7 +867,7 @@ namespace toolmanager.Frontend
         {
             try
             {
-                List<Tool> tools = foundedTools;
+                List<Tool> tools = foundTools;
 
                 if (tools.Count > 1)
                 {

@@ -28,19 +28,19 @@ namespace toolmanager.Frontend
             set;
         }
 
-        private System.Security.Cryptography.X509Certificates.X509Certificate2 cetificateCA
+        private System.Security.Cryptography.X509Certificates.X509Certificate2 certificateCA
         {
             get;
             set;
         }
 
-        private System.Security.Cryptography.X509Certificates.X509Certificate2 cetificateCAIntermediate
+        private System.Security.Cryptography.X509Certificates.X509Certificate2 certificateCAIntermediate
         {
             get;
             set;
         }
 
-        private System.Security.Cryptography.X509Certificates.X509Certificate2 cetificateClient
+        private System.Security.Cryptography.X509Certificates.X509Certificate2 certificateClient
         {
             get;
             set;

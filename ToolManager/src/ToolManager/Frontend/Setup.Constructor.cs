@@ -390,9 +390,9 @@ namespace toolmanager.Frontend
                 WlanExperimentalTabItem.Visibility = Visibility.Hidden;
             }
 
-            // From noExtendetPartBit onward, the piezo checkbox replaces the SD extension checkbox
+            // From noExtendedPartBit onward, the piezo checkbox replaces the SD extension checkbox
             // and the old diagram panel.
-            if (tool.compareFWVersion(Tool.noExtendetPartBit) >= 0)
+            if (tool.compareFWVersion(Tool.noExtendedPartBit) >= 0)
             {
                 oldDiagrammPanel.Visibility = Visibility.Hidden;
                 SdExtCheckBox.Visibility = Visibility.Hidden;

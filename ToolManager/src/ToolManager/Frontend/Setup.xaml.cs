@@ -28,7 +28,7 @@ namespace toolmanager.Frontend
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference> latestPages =
             new System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference>();
 
-        private bool basicSettigsAdwanced { get; set; }
+        private bool basicSettingsAdvanced { get; set; }
 
         #region private void PropertyChangedCallback
         private static void PropertyChangedCallback(DependencyObject obj, DependencyPropertyChangedEventArgs e)

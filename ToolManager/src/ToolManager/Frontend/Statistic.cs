@@ -230,7 +230,7 @@ namespace toolmanager.Frontend
                                 // number in the wrapper runs from 1 to count.
                                 DataStruct chartData = new DataStruct("CHARTSTEP:" + 0.ToString() + ":" + 0.ToString(), null);
                                 stepValueStructs.Add(new ChartStepValuesWrapper(i + 1, chartData));//add ChartStepValueStruct
-                                chartData.modifyParamDefinititons(tool);
+                                chartData.modifyParamDefinitions(tool);
                             }//for(int i = 0; i < count; ++i) {
 
                             dataGridConfig.ItemsSource = CollectionViewSource.GetDefaultView(stepValueStructs);
@@ -251,7 +251,7 @@ namespace toolmanager.Frontend
                                 // For IXLELIN the tool-specific parameter definitions are applied
                                 // before the row is added. In the branch above they are applied
                                 // after the row is added.
-                                chartData.modifyParamDefinititons(tool);
+                                chartData.modifyParamDefinitions(tool);
                                 stepValueStructs.Add(new ChartStepValuesWrapper(i + 1, chartData));//add ChartStepValueStruct
                             }//for(int i = 0; i < count; ++i) {
 

@@ -1363,7 +1363,7 @@ namespace toolmanager.Frontend
                         Tool readTool = page.tool;
                         // The VERSION struct must synchronise first, so the tool name is known
                         // before the full read starts.
-                        ToolReadThreadProg3.waitForStucture(ref readTool, ref actVer, readTool.connection.timeoutSek);
+                        ToolReadThreadProg3.waitForStructure(ref readTool, ref actVer, readTool.connection.timeoutSek);
                         if (actVer.state == STATE.SYNCRONIZED)
                         {
                             page.tool.stringToolType = actVer.getGuiParameter("TOOL_NAME").textValue;
@@ -1612,9 +1612,9 @@ namespace toolmanager.Frontend
                                         }
                                     }
 
-                                    // When the update crosses wlanExperemental, these WLAN fields
+                                    // When the update crosses wlanExperimental, these WLAN fields
                                     // are set to fixed defaults rather than restored.
-                                    if (page.tool.compareFWVersion(Tool.wlanExperemental) >= 0 && page.parameterTool.compareFWVersion(Tool.wlanExperemental) < 0)
+                                    if (page.tool.compareFWVersion(Tool.wlanExperimental) >= 0 && page.parameterTool.compareFWVersion(Tool.wlanExperimental) < 0)
                                     {
                                         page.tool.getParameter("WLANSETUP", "SSID_BC_ACTIVE").numberValue = 0;
                                         page.tool.getParameter("WLANSETUP", "SERVER_UDP_A").numberValue = 500;

@@ -669,11 +669,11 @@ namespace toolmanager.Frontend
                             this.importGroup("WLANSETUP", PARAMETER_GROUP.COMM);
                             this.importGroup("RF868SETUP", PARAMETER_GROUP.COMM);
                             // This applies only when the connected tool is at or above
-                            // wlanExperemental and the loaded configuration is below it. It comes
+                            // wlanExperimental and the loaded configuration is below it. It comes
                             // after the COMM import so these fixed values replace what was just
                             // copied.
-                            if (App.ccurrentTool.compareFWVersion(Tool.wlanExperemental) >= 0 &&
-                                tool.compareFWVersion(Tool.wlanExperemental) < 0)
+                            if (App.ccurrentTool.compareFWVersion(Tool.wlanExperimental) >= 0 &&
+                                tool.compareFWVersion(Tool.wlanExperimental) < 0)
                             {
                                 App.ccurrentTool.getParameter("WLANSETUP", "SSID_BC_ACTIVE").numberValue = 0;
                                 App.ccurrentTool.getParameter("WLANSETUP", "SERVER_UDP_A").numberValue = 500;

@@ -90,10 +90,10 @@ namespace ToolManager.Helpers
                 }
                 else if (returnShape.transformation is OvalArc arc)
                 {
-                    // Oval heights run along X when isYAlligned is set and along Y otherwise;
+                    // Oval heights run along X when isYAligned is set and along Y otherwise;
                     // depths follow Z. With offset (2, 3, 5) a Y-aligned heightStart of 1 becomes
                     // 3 and depthStart 0 becomes 5.
-                    if (arc.isYAlligned)
+                    if (arc.isYAligned)
                     {
                         returnShape.transformation = new OvalArc
                         {
@@ -101,7 +101,7 @@ namespace ToolManager.Helpers
                             depthEnd = arc.depthEnd + offset.Z,
                             heightStart = arc.heightStart + offset.X,
                             heightEnd = arc.heightEnd + offset.X,
-                            isYAlligned = arc.isYAlligned
+                            isYAligned = arc.isYAligned
                         };
                     }
                     else
@@ -112,7 +112,7 @@ namespace ToolManager.Helpers
                             depthEnd = arc.depthEnd + offset.Z,
                             heightStart = arc.heightStart + offset.Y,
                             heightEnd = arc.heightEnd + offset.Y,
-                            isYAlligned = arc.isYAlligned
+                            isYAligned = arc.isYAligned
                         };
                     }
                 }
@@ -202,9 +202,9 @@ namespace ToolManager.Helpers
                     {
                         depthEnd = arc.depthEnd * Z,
                         depthStart = arc.depthStart * Z,
-                        heightEnd = arc.isYAlligned ? arc.heightEnd * X : arc.heightEnd * Y,
-                        heightStart = arc.isYAlligned ? arc.heightStart * X : arc.heightStart * Y,
-                        isYAlligned = arc.isYAlligned,
+                        heightEnd = arc.isYAligned ? arc.heightEnd * X : arc.heightEnd * Y,
+                        heightStart = arc.isYAligned ? arc.heightStart * X : arc.heightStart * Y,
+                        isYAligned = arc.isYAligned,
                     };
                 }
 
@@ -268,13 +268,13 @@ namespace ToolManager.Helpers
                 {
                     // Each height is placed as a point on the axis it measures along, so it can go
                     // through the same matrix as the strokes and be read back afterwards.
-                    Point start = arc.isYAlligned ? new Point(arc.heightStart, 0) : new Point(0, arc.heightStart);
-                    Point end = arc.isYAlligned ? new Point(arc.heightEnd, 0) : new Point(0, arc.heightEnd);
+                    Point start = arc.isYAligned ? new Point(arc.heightStart, 0) : new Point(0, arc.heightStart);
+                    Point end = arc.isYAligned ? new Point(arc.heightEnd, 0) : new Point(0, arc.heightEnd);
 
                     start *= transformationMatrix;
                     end *= transformationMatrix;
 
-                    bool yAlligned = rotation % 180 == 0 ? arc.isYAlligned : !arc.isYAlligned;
+                    bool yAlligned = rotation % 180 == 0 ? arc.isYAligned : !arc.isYAligned;
 
                     returnShape.transformation = new OvalArc
                     {
@@ -282,7 +282,7 @@ namespace ToolManager.Helpers
                         depthEnd = arc.depthEnd,
                         heightStart = yAlligned ? start.X : start.Y,
                         heightEnd = yAlligned ? end.X : end.Y,
-                        isYAlligned = yAlligned
+                        isYAligned = yAlligned
                     };
                 }
 

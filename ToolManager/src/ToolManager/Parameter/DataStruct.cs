@@ -163,7 +163,7 @@ namespace toolmanager.Parameter
         }
 
         /// <summary> Gives the number parameters of a chart step the scaling of the tool's program steps. </summary>
-        public void modifyParamDefinititons(Tool tool)
+        public void modifyParamDefinitions(Tool tool)
         {
             DataStruct step = (DataStruct)tool.dataStructsHash["PROGSTEP:0:0"];
             if (step == null)

@@ -47,10 +47,10 @@ namespace toolmanager.Parameter
         /// through the class or through a Tool object.
         /// </summary>
         public static readonly int[] storeVersion = new int[] { 2, 2, 0, 4 };
-        public static readonly int[] noExtendetPartBit = new int[] { 2, 2, 2, 6 };
+        public static readonly int[] noExtendedPartBit = new int[] { 2, 2, 2, 6 };
         public static readonly int[] piezoBit = new int[] { 2, 2, 3, 0 };
         public static readonly int[] sensorData = new int[] { 2, 2, 3, 4 };
-        public static readonly int[] wlanExperemental = new int[] { 2, 2, 5, 5 };
+        public static readonly int[] wlanExperimental = new int[] { 2, 2, 5, 5 };
         public readonly int[] radio868Version = new int[] { 2, 0, 1, 5 };
         public readonly int[] openLoopVersion = new int[] { 2, 0, 1, 9 };
         public readonly int[] diagnose1Version = new int[] { 2, 3, 0, 0 };
@@ -1634,7 +1634,7 @@ namespace toolmanager.Parameter
 
         /// <summary>
         /// Thread version of searchTools that reports to the main frame. The main frame stays
-        /// disabled while it runs. Afterwards the result goes to mainFrame.foundedTools, the frame
+        /// disabled while it runs. Afterwards the result goes to mainFrame.foundTools, the frame
         /// is enabled again, and Button_ToolRead2 is queued on the GUI thread.
         /// </summary>
         public static void searchToolsThread(object param)
@@ -1650,9 +1650,9 @@ namespace toolmanager.Parameter
 
                 bool toolNetworkConnected = false;
 
-                // foundedTools is replaced at the start, so readers see an empty list during the
+                // foundTools is replaced at the start, so readers see an empty list during the
                 // search.
-                mainFrame.foundedTools = new List<Tool>();
+                mainFrame.foundTools = new List<Tool>();
 
                 List<Tool> ts = new List<Tool>();
 
@@ -1927,7 +1927,7 @@ namespace toolmanager.Parameter
                     tss.Clear();
                 }
 
-                mainFrame.foundedTools = tss;
+                mainFrame.foundTools = tss;
                 App.mainFrame.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action (delegate {
                     App.mainFrame.IsEnabled = true;
                 

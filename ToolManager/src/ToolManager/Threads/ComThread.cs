@@ -1657,7 +1657,7 @@ namespace toolmanager.Threads
                                             Trace.WriteLine("Start-Winkel-Kurve-1: "+rawElement2Steps[i].getGuiParameter("CURVE_WMS_2").numberValue);
                                             Trace.WriteLine("Start-Zeit-Kurve-1: "+rawElement2Steps[i].getGuiParameter("CURVE_TMS_2").numberValue);
 
-                                            rawElement2Steps[i].modifyParamDefinititons(tool);
+                                            rawElement2Steps[i].modifyParamDefinitions(tool);
                                         }
                                         catch
                                         {

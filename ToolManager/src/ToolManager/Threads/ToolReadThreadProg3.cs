@@ -183,7 +183,7 @@ namespace toolmanager.Threads
                     threadHelper.addLog("Version-TG einlesen");
                     // If no VERSION struct exists yet, one is created under the hash lock and
                     // counted once in the estimate. If it exists and the connection is an
-                    // ETCConnection, the struct is set back to UNKNOWN so that waitForStucture
+                    // ETCConnection, the struct is set back to UNKNOWN so that waitForStructure
                     // waits for a fresh copy instead of returning the stale one at once.
                     if (tempDataStructVersion == null)
                     {
@@ -205,7 +205,7 @@ namespace toolmanager.Threads
 
                     // The wait blocks until VERSION arrives or the timeout runs out; it throws on
                     // timeout or when the com thread leaves RUN.
-                    waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                    waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                     threadHelper.addLog("FW-Version bestimmen");
                     tempTool.stringToolType = tempDataStructVersion.getGuiParameter("TOOL_NAME").textValue;
@@ -245,7 +245,7 @@ namespace toolmanager.Threads
                         case TOOL_TYPE.PANASONIC:
                             #region Datumsstruktur einlesen für Tool mit Echtzeituhr
                             {
-                                waitForStucture(ref tempTool, ref tempDataStructDate, tempTool.connection.timeoutSek);
+                                waitForStructure(ref tempTool, ref tempDataStructDate, tempTool.connection.timeoutSek);
                                 // toolDate is the PC time taken right after DATE arrives; thisDate
                                 // is the tool's timeStamp. Both are shown in the clock dialog
                                 // later in the method.
@@ -314,7 +314,7 @@ namespace toolmanager.Threads
                         DataStruct tempDataStructVersioning = (DataStruct)tempTool.dataStructsHash["VERSIONING"];
                         if (tempTool.connection.GetType() != typeof(FileConnection))
                         {
-                            waitForStucture(ref tempTool, ref tempDataStructVersioning, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersioning, tempTool.connection.timeoutSek);
 
                             currentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
@@ -681,7 +681,7 @@ namespace toolmanager.Threads
                             // file connections, where VERSION is never read.
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["TOOLCONFIG"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                             string[] version2 = tempDataStructVersion.getGuiParameter("SOFTWARE_VERSION").textValue.Split('.');
                             byte versionIndex2 = 0;
@@ -699,7 +699,7 @@ namespace toolmanager.Threads
                             #region TOOLSETUP
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["TOOLSETUP"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
                             try
                             {
                                 // LAMP_TEST_TIME is used as the global torque display factor.
@@ -740,7 +740,7 @@ namespace toolmanager.Threads
 
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["PROGRECORD"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                             // Program flows are only requested when the record list has the full
                             // 100 entries. The ACCUTOOL path or an unexpected list could leave it
@@ -774,7 +774,7 @@ namespace toolmanager.Threads
 
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["SCANRECORD"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                             if (tempTool.barcode_record.Count == 100)               // Sicherheit ?!?!?!
                             {
@@ -807,7 +807,7 @@ namespace toolmanager.Threads
 
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["CHAINRECORD"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                             if (tempTool.chain_record.Count == 10)               // Sicherheit ?!?!?!
                             {
@@ -846,7 +846,7 @@ namespace toolmanager.Threads
                                     {
                                         DataStruct tempDataStructProgram2 = (DataStruct)tempTool.dataStructsHash["PROGFLOW:" + selectedProgramNr];
 
-                                        waitForStucture(ref tempTool, ref tempDataStructProgram2, tempTool.connection.timeoutSek);
+                                        waitForStructure(ref tempTool, ref tempDataStructProgram2, tempTool.connection.timeoutSek);
 
 
                                         for (int k = 0; k < 6; k++)
@@ -889,7 +889,7 @@ namespace toolmanager.Threads
                             tempTool.environment.estimateStructs += 498;                            // voltage/current/control+job
 
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["TOOLDATAB_PRIV"];
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
                             // firmwareVersion is still all zero, because VERSION gave nothing
                             // usable, so it is taken from TOOLDATAA_PRIV SOFTWARE_VERSION instead.
                             // The comparison relies on compareFWVersion returning 0 for 0.0.0.0.
@@ -897,7 +897,7 @@ namespace toolmanager.Threads
                             {
                                 tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["TOOLDATAA_PRIV"];
 
-                                waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                                waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                                 string[] version3 = tempDataStructVersion.getGuiParameter("SOFTWARE_VERSION").textValue.Split('.');
                                 byte versionIndex3 = 0;
@@ -915,7 +915,7 @@ namespace toolmanager.Threads
                             // PROGRECORD has to arrive before program_record can be read, since
                             // its flag values fill in only on arrival.
                             DataStruct tempDataprogram = (DataStruct)tempTool.dataStructsHash["PROGRECORD"];
-                            waitForStucture(ref tempTool, ref tempDataprogram, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataprogram, tempTool.connection.timeoutSek);
 
                             ((DataStruct)tempTool.dataStructsHash["JOB_PRIV"]).parent = tempDataprogram;
 
@@ -972,7 +972,7 @@ namespace toolmanager.Threads
                         case (TOOL_TYPE.SHORTY):
                             tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["BUMBLE_VERSION_FAKE"];
 
-                            waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
+                            waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek);
 
                             // BUMBLE_VERSION_FAKE is waited for twice. The second wait has ten
                             // times the timeout but returns at once when the struct has already
@@ -982,7 +982,7 @@ namespace toolmanager.Threads
                             {
                                 tempDataStructVersion = (DataStruct)tempTool.dataStructsHash["BUMBLE_VERSION_FAKE"];
 
-                                waitForStucture(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek * 10); // Performance!
+                                waitForStructure(ref tempTool, ref tempDataStructVersion, tempTool.connection.timeoutSek * 10); // Performance!
 
                                 string[] version4 = tempDataStructVersion.getGuiParameter("FW_VERSION").textValue.Split('.');
                                 byte versionIndex4 = 0;
@@ -1330,7 +1330,7 @@ namespace toolmanager.Threads
         /// never reaches 0 while counting down, so only progress stopping or the com thread
         /// stopping ends the wait.
         /// </summary>
-        public static void waitForStucture(ref Tool tool, ref DataStruct tempDataStructProgram, int Timeout)
+        public static void waitForStructure(ref Tool tool, ref DataStruct tempDataStructProgram, int Timeout)
         {
             new ThreadingHelper("WaitForStruct(...)", tool).addLog("warten auf: " +
                                                             tempDataStructProgram.dataStructName + ":" +

@@ -15,7 +15,7 @@ namespace toolmanager.Frontend.BUMBLE
     {
         #region Property
         private Tool tool { get; set; }
-        private bool basicSettigsAdwanced { get; set; }
+        private bool basicSettingsAdvanced { get; set; }
 
         public static readonly DependencyProperty pageLabelProperty = DependencyProperty.Register
           ("pageLabel",

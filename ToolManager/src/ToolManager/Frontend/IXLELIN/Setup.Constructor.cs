@@ -405,9 +405,9 @@ namespace toolmanager.Frontend.IXLELIN
                 WlanExperimentalTabItem.Visibility = Visibility.Collapsed;
             }
 
-            // From the firmware version noExtendetPartBit on, the old diagram panel is always
+            // From the firmware version noExtendedPartBit on, the old diagram panel is always
             // hidden. Hidden, rather than Collapsed, keeps its layout space.
-            if (tool.compareFWVersion(toolmanager.Parameter.Tool.noExtendetPartBit) >= 0)
+            if (tool.compareFWVersion(toolmanager.Parameter.Tool.noExtendedPartBit) >= 0)
             {
                 oldDiagrammPanel.Visibility = Visibility.Hidden;
             }

@@ -19,7 +19,7 @@ namespace toolmanager.Frontend.IXLELIN
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference> latestPages =
             new System.Runtime.CompilerServices.ConditionalWeakTable<Parameter.Tool, WeakReference>();
 
-        bool basicSettigsAdwanced { get; set; }
+        bool basicSettingsAdvanced { get; set; }
 
 
 

@@ -348,14 +348,14 @@ namespace toolmanager.Frontend.MV3
                     case 20:
                         DataStruct t = (DataStruct)tool.dataStructsHash["TOOL_IS_VALUES_MV3"];
                         // Marking the structure UNKNOWN and raising estimateStructs makes
-                        // waitForStucture wait for a fresh read. Without this, the digits below
+                        // waitForStructure wait for a fresh read. Without this, the digits below
                         // could be values read before the targets changed. A timeout is swallowed,
                         // and the last known values are summed.
                         t.state = STATE.UNKNOWN;
                         tool.environment.estimateStructs++;
                         Tool t_ = tool;
                         try {
-                            ToolReadThreadProg3.waitForStucture(ref t_, ref t, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref t_, ref t, tool.connection.timeoutSek);
                         }
                         catch { };
 
@@ -460,7 +460,7 @@ namespace toolmanager.Frontend.MV3
                         Tool t_0 = tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref t_0, ref t0, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref t_0, ref t0, tool.connection.timeoutSek);
                         }
                         catch { };
 
@@ -666,7 +666,7 @@ namespace toolmanager.Frontend.MV3
                         Tool t_1 = tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref t_1, ref t1, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref t_1, ref t1, tool.connection.timeoutSek);
                         }
                         catch { };
 
@@ -721,7 +721,7 @@ namespace toolmanager.Frontend.MV3
                         Tool t_2 = tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref t_2, ref t2, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref t_2, ref t2, tool.connection.timeoutSek);
                         }
                         catch { };
 

@@ -53,7 +53,7 @@ namespace toolmanager.Frontend.MV3
 
 
         private toolmanager.Parameter.Tool tool { get; set; }
-        private bool basicSettigsAdwanced { get; set; }
+        private bool basicSettingsAdvanced { get; set; }
 
         // Newest page built for each tool, held weakly so it does not keep the page alive.
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<toolmanager.Parameter.Tool, WeakReference> latestPages =

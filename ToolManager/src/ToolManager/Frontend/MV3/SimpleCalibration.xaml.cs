@@ -446,7 +446,7 @@ namespace toolmanager.Frontend.MV3
                         Tool tool = this.tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
                         }
                         catch { }
                         this.UoutVoltageP1 += App.voltmeter.measuredValue;
@@ -540,7 +540,7 @@ namespace toolmanager.Frontend.MV3
                         Tool tool = this.tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
                         }
                         catch { }
 
@@ -762,7 +762,7 @@ namespace toolmanager.Frontend.MV3
                         Tool tool = this.tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
                         }
                         catch { }
                         this.IoutCurrentP1 += App.ampermeter.measuredValue;
@@ -812,7 +812,7 @@ namespace toolmanager.Frontend.MV3
                         Tool tool = this.tool;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, this.tool.connection.timeoutSek);
                         }
                         catch { }
                         this.IoutCurrentP2 += App.ampermeter.measuredValue;
@@ -1304,7 +1304,7 @@ namespace toolmanager.Frontend.MV3
                         tool.environment.estimateStructs++;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                         }
                         catch{}
                         calibration.UoutVoltageP1 += App.voltmeter.measuredValue;
@@ -1376,7 +1376,7 @@ namespace toolmanager.Frontend.MV3
                         tool.environment.estimateStructs++;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                         }
                         catch { }
                         calibration.UoutVoltageP2 += App.voltmeter.measuredValue;
@@ -1607,7 +1607,7 @@ namespace toolmanager.Frontend.MV3
                         tool.environment.estimateStructs++;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                         }
                         catch { }
                         calibration.IoutCurrentP1 += App.ampermeter.measuredValue;
@@ -1642,7 +1642,7 @@ namespace toolmanager.Frontend.MV3
                         tool.environment.estimateStructs++;
                         try
                         {
-                            ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                            ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                         }
                         catch { }
                         calibration.IoutCurrentP2 += App.ampermeter.measuredValue;
@@ -1791,7 +1791,7 @@ namespace toolmanager.Frontend.MV3
                                 tool.environment.estimateStructs++;
                                 try
                                 {
-                                    ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                                    ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                                 }
                                 catch { }
                                 calibration.UoutVoltagePCB += calibration.tool.getParameter("TOOL_IS_VALUES_MV3", "I16_OUT_VOLT_ANA").numberValue;
@@ -1851,7 +1851,7 @@ namespace toolmanager.Frontend.MV3
                             tool.environment.estimateStructs++;
                             try
                             {
-                                ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
+                                ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues, tool.connection.timeoutSek);
                             }
                             catch { }
                             // The temperature is read once before the current steps as the
@@ -1879,7 +1879,7 @@ namespace toolmanager.Frontend.MV3
                                     tool.environment.estimateStructs++;
                                     try
                                     {
-                                        ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
+                                        ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
                                     }
                                     catch { }
                                     calibration.IoutCurrentPCB += calibration.tool.getParameter("TOOL_IS_VALUES_MV3", "I16_OUT_CUR_ANA").numberValue;
@@ -1942,7 +1942,7 @@ namespace toolmanager.Frontend.MV3
                                 tool.environment.estimateStructs++;
                                 try
                                 {
-                                    ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
+                                    ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
                                 }
                                 catch { }
                                 calibration.PortPort1_Value += calibration.tool.getParameter("TOOL_IS_VALUES_MV3", "I16_PORT_1_ANA").numberValue;
@@ -2025,7 +2025,7 @@ namespace toolmanager.Frontend.MV3
                                 tool.environment.estimateStructs++;
                                 try
                                 {
-                                    ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
+                                    ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
                                 }
                                 catch { }
                                 calibration.PortPort1_Value += calibration.tool.getParameter("TOOL_IS_VALUES_MV3", "I16_PORT_1_ANA").numberValue;
@@ -2105,7 +2105,7 @@ namespace toolmanager.Frontend.MV3
                                 tool.environment.estimateStructs++;
                                 try
                                 {
-                                    ToolReadThreadProg3.waitForStucture(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
+                                    ToolReadThreadProg3.waitForStructure(ref tool, ref dataStructIsValues1, tool.connection.timeoutSek);
                                 }
                                 catch { }
                                 testCurrentPCB += calibration.tool.getParameter("TOOL_IS_VALUES_MV3", "I16_OUT_CUR_ANA").numberValue;

@@ -27,7 +27,7 @@ namespace toolmanager.Frontend.TCB
         #endregion
 
         private Tool tool { get; set; }
-        private bool basicSettigsAdwanced { get; set; }
+        private bool basicSettingsAdvanced { get; set; }
 
         /// <summary>
         /// Runs on the finalizer thread when this page is collected, not when it leaves the screen.

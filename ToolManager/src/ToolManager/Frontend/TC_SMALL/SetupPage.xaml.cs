@@ -308,7 +308,7 @@ namespace toolmanager.Frontend.TC_SMALL
         }
         #region Parameter
 
-        private Boolean basicSettigsAdwanced { get; set; }
+        private Boolean basicSettingsAdvanced { get; set; }
 
         private toolmanager.Parameter.ToolNumberParameter programNumber { get; set; }
         private toolmanager.Parameter.ToolNumberParameter screwsCount { get; set; }

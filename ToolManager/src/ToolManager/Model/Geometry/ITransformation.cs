@@ -22,11 +22,11 @@ namespace ToolManager.Model.Geometry
     }
 
     /// <summary>
-    /// The profile swept along an oval arc: heights along Y (or X when isYAlligned), depths along Z.
+    /// The profile swept along an oval arc: heights along Y (or X when isYAligned), depths along Z.
     /// </summary>
     public class OvalArc : ITransformation
     {
-        public bool isYAlligned;
+        public bool isYAligned;
         public double heightStart;
         public double heightEnd;
         public double depthStart;

@@ -71,7 +71,7 @@ namespace ToolManager.Model.Shapes
         {
             return new OvalArc
             {
-                isYAlligned = true,
+                isYAligned = true,
                 heightStart = heightStart,
                 heightEnd = heightEnd,
                 depthStart = 0,

@@ -8,8 +8,8 @@ using ToolManager.Serialization;
 namespace ToolManager.Model.Parameters
 {
     /// <summary>
-    /// View angle parameter stored as an int; the Value setter below reduces whole multiples of 90
-    /// to a single turn.
+    /// View angle parameter stored as an int; the Value setter below reduces it to a quarter turn
+    /// within a single turn.
     /// </summary>
     public class MachineViewAngle : ParameterInt<MachineViewAngle>
     {
@@ -34,14 +34,8 @@ namespace ToolManager.Model.Parameters
             }
             set
             {
-                // A value that is not a multiple of 90 bypasses normalization and is stored
-                // unchanged, for example 45 stays 45.
-                if (value.Mod(90) != 0)
-                {
-                    base.Value = value;
-                    return;
-                }
-                // A multiple of 90 is reduced by Mod(360), for example 450 is stored as 90.
+                // The value is reduced by Mod(360) and rounded up to a quarter turn, for example
+                // 450 is stored as 90 and 45 as 90.
                 int cutValue = value.Mod(360);
                 int remainder = cutValue.Mod(90);
                 base.Value = (remainder == 0 ? cutValue : cutValue + 90 - remainder);

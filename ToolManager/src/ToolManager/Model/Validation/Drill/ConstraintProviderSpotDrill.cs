@@ -27,9 +27,9 @@ namespace ToolManager.Model.Validation.Drill
 			//less than tip diameter
 			double tipAng = Parameters.Get<TipAngle>();
 			double propFluteLength = Parameters.Get<FluteLength>();
-			// Same cone bound as the countersink, but rounded up to a whole number. For example,
-			// 90° and flute length 4.3 give 8.6, which becomes 9.
-			yield return new Constraint(EComparer.LessThanOrEqualTo, Math.Ceiling(Math.Tan(DoubleExtension.ToRad(tipAng / 2)) * propFluteLength * 2), Resources.TipDiameter, parameter);
+			// Same cone bound as the countersink, rounded up at the fifth decimal so that the
+			// limit itself passes. For example, 90° and flute length 4.3 give 8.6.
+			yield return new Constraint(EComparer.LessThanOrEqualTo, RoundAwayZero(Math.Tan(DoubleExtension.ToRad(tipAng / 2)) * propFluteLength * 2, 5), Resources.TipDiameter, parameter);
 		}
 
 		public override IEnumerable<IConstraint> Visit(ShoulderDiameter parameter)

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ToolManager.Extensions;
+using ToolManager.Helpers;
 using ToolManager.Model.Enums;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;
 
@@ -30,7 +32,8 @@ namespace ToolManager.Model.Validation
             if (Parameters.Has<ShoulderLength>())
             {
                 var shoulderAndTaper = (Parameters.Get<ShoulderLength>() + TaperLengthOrZero).Round(3);
-                yield return new Constraint(EComparer.GreaterThanOrEqualTo, shoulderAndTaper, shoulderAndTaper.ToString(), parameter);
+                EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+                yield return new Constraint(EComparer.GreaterThanOrEqualTo, shoulderAndTaper, shoulderAndTaper.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).Round(3).ToString(), parameter);
             }
         }
 
@@ -54,7 +57,8 @@ namespace ToolManager.Model.Validation
             if (Parameters.Has<BodyLength>())
             {
                 var bodyWithoutTaper = (Parameters.Get<BodyLength>() - TaperLengthOrZero).Round(3);
-                yield return new Constraint(EComparer.LessThanOrEqualTo, bodyWithoutTaper, bodyWithoutTaper.ToString(), parameter);
+                EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, bodyWithoutTaper, bodyWithoutTaper.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).Round(3).ToString(), parameter);
             }
         }
 
@@ -76,7 +80,8 @@ namespace ToolManager.Model.Validation
             if (Parameters.Has<BodyLength>() && Parameters.Has<ShoulderLength>())
             {
                 var room = (Parameters.Get<BodyLength>() - Parameters.Get<ShoulderLength>()).Round(3);
-                yield return new Constraint(EComparer.LessThanOrEqualTo, room, room.ToString(), parameter);
+                EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+                yield return new Constraint(EComparer.LessThanOrEqualTo, room, room.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).Round(3).ToString(), parameter);
             }
         }
 

@@ -1,5 +1,7 @@
 using ToolManager.Extensions;
+using ToolManager.Helpers;
 using ToolManager.Model.Enums;
+using ToolManager.Model.Enums.ParameterEnums;
 using ToolManager.Model.LibraryItems;
 using ToolManager.Model.Parameters;
 using System;
@@ -29,7 +31,8 @@ namespace ToolManager.Model.Validation.Holder
             // one. For example, max(4 + 3, 6) = 7.
             double minHeadLen = Math.Max(toolHeightBackTop + toolHeightBackLow, toolHeightFront);
 
-            yield return new Constraint(EComparer.GreaterThanOrEqualTo, minHeadLen, minHeadLen.ToString(), parameter);
+            EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+            yield return new Constraint(EComparer.GreaterThanOrEqualTo, minHeadLen, minHeadLen.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
         }
         public override IEnumerable<IConstraint> Visit(ShankDiameter parameter)
         {

@@ -204,7 +204,8 @@ namespace ToolManager.Model.Validation.Holder
             // (12), and no higher than maxWidth.
             yield return new Constraint(EComparer.GreaterThanOrEqualTo, functional - (shankD / 2.0), ToolManager.Properties.Resources.TipOffset, parameter);
             yield return new Constraint(EComparer.LessThanOrEqualTo, functional, ToolManager.Properties.Resources.FunctionalWidth, parameter);
-            yield return new Constraint(EComparer.LessThanOrEqualTo, maxWidth, maxWidth.ToString(), parameter);
+            EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+            yield return new Constraint(EComparer.LessThanOrEqualTo, maxWidth, maxWidth.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
         }
 
         public override IEnumerable<IConstraint> Visit(HeadTopAngle parameter)

@@ -78,7 +78,8 @@ namespace ToolManager.Model.Validation.Mill
       // displayed limit.
       var totalShoulderLength = (shoulderLength + taperLength).Round(3);
 
-      yield return new Constraint(EComparer.GreaterThanOrEqualTo, totalShoulderLength, totalShoulderLength.ToString(), parameter);
+      EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+      yield return new Constraint(EComparer.GreaterThanOrEqualTo, totalShoulderLength, totalShoulderLength.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).Round(3).ToString(), parameter);
     }
 
     public override IEnumerable<IConstraint> Visit(CornerRadius parameter)
@@ -170,7 +171,8 @@ namespace ToolManager.Model.Validation.Mill
       var cornerRadius = Parameters.Get<TopCornerRadius>();
       var topCornerType = Parameters.Get<TopCornerType>(EUnitSystem.Metric);
       var maxVal = fluteLength - (topCornerType == ECornerType.Round ? cornerRadius : chamferDistance);
-      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.ToString(), parameter);
+      EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
       yield return new Constraint(EComparer.LessThanOrEqualTo, fluteRadius, Resources.HalfOfFluteDiameter, parameter);
     }
 
@@ -191,7 +193,8 @@ namespace ToolManager.Model.Validation.Mill
       // bottom-corner checks.
       var maxVal = fluteLength - (cornerType == ECornerType.Round ? cornerRadius : chamferDistance);
 
-      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.ToString(), parameter);
+      EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
       yield return new Constraint(EComparer.LessThanOrEqualTo, fluteRadius, Resources.HalfOfFluteDiameter, parameter);
       yield return GreaterEqualZero(parameter);
     }
@@ -211,7 +214,8 @@ namespace ToolManager.Model.Validation.Mill
       var cornerType = Parameters.Get<CornerType>(EUnitSystem.Metric);
       var maxVal = fluteLength - (cornerType == ECornerType.Round ? cornerRadius : chamferDistance);
 
-      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.ToString(), parameter);
+      EUnit currentUnit = new ItemEditorContext(() => Parameters.Get<ItemUnitSystem>(EUnitSystem.Metric)).GetInterfaceUnit(parameter.Measurement);
+      if (maxVal > 0) yield return new Constraint(EComparer.LessThanOrEqualTo, maxVal, maxVal.Convert(parameter.Measurement.GetInternalUnit(), currentUnit).ToString(), parameter);
       yield return new Constraint(EComparer.LessThanOrEqualTo, fluteRadius, Resources.HalfOfFluteDiameter, parameter);
       yield return GreaterEqualZero(parameter);
     }

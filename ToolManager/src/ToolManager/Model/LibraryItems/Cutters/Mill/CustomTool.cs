@@ -202,7 +202,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
             // without shaft strokes.
             width = shaft.First().EndPoint.X;
         }
-        return width;
+        return 2 * width;
     }
 
     public override double GetBottomWidth()
@@ -215,7 +215,7 @@ public class CustomTool : Mill, ICloneable<CustomTool>
             // this gives 0.
             width = flute.Last().EndPoint.X;
         }
-        return width;
+        return 2 * width;
     }
 
 

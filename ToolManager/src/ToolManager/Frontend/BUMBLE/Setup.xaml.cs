@@ -143,6 +143,7 @@ namespace toolmanager.Frontend.BUMBLE
             else
             {
                 MessageBox.Show("Einstellung, kein Werkzeug!");
+                return;
             }
 
             // The standby time is shown twice: raw in an editable text box and, through
@@ -182,8 +183,8 @@ namespace toolmanager.Frontend.BUMBLE
 
             pageLabel = "Setup_Label_00";
 
-            // Unlike the grids above, these calls are not guarded; a null tool or an unknown
-            // parameter key throws here and the page is not built.
+            // Unlike the grids above, these calls are not guarded; an unknown parameter key
+            // throws here and the page is not built.
             OverCurrentTextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("BUMBLE_VALUE_0", "PARAM_03").getBindigTextValue());
             UnderVoltage1TextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("BUMBLE_VALUE_1", "PARAM_03").getBindigTextValue());
             UnderVoltage2TextBox.SetBinding(TextBox.TextProperty, this.tool.getParameter("BUMBLE_VALUE_1", "PARAM_04").getBindigTextValue());

@@ -103,8 +103,8 @@ namespace toolmanager.Frontend.MV3
 
         /// <summary>
         /// Builds the whole page around one tool. The sub-pages, the table registrations and all
-        /// bindings share that instance. If tool is null, a message box is shown and the later
-        /// steps fail; the try blocks swallow some of those failures.
+        /// bindings share that instance. If tool is null, a message box is shown and the page
+        /// stays without bindings.
         /// </summary>
         public Setup(toolmanager.Parameter.Tool tool)
             : this()
@@ -191,7 +191,10 @@ namespace toolmanager.Frontend.MV3
                 }
             }
             else
+            {
                 MessageBox.Show("Einstellung, kein Werkzeug!");
+                return;
+            }
 
 
             // Each grid binding sits in its own try block, so a missing struct leaves only that

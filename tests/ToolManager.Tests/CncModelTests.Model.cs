@@ -82,6 +82,44 @@ namespace ToolManager.Tests
             Assert.Contains(errors[tipAngle].Messages, m => m.Type == EMessageType.Error && m.Message.Contains("60°"));
         }
 
+        // A spot drill's flute is no wider than its cone over the flute length: 2 · tan 45° · 4.3
+        // = 8.6, and 8.9 is refused.
+        [Fact]
+        public void SpotDrillFluteWiderThanItsConeIsAnError()
+        {
+            var drill = new SpotDrill();
+            drill.Parameters.Set<FluteLength>(4.3);
+            drill.Parameters.Set<FluteDiameter>(8.6);
+            Assert.DoesNotContain(Errors(drill), e => e.StartsWith("SpotDrill.FluteDiameter"));
+
+            drill.Parameters.Set<FluteDiameter>(8.9);
+
+            Assert.Contains(Errors(drill), e => e.StartsWith("SpotDrill.FluteDiameter"));
+        }
+
+        // An imperial item's limits are shown in inches, the unit its lengths are edited in.
+        [Fact]
+        public void ImperialLimitsAreShownInInches()
+        {
+            var bar = new Model.LibraryItems.Holders.BoringBars.BoringBarU();
+            var mill = EndMill();
+            foreach (var (item, parameter) in new (LibraryItem, Parameter)[] { (bar, bar.Parameters.GetParameter<HeadLength>()), (mill, mill.Parameters.GetParameter<ShoulderLength>()) })
+            {
+                item.Parameters.Set<ItemUnitSystem>(EUnitSystem.Imperial);
+
+                var limit = parameter.Accept(item.ConstraintProvider).OfType<Model.Validation.Constraint>().Single(c => double.TryParse(c.Label, out _) && c.Limit > 0 && c.Limit < Model.Validation.ConstraintProviderBase.HugeValue);
+
+                Assert.Equal(limit.Limit / 25.4, double.Parse(limit.Label), 3);
+            }
+        }
+
+        // A view angle is kept to a quarter turn within one turn.
+        [Fact]
+        public void MachineViewAngleIsRoundedUpToAQuarterTurn()
+        {
+            Assert.Equal(90, new MachineViewAngle(405).Value);
+        }
+
         // An internal grooving holder's usable length ends above the lower back triangle, where
         // the head widens from its upper width to the shank radius (24 / 2 − 7 = 5 of 64).
         [Fact]

@@ -198,8 +198,8 @@ namespace ToolManager.Tests
         }
 
         // Job: the custom tools take their sizes from their outlines, also from an outline edited
-        // after a first preview; the custom mill's widest stroke X is a radius, so its maximum
-        // width is twice it.
+        // after a first preview; the custom mill's stroke X values are radii, so its maximum and
+        // top widths are twice them.
         [Fact]
         public void CustomToolsTakeTheirSizesFromTheEditedOutline()
         {
@@ -220,6 +220,7 @@ namespace ToolManager.Tests
             Assert.Equal(30.0, latheTool.Parameters.Get<InsertLength>(), 6);
             Assert.Equal(16.0, mill.Parameters.Get<FluteDiameter>(), 6);
             Assert.Equal(16.0, mill.GetMaxWidth(), 6);
+            Assert.Equal(10.0, mill.GetTopWidth(), 6);
         }
 
         // Job: a turning assembly (holder and insert) reports where its functional length ruler
